@@ -1,0 +1,6 @@
+using System.Runtime.CompilerServices;
+
+public class MFStageList
+{
+    public MFStage[] result { get; set; }
+}

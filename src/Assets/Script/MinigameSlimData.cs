@@ -1,0 +1,12 @@
+using Solnelix.Models;
+using Solnelix.MiniGames;
+using Solnelix.Net.Services;
+
+using ALGame = AppealTrainingLearnQuiz;
+
+public class MinigameSlimData
+{
+    public AnsweringResult LastAnswerResult;
+    public bool IsCurrentPlayersTurn;
+    public int AnswererIndex;
+}

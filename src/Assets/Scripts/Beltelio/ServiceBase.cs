@@ -1,0 +1,10 @@
+using Beltelio;
+using Beltelio.Practices.ServiceLocation;
+
+namespace Solnelix.Net.Services
+{
+    internal abstract class ServiceBase
+        : InjectableObject, IService
+    {
+    }
+}

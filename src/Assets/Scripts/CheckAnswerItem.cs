@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CheckAnswerItem : MonoBehaviour
+{
+    public UISprite sprCheck;
+
+    public void ShowCheck(bool isShow)
+    {
+        sprCheck.gameObject.SetActive(isShow);
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class ChainSlotMenuStatus : MonoBehaviour
+{
+    [SerializeField] private NumberDisplayController m_ScoreNum;
+
+    public void InitScore()
+    {
+        this.m_ScoreNum.Preload(6);
+    }
+
+    public void SetScore(int score)
+    {
+        if (score == 0)
+            this.m_ScoreNum.StaticSet(score);
+        else
+            this.m_ScoreNum.IncrementalSet(score, 0.5f);
+    }
+    public void AddScore(int addValue)
+    {
+        int targetScore = m_ScoreNum.CurrentValue + addValue;
+        if (targetScore <= 0)
+            this.m_ScoreNum.StaticSet(0);
+        else
+            this.m_ScoreNum.IncrementalSet(targetScore, 0.5f);
+    }
+
+    public int GetScore()
+    {
+        return this.m_ScoreNum.CurrentValue;
+    }
+}

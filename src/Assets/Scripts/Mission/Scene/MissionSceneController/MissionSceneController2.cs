@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MissionSceneController2 : ZendeTra.MissionSceneController
+{
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UINavigationItem : UIWidget
+{
+	protected virtual void Start()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using ZendeTra;
+
+public class HomeButtonController : MonoBehaviour {
+
+	public void OnClick(){
+		NavigationHelper.Instance.Navigate(typeof(TopSceneController),null);
+	}
+}

@@ -1,0 +1,9 @@
+namespace Beltelio.Net.Http.Headers
+{
+	public sealed class HttpResponseHeaderCollection : HttpHeaderCollectionBase
+	{
+		public HttpResponseHeaderCollection()
+		{
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Com.Soft.Samurai.Oosouji
+{
+    public class GameOverAnimationController : MonoBehaviour
+    {
+        /// <summary>
+        /// アニメーション終了時
+        /// </summary>
+        public void AnimationComplete()
+        {
+            transform.parent.GetComponent<GameOverController>().AnimationComplete();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BackButtonController : MonoBehaviour {
+
+	void OnClick()
+	{
+		NavigationHelper.Instance.GoBack();
+	}
+}

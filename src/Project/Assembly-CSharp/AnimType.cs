@@ -1,0 +1,8 @@
+public enum AnimType
+{
+	NO_ANIM,
+	SHOW,
+	SHOW_BACK,
+	HIDE,
+	HIDE_BACK,
+}

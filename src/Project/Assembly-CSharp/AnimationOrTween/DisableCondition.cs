@@ -1,0 +1,9 @@
+namespace AnimationOrTween
+{
+	public enum DisableCondition
+	{
+		DisableAfterReverse = -1,
+		DoNotDisable,
+		DisableAfterForward,
+	}
+}

@@ -1,0 +1,9 @@
+public enum BINGOGAME_ACTION_TYPE
+{
+	CardMake,
+	ShowItem,
+	UseSkill,
+	SelectMark,
+	ShowResult,
+	GameOver
+}

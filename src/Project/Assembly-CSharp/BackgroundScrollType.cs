@@ -1,0 +1,7 @@
+public enum BackgroundScrollType
+{
+	TypeFarview,
+	TypeForeground,
+	TypeRail,
+	TypeMidview
+}

@@ -1,0 +1,7 @@
+public enum Bgm
+{
+	NONE = 0x00,
+	SAME = 0x01,
+	PLAY = 0x02,
+	CUSTOM = 0x03
+}

@@ -1,0 +1,10 @@
+public enum BodyPart
+{
+	Face,
+	Hair,
+	Hat,
+	Leg,
+	Arm,
+	BodyTop,
+	BodyBottom
+}

@@ -1,0 +1,6 @@
+public enum CampaignResult
+{
+	Done,
+	Success,
+	Failed,
+}

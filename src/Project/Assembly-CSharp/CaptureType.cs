@@ -1,0 +1,7 @@
+public enum CaptureType {
+	FriendList = -1,
+	Chat = 0,
+	Matching,
+	SelectColor,
+	Custom = 99,
+}

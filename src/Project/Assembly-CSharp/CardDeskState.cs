@@ -1,0 +1,6 @@
+public enum CardDeskState
+{
+	OneCard = 0,
+	SameCards = 1,
+	SequenceCards = 2
+}

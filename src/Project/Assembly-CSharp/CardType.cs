@@ -1,0 +1,12 @@
+using System;
+
+[Flags]
+public enum CardType
+{
+	NotUse = -1,
+	Joker,
+	Spades,
+	Diamonds,
+	Hearts,
+	Clovers,
+}

@@ -1,0 +1,6 @@
+public enum CommonPopupButton
+{
+	Yellow,
+	Normal,
+	Attention,
+}

@@ -1,0 +1,7 @@
+public enum ComuLineType
+{
+	Message,
+	Gift,
+	AddFriend,
+	FriendReq,
+}

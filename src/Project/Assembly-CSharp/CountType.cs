@@ -1,0 +1,5 @@
+public enum CountType {
+	Full,
+	Normal,
+	Reverse
+}

@@ -1,0 +1,9 @@
+public enum DAIFUGOGAME_ACTION_TYPE
+{
+	CardMake,
+	ShowTurn,
+	ShowChoose,
+	Attack,
+	UseSkill,
+	GameOver
+}

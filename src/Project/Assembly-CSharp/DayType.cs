@@ -1,0 +1,6 @@
+public enum DayType {
+	Empty = 0,
+	Yesterday,
+	Today,
+	Tomorrow,
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Flags]
+public enum EquipmentAscDesSortOptions
+{
+	Ascending = 0,
+	Descending = 1,
+}

@@ -1,0 +1,7 @@
+public enum FLItemMode
+{
+	Message,
+	Accept,
+	Edit,
+	Request,
+}

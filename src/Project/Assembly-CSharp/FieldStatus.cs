@@ -1,0 +1,9 @@
+public enum FieldStatus
+{
+	Normal,
+	Selecting,
+	Hiding,
+	Moving,
+	Refreshing,
+
+}

@@ -1,0 +1,5 @@
+public enum FireLetterType : int {
+	Possession = 0,
+	Hand,
+	River
+}

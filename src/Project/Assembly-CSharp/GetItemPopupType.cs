@@ -1,0 +1,6 @@
+public enum GetItemPopupType {
+	MuseumBonus = 0,
+	MonthlyQuotaBonus,
+	MonthlyCloverBonus,
+	LoginTotalBonus,
+}

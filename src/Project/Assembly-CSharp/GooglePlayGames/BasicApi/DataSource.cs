@@ -1,0 +1,8 @@
+namespace GooglePlayGames.BasicApi
+{
+	public enum DataSource
+	{
+		ReadCacheOrNetwork,
+		ReadNetworkOnly,
+	}
+}

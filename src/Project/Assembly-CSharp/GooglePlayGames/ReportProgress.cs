@@ -1,0 +1,6 @@
+using System;
+
+namespace GooglePlayGames
+{
+	internal delegate void ReportProgress(string id, double progress, System.Action<bool> callback);
+}

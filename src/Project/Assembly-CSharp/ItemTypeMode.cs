@@ -1,0 +1,7 @@
+public enum ItemTypeMode
+{
+	ItemText,
+	ItemTextDummy,
+	ItemGood,
+	ItemBad
+}

@@ -1,0 +1,6 @@
+public enum ItemUpResult {
+	Success,
+	BigSuccess,
+	DBigSuccess,
+	SuperSuccess,
+}

@@ -1,0 +1,6 @@
+public enum LinePosition
+{
+	Top,
+	Bottom,
+	Center,
+}

@@ -1,0 +1,9 @@
+public enum MagicalQuizActionType
+{
+	SelectType,
+	AnswerPhase,
+	SelectAnswer,
+	ShowResult,
+	UseSkill,
+	GameOver
+}

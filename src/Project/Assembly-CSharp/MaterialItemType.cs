@@ -1,0 +1,6 @@
+public enum MaterialItemType
+{
+	Craft,
+	Evol,
+	Equipment,
+}

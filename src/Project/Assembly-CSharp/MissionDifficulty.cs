@@ -1,0 +1,7 @@
+internal enum MissionDifficulty
+{
+	easy=1,
+	normal=2,
+	hard=3,
+	challenge=4,
+}

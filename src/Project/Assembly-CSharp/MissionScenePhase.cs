@@ -1,0 +1,5 @@
+public enum MissionScenePhase
+{
+	Mission,
+	Detail,
+}

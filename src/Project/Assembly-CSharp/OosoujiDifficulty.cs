@@ -1,0 +1,6 @@
+internal enum OosoujiDifficulty
+{
+	easy,
+	normal,
+	hard,
+}

@@ -1,0 +1,6 @@
+internal enum PacmanActiveSkill
+{
+	PointUp,
+	MonsterSpdDown,
+	PowerCookie,
+}

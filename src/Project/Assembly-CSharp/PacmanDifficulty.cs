@@ -1,0 +1,6 @@
+internal enum PacmanDifficulty
+{
+	easy,
+	normal,
+	hard,
+}

@@ -1,0 +1,1 @@
+public delegate void ShareComplete(bool isSuccess = false, string msg = null);

@@ -1,0 +1,4 @@
+public interface IUINavigationDelegate
+{
+	void NavigationItemWillAppear(string titleName);
+}

@@ -1,0 +1,4 @@
+public interface IUITableViewTouchable
+{
+	void DidSelectedRowAtIndexInTableView(UITableView tableView, int rowIndex);
+}

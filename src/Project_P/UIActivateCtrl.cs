@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UIActivateCtrl : MonoBehaviour {
+    public bool IsActive()
+    {
+        return false;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Beltelio
+{
+	class GameServiceDelegate : MonoBehaviour
+	{
+		protected void OnDestroy()
+		{
+			GameServices.Shutdown();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//=========================================================
+public class CalendarNormalDayItem : MonoBehaviour
+{
+	public UILabel Label;
+}

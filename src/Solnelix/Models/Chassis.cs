@@ -1,0 +1,14 @@
+namespace Solnelix.Models {
+    public enum ChassisType { 
+        EMPTY_GACHA = -1,
+        PART_GACHA = 100000000,
+        SET_GACHA = 200000000,
+        FRIEND_GACHA = 300000000,
+        EVENT_GACHA = 400000000,
+        COLLABO_GACHA = 500000000,
+        FURNITURE_GACHA = 600000000,
+        TUTORIAL_GACHA = 700000000,
+        FURNITURE_WAI_GACHA = 800000000,
+        COLLABO_FURNITURE_GACHA = 900000000,
+    }
+}

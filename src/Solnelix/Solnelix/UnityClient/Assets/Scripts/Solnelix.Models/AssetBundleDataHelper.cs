@@ -1,0 +1,10 @@
+using Beltelio;
+using Beltelio.Diagnostics;
+
+
+namespace Solnelix.Models
+{
+    public static class AssetBundleDataHelper
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using Solnelix.Models;
+
+public class MyItemCellController : BasicGiftCellController
+{
+}

@@ -1,0 +1,18 @@
+using Newtonsoft.Json;
+
+namespace Solnelix.MiniGames
+{
+    [JsonObject(MemberSerialization.OptIn)]
+    public class GamePlayer
+    {
+        public GamePlayer(GamePlayerData avatar, PlayerStateData state)
+        {
+            Avatar = avatar;
+            State = state;
+        }
+
+        public GamePlayerData Avatar { get; set; }
+
+        public PlayerStateData State { get; set; }
+    }
+}
