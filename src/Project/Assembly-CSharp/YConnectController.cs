@@ -7,6 +7,10 @@ using Yahoo.Games.Core;
 
 public class YConnectController
 {
+	// The values CheckSignUp returns.
+	public static class EStatus { public const int SingOut = 0, SingUp = 1, Checking = 2; }
+	public static class SigninState { public const int SignedOut = EStatus.SingOut, SignedIn = EStatus.SingUp, Checking = EStatus.Checking; }
+
 	public bool _isInitialize;
 
 	private bool _isDone = true;
@@ -190,6 +194,9 @@ public class YConnectController
 
 	public int CheckSignUp()
 	{
+		if(!_isDone){
+			return EStatus.Checking;
+		}
 		SetRCKey();
 		if(!GetTokenLocal()){
 			return 0;

@@ -447,6 +447,7 @@ namespace Beltelio.Assets
                     }
                 }
 
+                targetAsset = assetBundle.LoadAsset<TAsset>(assetName);
                 if(ReferenceEquals(null, targetAsset))
                 {
                     assetBundle.Unload(true);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TorlaNor.Api;
 using Beltelio;
 
 namespace ZendeTra {
@@ -25,12 +24,12 @@ namespace ZendeTra {
 
 		public void OnFriendListBtnTap()
 		{
-			NavigationHelper.Instance.Navigate(typeof(FriendListPage));
+			NavigationHelper.Instance.Navigate(typeof(FriendListPage), null);
 		}
 
 		public void OnTalkListBtnTap()
 		{
-			NavigationHelper.Instance.Navigate(typeof(TalkListSceneController));
+			NavigationHelper.Instance.Navigate(typeof(TalkListSceneController), null);
 		}
 	}
 }

@@ -267,7 +267,7 @@ namespace Beltelio.Assets
 				}
 			}
 
-			Object asset = null;
+			Object asset = (!abOnly && assetBundle != null) ? assetBundle.LoadAsset(AssetName, AssetType) : null;
 
 			if (unload)
 			{

@@ -1,8 +1,6 @@
 using ExitGames.Client.Photon;
 using Beltelio;
 using Beltelio.Data;
-using Meltadex.Photon;
-using Meltadex.Scene;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -148,7 +148,7 @@ public class TopSceneBannerController : BannerController
 		m_Navi = GlobalUIController.Instance.ToNextScene(bd.transfer, bd.banner_url);
 
 		//　バナーは遷移しないページがあるので遷移しない時はタッチフラグを戻す
-		if (m_Navi == ENavi.Invalid)
+		if (m_Navi == GlobalUIController.NaviResult.NONE)
 		{
 			m_stop = false;
 		}

@@ -624,7 +624,7 @@ public class NPCManager : MonoBehaviour
 	/// <summary>
 	/// サーバーから会話に登場させるNPCを追加
 	/// </summary>
-	public void AddWorker(int id, string header, System.Action callback, bool worker)
+	public void AddWorker(int id, string header, System.Action callback = null, bool worker = true)
 	{
 		List<NpcData> npclist = GameDb.From<NpcData>().ToList();
 		NpcData found = npclist.Find(delegate(NpcData obj)

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Beltelio;
 using Beltelio.UI;
 using Teldanor;
-using MLN;
 using Solnelix;
 using Solnelix.Models;
 
@@ -482,7 +481,7 @@ public class LoginBonusSceneController : TorlaNorPage
 								}
 								LoginBonusCellController.LoginBonusData data = new LoginBonusCellController.LoginBonusData(index, item);
 								m_Items.Add(data);
-								if (data.Status == LoginBonusCellController.LoginBonusStatus.Get)
+								if (data.Status == LOGIN_BONUS_STATUS.SOLNELIX_LOGIN_BONUS_GET_STATUS_NOW)
 								{
 									m_ItemGets.Add(index);
 								}
@@ -527,7 +526,7 @@ public class LoginBonusSceneController : TorlaNorPage
 								index = m_Events[item.group_id].Count;
 								LoginBonusCellController.LoginBonusData data = new LoginBonusCellController.LoginBonusData(index, item);
 								m_Events[item.group_id].Add(data);
-								if (data.Status == LoginBonusCellController.LoginBonusStatus.Get)
+								if (data.Status == LOGIN_BONUS_STATUS.SOLNELIX_LOGIN_BONUS_GET_STATUS_NOW)
 								{
 									m_EventGets[item.group_id].Add(index);
 								}

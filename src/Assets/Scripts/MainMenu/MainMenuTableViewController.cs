@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Solnelix.Models;
-using Solnelix.Events;
 
 
 public class MainMenuTableViewController : BaseMenuTableViewController

@@ -4,7 +4,6 @@ using System;
 using Solnelix;
 using Solnelix.Models;
 using Models = Solnelix.Models;
-using Solnelix.ServerInterface.LocalModels;
 
 // NotificationTableViewの変わり
 public class NotiList : PagingListBase
@@ -73,7 +72,7 @@ public class NotiList : PagingListBase
 
 	protected override void UpdateCellData (int no, int index ,object data)
 	{
-		GameObject obj = CreateCell (no);
+		GameObject obj = CreateCell (no, index.ToString());
 
 		switch (m_Type) {
 		case NotificationTableView.NotificationType.FromStudent:

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Solnelix.ServerInterface.LocalModels;
 
 using Solnelix;
 using Solnelix.Models;

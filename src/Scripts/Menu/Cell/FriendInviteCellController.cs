@@ -2,7 +2,6 @@ using UnityEngine;
 using Solnelix.Models;
 using ZendeTra;
 using Solnelix;
-using Solnelix.Common;
 
 public class FriendInviteCellController : MonoBehaviour {
     #region Inspector

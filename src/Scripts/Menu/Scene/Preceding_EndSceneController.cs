@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZendeTra;
-using Solnelix.Common;
 using Solnelix;
 using Solnelix.Models;
 

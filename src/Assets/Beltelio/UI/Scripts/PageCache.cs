@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Beltelio.Diagnostics;
 using Beltelio.Util;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Solnelix.Models;
 
 
 public class CircleMemberCellController : FriendCellBaseController

@@ -687,7 +687,7 @@ namespace ZendeTra
 		public void OnDataMigTap()
 		{
 			PopUp.CreateCommonPrompt("[DEBUG]", "UNITY_EDITORでの確認用です。\n本来は、CBT版以外では機能しません。", () => {
-				NavigationHelper.Instance.Navigate(typeof(ZendeTra.DataMigrationSceneController), null, false);
+				NavigationHelper.Instance.Navigate(typeof(DataMigrationSceneController), null, false);
 			}, null, false);
 		}
 
@@ -1397,7 +1397,7 @@ namespace ZendeTra
 
 			if (select == 0)
 			{
-				NavigationHelper.Instance.Navigate(typeof(ZendeTra.DataMigrationSceneController),null,true);
+				NavigationHelper.Instance.Navigate(typeof(DataMigrationSceneController),null,true);
 			}
 			else
 			{

@@ -151,7 +151,7 @@ namespace Solnelix.Models
 				}
 				
 				var result = api.Result.Result;
-				Solnelix.Models.Session.CurrentPlayer.UpdatePlayerInfo(result.playerInfo);
+				Session.CurrentPlayer.UpdatePlayerInfo(result.playerInfo);
 				return Operation<SaleFurnitureResult>.Complete(  result );
 				
 			});
@@ -354,7 +354,7 @@ namespace Solnelix.Models
 				}
 				
 				var result = api.Result.Result;
-				Solnelix.Models.Session.CurrentPlayer.UpdatePlayerInfo(result.playerInfo);
+				Session.CurrentPlayer.UpdatePlayerInfo(result.playerInfo);
 				return Operation<LikeSendRewardResult>.Complete( result.Reward );
 				
 			});
@@ -492,7 +492,7 @@ namespace Solnelix.Models
 				}
 				
 				var result = api.Result.Result;
-				Solnelix.Models.Session.CurrentPlayer.UpdatePlayerInfo(result.playerInfo);
+				Session.CurrentPlayer.UpdatePlayerInfo(result.playerInfo);
 
 				return Operation<RecvNiceResult>.Complete( result );
 			});

@@ -155,7 +155,7 @@ public class MiniChatController : MonoBehaviour {
         }
         
         chatLine.SetAppeal(m_AppealAtlas, info.appeal);
-        chatLine.SetAvatar(info.playerID, ThumbName, profile);
+        chatLine.SetAvatar(info.playerID, ThumbName, profile, null);
         DateTime time =  SessionContext.Current.ServerTime.Now;
         chatLine.SetName(info.playerName);
         chatLine.SetDate(time.ToString("MM/dd"));

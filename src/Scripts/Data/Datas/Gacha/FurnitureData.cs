@@ -2,7 +2,6 @@ using Beltelio;
 
 using Beltelio.Data;
 using Newtonsoft.Json;
-using Assets.src.social4;
 
 namespace Solnelix.Models
 {

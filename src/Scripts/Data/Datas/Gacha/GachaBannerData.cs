@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 
 using System.Linq;
-using Assets.src.social4;
+using UnityEngine;
 
 namespace Solnelix.Models
 {

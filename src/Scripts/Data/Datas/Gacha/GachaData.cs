@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 
 using System.Linq;
-using Assets.src.social4;
+using UnityEngine;
 
 namespace Solnelix.Models
 {

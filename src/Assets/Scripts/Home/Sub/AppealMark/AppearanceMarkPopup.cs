@@ -431,7 +431,7 @@ public class MarksTableView : MonoBehaviour, IUITableViewDataSource
             }
             mData.IsSelected = true;
             _tableView.UpdateData();
-            ZendeTra.AppearanceMarkPopup.Instance.MarkInfoController.UpdateInfo(mData);
+            global::ZendeTra.AppearanceMarkPopup.Instance.MarkInfoController.UpdateInfo(mData);
         }
     }
 }

@@ -14,7 +14,7 @@ public class TLItemController : MonoBehaviour {
 
 	void OnClick()
 	{
-		NavigationHelper.Instance.Navigate(typeof(TalkSceneController));
+		NavigationHelper.Instance.Navigate(typeof(TalkSceneController), null);
 	}
 
 	public void EditMode(bool isOn)

@@ -64,42 +64,42 @@ namespace Solnelix.Models
         // ==================================================================================
         #region GetCampaignResult
         /// キャンペーン抽選
-        public Operation<CampaignResult> GetCampaignResult()
+        public Operation<CampaignResultList> GetCampaignResult()
         {
             return ApiGetCampaignResult()
                 .Reduce((api) =>
                 {
                     var result = api.Result.Result;
-                    return Operation<CampaignResult>.Complete(result);
+                    return Operation<CampaignResultList>.Complete(result);
                 });
         }
 
         [UseApi("GET", "/api/campaign/result")]
-        Operation<JsonResponse<CampaignResult>> ApiGetCampaignResult()
+        Operation<JsonResponse<CampaignResultList>> ApiGetCampaignResult()
         {
             return CallApi()
-                .DeserializeAs<CampaignResult>();
+                .DeserializeAs<CampaignResultList>();
         }
         #endregion
 
         // ==============================================================================
         #region GetCampaignNotice
         /// キャンペーンによる未チェックのお知らせ数
-        public Operation<CampaignResult> GetCampaignNotice()
+        public Operation<CampaignResultList> GetCampaignNotice()
         {
             return ApiGetCampaignNotice()
                 .Reduce((api) =>
                 {
                     var result = api.Result.Result;
-                    return Operation<CampaignResult>.Complete(result);
+                    return Operation<CampaignResultList>.Complete(result);
                 });
         }
 
         [UseApi("GET", "/api/campaign/notice")]
-        Operation<JsonResponse<CampaignResult>> ApiGetCampaignNotice()
+        Operation<JsonResponse<CampaignResultList>> ApiGetCampaignNotice()
         {
             return CallApi()
-                .DeserializeAs<CampaignResult>();
+                .DeserializeAs<CampaignResultList>();
         }
         #endregion
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Teldanor;
+using Solnelix;
 using System.Collections.Generic;
 using System;
 using Solnelix.Models;

@@ -1,7 +1,5 @@
 using Beltelio.Practices.ServiceLocation;
 using Beltelio.UI;
-using Beltelio.UI.Data;
-using Beltelio.UI.Motion;
 using UnityEngine;
 using Solnelix;
 
@@ -17,7 +15,7 @@ namespace ZendeTra
 
 			Application.targetFrameRate = 60;
 
-			ServiceLocator.Current.Register<SmartBeat.SmartBeatBehaviour>(dontDestroyOnLoad: true);
+			ServiceLocator.Current.Register<SmartBeat.SmartBeatBehaviour>(createImmediately: true);
 			GPG.Initialize();
 			
 			Beltelio.ErrorContext.SetErrorContext(new SolnelixErrorContext());

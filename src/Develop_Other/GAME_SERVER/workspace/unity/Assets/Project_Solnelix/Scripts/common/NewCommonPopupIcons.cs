@@ -6,7 +6,6 @@ using Beltelio.Data;
 using Solnelix.Models;
 using Teldanor;
 using ZendeTra;
-using PartyResult;
 
 public class NewCommonPopupIcons : MonoBehaviour {
 
@@ -23,6 +22,8 @@ public class NewCommonPopupIcons : MonoBehaviour {
         Item,               // その他アイテム
         Mix,                // 上記のものを混ぜる
         None,
+        Warning,            // 注意 (PopUp.CreateNewCommonPopup)
+        Cloud,              // 雲 (PopUp.CreateCampaignAlertPopup)
     }
 
     public class EquipData

@@ -1,0 +1,12 @@
+namespace Beltelio.Assets
+{
+	public enum JobStatus
+	{
+		NotCompleted,
+		Success,
+		Canceled,
+		NetworkError,
+		MissingAsset,
+		MissingAssetBundle,
+	}
+}

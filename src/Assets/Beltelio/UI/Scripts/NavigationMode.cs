@@ -1,0 +1,8 @@
+namespace Beltelio.UI
+{
+    public enum NavigationMode
+    {
+        New,
+        Back,
+    }
+}

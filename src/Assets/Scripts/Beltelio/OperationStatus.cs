@@ -1,0 +1,11 @@
+namespace Beltelio {
+  public enum OperationStatus {
+    Created,
+    WaitingToRun,
+    Running,
+    WaitingForChildrenToComplete,
+    RanToCompletion,
+    Canceled,
+    Faulted,
+  }
+}

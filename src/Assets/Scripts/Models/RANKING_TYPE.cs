@@ -1,0 +1,16 @@
+namespace Solnelix.Models
+{
+	public enum RANKING_TYPE
+	{
+		HIGH_WORD = 1,
+		HIGH_TRUCK,
+		HIGH_SLOT,
+		HIGH_DAIFUGO,
+		HIGH_BINGO,
+		TOTAL_WORD = 11,
+		TOTAL_TRUCK,
+		TOTAL_SLOT,
+		TOTAL_DAIFUGO,
+		TOTAL_BINGO,
+	}
+}

@@ -1,0 +1,9 @@
+namespace Solnelix.Models
+{
+	public enum ShopItemExchangeTypeEnum
+	{
+		Coin = 1,
+		Diamond = 2,
+		Medal = 3,
+	}
+}

@@ -1,0 +1,8 @@
+namespace Solnelix.Models
+{
+	public enum AvatarPartsType
+	{
+		Haircut = 1,
+		Face = 2,
+	}
+}

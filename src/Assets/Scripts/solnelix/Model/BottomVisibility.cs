@@ -1,0 +1,8 @@
+namespace Solnelix.Models
+{
+	public enum BottomVisibility
+	{
+		Visible = 0,
+		Hidden = 1,
+	}
+}

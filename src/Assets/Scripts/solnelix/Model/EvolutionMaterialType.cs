@@ -1,0 +1,8 @@
+namespace Solnelix.Models
+{
+	public enum EvolutionMaterialType
+	{
+		Equipment = 1,
+		EvolutionMaterial = 2,
+	}
+}

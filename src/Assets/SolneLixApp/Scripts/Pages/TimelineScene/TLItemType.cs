@@ -1,0 +1,6 @@
+public enum TLItemType
+{
+	Gift,
+	Message,
+	MessageAndGift,
+}

@@ -1,0 +1,9 @@
+namespace Solnelix.Models
+{
+	public enum eMemberType
+	{
+		Member = 0,
+		SubHost = 1,
+		Host = 2,
+	}
+}

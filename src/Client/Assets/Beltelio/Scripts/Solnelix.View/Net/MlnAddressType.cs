@@ -1,0 +1,7 @@
+namespace Solnelix.Net
+{
+	public enum MlnAddressType
+	{
+		Mobile = 1,
+	}
+}

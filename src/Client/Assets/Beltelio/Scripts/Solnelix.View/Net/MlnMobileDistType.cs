@@ -1,0 +1,7 @@
+namespace Solnelix.Net
+{
+	public enum MlnMobileDistType
+	{
+		Normal = 0,
+	}
+}

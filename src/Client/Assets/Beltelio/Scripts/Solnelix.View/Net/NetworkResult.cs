@@ -1,0 +1,8 @@
+namespace Solnelix.Net
+{
+	public enum NetworkResult
+	{
+		Ok = 0,
+		FatalError = 1,
+	}
+}

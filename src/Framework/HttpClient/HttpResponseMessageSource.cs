@@ -1,0 +1,8 @@
+namespace Beltelio.Net.Http
+{
+	public enum HttpResponseMessageSource
+	{
+		None,
+		Network,
+	}
+}

@@ -1,0 +1,8 @@
+namespace Beltelio.Net.Http
+{
+	public enum HttpStatusCode
+	{
+		None = 0,
+		Ok = 200,
+	}
+}

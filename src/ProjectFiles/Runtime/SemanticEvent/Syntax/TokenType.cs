@@ -1,0 +1,10 @@
+namespace Beltelio.SemanticEvent.Syntax
+{
+	enum TokenType
+	{
+		Word,
+		Keyword,
+		Separator,
+		Terminator,
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Image row of a notification detail.
+/// </summary>
+public class NotiImgData : FAQImageData
+{
+    public NotiImgData(FAQElementType type, string name) : base(type, name)
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace Solnelix.Models
+{
+	[JsonObject(MemberSerialization.OptIn)]
+	public class CamaignResultContents
+	{
+		[JsonProperty("id")]
+		public int id;
+
+		[JsonProperty("detail")]
+		public CampaignLineupContent detail;
+
+		[JsonProperty("regist_at")]
+		public long regist_at;
+
+		[JsonProperty("is_send_info")]
+		public int is_send_info;
+	}
+}

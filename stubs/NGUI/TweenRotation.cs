@@ -1,0 +1,14 @@
+// Stand-in for NGUI's TweenRotation: turns the object from the Euler angles 'from' to 'to' (each axis lerped).
+using UnityEngine;
+
+public class TweenRotation : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void OnUpdate(float factor, bool isFinished)
+	{
+		transform.localRotation = Quaternion.Euler(new Vector3(
+			Mathf.Lerp(from.x, to.x, factor), Mathf.Lerp(from.y, to.y, factor), Mathf.Lerp(from.z, to.z, factor)));
+	}
+}

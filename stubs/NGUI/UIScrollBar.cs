@@ -1,0 +1,2 @@
+// Stand-in for NGUI's UIScrollBar: a progress bar that shows and sets a scroll view's position.
+public class UIScrollBar : UISlider { }

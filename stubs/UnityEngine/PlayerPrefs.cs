@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.PlayerPrefs (Unity engine): preferences kept in memory for the run.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class PlayerPrefs
+	{
+		static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+
+		public static void SetInt(string key, int value) { prefs[key] = value; }
+		public static void SetFloat(string key, float value) { prefs[key] = value; }
+		public static void SetString(string key, string value) { prefs[key] = value ?? ""; }
+		public static int GetInt(string key) { return GetInt(key, 0); }
+		public static int GetInt(string key, int defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
+		public static float GetFloat(string key) { return GetFloat(key, 0f); }
+		public static float GetFloat(string key, float defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
+		public static string GetString(string key) { return GetString(key, ""); }
+		public static string GetString(string key, string defaultValue) { object v; return prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
+		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
+		public static void DeleteKey(string key) { prefs.Remove(key); }
+		public static void DeleteAll() { prefs.Clear(); }
+		public static void Save() { }
+	}
+}

@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.YieldInstruction and the waits a coroutine can yield (Unity engine).
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class YieldInstruction { }
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForFixedUpdate : YieldInstruction { }
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+		public object Current { get { return null; } }
+		public bool MoveNext() { return keepWaiting; }
+		public virtual void Reset() { }
+	}
+	public sealed class WaitUntil : CustomYieldInstruction
+	{
+		readonly Func<bool> predicate;
+		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+		public override bool keepWaiting { get { return !predicate(); } }
+	}
+	public sealed class WaitWhile : CustomYieldInstruction
+	{
+		readonly Func<bool> predicate;
+		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+		public override bool keepWaiting { get { return predicate(); } }
+	}
+}
