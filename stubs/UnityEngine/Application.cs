@@ -8,12 +8,8 @@ namespace UnityEngine
 		static string persistent, cache;
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Japanese;
-		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
-		public static string version { get { return "1.0.0"; } }
-		public static string loadedLevelName { get; private set; } = "";
 		public static string dataPath { get { return Path.Combine(UnityStandIn.Engine.SourceRoot ?? Directory.GetCurrentDirectory(), "src"); } }
 		public static string persistentDataPath { get { return persistent ?? (persistent = TempDir("persistent")); } }
 		public static string temporaryCachePath { get { return cache ?? (cache = TempDir("cache")); } }
@@ -27,7 +23,7 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); UnityStandIn.Engine.QuitRequested = true; }
 
-		public static void LoadLevel(string name) { loadedLevelName = name; UnityStandIn.Engine.LoadScene(false); }
+		public static void LoadLevel(string name) { UnityStandIn.Engine.LoadScene(false); }
 		public static void LoadLevelAdditive(string name) { UnityStandIn.Engine.LoadScene(true); }
 		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { LoadLevelAdditive(name); return new AsyncOperation(); }

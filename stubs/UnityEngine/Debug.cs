@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		static void Write(string level, object message)
 		{
 			Console.WriteLine(level == null ? Str(message) : level + ": " + Str(message));
@@ -13,22 +12,14 @@ namespace UnityEngine
 		static string Str(object m) { return m == null ? "Null" : m.ToString(); }
 		public static void Log(object message) { Write(null, message); }
 		public static void Log(object message, Object context) { Write(null, message); }
-		public static void LogFormat(string format, params object[] args) { Write(null, string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning", message); }
 		public static void LogWarning(object message, Object context) { Write("Warning", message); }
-		public static void LogWarningFormat(string format, params object[] args) { Write("Warning", string.Format(format, args)); }
 		public static void LogError(object message) { Write("Error", message); }
 		public static void LogError(object message, Object context) { Write("Error", message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write("Error", string.Format(format, args)); }
 		public static void LogException(Exception exception) { UnityStandIn.Engine.Report(exception); }
 		public static void LogException(Exception exception, Object context) { UnityStandIn.Engine.Report(exception); }
-		public static void Assert(bool condition) { if (!condition) Write("Assert", "Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Write("Assert", message); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 	}
 }

@@ -79,6 +79,13 @@ namespace UnityStandIn
 			Time.EndFrame();
 		}
 
+		// What the OS does when the app goes to the background and comes back: OnApplicationPause / OnApplicationFocus to active scripts.
+		public static void ApplicationPause(bool paused)
+		{
+			ForLive(b => Messages.Send1(b, "OnApplicationPause", paused));
+			ForLive(b => Messages.Send1(b, "OnApplicationFocus", !paused));
+		}
+
 		public static void Run(float seconds)
 		{
 			double end = Time.timeAsDouble + seconds - 1e-6;
@@ -145,22 +152,6 @@ namespace UnityStandIn
 				return go != null && go.activeInHierarchy ? go : null;
 			}
 			foreach (var go in AllSceneObjects()) if (go.activeInHierarchy && go.name == name) return go;
-			return null;
-		}
-
-		internal static Type FindType(string name)
-		{
-			foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				var t = a.GetType(name, false);
-				if (t != null) return t;
-			}
-			foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type[] ts;
-				try { ts = a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { ts = e.Types; }
-				foreach (var t in ts) if (t != null && t.Name == name) return t;
-			}
 			return null;
 		}
 

@@ -43,7 +43,6 @@ namespace UnityEngine
 				return p == null ? !prefab : p.go.activeInHierarchy;
 			}
 		}
-		[Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value)
 		{
 			if (selfActive == value || destroyed) return;
@@ -52,15 +51,9 @@ namespace UnityEngine
 			bool now = activeInHierarchy;
 			if (was != now) UnityStandIn.Engine.ActivationChanged(this, now);
 		}
-		[Obsolete] public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform c in tr) c.go.SetActiveRecursively(state);
-			SetActive(state);
-		}
 
 		public Component AddComponent(Type componentType) { return UnityStandIn.Engine.AddComponent(this, componentType); }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		[Obsolete] public Component AddComponent(string className) { return AddComponent(UnityStandIn.Engine.FindType(className)); }
 
 		public Component GetComponent(Type type)
 		{
@@ -145,13 +138,10 @@ namespace UnityEngine
 		}
 
 		public static GameObject Find(string name) { return UnityStandIn.Engine.FindActive(name); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
+		public static GameObject FindWithTag(string tag)
 		{
-			var l = new List<GameObject>();
-			foreach (var go in UnityStandIn.Engine.AllSceneObjects()) if (go.activeInHierarchy && go._tag == tag) l.Add(go);
-			return l.ToArray();
+			foreach (var go in UnityStandIn.Engine.AllSceneObjects()) if (go.activeInHierarchy && go._tag == tag) return go;
+			return null;
 		}
 	}
 }

@@ -78,6 +78,12 @@ namespace UnityStandIn
 			return any;
 		}
 
+		internal static void Send1(Component c, string name, object value)
+		{
+			var m = Pick(c.GetType(), name, value);
+			if (m != null) Invoke(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
+		}
+
 		internal static void CallNamed(MonoBehaviour target, string name)
 		{
 			var m = Pick(target.GetType(), name, null);

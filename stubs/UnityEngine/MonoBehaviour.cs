@@ -5,13 +5,9 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; }
-		public static void print(object message) { Debug.Log(message); }
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return UnityStandIn.Scheduler.Start(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value) { return UnityStandIn.Scheduler.StartByName(this, methodName, value); }
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(IEnumerator routine) { UnityStandIn.Scheduler.Stop(this, routine); }
 		public void StopCoroutine(Coroutine routine) { UnityStandIn.Scheduler.Stop(this, routine); }
 		public void StopCoroutine(string methodName) { UnityStandIn.Scheduler.Stop(this, methodName); }

@@ -30,8 +30,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { UnityStandIn.Engine.QueueDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { UnityStandIn.Engine.DestroyNow(obj); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { UnityStandIn.Engine.DestroyNow(obj); }
-		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 		public static void DontDestroyOnLoad(Object target) { UnityStandIn.Engine.DontDestroy(target); }
 
 		public static Object Instantiate(Object original) { return UnityStandIn.Cloner.Clone(original, null, false, false, default(Vector3), default(Quaternion)); }

@@ -6,7 +6,6 @@ namespace UnityEngine
 	public class ScriptableObject : Object
 	{
 		public static ScriptableObject CreateInstance(Type type) { return UnityStandIn.Engine.NewScriptable(type); }
-		public static ScriptableObject CreateInstance(string className) { return CreateInstance(UnityStandIn.Engine.FindType(className)); }
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 	}
 }

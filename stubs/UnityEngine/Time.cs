@@ -8,14 +8,10 @@ namespace UnityEngine
 		public static float time { get { return (float)t; } }
 		public static float unscaledTime { get { return (float)ut; } }
 		public static float realtimeSinceStartup { get { return (float)ut; } }
-		public static float timeSinceLevelLoad { get { return (float)t; } }
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return (float)t; } }
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static int frameCount { get; private set; }
 
 		internal static void Reset() { t = ut = 0; frameCount = 0; timeScale = 1f; deltaTime = unscaledDeltaTime = 0f; fixedDeltaTime = 0.02f; }

@@ -36,8 +36,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public bool isDone { get { return result != null; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
-		public int bytesDownloaded { get { return isDone ? result.bytes.Length : 0; } }
 		public string error { get { return result == null ? null : result.error; } }
 		public byte[] bytes { get { return result == null ? new byte[0] : result.bytes; } }
 		public string text
@@ -52,7 +50,6 @@ namespace UnityEngine
 		}
 		public Dictionary<string, string> responseHeaders { get { return result == null ? new Dictionary<string, string>() : result.headers; } }
 		public Texture2D texture { get { return tex ?? (tex = new Texture2D(2, 2)); } }
-		public AudioClip audioClip { get { return new AudioClip(); } }
 		public AssetBundle assetBundle { get { return result == null || result.error != null ? null : bundle ?? (bundle = new AssetBundle()); } }
 
 		public void Dispose()
@@ -64,7 +61,6 @@ namespace UnityEngine
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
 		public static string EscapeURL(string s) { return s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+"); }
-		public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
 
 		static async Task<Result> Send(string url, byte[] postData, Dictionary<string, string> headers, CancellationToken ct)
 		{

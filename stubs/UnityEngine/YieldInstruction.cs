@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.YieldInstruction and the waits a coroutine can yield (Unity engine).
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -18,17 +17,5 @@ namespace UnityEngine
 		public object Current { get { return null; } }
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
-	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
 	}
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TextUtils = Teldanor.Text.StringUtils; // TextUtils同じ名前の参照先がBuiltIn，Racjinにあってどっちつかず．
 
 public class CharaInfo : MonoBehaviour
 {

@@ -242,7 +242,7 @@ namespace Solnelix.MiniGames
 
             using (StartUpdateState(data.State))
             {
-                DataContext.LastAnswerResult = e.IsCorrect ? AnsweringResult.Correct : AnsweringResult.Incorrect;
+                DataContext.LastAnswerResult = e.IsCorrect ? AnsweringResult.Right : AnsweringResult.Wrong;
 
                 if (DataContext.IsCurrentPlayersTurn)
                 {

@@ -6,8 +6,6 @@ using Beltelio;
 using Beltelio.UI;
 using Beltelio.Data;
 using Solnelix.Models;
-using Beltelio.TaskExtensions;
-using Beltelio.OperationExtensions;
 
 namespace ZendeTra
 {

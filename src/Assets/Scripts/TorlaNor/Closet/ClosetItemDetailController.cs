@@ -105,7 +105,7 @@ public class ClosetItemDetailController : MonoBehaviour
                 m_ItemCard[0].SetInfor(null);
                 break;
             case EquipmentType.Body:
-                m_AvatarController.SetBodyEquipment(310000, GarnishInfo.BottomsType.Visible);
+                m_AvatarController.SetBodyEquipment(310000, (int)BottomVisibility.Visible);
                 m_ItemCard[1].SetInfor(null);
                 break;
             case EquipmentType.Foot:

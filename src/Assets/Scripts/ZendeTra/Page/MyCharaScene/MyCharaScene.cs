@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Solnelix.Models;
 using Solnelix.Api;
 using Beltelio;
-using Solnelix.Models.Data;
 using Beltelio.Data;
 using LitJson;
 
