@@ -1,5 +1,6 @@
 // Stand-in for the Unity player's start: the game server stand-in, the network setting pointed at it, and the boot
-// scene (one GameObject carrying ZendeTra.ZendeTra, whose route table lists every concrete Page as res://<type>).
+// scene: one GameObject carrying ZendeTra.ZendeTra, whose route table lists every concrete Page as res://<type>, with
+// the scene's objects that the game finds but never creates as its children (blank, as placeholders fill them).
 using System;
 using System.IO;
 using System.Linq;
@@ -12,6 +13,20 @@ namespace Player
 	{
 		public static GameServer.Server Server { get; private set; }
 
+		// name in the scene, component: objects the game reaches by Instance or by path, set up by no code of its own
+		static readonly string[][] SceneObjects =
+		{
+			new[] { "YConnectController", "Yahoo.Games.Core.YConnectWrapper" },
+			new[] { "SoundManager", "SoundManager" },
+			new[] { "GlobalUI", "GlobalUIController" },
+			new[] { "Loading", "LoadingController" },
+			new[] { "TouchEffect", "TouchEffect" },
+			new[] { "AvatarPartsLoader", "AvatarPartsLoader" },
+			new[] { "ShareTexture", "ShareTexture" },
+			new[] { "LiveTexture", "LiveTexture" },
+			new[] { "LiveThumbTexture", "LiveThumbTexture" },
+		};
+
 		public static string DefaultDataDir
 		{
 			get { return Path.Combine(Engine.SourceRoot, "stubs", "GameServer", "data"); }
@@ -23,6 +38,10 @@ namespace Player
 			if (Server != null) Server.Dispose();
 			Server = new GameServer.Server();
 			Server.Start(dataDir ?? DefaultDataDir);
+			var config = Beltelio.Configuration.Current.Entries;
+			config.Clear();
+			config.Add(new Beltelio.ConfigurationEntry { Key = "HostUri", Value = Server.Uri.ToString() });
+			config.Add(new Beltelio.ConfigurationEntry { Key = "CdnDomain", Value = Server.Uri.ToString().TrimEnd('/') });
 			Solnelix.Net.NetworkSettings.HostUri = Server.Uri;
 
 			var assembly = typeof(Beltelio.UI.Page).Assembly;
@@ -32,6 +51,12 @@ namespace Player
 			foreach (var page in assembly.GetTypes().Where(t => typeof(Beltelio.UI.Page).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition))
 			{
 				app.Routes.AddEntry(page.FullName, "res://" + page.FullName);
+			}
+			foreach (var child in SceneObjects)
+			{
+				var obj = new GameObject(child[0]);
+				obj.transform.SetParent(go.transform, false);
+				obj.AddComponent(assembly.GetType(child[1], true));
 			}
 			go.SetActive(true);
 			Engine.Frame();

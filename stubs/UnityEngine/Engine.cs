@@ -63,10 +63,11 @@ namespace UnityStandIn
 			Time.BeginFrame(FrameTime);
 			WWW.Poll();
 			fixedAcc += Time.deltaTime;
-			while (fixedAcc >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0)
+			while (fixedAcc >= Time.fixedDeltaTime)
 			{
 				fixedAcc -= Time.fixedDeltaTime;
-				ForLive(b => { if (b.started) Messages.Call(b, "FixedUpdate"); });
+				Time.inFixed = true;
+				try { ForLive(b => { if (b.started) Messages.Call(b, "FixedUpdate"); }); } finally { Time.inFixed = false; }
 			}
 			ForLive(b => { if (!b.started) { b.started = true; Messages.Call(b, "Start"); } });
 			ForLive(b => { if (b.started) Messages.Call(b, "Update"); });
@@ -82,23 +83,24 @@ namespace UnityStandIn
 		// What the OS does when the app goes to the background and comes back: OnApplicationPause / OnApplicationFocus to active scripts.
 		public static void ApplicationPause(bool paused)
 		{
+			if (paused) ForLive(b => Messages.Send1(b, "OnApplicationFocus", false));
 			ForLive(b => Messages.Send1(b, "OnApplicationPause", paused));
-			ForLive(b => Messages.Send1(b, "OnApplicationFocus", !paused));
+			if (!paused) ForLive(b => Messages.Send1(b, "OnApplicationFocus", true));
 		}
 
 		public static void Run(float seconds)
 		{
-			double end = Time.timeAsDouble + seconds - 1e-6;
-			while (Time.timeAsDouble < end) Frame();
+			double end = Time.unscaledAsDouble + seconds - 1e-6;
+			while (Time.unscaledAsDouble < end) Frame();
 		}
 
 		public static bool RunUntil(Func<bool> done, float maxSeconds)
 		{
-			double end = Time.timeAsDouble + maxSeconds;
+			double end = Time.unscaledAsDouble + maxSeconds;
 			while (true)
 			{
 				if (done()) return true;
-				if (Time.timeAsDouble >= end) return false;
+				if (Time.unscaledAsDouble >= end) return false;
 				Frame();
 			}
 		}

@@ -10,13 +10,15 @@ namespace UnityEngine
 {
 	public class WWW : IDisposable
 	{
-		// Each frame waits (at most this long, in real time) for the requests in flight, so that game time stays repeatable.
+		// A frame waits for the requests in flight (each for at most this long in real time, counted from its start), so that a
+		// request is done on the frame after it was made and game time stays repeatable; a slower one is done when it ends.
 		public static int NetworkWaitMilliseconds = 15000;
-		static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseCookies = false }) { Timeout = Timeout.InfiniteTimeSpan };
+		static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseCookies = false }) { Timeout = TimeSpan.FromSeconds(100) };
 		static readonly List<WWW> pending = new List<WWW>();
 
 		readonly CancellationTokenSource cts = new CancellationTokenSource();
 		readonly Task<Result> task;
+		readonly DateTime deadline;
 		Result result;
 		Texture2D tex;
 		AssetBundle bundle;
@@ -28,6 +30,7 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
+			deadline = DateTime.UtcNow.AddMilliseconds(NetworkWaitMilliseconds);
 			var h = headers == null ? new Dictionary<string, string>() : new Dictionary<string, string>(headers);
 			task = Task.Run(() => Send(url, postData, h, cts.Token));
 			pending.Add(this);
@@ -99,8 +102,9 @@ namespace UnityEngine
 			if (pending.Count == 0) return;
 			var all = pending.ToArray();
 			var tasks = new List<Task>();
-			foreach (var w in all) tasks.Add(w.task);
-			try { Task.WaitAll(tasks.ToArray(), NetworkWaitMilliseconds); } catch (AggregateException) { }
+			var until = DateTime.UtcNow;
+			foreach (var w in all) if (w.deadline > until) { tasks.Add(w.task); until = w.deadline; }
+			try { if (tasks.Count > 0) Task.WaitAll(tasks.ToArray(), Math.Max(0, (int)(until - DateTime.UtcNow).TotalMilliseconds)); } catch (AggregateException) { }
 			foreach (var w in all)
 				if (w.task.IsCompleted && w.result == null) { w.result = w.task.Result; pending.Remove(w); }
 		}

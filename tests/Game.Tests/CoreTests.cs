@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using Beltelio;
 using Beltelio.Data;
+using Beltelio.SemanticEvent;
+using Beltelio.SemanticEvent.Runtime;
 using UnityEngine;
 using Xunit;
 
@@ -73,6 +75,29 @@ namespace Game.Tests
 			Assert.Equal(2, table.Get("c").Id);
 			Assert.True(table.DeleteByKey(2));
 			Assert.Null(table.Get("c"));
+		}
+	
+		class Handle
+		{
+			public string Calls = "";
+			void ShowPlayers() { Calls += "players;"; }
+			void ShowQuizAndTryAnswer(int quiz) { Calls += "quiz " + quiz + ";"; }
+		}
+
+		[Fact]
+		public void SemanticEventPhrasesBecomeCalls()
+		{
+			var behaviors = new Compilation("when game start, show players", "show quiz and' try answer when begin answering.").Compile();
+			var sites = Array.ConvertAll(behaviors, b => new CallSite(typeof(Handle), b, _ => { }));
+			var handle = new Handle();
+			foreach (var site in sites)
+			{
+				site.GetEventDelegate("begin answering", new object[] { 3 })(handle);
+				site.GetEventDelegate("game start", new object[0])(handle);
+				site.GetEventDelegate("turn start", new object[0])(handle);
+			}
+			Assert.Equal("quiz 3;players;", handle.Calls);
+			Assert.Throws<FormatException>(() => new Compilation("show players").Compile());
 		}
 	}
 }

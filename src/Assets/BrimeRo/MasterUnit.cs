@@ -13,6 +13,7 @@ namespace BrimeRo {
     using Solnelix.Net.Mln;
     using Solnelix.Net.Services;
     using Solnelix.Net.Utilities;
+    using Debug = UnityEngine.Debug;
     
     internal sealed class MasterUnit : mln.RPCBasePU, IHandshakeClient, ITurnBasedQuizClient, IEndpointConnector
     {

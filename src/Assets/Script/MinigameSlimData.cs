@@ -2,7 +2,6 @@ using Solnelix.Models;
 using Solnelix.MiniGames;
 using Solnelix.Net.Services;
 
-using ALGame = AppealTrainingLearnQuiz;
 
 public class MinigameSlimData
 {

@@ -81,7 +81,7 @@ public class GachaResultDescriptionMastar : MonoBehaviour
                     newCtrl = grid_item.GetComponent<GachaGridItemController>();
                     newCtrl.transform.localPosition = new Vector3(-240 + 120 * (i % 5), -160 * (i / 5), 0);
                     newCtrl.SetData(GachaSceneController.Instance.m_MyFurnitre.Find(f => f.Furniture_Id == f_data.Id) == null);
-                    newCtrl.m_IconController.GetComponent<MyRoomFurnitureIcon>().Set(f_data, canEditAnchor: false);
+                    newCtrl.m_IconController.GetComponent<MyRoomFurnitureIcon>().Set(f_data, false);
                     m_GridItems.Add(newCtrl);
                     m_FurnitureCount++;
                     Debug.Log("ID" + f_data.Id + "家具" + f_data.Name + "レア度:"+ f_data.Rarity);

@@ -71,11 +71,12 @@ public class AvatarController : MonoBehaviour
 		List<int> faces = GameDb.From<AvatarPartsData>().GetDefaults(AvatarPartsType.Face).Select(s => s.Id).Where (s => s % 1000 != 0).ToList();
 		int index = 0;
 		index = UnityEngine.Random.Range(0, hairs.Count);
-		int faceId = hairs[index];
+		int hairId = hairs[index];
 		index = UnityEngine.Random.Range(0, faces.Count);
-		int hairId = faces[index];
+		int faceId = faces[index];
 		index = UnityEngine.Random.Range(0, bodys.Count);
 		int bodyId = bodys[index];
+		index = UnityEngine.Random.Range(0, foots.Count);
 		int footId = foots[index];
 
 		SetFace(faceId);
@@ -560,8 +561,8 @@ public class AvatarController : MonoBehaviour
 	{
 		List<int> hairs = GameDb.From<AvatarPartsData>().GetDefaults(AvatarPartsType.Haircut).Select(s => s.Id).Where (s => s % 1000 != 0).ToList();
 		List<int> faces = GameDb.From<AvatarPartsData>().GetDefaults(AvatarPartsType.Face).Select(s => s.Id).Where (s => s % 1000 != 0).ToList();
-		SetFace(hairs[0]);
-		SetHair(faces[0]);
+		SetFace(faces[0]);
+		SetHair(hairs[0]);
 		SetFootEquipment(410000);
 		SetBodyEquipment(310000, 0);
 		LoadBaseDefaultAtlas();

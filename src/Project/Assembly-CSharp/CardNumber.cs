@@ -15,5 +15,10 @@ public enum CardNumber
 	CA,
 	C2,
 	Joker,
-    Pass = 99
+    Pass = 99,
+	// DaifugoTurnManager の呼び名
+	Three = C3,
+	Five = C5,
+	King = CK,
+	Two = C2
 }

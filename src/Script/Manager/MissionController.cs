@@ -32,7 +32,7 @@ public class MissionListController : MissionBaseList
 		m_IsEnable = true;
 	}
 
-	public void Show(List<MissionProgress> data = null)
+	public void Show(List<MissionData> data = null)
 	{
 		if (data != null)
 		{

@@ -5,7 +5,6 @@ using System.Linq;
 using Beltelio;
 using Beltelio.Data;
 using Solnelix;
-using Solnelix.Async;
 using Solnelix.Models;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
@@ -304,7 +303,7 @@ public class GachaTypeController : MonoBehaviour
 			SoundManager.Instance.PlaySE ("Sound/SE/se_btn_tap2");
 			ShareTexture.Instance.Clean();
 			System.GC.Collect();
-			NavigationHelper.Instance.Navigate (typeof(ZendeTra.TopSceneController));
+			NavigationHelper.Instance.Navigate (typeof(ZendeTra.TopSceneController), null);
 		}, null);
 	}
 

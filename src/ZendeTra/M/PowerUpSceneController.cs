@@ -196,6 +196,7 @@ namespace ZendeTra
 		/// </summary>
 		protected override void Update()
 		{
+			base.Update();
 			switch (this.m_Phase)
 			{
 				case 0:

@@ -44,7 +44,7 @@ namespace Solnelix.Net.Utilities
 				arguments = string.Join(", ", args.Select(o => GetString(o)).ToArray());
 
 			}
-			global::Debug.Log (string.Format ("[MLN:b]{0}({1})", caller, arguments));
+			UnityEngine.Debug.Log (string.Format ("[MLN:b]{0}({1})", caller, arguments));
 		}
 
 		static string GetString(object obj)

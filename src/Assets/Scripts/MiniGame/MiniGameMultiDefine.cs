@@ -124,7 +124,7 @@ public abstract class MiniGameMultiDefine : MiniGameDefineBase
 		}
 	}
 
-	public void Load_PlayerIcon( IList<TeamMember> a_Data, Action a_Action )
+	public void Load_PlayerIcon( IList<TeamMember> a_Data, Action a_Action = null )
 	{
 		if( LiveThumbTexture.Instance == null )
 		{

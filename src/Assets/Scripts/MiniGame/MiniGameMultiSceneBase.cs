@@ -2,7 +2,6 @@ using UnityEngine;
 using Solnelix;
 using Solnelix.Models;
 using ZendeTra;
-using Solnelix.CharacterModels;
 using System;
 using Beltelio;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Beltelio.Diagnostics;
 using Solnelix.Net.Utilities;
-using Solnelix.Logic;
 using Solnelix.Net.Services;
 using Beltelio;
 using Beltelio.Practices.ServiceLocation;

@@ -47,7 +47,7 @@ public class ResourceManager : MonoBehaviour
 
 	public void Awake()
 	{
-		CdnDomain = "http://cdn.example";
+		CdnDomain = Beltelio.Configuration.Current.GetString("CdnDomain", "http://cdn.example");
 		m_RequestList = new	List<SLoadObj>();
 		m_ResourceList = new List<SLoadObj>();
 		m_DownLoadList = new List<SDownLoadObj>();

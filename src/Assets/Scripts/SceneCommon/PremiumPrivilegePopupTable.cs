@@ -58,7 +58,7 @@ public class PremiumPrivilegePopupTable : NewCommonPopupTable
 					List<PopupIconData> NextData = new List<PopupIconData>();
 					int month = 1;
 					int cnt = 0;
-					if(resultData.items != default(Solnelix.Models.PremiumGetItems[]))
+					if(resultData.items != null)
 					{
 						foreach(Solnelix.Models.PremiumGetItems list in resultData.items)
 						{
@@ -83,7 +83,7 @@ public class PremiumPrivilegePopupTable : NewCommonPopupTable
 							}
 						}
 					}
-					if(resultData.next != default(Solnelix.Models.PremiumGetItems[]))
+					if(resultData.next != null)
 					{
 						cnt = 0;
 						foreach(Solnelix.Models.PremiumGetItems list in resultData.next)

@@ -182,7 +182,7 @@ public class ShopItemMaxPopupController : PopupBase
 			}
 			else
 			{
-				NavigationHelper.Instance.Navigate(typeof(ShopPage), ShopPage.ShopType.ShopItemChange, null, 0.5f, true);
+				NavigationHelper.Instance.Navigate(typeof(ShopPage), ShopPage.ShopType.ShopItemChange.ToString(), null, 0.5f, true);
 			}
 		}
 		else if(selectType == MaxPopupCloseType.SellItem)
@@ -207,7 +207,7 @@ public class ShopItemMaxPopupController : PopupBase
 			}
 			else
 			{
-				NavigationHelper.Instance.Navigate(typeof(ShopPage), ShopPage.ShopType.ShopItemChange, null, 0.5f, true);
+				NavigationHelper.Instance.Navigate(typeof(ShopPage), ShopPage.ShopType.ShopItemChange.ToString(), null, 0.5f, true);
 			}
 		}
 		else if(selectType == MaxPopupCloseType.SellItem)

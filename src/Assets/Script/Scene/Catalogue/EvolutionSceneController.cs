@@ -98,8 +98,9 @@ namespace ZendeTra
             m_Phase = 1;
         }
 
-        void Update()
+        protected override void Update()
         {
+            base.Update();
             switch (m_Phase)
             {
                 case 0:     // Wait

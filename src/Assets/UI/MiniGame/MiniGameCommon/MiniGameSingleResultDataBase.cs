@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Solnelix.Models;
-using CharacterEditedResult;
 public abstract class MiniGameSingleResultDataBase : MonoBehaviour
 {
 	#region データ

@@ -3,12 +3,13 @@ using System.Collections.Generic;
 namespace Beltelio.SemanticEvent.Syntax
 {
 	/// <summary>
-	/// Splits a behavior source into tokens: words (letters, digits, _ ' -), the upper-case keywords
-	/// ON DO LEAVE ENTER TO FROM, separators | and , and the terminator ;. '#' starts a comment to the end of the line.
+	/// Splits a behavior source into tokens: words (letters, digits, _ ' -), the keywords when, and, or (a word written
+	/// with a trailing ' such as and' stays a word), the separator , and the terminators . and ;.
+	/// '#' starts a comment to the end of the line.
 	/// </summary>
 	static class Lexer
 	{
-		static readonly HashSet<string> _sKeywords = new HashSet<string> { "ON", "DO", "LEAVE", "ENTER", "TO", "FROM" };
+		static readonly HashSet<string> _sKeywords = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase) { "when", "and", "or" };
 
 		public static List<Token> Scan(string source)
 		{
@@ -28,13 +29,13 @@ namespace Beltelio.SemanticEvent.Syntax
 						i++;
 					}
 				}
-				else if (c == '|' || c == ',')
+				else if (c == ',')
 				{
 					tokens.Add(new Token(TokenType.Separator, c.ToString(), i++));
 				}
-				else if (c == ';')
+				else if (c == ';' || c == '.')
 				{
-					tokens.Add(new Token(TokenType.Terminator, ";", i++));
+					tokens.Add(new Token(TokenType.Terminator, c.ToString(), i++));
 				}
 				else if (IsWordChar(c))
 				{
@@ -44,7 +45,9 @@ namespace Beltelio.SemanticEvent.Syntax
 						i++;
 					}
 					var word = source.Substring(start, i - start);
-					tokens.Add(new Token(_sKeywords.Contains(word) ? TokenType.Keyword : TokenType.Word, word, start));
+					tokens.Add(_sKeywords.Contains(word)
+						? new Token(TokenType.Keyword, word.ToLowerInvariant(), start)
+						: new Token(TokenType.Word, word, start));
 				}
 				else
 				{

@@ -3,11 +3,10 @@ using System;
 namespace Beltelio.SemanticEvent.Syntax
 {
 	/// <summary>
-	/// Parses behaviors:
-	///   behavior := ON event { | event } DO action { , action } [ ; ]
-	///   event    := phrase | LEAVE phrase [ TO phrase ] | ENTER phrase [ FROM phrase ]
-	///   action   := phrase,  phrase := word { word }
-	/// e.g. "ON game start | ENTER answering FROM selecting DO show question, start timer;"
+	/// Parses behaviors, one sentence each:
+	///   behavior := when events , actions [ . ] | actions when events [ . ]
+	///   events   := phrase { or phrase },  actions := phrase { and phrase },  phrase := word { word }
+	/// e.g. "when game start, show players" or "show quiz and' try answer when begin answering."
 	/// </summary>
 	static class Parser
 	{
@@ -28,56 +27,40 @@ namespace Beltelio.SemanticEvent.Syntax
 
 		static Statement ParseBehavior(TokenStream stream)
 		{
-			Expect(stream, TokenType.Keyword, "ON");
 			var behavior = new Statement(StatementType.SemanticBehavior);
-
-			var events = new Statement(StatementType.EventList);
-			do
+			Statement actions;
+			if (Accept(stream, TokenType.Keyword, "when"))
 			{
-				events.Children.Add(ParseEvent(stream));
-			}
-			while (Accept(stream, TokenType.Separator, "|"));
-			behavior.Children.Add(events);
-
-			Expect(stream, TokenType.Keyword, "DO");
-			var actions = new Statement(StatementType.ActionList);
-			do
-			{
-				actions.Children.Add(Wrap(StatementType.ActionReference, ParsePhrase(stream)));
-			}
-			while (Accept(stream, TokenType.Separator, ","));
-			behavior.Children.Add(actions);
-
-			Accept(stream, TokenType.Terminator, ";");
-			return behavior;
-		}
-
-		static Statement ParseEvent(TokenStream stream)
-		{
-			Statement inner;
-			if (Accept(stream, TokenType.Keyword, "LEAVE"))
-			{
-				inner = ParseStates(stream, StatementType.Leave, "TO");
-			}
-			else if (Accept(stream, TokenType.Keyword, "ENTER"))
-			{
-				inner = ParseStates(stream, StatementType.Enter, "FROM");
+				behavior.Children.Add(ParseList(stream, StatementType.EventList, "or"));
+				Expect(stream, TokenType.Separator, ",");
+				actions = ParseList(stream, StatementType.ActionList, "and");
 			}
 			else
 			{
-				inner = Wrap(StatementType.EventReference, ParsePhrase(stream));
+				actions = ParseList(stream, StatementType.ActionList, "and");
+				Expect(stream, TokenType.Keyword, "when");
+				behavior.Children.Add(ParseList(stream, StatementType.EventList, "or"));
 			}
-			return Wrap(StatementType.Event, inner);
+			behavior.Children.Add(actions);
+
+			if (!stream.IsEnd)
+			{
+				Expect(stream, TokenType.Terminator, null);
+			}
+			return behavior;
 		}
 
-		static Statement ParseStates(TokenStream stream, StatementType type, string other)
+		static Statement ParseList(TokenStream stream, StatementType type, string separator)
 		{
-			var statement = Wrap(type, Wrap(StatementType.StateReference, ParsePhrase(stream)));
-			if (Accept(stream, TokenType.Keyword, other))
+			var list = new Statement(type);
+			do
 			{
-				statement.Children.Add(Wrap(StatementType.StateReference, ParsePhrase(stream)));
+				list.Children.Add(type == StatementType.EventList
+					? Wrap(StatementType.Event, Wrap(StatementType.EventReference, ParsePhrase(stream)))
+					: Wrap(StatementType.ActionReference, ParsePhrase(stream)));
 			}
-			return statement;
+			while (Accept(stream, TokenType.Keyword, separator));
+			return list;
 		}
 
 		static Statement ParsePhrase(TokenStream stream)
@@ -120,7 +103,7 @@ namespace Beltelio.SemanticEvent.Syntax
 		{
 			if (!Accept(stream, type, content))
 			{
-				throw Unexpected(stream.Peek(), "'" + content + "'");
+				throw Unexpected(stream.Peek(), content != null ? "'" + content + "'" : type.ToString());
 			}
 		}
 

@@ -67,7 +67,7 @@ public class ShopBannerController : BannerController
         else
         {
             m_Navi = GlobalUIController.Instance.ToNextScene(banner.Transfer, banner.BannerUrl);
-            if (m_Navi == NaviStateType.Err)
+            if (m_Navi == GlobalUIController.NaviResult.NONE)
             {
                 m_stop = false;
             }

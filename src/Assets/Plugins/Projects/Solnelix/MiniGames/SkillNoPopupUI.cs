@@ -1,8 +1,5 @@
 using Holoville.HOTween.Core;
 using UnityEngine;
-using Messages;
-using MLNGame;
-using MLN.Context;
 using Solnelix.Models;
 
 public class SkillNoPopupUI : SkillUIBase

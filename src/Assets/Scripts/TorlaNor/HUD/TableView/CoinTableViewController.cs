@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Solnelix.Models;
 
 /// <summary>
 /// 商品交換表示.

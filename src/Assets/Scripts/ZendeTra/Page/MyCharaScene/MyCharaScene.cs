@@ -55,6 +55,7 @@ namespace ZendeTra
 
 		protected override void Update()
 		{
+			base.Update();
 			switch (m_Phase)
 			{
 				case 0:

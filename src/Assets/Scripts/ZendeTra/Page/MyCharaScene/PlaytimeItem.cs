@@ -3,6 +3,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using LitJson;
+using Solnelix.Models;
 
 public class PlaytimeItem : MonoBehaviour
 {

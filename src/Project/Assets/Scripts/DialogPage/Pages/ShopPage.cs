@@ -4,7 +4,6 @@ using UnityEngine;
 
 using Solnelix;
 using Solnelix.Models;
-using Solnelix.Interfaces;
 
 using TorlaNor.Scenes._1._1_11_ShopPage.Scripts;
 

@@ -17,7 +17,7 @@ public class BasicGiftData
 
     public enum EnteranceType
     {
-        FromSendGift,
+        FromSendGiftPage,
         FromMyItem,
         FromWantedItem
     }

@@ -147,7 +147,7 @@ namespace Solnelix.Models
         private static Operation<Beltelio.Net.Http.HttpResponseMessage> CallApiImplCdn(UseApiAttribute api, Beltelio.Net.Http.HttpQueryString query, Beltelio.Net.Http.IHttpContent content)
         {
             var uri = ResolveUriCdn(api.RequestUri);
-			Debug.Log(uri);
+			UnityEngine.Debug.Log(uri);
 			
             if (query != null)
             {

@@ -100,7 +100,7 @@ public class MyItemController : BasicGiftController
                 PopUp.CreateItemDetailPopup(_myItemData);
             }
         }
-        else if (enteranceType == BasicGiftData.EnteranceType.FromSendGift)
+        else if (enteranceType == BasicGiftData.EnteranceType.FromSendGiftPage)
         {
             SendGiftInfo giftInfo = new SendGiftInfo(_myItemData.ItemType, _myItemData.Item, SendGiftPage.Instance.OtherProfile, SendGiftPage.Instance.OtherAppearance)
             {

@@ -40,7 +40,7 @@ namespace ZendeTra
 		protected override void OnNavigatedTo(NavigationEventArgs e)
 		{
 			RefreshEquipmentSets();
-			m_LastEquipmentSetID = CurrentEquipmentSet.Id;
+			m_LastEquipmentSetID = CurrentEquipmentSet != null ? CurrentEquipmentSet.Id : 0;
 			m_ClosetTabController.RefreshCurrmentEquipmentSetStatus();
 
 			// 所持数オーバーのポップアップから売却のために来た場合
@@ -59,7 +59,9 @@ namespace ZendeTra
 			if (detail != null) {
 				detail.EquipmentChangedEvent += OnEquipmentChanged;
 				detail.UnEquipmentChangedEvent += OnUnEquipmentChanged;
-				detail.SetItemCard(CurrentEquipmentSet);
+				if (CurrentEquipmentSet != null) {
+					detail.SetItemCard(CurrentEquipmentSet);
+				}
 				detail.Show(false, true);
 			}
 			if (SoldOutDetailController.Instance != null) {
@@ -133,7 +135,7 @@ namespace ZendeTra
 			} else {
 				// サーバーに保存できなかったので表示を元に戻す
 				m_AvatarController.LoadAvatar(ProfileModel.Instance.CurrentPlayer.Avatar);
-				if (ClosetItemDetailController.Instance != null) {
+				if (ClosetItemDetailController.Instance != null && CurrentEquipmentSet != null) {
 					ClosetItemDetailController.Instance.SetItemCard(CurrentEquipmentSet);
 				}
 			}

@@ -7,7 +7,6 @@ using Solnelix;
 using Solnelix.Models;
 using Beltelio;
 using Beltelio.Data;
-using ItemExchange = MLN.ItemExchange;
 using AvaterItemExchange = Solnelix.Models.AvaterItemExchange;
 
 namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView
@@ -392,7 +391,7 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView
                 ZendeTra.ShopPage.Instance.UpdateCoins(); // コインの所持数
                 ZendeTra.ShopPage.Instance.UpdateDiamonds();
                 Solnelix.LoadingLite.Hide();
-                if (exchange.Result.Status == ItemExchange.ItemExchangeStatus.SUCCESS)
+                if (exchange.Result.Status == ShopModel.ItemExchangeStatusEnum.SOLNELIX_SHOP_ROOMITEM_NG_STATUS_NO_ERROR)
                 {
 
                    
@@ -415,7 +414,7 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView
                         GlobalUIController.Instance.EnableNaviShield( false );
                     },null);
                 }
-                else if (exchange.Result.Status == ItemExchange.ItemExchangeStatus.TYPE)
+                else if (exchange.Result.Status == ShopModel.ItemExchangeStatusEnum.SOLNELIX_SHOP_ROOMITEM_NG_STATUS_NEED_ITEM_NOT_MATCH)
                 {
                     PopUp.CreateCommonPrompt("エラー", "購入タイプが違います。", ()=>{
                         ZendeTra.ShopPage.Instance.IsPopup = false;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Solnelix;
 using Solnelix.Models;
 
 public class AgeCellController : MonoBehaviour

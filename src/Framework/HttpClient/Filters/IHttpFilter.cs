@@ -1,7 +1,7 @@
 using System;
 
 
-namespace Beltelio.Net.Http
+namespace Beltelio.Net.Http.Filters
 {
 	public interface IHttpFilter : IDisposable
 	{

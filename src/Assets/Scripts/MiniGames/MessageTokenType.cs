@@ -1,0 +1,14 @@
+namespace Solnelix.MiniGames
+{
+    /// <summary>
+    /// メッセージトークンの種類
+    /// </summary>
+    public enum MessageTokenType
+    {
+        Text,
+        Stamp,
+        Freeword,
+        Motion,
+        IMAGE,
+    }
+}

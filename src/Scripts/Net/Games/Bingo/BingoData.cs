@@ -1,0 +1,6 @@
+namespace Solnelix.MiniGames
+{
+	public class BingoData : GameData
+	{
+	}
+}
