@@ -96,7 +96,7 @@ namespace Game.Tests
 				site.GetEventDelegate("game start", new object[0])(handle);
 				site.GetEventDelegate("turn start", new object[0])(handle);
 			}
-			Assert.Equal("quiz 3;players;", handle.Calls);
+			Assert.Equal("players;quiz 3;", handle.Calls);
 			Assert.Throws<FormatException>(() => new Compilation("show players").Compile());
 		}
 	}
