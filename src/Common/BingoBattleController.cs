@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Fw.Systems.MobileLinkageNetwork;
-using Fw.Systems.MobileLinkageNetwork.Parameters;
-using Fw.Systems.MobileLinkageNetwork.Results;
 
 namespace Bingo
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Solnelix.Models;
 
 // ストーリーのページ
 public class StoryPage : MonoBehaviour {

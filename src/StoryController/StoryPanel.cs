@@ -1,4 +1,5 @@
 using UnityEngine;
+using Solnelix.Models;
 
 // ストーリーパネル
 public class StoryPanel : MonoBehaviour {

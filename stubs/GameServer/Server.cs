@@ -6,7 +6,7 @@
 //   GET /api/android/required_version.json        -> DATA/api/android/required_version.json
 //   GET /product/Android//api/host_data_1_0_6.json -> DATA/product/Android/api/host_data_1_0_6.json (the CDN's path)
 // In the file, "${host}" stands for this server's own address (e.g. http://127.0.0.1:5123), as the host-data
-// answer must name it. A route with no file is answered as the game's server answers an error: status 200 and the
+// answer must name it, and "${mln_port}" the port of its realtime (MLN) side (Realtime/). A route with no file is answered as the game's server answers an error: status 200 and the
 // JSON {"error_code":404,"error_message":"Not found: PATH"}, which the client hands to its error context.
 using System;
 using System.IO;
@@ -26,6 +26,7 @@ namespace GameServer
 		string dataDir;
 
 		public Uri Uri { get; private set; }
+		public Realtime.RealtimeServer Realtime { get; private set; }
 
 		public void Start(string dataDir)
 		{
@@ -45,6 +46,8 @@ namespace GameServer
 				break;
 			}
 
+			Realtime = new Realtime.RealtimeServer();
+			Realtime.Start(this.dataDir);
 			thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
 			thread.Start();
 		}
@@ -90,7 +93,7 @@ namespace GameServer
 				string json;
 				if (file != null && File.Exists(file))
 				{
-					json = File.ReadAllText(file).Replace("${host}", Uri.GetLeftPart(UriPartial.Authority));
+					json = File.ReadAllText(file).Replace("${host}", Uri.GetLeftPart(UriPartial.Authority)).Replace("${mln_port}", Realtime.Port.ToString());
 				}
 				else
 				{
@@ -117,6 +120,7 @@ namespace GameServer
 			listener = null;
 			if (l != null) { try { l.Stop(); } catch (ObjectDisposedException) { } l.Close(); }
 			if (thread != null) { thread.Join(2000); thread = null; }
+			if (Realtime != null) { Realtime.Stop(); Realtime = null; }
 		}
 
 		public void Dispose()

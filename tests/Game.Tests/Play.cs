@@ -11,7 +11,25 @@ namespace Game.Tests
 	{
 		protected Play()
 		{
+			if (Engine.SourceRoot == null) Engine.SourceRoot = RootOf();
 			Engine.Reset();
+		}
+
+		// the checkout's root from this file's place, for a build whose output lies outside it
+		static string RootOf([System.Runtime.CompilerServices.CallerFilePath] string file = null)
+		{
+			return System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(file), "..", ".."));
+		}
+
+		// the program's start (stubs/Player): game server stand-in, boot scene; a test may serve its own data folder
+		protected static void Boot(string dataDir = null)
+		{
+			Player.Boot.Start(dataDir);
+		}
+
+		protected static System.Type CurrentPage
+		{
+			get { return NavigationHelper.Instance != null ? NavigationHelper.Instance.CurrentSceneType : null; }
 		}
 
 		protected static void Run(float seconds)
@@ -27,6 +45,7 @@ namespace Game.Tests
 		public virtual void Dispose()
 		{
 			Engine.Reset();
+			if (Player.Boot.Server != null) Player.Boot.Server.Dispose();
 		}
 	}
 }

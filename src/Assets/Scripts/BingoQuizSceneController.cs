@@ -35,7 +35,7 @@ namespace Bingo
         /// </summary>
         protected override void Initialize()
         {
-            m_Define.Init(MiniGameType.BINGO, m_EventHandle.Retire);
+            m_Define.Init(MiniGameType.BINGO, m_EventHandle.Retire, null);
             base.Initialize();
             BingoRuleController.Init();
             m_BattleCtrl.Init();

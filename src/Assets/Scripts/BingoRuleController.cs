@@ -1,7 +1,6 @@
 using UnityEngine;
 using ZendeTra;
 using Holoville.HOTween.Core;
-using ZendeTra.Models;
 using Solnelix.MiniGames;
 
 namespace Bingo

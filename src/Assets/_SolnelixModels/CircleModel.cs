@@ -122,6 +122,8 @@ namespace Solnelix.Models
 		public enum eCircleStatusCode
 		{
 			SOLNELIX_CIRCLE_NG_STATUS_NO_ERROR			= 0,
+			SOLNELIX_CIRCLE_OK					= 0,
+			SOLNELIX_CIRCLE_OK_STATUS_SUCCESS	= 0,
 			SOLNELIX_CIRCLE_NG_STATUS_NOT_FOUND			= 1,
 			SOLNELIX_CIRCLE_NG_STATUS_DISSOLUTION			= 2,
 			SOLNELIX_CIRCLE_NG_STATUS_NOT_FOUND_MEMBER	= 3,
@@ -145,6 +147,11 @@ namespace Solnelix.Models
 			SOLNELIX_CIRCLE_INVITATION_NG_STATUS_NOT_FOUND	= 17,
 
 			SOLNELIX_CIRCLE_CHAT_NG_STATUS_LEFT_ALREADY	= 20,
+		}
+
+		public static class CircleLevelStatus
+		{
+			public const eCircleStatusCode OK = eCircleStatusCode.SOLNELIX_CIRCLE_OK;
 		}
 
 

@@ -3043,7 +3043,7 @@ internal static class SR
 
     public static string MyRoomLikeSendMsg(string a_RoomMasterName, int a_ItemAmount, int a_ItemType, int a_CanSendDayCount)
     {
-        return Format("TXT_MYROOM_LIKE_SEND_MSG", a_RoomMasterName, a_ItemAmount, ItemTypeData.GetItemData(a_ItemType).name, a_CanSendDayCount);
+        return Format("TXT_MYROOM_LIKE_SEND_MSG", a_RoomMasterName, a_ItemAmount, Models.ItemTypeData.GetItemData(a_ItemType).name, a_CanSendDayCount);
     }
 
     public static string MyRoomLikeReceiveTitle {
@@ -3052,7 +3052,7 @@ internal static class SR
 
     public static string MyRoomLikeReceiveMsg(int a_SendNum, int a_ItemAmount, int a_ItemType, int a_CanSendDayCount)
     {
-        return Format("TXT_MYROOM_LIKE_RECEIVE_MSG", a_SendNum, a_ItemAmount, ItemTypeData.GetItemData(a_ItemType).name, a_CanSendDayCount);
+        return Format("TXT_MYROOM_LIKE_RECEIVE_MSG", a_SendNum, a_ItemAmount, Models.ItemTypeData.GetItemData(a_ItemType).name, a_CanSendDayCount);
     }
 
     public static string MyRoomLikeReceiveMsgButItem(int a_SendNum)

@@ -640,6 +640,26 @@ public class AvatarController : MonoBehaviour
 		LoadAvatar(avatar.Face.Id, avatar.Haircut.Id, bodyId, footId, headId, vis_bottom, vis_head);
 	}
 
+	public void LoadAvatar(EquipmentSet set)
+	{
+		LoadAvatar(set.HeadEquipment, set.BodyEquipment, set.FootEquipment);
+	}
+
+	public void LoadAvatar(EquipmentSetNoSkill set)
+	{
+		LoadAvatar(set.HeadEquipment, set.BodyEquipment, set.FootEquipment);
+	}
+
+	// One of the player's own equipment sets, worn over the player's face and hair.
+	private void LoadAvatar(Equipment head, Equipment body, Equipment foot)
+	{
+		var avatar = ProfileModel.Instance.CurrentPlayer.Avatar;
+		EquipmentData bodyData = body != null ? body.Data : GameDb.From<EquipmentData>().Get(310000);
+		BottomVisibility vis_bottom = bodyData != null ? (BottomVisibility)bodyData.Bottoms : BottomVisibility.Visible;
+		LoadAvatar(avatar.Face.Id, avatar.Haircut.Id, body != null ? body.Data.Id : 310000, foot != null ? foot.Data.Id : 410000,
+			head != null ? head.Data.Id : 0, vis_bottom, head != null ? head.Data.HairVisibility : HairVisibility.Visible);
+	}
+
 	public void LoadAvatar(int face, int hair, int body, int foot, int head, BottomVisibility visBottom, HairVisibility visHead)
 	{
 		Release();

@@ -6,7 +6,6 @@ using Prime31;
 using Teldanor;
 using Beltelio;
 using Solnelix;
-using Solnelix.Views;
 using Solnelix.Models;
 using LitJson;
 

@@ -232,7 +232,7 @@ public class CommonScrollListPopupSceneController : PopupBase
 	private void CreateCouponLog(int no, object data)
 	{
 		var decodedData = data as Dictionary<string, object>;
-		var list = decodedData ["List"] as List<Solnelix.Models.CouponData>;
+		var list = decodedData ["List"] as List<CouponData>;
 
 		if (list == null) {
 			return;

@@ -48,6 +48,6 @@ public class MyRoomNiceHistoryCellController : MonoBehaviour {
 			SoundManager.Instance.PlaySE( "Sound/SE/se_btn_tap" );
 		}
 
-		Solnelix.PopUp.CreateAvatarInforPopup((Solnelix.Models.BasicProfile)m_data);
+		PopUp.CreateAvatarInforPopup((Solnelix.Models.BasicProfile)m_data);
 	}
 }

@@ -909,7 +909,7 @@ public class MagicalFireSceneController : MiniGameMultiSceneBase
 
 			var comment = m_RecvData.LastAnswerComment;
 
-			m_AnswerDisplay.Show(comment);
+			m_AnswerDisplay.Show(comment, null);
 
 			var index = comment.IndexOf(" ");
 

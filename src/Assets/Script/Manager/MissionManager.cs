@@ -63,7 +63,8 @@ public sealed class MissionLevelData
 	{
 		Battle,
 		Cooperation,
-		Soloist
+		Soloist,
+		DAMAGE
 	}
 
 	public int MiniGameID { get; private set; }

@@ -51,17 +51,17 @@ public class AnnounceCell : MonoBehaviour
 		{
 			case 3:
 				// トップス
-				m_Equipment.SetItem(GameDb.From<EquipmentData>().Get(id), ZendeTra.CAItemType.Top);
+				m_Equipment.SetItem(GameDb.From<EquipmentData>().Get(id), CAItemType.Top);
 				break;
 
 			case 4:
 				// ボトムス
-				m_Equipment.SetItem(GameDb.From<EquipmentData>().Get(id), ZendeTra.CAItemType.Bottom);
+				m_Equipment.SetItem(GameDb.From<EquipmentData>().Get(id), CAItemType.Bottom);
 				break;
 
 			case 2:
 				// 髪形
-				m_Equipment.SetItem(GameDb.From<EquipmentData>().Get(id), ZendeTra.CAItemType.Hair);
+				m_Equipment.SetItem(GameDb.From<EquipmentData>().Get(id), CAItemType.Hair);
 				break;
 		}
 	}

@@ -74,7 +74,7 @@ public class CouponBannerController : BannerController
 		else
 		{
 			m_Navi = GlobalUIController.Instance.ToNextScene(coupon.transfer, coupon.banner_url);
-			if (m_Navi == default(NavigatorResult))
+			if (m_Navi == default(GlobalUIController.NaviResult))
 			{
 				m_stop = false;
 			}

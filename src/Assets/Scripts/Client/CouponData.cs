@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Yuil;
 using Solnelix.Models;
 
 /// <summary>
@@ -12,6 +11,7 @@ public class CouponData
     {
         Display = 0,
         Acquire = 1,
+        Get = Display, Lineup = Display, Coupon = Display, Campaign = Display,   // 新しい呼び出し側の名前：ラインナップ
     }
 
 	public enum CouponState

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Beltelio.Data;
-using PlaceholderkDefine;
 using ZendeTra;
 using Solnelix.Models;
 

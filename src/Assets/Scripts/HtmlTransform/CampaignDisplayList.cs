@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ZendeTra;
 using Beltelio;
-using PlaceholderkDefine;
 
 /// <summary>
 /// 参加可能なキャンペーン一覧

@@ -28,7 +28,7 @@ namespace Solnelix.Models
 		public int HighScore { get; private set; }
 
 		[JsonProperty("monthly_score")]
-		public int MonthlyScore { get; private set; }
+		public int MonthlyTotalScore { get; private set; }
 
 		public int CurrentExperience
 		{
@@ -51,7 +51,7 @@ namespace Solnelix.Models
 			_totalExperience = replacement._totalExperience;
 			MasteryLevel = replacement.MasteryLevel;
 			HighScore = replacement.HighScore;
-			MonthlyScore = replacement.MonthlyScore;
+			MonthlyTotalScore = replacement.MonthlyTotalScore;
 		}
 	}
 }

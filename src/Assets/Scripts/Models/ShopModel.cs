@@ -640,6 +640,7 @@ namespace Solnelix.Models
         public enum eSetItemStatus
         {
             SOLNELIX_SHOP_SETITEM_NG_STATUS_NO_ERROR      = 0x00,  // OK 正常処理
+            SOLNELIX_SHOP_SETITEM_NG_NONE                 = 0x00,
             SOLNELIX_SHOP_SETITEM_NG_STATUS_LIMIT_A_DAY   = 0x01,  // NG 1日制限
             SOLNELIX_SHOP_SETITEM_NG_STATUS_LIMIT_A_TOTAL = 0x02,  // NG 永続制限
         };

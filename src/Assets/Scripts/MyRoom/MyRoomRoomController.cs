@@ -549,7 +549,7 @@ public class MyRoomSceneMoveData
 	public System.Type m_ReturnScene;
 	public object m_Obj;
 
-	public MyRoomSceneMoveData(PlayerInfoSlim a_PlayerInfoSlim ,System.Type a_ReturnScene ,object a_Obj)
+	public MyRoomSceneMoveData(PlayerInfoSlim a_PlayerInfoSlim ,System.Type a_ReturnScene = null ,object a_Obj = null)
 	{
 		m_PlayerImfoSlim = a_PlayerInfoSlim;
 		m_ReturnScene = a_ReturnScene;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Beltelio;
-using MLNPluginDemo.MLNClient;
 using Solnelix.MiniGames;
 using Solnelix.Models;
 using Solnelix.Net.Services;

@@ -1,4 +1,3 @@
-using Fw.Commons;
 using Fw.Systems.Util;
 using UnityEngine;
 

@@ -3,8 +3,6 @@ using Fw.Systems.Util;
 using System.Collections.Generic;
 using System;
 using Beltelio.UI;
-using Beltelio.UI.Components;
-using Fw.Commons;
 using Solnelix.Models;
 
 public class MyRoomSceneController : ZendeTra.TorlaNorPage

@@ -30,6 +30,12 @@ namespace ZendeTra
 					return typeof(DaifugoSceneController);
 				case MiniGameType.BINGO:
 					return typeof(Bingo.BingoQuizSceneController);
+				case MiniGameType.TruckRunner:
+					return typeof(TruckQuizController);
+				case MiniGameType.PACMAN:
+					return typeof(PacmanController);
+				case MiniGameType.YOKAI:
+					return typeof(YokaiSweeperController);
 				default:
 					return null;
 			}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Solnelix.Models;
 
 public class TipsController : MonoBehaviour
 {

@@ -9,6 +9,16 @@ public class CatalogueComp : MonoBehaviour
 	{
 		TUTORIAL_NONE,
 		TUTORIAL_RUNNING,
+		NO_TUTORIAL = TUTORIAL_NONE,	// 新しい呼び出し側の名前：チュートリアル終了
+		SUCCEEDED = TUTORIAL_NONE,
+	}
+	
+	/// <summary>
+	/// 図鑑クエストの段階（初心者クエスト中 = チュートリアル中）
+	/// </summary>
+	public static class CatalogueQuestLevel
+	{
+		public const Level beginner = Level.TUTORIAL_RUNNING;
 	}
 	
 	private int m_Phase;

@@ -8,7 +8,7 @@ using Solnelix.Models;
 using Solnelix.Net;
 using ZendeTra;
 using Solnelix.Net.Services;
-using YP.Util.Log;
+using UnityEngine;
 
 
 /// <summary>

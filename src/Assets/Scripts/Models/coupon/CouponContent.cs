@@ -8,6 +8,12 @@ namespace Solnelix.Models {
 	public class CouponContentLineup : CouponContentBase {
 		[JsonProperty("have")]
 		public int have;
+
+		[JsonProperty("start_at")]
+		public long start_at;
+
+		[JsonProperty("end_at")]
+		public long end_at;
 	}
 	
 	[JsonObject(MemberSerialization.OptIn)]
@@ -112,6 +118,7 @@ namespace Solnelix.Models {
 	[JsonObject(MemberSerialization.OptIn)]
 	public class CouponResult {
 		public enum ERROR {	
+			NONE,
 			coupon3010,
 			coupon3011,
 			coupon3013,
@@ -127,6 +134,7 @@ namespace Solnelix.Models {
 			coupon3012,
 			coupon1001,
 			unknown,
+			TOKEN,
 		}
 		
 		[JsonProperty("status")]

@@ -20,5 +20,8 @@ namespace Solnelix.Models
 
 		[JsonProperty("assetbundle_name")]
 		public string AssetBundleName { get; private set; }
+
+		[JsonProperty("is_cleared")]
+		public bool IsCleared { get; private set; }
 	}
 }

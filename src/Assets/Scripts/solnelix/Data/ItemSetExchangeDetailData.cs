@@ -14,7 +14,7 @@ namespace Solnelix.Models
 		public int Id { get; private set; }
 
 		[JsonProperty("set_item_id")]
-		public int SetItemId { get; private set; }
+		public int CommodityId { get; private set; }
 
 		[JsonProperty("item_type")]
 		public GameItemType ItemType { get; private set; }
@@ -24,5 +24,8 @@ namespace Solnelix.Models
 
 		[JsonProperty("amount")]
 		public int Amount { get; private set; }
+
+		[JsonProperty("detail")]
+		public string Detail { get; private set; }
 	}
 }

@@ -13,6 +13,11 @@ namespace Solnelix.Models
 		[JsonProperty("id")]
 		public int Id { get; private set; }
 
+		public int CommodityId
+		{
+			get { return Id; }
+		}
+
 		[JsonProperty("name")]
 		public string Name { get; private set; }
 
@@ -35,7 +40,7 @@ namespace Solnelix.Models
 		public int Sort { get; private set; }
 
 		[JsonProperty("start_at")]
-		public long StartAt { get; private set; }
+		public long start_at { get; private set; }
 
 		[JsonProperty("end_at")]
 		public long end_at { get; private set; }

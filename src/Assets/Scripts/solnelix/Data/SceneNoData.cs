@@ -19,7 +19,7 @@ namespace Solnelix.Models
 		public int scene_no { get; private set; }
 
 		[JsonProperty("transfer")]
-		public int transfer { get; private set; }
+		public string transfer { get; private set; }
 
 		public static List<SceneNoData> GetSceneNoData(int sceneNo)
 		{

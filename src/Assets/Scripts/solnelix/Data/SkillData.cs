@@ -32,7 +32,7 @@ namespace Solnelix.Models
 		public int SoundEffectId { get; set; }
 
 		[JsonProperty("para")]
-		public float Parameter { get; set; }
+		public int Parameter { get; set; }
 
 		[JsonProperty("mini_game_id")]
 		public MiniGameType UsableMiniGame { get; set; }

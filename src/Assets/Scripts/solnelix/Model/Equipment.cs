@@ -64,6 +64,21 @@ namespace Solnelix.Models
 			get { return IsMaxLevel ? 0 : Data.GetRequiredTotalExpOfLevel(Level + 1) - Data.GetRequiredTotalExpOfLevel(Level); }
 		}
 
+		public float CurrentLevelMaxExperience
+		{
+			get { return NextLevelExperience; }
+		}
+
+		public float ExperienceProgress
+		{
+			get { return NextLevelExperience == 0 ? 1f : (float)CurrentExperience / NextLevelExperience; }
+		}
+
+		public int SkillMaxUseInAGame
+		{
+			get { return Data.SkillData.MaxUseInAGame; }
+		}
+
 		public bool IsEquiped
 		{
 			get

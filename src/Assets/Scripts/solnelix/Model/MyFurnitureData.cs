@@ -40,14 +40,19 @@ namespace Solnelix.Models
 		[JsonProperty("special_parent_placed_id")]
 		public int Special_Parent_Placed_Id { get; set; }
 
+		private FurnitureData _data;
+		private FurniturePanelType? _panelType;
+
 		public FurnitureData Data
 		{
-			get { return GameDb.From<FurnitureData>().Get(Furniture_Id); }
+			get { return _data ?? GameDb.From<FurnitureData>().Get(Furniture_Id); }
+			set { _data = value; }
 		}
 
 		public FurniturePanelType Panel_Type
 		{
-			get { return Data == null ? FurniturePanelType.FLOOR_FURNITURE : (FurniturePanelType)Data.Panel_Type; }
+			get { return _panelType ?? (Data == null ? FurniturePanelType.FLOOR_FURNITURE : (FurniturePanelType)Data.Panel_Type); }
+			set { _panelType = value; }
 		}
 
 		/// <summary>

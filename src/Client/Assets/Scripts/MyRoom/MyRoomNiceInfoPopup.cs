@@ -143,7 +143,7 @@ public class MyRoomNiceInfoPopup : MonoBehaviour
         {
             SoundManager.Instance.PlaySE("Sound/SE/se_btn_tap", 1f);
         }
-        PopUp.CreateMyRoomNicePopup(this.m_NiceHistory);
+        PopUp.CreateMyRoomNicePopup(this.m_NiceHistory, null);
         this.m_Scene.m_BottonFlg = true;
     }
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Solnelix.Models;
 using Teldanor;
-using PartyBase.CommonData;
 
 
 public class CatalogQuestList : MonoBehaviour

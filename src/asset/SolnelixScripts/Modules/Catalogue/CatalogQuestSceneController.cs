@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections;
 using Beltelio;
 using Teldanor;
-using PartyBase.CommonData;
 using Solnelix.Models;
 
 
@@ -272,7 +271,7 @@ public class CatalogQuestSceneController : ZendeTra.TorlaNorPage
 			return;
 		}
 
- 		if (GlobalUIController.Instance.ToNextScene(scene) == GlobalUIController.NaviResult.SCENE) {
+ 		if (GlobalUIController.Instance.ToNextScene(scene, String.Empty) == GlobalUIController.NaviResult.SCENE) {
 			m_End = true;
 			IsBackEnable = false;
 		}

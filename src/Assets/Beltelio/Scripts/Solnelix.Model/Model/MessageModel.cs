@@ -13,9 +13,10 @@ namespace Solnelix.Models
 	{
 		public enum TYPE
 		{
-			PRIVATE = 0,
-			CIRCLE,
-			GROUP,
+			ROOM = 0,
+			PRIVATE = 1,
+			GROUP = 2,
+			CIRCLE = 3,
 		}
 
 		public enum PLACE
@@ -64,6 +65,39 @@ namespace Solnelix.Models
 		private Operation<JsonResponse<LobbyRoomResult>> ApiLobbyRoom()
 		{
 			return CallApi().DeserializeAs<LobbyRoomResult>();
+		}
+
+		[UseApi("GET", "/api/message/list")]
+		private Operation<JsonResponse<PollingMessageData[]>> ApiMessages(TYPE type, int targetId)
+		{
+			var query = new HttpQueryString();
+			query["type"] = ((int)type).ToString();
+			query["target_id"] = targetId.ToString();
+			return CallApi(query).DeserializeAs<PollingMessageData[]>();
+		}
+
+		[UseApi("POST", "/api/message/send")]
+		private Operation<JsonResponse<PollingMessageData>> ApiSend(TYPE type, int targetId, int messageType, string body)
+		{
+			var content = new HttpFormUrlEncodedContent();
+			content.Data["type"] = ((int)type).ToString();
+			content.Data["target_id"] = targetId.ToString();
+			content.Data["message_type"] = messageType.ToString();
+			content.Data["message_body"] = body;
+			return CallApi(content).DeserializeAs<PollingMessageData>();
+		}
+
+		/// <summary>
+		/// The messages written to a friend (PRIVATE, target = the friend's id) or a circle (CIRCLE, target = its id).
+		/// </summary>
+		public Operation<IList<PollingMessageData>> GetMessages(TYPE type, int target)
+		{
+			return ApiMessages(type, target).Select(result => (IList<PollingMessageData>)(result ?? new PollingMessageData[0]));
+		}
+
+		public Operation<PollingMessageData> PostMessage(TYPE type, int target, int messageType, string body)
+		{
+			return ApiSend(type, target, messageType, body).Select(result => result);
 		}
 
 		public Operation<IList<OthersSummaryProfile>> GetFriendsAsync()

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Solnelix;
+using Models = Solnelix.Models;
+using Solnelix.Models;
 
 public class CouponPopups {
 	public enum ButtonType {

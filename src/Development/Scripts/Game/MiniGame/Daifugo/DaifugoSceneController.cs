@@ -1,6 +1,5 @@
 using Deifugo;
 using Beltelio.Data;
-using MiniGameMultiResoureces;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

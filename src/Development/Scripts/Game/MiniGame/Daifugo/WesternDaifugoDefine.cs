@@ -9,7 +9,6 @@ using Solnelix;
 using Solnelix.MiniGames;
 using Solnelix.Models;
 using Deifugo;
-using Common;
 using Beltelio.Data;
 
 public class WesternDaifugoDefine : MiniGameMultiDefine
@@ -154,7 +153,7 @@ public class WesternDaifugoDefine : MiniGameMultiDefine
         m_MinigameHUD.RefreshCoinAndBox();
     }
 
-    public void Update_PlayerHp(int a_GlobalId, int a_HP, bool a_isRecoveryEffect)
+    public void Update_PlayerHp(int a_GlobalId, int a_HP, bool a_isRecoveryEffect = false)
     {
         m_PlayerStatus[a_GlobalId].m_HPGauge.UpdateHp(a_HP, a_isRecoveryEffect);
     }

@@ -127,7 +127,7 @@ public class MyRoomFixingFurnitureCreater : MonoBehaviour
            || this.transform.localPosition.y < -1100 + l_HeightPos )
         {
             //--- 置けない場所だったら
-            this.m_State = OnFurnitureState.MOVE_OKAREA;
+            this.m_State = OnFurnitureState.MOVE_BUTAREA;
         }
         else
         {

@@ -8,5 +8,8 @@ namespace Solnelix.Models
 	{
 		[JsonProperty("lineup")]
 		public List<CampaignLineupContent> lineup;
+
+		[JsonProperty("twitter_flg")]
+		public int twitterFlg;
 	}
 }

@@ -8,5 +8,11 @@ namespace Solnelix.Models
 	{
 		[JsonProperty("win")]
 		public List<CamaignResultContents> win;
+
+		[JsonProperty("lose")]
+		public List<CampaignLineupContent> lose = new List<CampaignLineupContent>();
+
+		[JsonProperty("not_show_finish")]
+		public List<CampaignLineupContent> notShowFinish = new List<CampaignLineupContent>();
 	}
 }

@@ -66,14 +66,14 @@ public class MyRoomBrowseModeUIController : MonoBehaviour {
 
 		if(m_MakeoverButton.isEnabled)
 		{
-			if((m_Scene.m_Chara.m_Mode != MYROOM_ACTION.IDLE)&&(m_Scene.m_Chara.m_Mode != MYROOM_ACTION.ACTION))
+			if((m_Scene.m_Chara.m_Mode != MYROOM_ACTION.WAIT)&&(m_Scene.m_Chara.m_Mode != MYROOM_ACTION.ACTION))
 			{
 				m_MakeoverButton.isEnabled = false;
 			}
 		}
 		else
 		{
-			if((m_Scene.m_Chara.m_Mode == MYROOM_ACTION.IDLE)||(m_Scene.m_Chara.m_Mode == MYROOM_ACTION.ACTION))
+			if((m_Scene.m_Chara.m_Mode == MYROOM_ACTION.WAIT)||(m_Scene.m_Chara.m_Mode == MYROOM_ACTION.ACTION))
 			{
 				m_MakeoverButton.isEnabled = true;
 			}

@@ -129,7 +129,7 @@ public class MyRoomSubCateGory : MonoBehaviour
 
         for (int i = 0; i < m_Toggle.Count; i++)
         {
-            if (m_Toggle == null)
+            if (m_Toggle[i] == null)
             {
                 continue;
             }

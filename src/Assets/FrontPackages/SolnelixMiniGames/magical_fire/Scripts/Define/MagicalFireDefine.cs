@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Solnelix.Models;
-using Solnelix.Utils;
-using MPP;
 using Solnelix.MiniGames;
 
 public class MagicalFireDefine : MiniGameMultiDefine {

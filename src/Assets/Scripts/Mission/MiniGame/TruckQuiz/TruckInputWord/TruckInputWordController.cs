@@ -133,7 +133,7 @@ public class TruckInputWordController : TruckBaseChoiceController
         }
     }
 
-    public void FinishAnswer()
+    public override void FinishAnswer()
     {
         for (int i = 0; i < m_Items.Count; i++)
         {

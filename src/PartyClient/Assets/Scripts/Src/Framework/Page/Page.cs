@@ -17,6 +17,8 @@ namespace ZendeTra
 
 			ServiceLocator.Current.Register<SmartBeat.SmartBeatBehaviour>(createImmediately: true);
 			GPG.Initialize();
+			Beltelio.GameServices.AddServiceHub(new Solnelix.Net.Services.SolnelixServiceHub());
+			Beltelio.GameServices.Register();
 			
 			Beltelio.ErrorContext.SetErrorContext(new SolnelixErrorContext());
 			System.Threading.SynchronizationContext.SetSynchronizationContext(

@@ -1,4 +1,4 @@
-// Namespaces that the models import but whose types were never part of this client: declared empty.
+// Namespaces that the game imports but whose types were never part of this client: declared empty.
 namespace Solnelix.Api.Model { }
 namespace Solnelix.Api.Client { }
 namespace Solnelix.RedDot { }
@@ -9,3 +9,9 @@ namespace Beltelio.Gui.HttpRequest { }
 namespace Beltelio.Modules.HttpResponseHandling { }
 namespace Beltelio.Operations.UnityWWW { }
 namespace Beltelio.Operations.Utilities { }
+namespace Solnelix.Consts { }
+namespace Solnelix.UI { }
+namespace Beltelio.ServiceCore { }
+namespace UI { }
+namespace MyJsonData { }
+namespace MLN { }

@@ -169,9 +169,9 @@ public class GetItemPopupController : PopupBase
 					itemName = SetRewardName(reward.ItemType);
 					if (reward.ItemType == GameItemType.Equipment)
 					{
-						EquipmentData data = reward.GetItemData<EquipmentData>();
-						m_EquipmentIconController.Set(data);
-						itemName = data.Name;
+						EquipmentData equipment = reward.GetItemData<EquipmentData>();
+						m_EquipmentIconController.Set(equipment);
+						itemName = equipment.Name;
 					}
 					else if(reward.ItemType == GameItemType.FriendPoint)
 					{

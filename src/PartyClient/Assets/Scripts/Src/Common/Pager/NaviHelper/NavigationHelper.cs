@@ -85,7 +85,7 @@ public class NavigationHelper
 	/// <summary>
 	/// 別画面へ遷移
 	/// </summary>
-	public void Navigate(Type type, object param, Action callback = null, float fadingTime = 0.5f, bool clearHistory = true)
+	public void Navigate(Type type, object param = null, Action callback = null, float fadingTime = 0.5f, bool clearHistory = true)
 	{
 		if (type.Equals(typeof(MissionSceneController)))
 		{

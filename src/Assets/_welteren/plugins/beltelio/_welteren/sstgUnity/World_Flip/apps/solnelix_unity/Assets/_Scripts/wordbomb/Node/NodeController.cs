@@ -148,7 +148,7 @@ public class NodeController : MonoBehaviour
 
     private void OnDragOver()
     {
-        if (FieldManager.Instance.Status == FieldStatus.Play || FieldManager.Instance.Status == FieldStatus.Selecting)
+        if (FieldManager.Instance.Status == FieldStatus.Normal || FieldManager.Instance.Status == FieldStatus.Selecting)
         {
             FieldManager.Instance.AddSelectNode(this);
         }

@@ -1,0 +1,12 @@
+/// <summary>
+/// トラックランナーの受信アクションの種類
+/// </summary>
+public enum TruckQuizActionType
+{
+	SelectType,
+	AnswerPhase,
+	SelectAnswer,
+	ShowResult,
+	UseSkill,
+	GameOver,
+}

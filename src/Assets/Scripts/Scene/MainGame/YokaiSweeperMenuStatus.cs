@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class YokaiSweeperMenuStatus : MonoBehaviour
+{
+    [SerializeField] private NumberDisplayController m_ScoreNum;
+
+    public void InitScore()
+    {
+        this.m_ScoreNum.Preload(6);
+        this.m_ScoreNum.StaticSet(0);
+    }
+
+    public void SetScore(int score)
+    {
+        if (score == 0)
+            this.m_ScoreNum.StaticSet(score);
+        else
+            this.m_ScoreNum.IncrementalSet(score, 0.5f);
+    }
+}
