@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UISprite : UIWidget
 {
-	UIAtlas mAtlas;
+	[SerializeField] UIAtlas mAtlas;
 	[SerializeField] string mSpriteName = "";
 	[SerializeField] float mFillAmount = 1f;
 

@@ -1,12 +1,10 @@
 // Stand-in for UnityEngine.Animation and AnimationState (Unity engine): legacy animation whose clips are blank, so a played state ends after its length (0).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
+	public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum PlayMode { StopSameLayer = 0 }
 
 	public sealed class AnimationState
 	{
@@ -36,14 +34,12 @@ namespace UnityEngine
 		}
 	}
 
-	public class Animation : Behaviour, IEnumerable
+	public class Animation : Behaviour
 	{
 		readonly List<AnimationState> states = new List<AnimationState>();
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
-		public bool animatePhysics { get; set; }
-		public AnimationCullingType cullingType { get; set; }
 
 		public AnimationState this[string name] { get { return State(name); } }
 
@@ -55,9 +51,6 @@ namespace UnityEngine
 			states.Add(st);
 			return st;
 		}
-		public void AddClip(AnimationClip c, string newName) { var s = State(newName); s.clip = c; }
-		public AnimationClip GetClip(string name) { foreach (var s in states) if (s.name == name) return s.clip; return null; }
-		public int GetClipCount() { return states.Count; }
 
 		public bool Play() { return Play(PlayMode.StopSameLayer); }
 		public bool Play(PlayMode mode) { return clip != null ? Play(clip.name, mode) : false; }
@@ -72,15 +65,10 @@ namespace UnityEngine
 		}
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-		public AnimationState PlayQueued(string animation) { Play(animation); return State(animation); }
 		public void Stop() { foreach (var s in states) { s.playing = false; s.enabled = false; s.time = 0f; } }
 		public void Stop(string name) { var s = State(name); if (s != null) { s.playing = false; s.enabled = false; s.time = 0f; } }
-		public void Rewind() { foreach (var s in states) s.time = 0f; }
-		public void Rewind(string name) { var s = State(name); if (s != null) s.time = 0f; }
 		public void Sample() { }
 		public bool IsPlaying(string name) { foreach (var s in states) if (s.name == name) return s.IsPlaying(wrapMode); return false; }
 		public bool isPlaying { get { foreach (var s in states) if (s.IsPlaying(wrapMode)) return true; return false; } }
-		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 	}
 }

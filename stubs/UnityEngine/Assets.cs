@@ -1,16 +1,10 @@
-// Stand-in for Unity's asset classes (Unity engine): Sprite, Material, Shader, AudioClip, TextAsset, Font, Mesh, AnimationClip, RuntimeAnimatorController as blank art that keeps its state.
+// Stand-in for Unity's asset classes (Unity engine): Sprite, Shader, Material, AudioClip, TextAsset, AnimationClip as blank art that keeps its state.
 using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
 {
-	public class Sprite : Object
-	{
-		public Texture2D texture { get; internal set; }
-		public Rect rect { get; internal set; }
-		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0f)); } }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
-	}
+	public class Sprite : Object { }
 
 	public class Shader : Object
 	{
@@ -22,25 +16,20 @@ namespace UnityEngine
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 		internal Material() { }
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; foreach (var kv in source.props) props[kv.Key] = kv.Value; name = source.name; }
 		public Shader shader { get; set; }
-		public int renderQueue { get; set; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public void SetColor(string p, Color c) { props[p] = c; }
 		public Color GetColor(string p) { object v; return props.TryGetValue(p, out v) && v is Color ? (Color)v : Color.white; }
 		public void SetFloat(string p, float f) { props[p] = f; }
-		public float GetFloat(string p) { object v; return props.TryGetValue(p, out v) && v is float ? (float)v : 0f; }
 		public void SetTexture(string p, Texture t) { props[p] = t; }
 		public Texture GetTexture(string p) { object v; return props.TryGetValue(p, out v) ? v as Texture : null; }
-		public bool HasProperty(string p) { return props.ContainsKey(p); }
 	}
 
 	public class AudioClip : Object
 	{
 		public int samples { get; internal set; }
 		public int frequency { get; internal set; } = 44100;
-		public int channels { get; internal set; } = 2;
 		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 	}
 
@@ -62,15 +51,8 @@ namespace UnityEngine
 		public override string ToString() { return text; }
 	}
 
-	public class Font : Object { }
-
-	public class Mesh : Object { }
-
 	public class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public WrapMode wrapMode { get; set; }
 	}
-
-	public class RuntimeAnimatorController : Object { }
 }

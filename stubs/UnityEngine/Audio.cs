@@ -9,13 +9,9 @@ namespace UnityEngine
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
-		public int priority { get; set; } = 128;
 		public float time { get; set; }
 		public bool isPlaying { get { return playing && !paused; } }
 		public void Play() { playing = true; paused = false; time = 0f; }
-		public void Play(ulong delay) { Play(); }
-		public void PlayDelayed(float delay) { Play(); }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public void Stop() { playing = false; paused = false; }
@@ -23,9 +19,5 @@ namespace UnityEngine
 		public void UnPause() { paused = false; }
 	}
 
-	public class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
-	}
+	public class AudioListener : Behaviour { }
 }

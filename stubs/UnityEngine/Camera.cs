@@ -4,15 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	public struct Ray
 	{
 		Vector3 o, d;
 		public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
 		public Vector3 origin { get { return o; } set { o = value; } }
 		public Vector3 direction { get { return d; } set { d = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return o + d * distance; }
 		public override string ToString() { return "Origin: " + o + ", Dir: " + d; }
 	}
 
@@ -23,20 +20,14 @@ namespace UnityEngine
 		public float orthographicSize { get; set; } = 5f;
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public int cullingMask { get; set; } = -1;
-		public int eventMask { get; set; } = -1;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public RenderTexture targetTexture { get; set; }
-		public bool useOcclusionCulling { get; set; } = true;
 
 		public static Camera main
 		{
 			get { foreach (var c in allCameras) if (c.CompareTag("MainCamera")) return c; return null; }
 		}
-		public static Camera current { get { return null; } }
 		public static Camera[] allCameras
 		{
 			get
@@ -46,7 +37,6 @@ namespace UnityEngine
 				return l.ToArray();
 			}
 		}
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		public Rect pixelRect
 		{
@@ -56,8 +46,6 @@ namespace UnityEngine
 				return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
 			}
 		}
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect { get { Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
 
 		public void Render() { }

@@ -54,7 +54,7 @@ namespace UnityStandIn
 			roots.Clear(); live.Clear(); destroyQueue.Clear(); keep.Clear();
 			Scheduler.Clear(); WWW.Clear();
 			Time.Reset(); fixedAcc = 0; QuitRequested = false;
-			PlayerPrefs.DeleteAll();
+			PlayerPrefs.DeleteAll(); UnityEngine.Random.InitState(0);
 			Resources.ClearCache();
 		}
 

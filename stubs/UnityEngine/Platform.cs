@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.RuntimePlatform and SystemLanguage (Unity engine): the platform and language enums (members in use).
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
 	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Unknown = 42 }
 }

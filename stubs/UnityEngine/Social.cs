@@ -3,13 +3,7 @@ using System;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
-	{
-		string userName { get; }
-		string id { get; }
-	}
-
-	public interface ILocalUser : IUserProfile
+	public interface ILocalUser
 	{
 		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
@@ -18,7 +12,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface IAchievementDescription
 	{
 		string id { get; }
-		string title { get; }
 	}
 
 	public interface ISocialPlatform
@@ -33,8 +26,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		sealed class User : ILocalUser
 		{
-			public string userName { get { return ""; } }
-			public string id { get { return ""; } }
 			public bool authenticated { get { return false; } }
 			public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
 		}

@@ -5,10 +5,7 @@ namespace UnityEngine
 	{
 		public static string deviceUniqueIdentifier { get { return "0123456789abcdef0123456789abcdef01234567"; } }
 		public static string deviceModel { get { return "StandIn Phone"; } }
-		public static string deviceName { get { return "StandIn"; } }
 		public static string operatingSystem { get { return "StandIn OS 1.0"; } }
 		public static int processorCount { get { return 2; } }
-		public static int systemMemorySize { get { return 2048; } }
-		public static int graphicsMemorySize { get { return 512; } }
 	}
 }

@@ -3,18 +3,13 @@ using System;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+	public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 
 	public class Texture : Object
 	{
 		protected int w, h;
 		public virtual int width { get { return w; } set { w = value; } }
 		public virtual int height { get { return h; } set { h = value; } }
-		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; }
 	}
 
 	public class Texture2D : Texture
@@ -64,8 +59,6 @@ namespace UnityEngine
 				for (int i = 0; i < (int)source.width; i++) SetPixel(destX + i, destY + j, Color.clear);
 		}
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
 		void CheckBlock(int x, int y, int bw, int bh, Color[] colors)
 		{
@@ -80,9 +73,6 @@ namespace UnityEngine
 		public int depth { get; set; }
 		internal RenderTexture() { }
 		public RenderTexture(int width, int height, int depth) { w = width; h = height; this.depth = depth; }
-		public bool IsCreated() { return created; }
-		bool created;
-		public bool Create() { created = true; return true; }
-		public void Release() { created = false; }
+		public bool Create() { return true; }
 	}
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using Beltelio;
 using Beltelio.Data;
+using Beltelio.Practices.ServiceLocation;
+using Beltelio.UI;
 using Beltelio.SemanticEvent;
 using Beltelio.SemanticEvent.Runtime;
 using UnityEngine;
@@ -98,6 +100,175 @@ namespace Game.Tests
 			}
 			Assert.Equal("players;quiz 3;", handle.Calls);
 			Assert.Throws<FormatException>(() => new Compilation("show players").Compile());
+		}
+
+		static void AtTitle()
+		{
+			Boot();
+			Until(() => CurrentPage == typeof(ZendeTra.TitleSceneController), 10f);
+		}
+
+		static void Go(Type page, object param, bool clearHistory = true)
+		{
+			NavigationHelper.Instance.Navigate(page, param, null, 0.5f, clearHistory);
+			Until(() => CurrentPage == page && !NavigationHelper.Instance.IsNavigating, 5f);
+			Run(0.1f);
+		}
+
+		static T Part<T>(Component owner, string field) where T : Component
+		{
+			return owner.transform.Find(field).GetComponent<T>();
+		}
+
+		static Frame Frame
+		{
+			get { return ((NavigationWindow)App.Current.MainWindow).Frame; }
+		}
+
+		[Fact]
+		public void NavigatesWithAParameterGoesBackAndClearsHistory()
+		{
+			AtTitle();
+			Go(typeof(MaintenanceSceneController), true, clearHistory: false);
+			var page = UnityEngine.Object.FindObjectOfType<MaintenanceSceneController>();
+			Assert.Contains("～", Part<UILabel>(page, "m_Span").text);
+			Assert.True(Frame.CanGoBack);
+
+			Assert.True(NavigationHelper.Instance.GoBack(0.5f));
+			Until(() => !NavigationHelper.Instance.IsNavigating, 5f);
+			Assert.Equal(typeof(ZendeTra.TitleSceneController), CurrentPage);
+			Assert.True(page == null);
+
+			Go(typeof(MaintenanceSceneController), false);
+			page = UnityEngine.Object.FindObjectOfType<MaintenanceSceneController>();
+			Assert.Equal("", Part<UILabel>(page, "m_Span").text);
+			Assert.False(Frame.CanGoBack);
+		}
+
+		[Fact]
+		public void ACachedPageIsReusedAndADisabledOneRebuilt()
+		{
+			AtTitle();
+			Go(typeof(MaintenanceSceneController), true);
+			var cached = UnityEngine.Object.FindObjectOfType<MaintenanceSceneController>();
+			typeof(Page).GetField("_navigationCacheMode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.SetValue(cached, NavigationCacheMode.Enabled);
+			Go(typeof(ZendeTra.MaintenancePage), null);
+			var rebuilt = ZendeTra.MaintenancePage.Instance;
+			Assert.False(cached.gameObject.activeSelf);
+
+			Go(typeof(MaintenanceSceneController), false);
+			Assert.Same(cached, UnityEngine.Object.FindObjectOfType<MaintenanceSceneController>());
+			Assert.True(rebuilt == null);
+			Go(typeof(ZendeTra.MaintenancePage), null);
+			Assert.NotSame(rebuilt, ZendeTra.MaintenancePage.Instance);
+			Assert.True(ZendeTra.MaintenancePage.Instance.isActiveAndEnabled);
+		}
+
+		[Fact]
+		public void APopupOpensAsASinglePageWindowAndItsAnswerReachesTheCaller()
+		{
+			AtTitle();
+			string answer = null;
+			PopUp.CreateCommonPopup("Quit?", "Really quit?", () => answer = "yes", () => answer = "no");
+			Until(() => PopUp.GetPopupList().Count == 1, 2f);
+			var popup = (CommonPopupController)PopUp.GetPopupList()[0];
+			var window = Beltelio.UI.Window.GetWindow(popup);
+			Assert.True(window.IsPopup);
+			Assert.Equal("Really quit?", Part<UILabel>(popup, "m_Content").text);
+			Assert.Equal("Quit?", Part<UILabel>(popup, "m_Title").text);
+
+			popup.OnYesTap();
+			Run(1f);
+			Assert.Equal("yes", answer);
+			Assert.Empty(PopUp.GetPopupList());
+			Assert.True(window == null);
+
+			PopUp.CreateCommonPopup("Quit?", "Really quit?", () => answer = "yes", () => answer = "no");
+			Until(() => PopUp.GetPopupList().Count == 1, 2f);
+			((CommonPopupController)PopUp.GetPopupList()[0]).OnNoTap();
+			Run(1f);
+			Assert.Equal("no", answer);
+			Assert.Empty(PopUp.GetPopupList());
+		}
+
+		[Fact]
+		public void SoundManagerPlaysAndStopsBgmAndSe()
+		{
+			Boot();
+			var bgm = Resources.Load<AudioClip>("Sound/BGM/jgl_title");
+			var se = Resources.Load<AudioClip>("Sound/SE/se_btn_tap");
+			var sound = SoundManager.Instance;
+			sound.PlayBGM(bgm);
+			sound.PlaySE(se);
+			Func<AudioSource> playingSe = () => Array.Find(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.clip == se && a.isPlaying);
+			Assert.Same(bgm, sound.Source.clip);
+			Assert.True(sound.Source.isPlaying);
+			Assert.NotNull(playingSe());
+
+			UserSettings.IsBGMOn = false;
+			Assert.False(sound.Source.isPlaying);
+			UserSettings.IsBGMOn = true;
+			Assert.True(sound.Source.isPlaying);
+
+			sound.StopSE();
+			Assert.Null(playingSe());
+			Assert.True(sound.Source.isPlaying);
+			sound.StopBGM();
+			Assert.False(sound.Source.isPlaying);
+		}
+
+		[Fact]
+		public void ResourceManagerDownloadsABundleToTheCacheAndRequestsItFromThere()
+		{
+			var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N"));
+			foreach (var file in System.IO.Directory.GetFiles(Player.Boot.DefaultDataDir, "*", System.IO.SearchOption.AllDirectories))
+			{
+				var copy = System.IO.Path.Combine(dir, System.IO.Path.GetRelativePath(Player.Boot.DefaultDataDir, file));
+				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(copy));
+				System.IO.File.Copy(file, copy);
+			}
+			var served = System.IO.Path.Combine(dir, "product", "Android", "Textures", "Core", "Sample.assetbundle.json");
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(served));
+			System.IO.File.WriteAllText(served, "{\"bundle\":1}");
+			Boot(dir);
+
+			var resources = ResourceManager.Instance;
+			resources.RequestDownLoad("Textures/Core/Sample");
+			Assert.False(resources.isDownloaded());
+			Until(resources.isDownloaded, 5f);
+			Assert.Equal("{\"bundle\":1}", System.IO.File.ReadAllText(resources.getCachePath("Textures/Core/Sample.assetbundle")));
+
+			var load = resources.LoadRequestStr("Textures/Core/Sample");
+			Assert.True(load.isLocal);
+			Assert.Equal("file://" + resources.getCachePath("Textures/Core/Sample.assetbundle"), load.path);
+			Assert.Same(load, resources.LoadRequestStr("Textures/Core/Sample"));
+			System.IO.Directory.Delete(dir, true);
+		}
+
+		[Fact]
+		public void ANavigationThatFailsKeepsThePageAndLetsTheNextOneGo()
+		{
+			AtTitle();
+			var title = UnityEngine.Object.FindObjectOfType<ZendeTra.TitleSceneController>();
+			NavigationHelper.Instance.Navigate(typeof(MiniGameSceneBase), null);
+			Until(() => !NavigationHelper.Instance.IsNavigating, 5f);
+			Assert.Equal(typeof(ZendeTra.TitleSceneController), CurrentPage);
+			Assert.True(title.isActiveAndEnabled);
+			Go(typeof(MaintenanceSceneController), true);
+		}
+
+		[Fact]
+		public void TheBootRegistersServicesOnceEachAndComponentsUnderTheServicesRoot()
+		{
+			Boot();
+			var quiz = GameServices.Get<Solnelix.Net.Services.ITurnBasedQuizService>();
+			Assert.Same(quiz, GameServices.Get<Solnelix.Net.Services.ITurnBasedQuizService>());
+			var smartBeat = ServiceLocator.Current.GetInstance<SmartBeat.SmartBeatBehaviour>();
+			Assert.Equal("Services", smartBeat.transform.parent.name);
+			Assert.Throws<ActivationException>(() => GameServices.Get<IDisposable>());
+			ServiceLocator.Current.Unregister<Solnelix.Net.Services.ITurnBasedQuizService>();
+			Assert.Throws<ActivationException>(() => GameServices.Get<Solnelix.Net.Services.ITurnBasedQuizService>());
 		}
 	}
 }

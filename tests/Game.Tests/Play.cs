@@ -42,10 +42,100 @@ namespace Game.Tests
 			Assert.True(Engine.RunUntil(done, maxSeconds), "not reached in " + maxSeconds + " s of game time");
 		}
 
+		// the one live object of type T (a page, a popup, a scene part), or null
+		protected static T Find<T>() where T : UnityEngine.Object
+		{
+			return UnityEngine.Object.FindObjectOfType<T>();
+		}
+
+		// a serialized field of a scene object, as the scene's data holds it
+		protected static T Field<T>(object o, string name)
+		{
+			return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(o);
+		}
+
+		// a copy of the shipped server data in a temporary folder (removed after the test), for a test to change and Boot(dir)
+		protected string DataCopy()
+		{
+			var from = Player.Boot.DefaultDataDir;
+			var to = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gamedata-" + System.Guid.NewGuid().ToString("N"));
+			foreach (var file in System.IO.Directory.GetFiles(from, "*", System.IO.SearchOption.AllDirectories))
+			{
+				var target = System.IO.Path.Combine(to, System.IO.Path.GetRelativePath(from, file));
+				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
+				System.IO.File.Copy(file, target);
+			}
+			copies.Add(to);
+			return to;
+		}
+
+		readonly System.Collections.Generic.List<string> copies = new System.Collections.Generic.List<string>();
+
+		// the page prefab the game instantiates for a page type (PageHelper's res:// route), to set what a scene would hold
+		protected static T Prefab<T>() where T : UnityEngine.Component
+		{
+			var path = new System.Uri("res://" + typeof(T).FullName).GetComponents(System.UriComponents.Host | System.UriComponents.Path, System.UriFormat.Unescaped);
+			return (T)UnityEngine.Resources.Load(path, typeof(Beltelio.UI.Page));
+		}
+
+		// the title's start tap, through the agreement popup when the server has a new agreement
+		protected static void TapStart()
+		{
+			Until(() => CurrentPage == typeof(ZendeTra.TitleSceneController), 10f);
+			Find<ZendeTra.TitleSceneController>().onClickButton();
+			Until(() => Find<ZendeTra.AgreementPopup>() != null || CurrentPage != typeof(ZendeTra.TitleSceneController));
+			var agreement = Find<ZendeTra.AgreementPopup>();
+			if (agreement != null) agreement.OnAgreeClick();
+		}
+
+		// a new player's way from the title to registration, the page ready for a name
+		internal static ZendeTra.RegistrationScene ToRegistration()
+		{
+			TapStart();
+			Until(() => CurrentPage == typeof(ZendeTra.RegistrationScene) && Field<bool>(Find<ZendeTra.RegistrationScene>(), "m_IsLoaded"));
+			return Find<ZendeTra.RegistrationScene>();
+		}
+
+		// the registration's name field: the scene's UIInput over the page's name label, typed into
+		internal static void TypeName(ZendeTra.RegistrationScene page, string name)
+		{
+			var label = Field<UILabel>(page, "m_NameInputLabel");
+			var input = label.GetComponent<UIInput>() ?? label.gameObject.AddComponent<UIInput>();
+			input.label = label;
+			input.value = name;
+			input.Submit();
+		}
+
+		// until the home screen is the current page (its header and footer are not shown yet: its Start stops on scene parts)
+		protected static void UntilHome(float maxSeconds = 60f)
+		{
+			Until(() => CurrentPage == typeof(ZendeTra.TopSceneController), maxSeconds);
+		}
+
+		// what the home screen's scene holds and the boot needs: its characters' animations
+		protected static void HomeSceneData()
+		{
+			foreach (var chara in Prefab<ZendeTra.TopSceneController>().GetComponentsInChildren<CharacterAnimeController>(true))
+				if (chara.charaObj != null && chara.charaObj.GetComponent<UnityEngine.Animation>() == null) chara.charaObj.AddComponent<UnityEngine.Animation>();
+		}
+
+		// from the program's start to the home screen as a new player named `name`, through the game's own handlers
+		protected static void BootToHome(string name = "Tester", string dataDir = null)
+		{
+			Boot(dataDir);
+			HomeSceneData();
+			var page = ToRegistration();
+			TypeName(page, name);
+			page.OnOkTap();
+			page.OnRegTap();
+			UntilHome();
+		}
+
 		public virtual void Dispose()
 		{
 			Engine.Reset();
 			if (Player.Boot.Server != null) Player.Boot.Server.Dispose();
+			foreach (var dir in copies) System.IO.Directory.Delete(dir, true);
 		}
 	}
 }

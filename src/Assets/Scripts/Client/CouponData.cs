@@ -202,7 +202,7 @@ public class CouponData
 				break;
 		}
 
-		if (DateTime.Now > Span)
+		if (nowTime > Span)
 		{
 			Expire = true;
 		}

@@ -42,7 +42,7 @@ namespace Solnelix.MiniGames
             {
                 var view = binding.View.Target;
                 var unityObject = view as UnityEngine.Object;
-                if (view == null || (unityObject != null && unityObject == null))
+                if (view == null || ((object)unityObject != null && unityObject == null))
                 {
                     bindings.Remove(binding);
                     continue;

@@ -84,6 +84,9 @@ public class PacmanController : MiniGameSingleSceneBase {
 
 		m_Define.OpenLoad();
 		m_Define.MinigameHUD_Show();
+	}
+
+	protected override void OnNavigatedTo(Beltelio.UI.NavigationEventArgs e) {
 		StartCoroutine(IReady());
 	}
 

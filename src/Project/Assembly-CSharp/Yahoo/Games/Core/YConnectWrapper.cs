@@ -43,6 +43,8 @@ namespace Yahoo.Games.Core
 			#elif UNITY_ANDROID
 			AndroidJavaObject instance = GetYConnectInstance();
 			instance.Call("yconnectForUnity");
+			#else
+			OnAuthorizationCallback("{\"resultString\":\"false\",\"tokenExp\":\"0\"}");
 			#endif
 		}
 
@@ -54,6 +56,8 @@ namespace Yahoo.Games.Core
 			#elif UNITY_ANDROID
 			AndroidJavaObject instance = GetYConnectInstance();
 			instance.Call("refreshYConnect", refreshToken);
+			#else
+			OnRefreshCallback("{\"resultString\":\"false\",\"tokenExp\":\"0\"}");
 			#endif
 		}
 
