@@ -24,6 +24,7 @@ namespace GameServer
 		HttpListener listener;
 		Thread thread;
 		string dataDir;
+		int answering; // answers in flight, which Stop lets finish before it closes the listener
 
 		public Uri Uri { get; private set; }
 		public Realtime.RealtimeServer Realtime { get; private set; }
@@ -68,7 +69,9 @@ namespace GameServer
 				HttpListenerContext context;
 				try { context = listener.GetContext(); }
 				catch (Exception) { break; }
-				ThreadPool.QueueUserWorkItem(_ => Answer(context));
+				Interlocked.Increment(ref answering);
+				if (listener == null) { Interlocked.Decrement(ref answering); context.Response.Abort(); break; }
+				ThreadPool.QueueUserWorkItem(_ => { try { Answer(context); } finally { Interlocked.Decrement(ref answering); } });
 			}
 		}
 
@@ -118,6 +121,7 @@ namespace GameServer
 		{
 			var l = listener;
 			listener = null;
+			SpinWait.SpinUntil(() => Volatile.Read(ref answering) == 0, 2000);
 			if (l != null) { try { l.Stop(); } catch (ObjectDisposedException) { } l.Close(); }
 			if (thread != null) { thread.Join(2000); thread = null; }
 			if (Realtime != null) { Realtime.Stop(); Realtime = null; }

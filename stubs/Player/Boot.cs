@@ -78,9 +78,20 @@ namespace Player
 				obj.transform.SetParent(go.transform, false);
 				obj.AddComponent(assembly.GetType(child[1], true));
 			}
+			// the global UI's popups (shortcut, community), as its scene lists them
+			var global = go.GetComponentInChildren<GlobalUIController>(true);
+			var popups = new GlobalUIPopupBaseController[] { Child<GlobalUIShortcutPopupController>(global), Child<GlobalUICommuPopupController>(global) };
+			typeof(GlobalUIController).GetField("m_Popups", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(global, popups);
 			go.SetActive(true);
 			Engine.Frame();
 			return go;
+		}
+
+		static T Child<T>(Component parent) where T : Component
+		{
+			var obj = new GameObject(typeof(T).Name);
+			obj.transform.SetParent(parent.transform, false);
+			return obj.AddComponent<T>();
 		}
 
 		// Each start of the Unity player is a new process: the first start here runs every static constructor of the game;

@@ -1,4 +1,4 @@
-// Stand-in for SSSceneManager (SSSystem "Scene & UI Manager" asset): Close destroys the open scene's controller object, then calls back.
+// Stand-in for SSSceneManager (SSSystem "Scene & UI Manager" asset): the host opens a scene (its controller's object) with its data; Close destroys the open scene's controller object, then calls back.
 using System;
 using UnityEngine;
 
@@ -6,6 +6,14 @@ public class SSSceneManager
 {
 	static SSSceneManager _instance;
 	public static SSSceneManager Instance { get { return _instance ?? (_instance = new SSSceneManager()); } }
+
+	// the host's "open scene": the scene named after its controller is loaded, woken, and handed its data
+	public SSController Screen(string sceneName, object data = null)
+	{
+		var scene = (SSController)UnityEngine.Object.Instantiate(Resources.Load(sceneName, typeof(SSController)));
+		scene.OnSet(data);
+		return scene;
+	}
 
 	public void Close(bool imme, Action callback)
 	{

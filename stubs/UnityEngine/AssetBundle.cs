@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine.AssetBundle, AssetBundleRequest and Caching (Unity engine): a bundle's main asset is the text of
-// the file it came from (a bundle made by WWW); its prefab is the blank prefab that Resources gives for that text (one
-// carrying the component whose type the text names); any other asset is a blank placeholder (missing art). Nothing is cached.
+// Stand-in for UnityEngine.AssetBundle, AssetBundleRequest and Caching (Unity engine): a bundle made by WWW holds the
+// file it came from: where that file's text names a type, its prefab (and main asset) is the blank prefab that Resources
+// gives for that name (one carrying the component of that type), else its main asset is the text; any other asset is a
+// blank placeholder (missing art). Nothing is cached.
 using System;
 
 namespace UnityEngine
@@ -11,13 +12,17 @@ namespace UnityEngine
 		public AssetBundle() : this(new byte[0]) { }
 		internal AssetBundle(byte[] data) { this.data = data; }
 		public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle(binary); }
-		public Object mainAsset { get { return new TextAsset(data); } }
+		public Object mainAsset { get { return NamedPrefab() ?? new TextAsset(data); } }
 		public string[] GetAllAssetNames() { return new[] { "main.prefab" }; }
 		public Object LoadAsset(string name, Type type)
 		{
 			if (type != typeof(GameObject) && type != typeof(Object)) return (Object)UnityStandIn.Placeholders.New(type);
+			return NamedPrefab() ?? new GameObject(name, false, true);
+		}
+		Object NamedPrefab()
+		{
 			var text = new TextAsset(data).text.Trim();
-			return System.Text.RegularExpressions.Regex.IsMatch(text, @"^[A-Za-z_][\w.]*$") ? Resources.Load(text, typeof(GameObject)) : new GameObject(name, false, true);
+			return System.Text.RegularExpressions.Regex.IsMatch(text, @"^[A-Za-z_][\w.]*$") ? Resources.Load(text, typeof(GameObject)) : null;
 		}
 		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 		public Object[] LoadAllAssets() { return new[] { mainAsset }; }

@@ -25,6 +25,7 @@ namespace Game.Tests
 		protected static void Boot(string dataDir = null)
 		{
 			Player.Boot.Start(dataDir);
+			Prefab<ZendeTra.TitleSceneController>().SignInBtn.AddComponent<UIButton>();
 		}
 
 		protected static System.Type CurrentPage
@@ -106,17 +107,69 @@ namespace Game.Tests
 			input.Submit();
 		}
 
-		// until the home screen is the current page (its header and footer are not shown yet: its Start stops on scene parts)
+		// until the home screen is the current page, shown inside the global header and footer
 		protected static void UntilHome(float maxSeconds = 60f)
 		{
-			Until(() => CurrentPage == typeof(ZendeTra.TopSceneController), maxSeconds);
+			Until(() => CurrentPage == typeof(ZendeTra.TopSceneController) && HeaderShown, maxSeconds);
 		}
 
-		// what the home screen's scene holds and the boot needs: its characters' animations
+		protected static bool HeaderShown
+		{
+			get { return GlobalUIController.Instance != null && Field<UnityEngine.GameObject>(GlobalUIController.Instance, "m_UIGroup").activeInHierarchy; }
+		}
+
+		// what the home screen's scene holds and the boot needs: its characters' animations, the avatars' sprite rigs,
+		// the player's avatar and name-tag prefab in the NPC manager
 		protected static void HomeSceneData()
 		{
-			foreach (var chara in Prefab<ZendeTra.TopSceneController>().GetComponentsInChildren<CharacterAnimeController>(true))
+			var top = Prefab<ZendeTra.TopSceneController>();
+			top.gameObject.AddComponent<DailyBonusController>();
+			foreach (var chara in top.GetComponentsInChildren<CharacterAnimeController>(true))
 				if (chara.charaObj != null && chara.charaObj.GetComponent<UnityEngine.Animation>() == null) chara.charaObj.AddComponent<UnityEngine.Animation>();
+			var player = Field<AvatarController>(Field<TopSceneCharacter>(top, "m_CharaCtrl"), "m_AvatarCtrl");
+			AvatarRig(player);
+			var thumbs = LiveThumbTexture.Instance;
+			AvatarRig(Field<AvatarController>(thumbs, "m_AvatarController"));
+			Set(thumbs, "m_Sample", new UnityEngine.Texture2D(300, 300));
+			Set(thumbs, "m_SmallSample", new UnityEngine.Texture2D(50, 50));
+			var npcs = Field<NPCManager>(top, "m_NPCManager");
+			Set(npcs, "m_Player", player.gameObject);
+			var npc = Field<UnityEngine.GameObject>(npcs, "m_NPCPrefab");
+			AvatarRig(npc.AddComponent<AvatarController>());
+			npc.AddComponent<NPC>();
+			var tag = Field<UnityEngine.GameObject>(npcs, "m_TagPrefab").AddComponent<CharaInfo>();
+			OnBase<Teldanor.AnimationHelper>(Field<UILabel>(tag, "_message"));
+			OnBase<Teldanor.AnimationHelper>(Field<UISprite>(tag, "_stamp"));
+		}
+
+		// an avatar's sprites as its prefab holds them: face, arms, legs and body drawn on their base sprites
+		static void AvatarRig(AvatarController avatar)
+		{
+			foreach (var f in typeof(AvatarController).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+				if (f.FieldType == typeof(UISprite) && f.GetValue(avatar) == null)
+				{
+					var go = new UnityEngine.GameObject(f.Name);
+					go.transform.SetParent(avatar.transform, false);
+					f.SetValue(avatar, go.AddComponent<UISprite>());
+				}
+			foreach (var name in new[] { "m_Face", "m_ArmLeft", "m_ArmRight", "m_LegLeft", "m_LegRight", "m_BodyTop" })
+				OnBase<UISprite>(Field<UISprite>(avatar, name));
+		}
+
+		// a scene part placed on a parent that carries T (a sprite's base sprite, a label's animated frame)
+		static void OnBase<T>(UnityEngine.Component part) where T : UnityEngine.Component
+		{
+			if (part.transform.parent.GetComponent<T>() != null) return;
+			var parent = new UnityEngine.GameObject(part.name + "Base");
+			parent.transform.SetParent(part.transform.parent, false);
+			parent.AddComponent<T>();
+			part.transform.SetParent(parent.transform, false);
+		}
+
+		// sets a serialized field of a scene object, as the scene's data would
+		protected static void Set(object o, string name, object value)
+		{
+			o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(o, value);
 		}
 
 		// from the program's start to the home screen as a new player named `name`, through the game's own handlers

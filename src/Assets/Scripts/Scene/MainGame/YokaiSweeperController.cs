@@ -33,7 +33,10 @@ public class YokaiSweeperController : MiniGameSingleSceneBase
 		m_Define.Init(MiniGameType.YOKAI, Retire, null);
 		m_Define.SkillSet(OnUseSkill);
 		yokaiSweeperOutParam.Init();
+	}
 
+	protected override void OnNavigatedTo(Beltelio.UI.NavigationEventArgs e)
+	{
 		m_GameRoot.Initialize();
 		m_Define.OpenLoad();
 		m_GameRoot.Play(new GameRootEventDto());

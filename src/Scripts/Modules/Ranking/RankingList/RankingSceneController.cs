@@ -83,6 +83,8 @@ public class RankingSceneController : TorlaNorPage
 		if (op.Success && op.Result != null)
 		{
 			target.UpdateList(op.Result, all);
+			target.ClearPage();
+			target.set(target.Page, null);
 		}
 	}
 

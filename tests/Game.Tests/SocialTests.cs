@@ -1,0 +1,496 @@
+// The social area's jobs: chat, friends, the NG list, the profile popup, gifts, ranking, circles and the hub.
+using System.Collections.Generic;
+using System.Linq;
+using Solnelix.MiniGames;
+using Solnelix.Models;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class SocialTests : Play
+	{
+		// from the program's start to the home screen as a new player, with the global UI's shortcut popup as the scene
+		// holds it (the friends page's header needs it)
+		static void Home(string dataDir = null)
+		{
+			BootToHome("Tester", dataDir);
+			var shortcut = new GameObject("ShortcutPopup");
+			shortcut.transform.SetParent(GlobalUIController.Instance.transform, false);
+			Wire(GlobalUIController.Instance, "m_Popups", new GlobalUIPopupBaseController[] { shortcut.AddComponent<GlobalUIShortcutPopupController>() });
+		}
+
+		static T Part<T>(Component owner, string field) where T : Component
+		{
+			return owner.transform.Find(field).GetComponent<T>();
+		}
+
+		// a serialized field that the scene would have set
+		static void Wire(object owner, string field, object value)
+		{
+			var type = owner.GetType();
+			System.Reflection.FieldInfo info = null;
+			for (; info == null && type != null; type = type.BaseType) info = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+			info.SetValue(owner, value);
+		}
+
+		// a cell prefab as the scene keeps it: an inactive object carrying the cell's controller
+		static GameObject CellPrefab<T>() where T : Component
+		{
+			var go = new GameObject(typeof(T).Name);
+			go.SetActive(false);
+			go.AddComponent<T>();
+			return go;
+		}
+
+		// a friend-list cell as its prefab has it: the edit check box carries its collider and button
+		static GameObject FriendCell<T>() where T : FriendCellBaseController
+		{
+			var go = CellPrefab<T>();
+			var box = go.transform.Find("_checkBoxToggle").gameObject;
+			box.AddComponent<BoxCollider>();
+			box.AddComponent<UIButton>();
+			return go;
+		}
+
+		// the open common popup (not the title's agreement), its message once set
+		static CommonPopupController Popup()
+		{
+			return Object.FindObjectsOfType<CommonPopupController>().FirstOrDefault(p => !(p is ZendeTra.AgreementPopup) && !string.IsNullOrEmpty(Part<UILabel>(p, "m_Content").text));
+		}
+
+		static void Yes()
+		{
+			Until(() => Popup() != null, 5f);
+			Popup().OnYesTap();
+			Until(() => Popup() == null, 5f);
+		}
+
+		[Fact]
+		public void ChatSendsATextAndAStampAndShowsOthersInTheRoomLog()
+		{
+			Home();
+			var chat = ChatController.Instance;
+			var sent = new List<string>();
+			chat.OnSendChatMessage = (type, text) => sent.Add(text);
+			chat.HasLog = true;
+			chat.Show(true);
+			chat.OnChatTap();
+			Assert.True(chat.IsOpen);
+
+			var input = Part<UIInput>(chat, "m_Input");
+			input.value = "   ";
+			chat.OnSendTap();
+			input.value = "こんにちは";
+			chat.OnSendTap();
+			chat.StampClick(MessageTokenType.Stamp, "stamp_01");
+			chat.FromServerShowMessage(MessageTokenType.Freeword, "やあ", new ChatInfo { playerID = 7, playerName = "ゲスト" }, (MyPageProfile)null);
+			chat.AddNGList(8);
+			chat.FromServerShowMessage(MessageTokenType.Freeword, "NG", new ChatInfo { playerID = 8, playerName = "NG" }, (MyPageProfile)null);
+			Run(1);
+
+			Assert.Equal(new[] { "こんにちは", "stamp_01" }, sent);
+			Assert.Equal("", input.value);
+			var log = ChatLogController.Instance.GetLines(MessageModel.TYPE.ROOM);
+			Assert.Equal(new[] { "こんにちは", "stamp_01", "やあ" }, log.Select(l => l.Content));
+			Assert.Equal(new[] { true, false, true }, log.Select(l => l.IsText));
+			Assert.True(ChatLogController.Instance.IsShow);
+		}
+
+		[Fact]
+		public void ChatWithAFriendReadsTheirMessagesFromTheServer()
+		{
+			Home();
+			var chat = ChatController.Instance;
+			chat.HasLog = true;
+			chat.ClearOthers();
+			Until(() => chat.SearchTarget(2) != null, 5f);
+			chat.SetTarget(chat.SearchTarget(2));
+			chat.OnChatTap();
+			var log = ChatLogController.Instance.GetLines(MessageModel.TYPE.PRIVATE);
+			Until(() => log.Count == 2, 5f);
+			Assert.Equal(new[] { "こんにちは", "やあ" }, log.Select(l => l.Content));
+			Assert.Equal(new[] { false, true }, log.Select(l => l.IsPlayer));
+		}
+
+		[Fact]
+		public void FriendsPageListsAcceptsARequestFindsAPlayerAndDeletesInEditMode()
+		{
+			Home();
+			NavigationHelper.Instance.Navigate(typeof(ZendeTra.FriendListPage), 0);
+			Until(() => ZendeTra.FriendListPage.Instance != null, 5f);
+			var page = ZendeTra.FriendListPage.Instance;
+			var friends = Part<FriendTableViewController>(page, "m_FriendTable");
+			var requests = Part<RequestTableViewController>(page, "m_RequestTable");
+			var search = Part<SearchTableViewController>(page, "m_SearchTable");
+			Wire(friends, "_prefabTableViewCell", FriendCell<FriendCellController>());
+			Wire(requests, "_prefabTableViewCell", FriendCell<RequestCellController>());
+			var searchCell = FriendCell<SearchCellController>();
+			searchCell.transform.Find("_requestButton").gameObject.AddComponent<UISprite>();
+			Wire(search, "_prefabTableViewCell", searchCell);
+			Wire(friends, "_prefabEmptyImgTableViewCell", CellPrefab<FriendEmptyCellController>());
+			Wire(requests, "_prefabEmptyImgTableViewCell", CellPrefab<FriendEmptyCellController>());
+			Until(() => page.FriendDataList.Count == 2 && !page.IsMask, 5f);
+			Run(1);
+			Assert.Equal(new[] { "フレンドA", "フレンドB" }, page.FriendDataList.Select(f => f.UserName));
+			Assert.Equal("1", Part<UILabel>(page, "m_BadgeLabel").text);
+
+			page.OnRequestTabClick();
+			requests.SendMessage("OnConfirmButtonClick", (object)0);
+			Yes();
+			Until(() => page.FriendDataList.Count == 3 && !page.IsMask, 5f);
+			Assert.Empty(page.RequestDataList);
+			Assert.False(Part<Transform>(page, "m_Badge").gameObject.activeSelf);
+
+			page.OnSearchTabClick();
+			Part<UIInput>(page, "m_SearchInput").value = "100005";
+			page.OnSearchButtonClick();
+			Until(() => search.GetComponentInChildren<SearchCellController>() != null && !page.IsMask, 5f);
+			Run(0.5f);
+			var found = search.GetComponentInChildren<SearchCellController>();
+			var request = found.transform.Find("_requestButton").GetComponent<UIButton>();
+			Assert.True(request.isEnabled);
+			request.SendMessage("OnClick");
+			Yes();
+			Until(() => !request.isEnabled && !page.IsMask, 5f);
+
+			page.OnFriendTabClick();
+			page.OnEditButtonClick();
+			Assert.True(page.IsEditMode);
+			page.ModifyDelteFriendList(true, page.FriendDataList[0]);
+			page.OnDeleteButtonClick();
+			Yes();
+			Until(() => page.FriendDataList.Count == 2 && !page.IsEditMode, 5f);
+			Assert.DoesNotContain(page.FriendDataList, f => f.UserName == "フレンドA");
+		}
+
+		[Fact]
+		public void GiftBoxReceivesOneGiftThenAll()
+		{
+			Home();
+			var single = (Component)Resources.Load("zendetra.maintenancereceivesinglepopup/", typeof(Beltelio.UI.Page));
+			Wire(single, "m_ItemGameObject", CellPrefab<GiftItemCellController>());
+			NavigationHelper.Instance.Navigate(typeof(ZendeTra.GiftBoxPage), 0);
+			Until(() => Object.FindObjectOfType<ZendeTra.GiftBoxPage>() != null, 5f);
+			var page = Object.FindObjectOfType<ZendeTra.GiftBoxPage>();
+			var table = Part<GiftItemTableView>(page, "m_Table");
+			Wire(table, "_prefabTableViewCell", CellPrefab<GiftItemCellController>());
+			Until(() => page.GiftDataList.Count == 2 && !NavigationHelper.Instance.IsNavigating, 5f);
+			Assert.True(Part<UIButton>(page, "m_ReceiveAllButton").isEnabled);
+			Assert.Equal(2, table.GetComponentsInChildren<GiftItemCellController>().Length);
+			Assert.Equal(new[] { 100, 5 }, page.GiftDataList.Select(g => g.ItemNumber));
+
+			page.SendMessage("OnReceiveClick", (object)1);
+			System.Func<ZendeTra.MaintenanceReceiveSinglePopup> popup = () => Object.FindObjectOfType<ZendeTra.MaintenanceReceiveSinglePopup>();
+			Until(() => popup() != null && popup().GetComponentsInChildren<GiftItemCellController>(true).Length == 1, 5f);
+			popup().OnYesTap();
+			Until(() => popup() == null, 5f);
+
+			page.OnReceiveAllClick();
+			Until(() => popup() != null && popup().GetComponentsInChildren<GiftItemCellController>(true).Length == 2, 5f);
+		}
+
+		[Fact]
+		public void CommunicationHubShowsNewRequestsAndTheLastMessageAndLeadsToFriends()
+		{
+			Home();
+			NavigationHelper.Instance.Navigate(typeof(ZendeTra.ComuSceneController), null);
+			Until(() => Object.FindObjectOfType<ZendeTra.ComuSceneController>() != null, 5f);
+			var hub = Object.FindObjectOfType<ZendeTra.ComuSceneController>();
+			var topics = Part<ComuTopicController>(hub, "m_TopicController");
+			Until(() => topics.Topics != null && topics.Topics.Count == 2, 5f);
+			Run(0.5f);
+			var lines = Part<UITable>(topics, "m_Table").GetComponentsInChildren<UILabel>().Select(l => l.text).ToList();
+			Assert.Contains("申請者C : " + Solnelix.SR.FriendRequestConfirm, lines);
+			Assert.Contains("フレンドA : こんにちは", lines);
+
+			hub.OnFriendListBtnTap();
+			Until(() => CurrentPage == typeof(ZendeTra.FriendListPage), 5f);
+		}
+
+		// a ranking list as the ranking prefab has it: the table it fills and its cell prefabs (reward page, top, others,
+		// the three empty lines)
+		static void WireRankingList(Component list)
+		{
+			var parent = Part<Transform>(list, "m_Parent").gameObject;
+			parent.AddComponent<UITable>();
+			parent.AddComponent<UIScrollView>();
+			var reward = Shelved("RewardCell");
+			var rewardPage = reward.AddComponent<RankingRewardPage>();
+			Part<Transform>(rewardPage, "m_Parent").gameObject.AddComponent<UITable>();
+			var rank = Shelved("RewardRank");
+			rank.AddComponent<RankingRewardRank>();
+			var item = Shelved("RewardItem");
+			item.AddComponent<GiftItemCellController>();
+			Wire(Part<Teldanor.UIPrefabReference>(rewardPage, "m_Prefabs"), "m_Prefabs", new[] { rank, item });
+			var high = Shelved("HighCell");
+			high.AddComponent<RankingCellController>();
+			var low = Shelved("LowCell");
+			low.AddComponent<RankingCellController>();
+			Wire(Part<Teldanor.UIPrefabReference>(list, "m_Prefabs"), "m_Prefabs", new[] { reward, high, low, Shelved("Empty"), Shelved("EmptyList"), Shelved("EmptyFriend") });
+		}
+
+		[Fact]
+		public void RankingShowsHighAndTotalByGameAndTheRewards()
+		{
+			Home();
+			var prefab = (RankingSceneController)Resources.Load("rankingscenecontroller/", typeof(Beltelio.UI.Page));
+			foreach (var name in new[] { "m_HighList", "m_TotalList", "m_RewardList" }) WireRankingList(Part<RankingList>(prefab, name));
+			NavigationHelper.Instance.Navigate(typeof(RankingSceneController), null);
+			Until(() => Object.FindObjectOfType<RankingSceneController>() != null, 5f);
+			var page = Object.FindObjectOfType<RankingSceneController>();
+			var high = Part<RankingList>(page, "m_HighList");
+			Until(() => high.GetComponentsInChildren<RankingCellController>().Length == 3, 5f);
+			Assert.Equal(new[] { "フレンドA", "プレイヤー", "ライバル" }, high.GetComponentsInChildren<UILabel>().Where(l => l.name == "_nameLabel").Select(l => l.text));
+			Assert.Equal(new[] { "900", "800", "700" }, high.GetComponentsInChildren<UILabel>().Where(l => l.name == "_score").Select(l => l.text));
+
+			page.OnTotalTabClick();
+			var total = Part<RankingList>(page, "m_TotalList");
+			Until(() => total.GetComponentsInChildren<RankingCellController>().Length == 3, 5f);
+			Assert.False(high.gameObject.activeSelf);
+
+			page.OnRewardTabClick();
+			var rewards = Part<RankingList>(page, "m_RewardList");
+			Until(() => rewards.GetComponentsInChildren<RankingRewardPage>().Length == 2, 5f);
+			Assert.Equal(new[] { 2, 1 }, rewards.GetComponentsInChildren<RankingRewardPage>().Select(r => r.GetComponentsInChildren<GiftItemCellController>().Length));
+
+			page.OnNextGameClick();
+			Assert.Equal((int)RANKING_TYPE.HIGH_TRUCK, page.Game);
+			Until(() => page.Rewards.Count == 1, 5f);
+		}
+
+		[Fact]
+		public void NGListShowsTheBlockedPlayerAndUnblocksThem()
+		{
+			Home();
+			Wire(LiveThumbTexture.Instance, "m_Sample", new Texture2D(300, 300));
+			Wire(LiveThumbTexture.Instance, "m_SmallSample", new Texture2D(50, 50));
+			var go = new GameObject("NGList");
+			go.SetActive(false);
+			var list = go.AddComponent<NGListTableViewController>();
+			Wire(list, "_prefabTableViewCell", FriendCell<NGListCellController>());
+			go.SetActive(true);
+			Until(() => list.GetComponentInChildren<NGListCellController>() != null, 5f);
+			var cell = list.GetComponentInChildren<NGListCellController>();
+			Assert.Equal("NGユーザー", Part<UILabel>(cell, "_nameLabel").text);
+
+			cell.OnUnlock();
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal("NG解除しました。", Part<UILabel>(Popup(), "m_Content").text);
+		}
+
+		[Fact]
+		public void NGWordsAreNotSentInChatAndMarkTheCircleInput()
+		{
+			Home();
+			var chat = ChatController.Instance;
+			var sent = new List<string>();
+			chat.OnSendChatMessage = (type, text) => sent.Add(text);
+			chat.OnChatTap();
+			var input = Part<UIInput>(chat, "m_Input");
+			input.value = "きみはばかだ";
+			chat.OnSendTap();
+			Until(() => Popup() != null, 5f);
+			Assert.Empty(sent);
+			Assert.Equal("きみはばかだ", input.value);
+
+			var go = new GameObject("CircleName");
+			go.SetActive(false);
+			var check = go.AddComponent<CircleNGWordCheck>();
+			var warning = new GameObject("NGWarning");
+			Wire(check, "m_TergetObjects", new[] { warning });
+			var text = Part<UIInput>(check, "m_TextInput");
+			text.value = "たのしいサークル";
+			go.SetActive(true);
+			Run(0.1f);
+			Assert.False(warning.activeSelf);
+			text.value = "ばかサークル";
+			Run(0.1f);
+			Assert.True(warning.activeSelf);
+		}
+
+		[Fact]
+		public void FriendDeleteSelectionStopsAtItsLimit()
+		{
+			Home();
+			NavigationHelper.Instance.Navigate(typeof(ZendeTra.FriendListPage), 0);
+			Until(() => ZendeTra.FriendListPage.Instance != null && !ZendeTra.FriendListPage.Instance.IsMask && !NavigationHelper.Instance.IsNavigating, 5f);
+			var page = ZendeTra.FriendListPage.Instance;
+			page.OnEditButtonClick();
+			var many = Enumerable.Range(100, ZendeTra.FriendListPage.MAX_DELETE_NUMBER + 1).Select(i => new FriendData(i, "F" + i, "", "")).ToList();
+			foreach (var f in many) page.ModifyDelteFriendList(true, f);
+			Assert.True(page.IsReachLimitDeleteNumber);
+			Assert.Equal(Solnelix.SR.FriendDeleteButtonTitle(ZendeTra.FriendListPage.MAX_DELETE_NUMBER), Part<UILabel>(page, "m_DeleteButtonLabel").text);
+			page.ModifyDelteFriendList(false, many[0]);
+			Assert.False(page.IsReachLimitDeleteNumber);
+			page.OnEditButtonClick();
+			Assert.Equal(Solnelix.SR.FriendDeleteButtonTitle(0), Part<UILabel>(page, "m_DeleteButtonLabel").text);
+		}
+
+		[Fact]
+		public void ProfilePopupSendsAFriendRequestAndOpensTheGiftPageWithItsConfirm()
+		{
+			Home();
+			var other = new BasicProfile();
+			other.SetBasicProfile(Newtonsoft.Json.JsonConvert.DeserializeObject<PlayerInfoSlim>("{\"id\":6,\"nickname\":\"ライバル\",\"user_code\":100006,\"appeal_mark_id\":1}"), null);
+			PopUp.CreateAvatarInforPopup(other);
+			System.Func<ZendeTra.AvatarInforPopupController> popup = () => Object.FindObjectOfType<ZendeTra.AvatarInforPopupController>();
+			Until(() => popup() != null, 5f);
+			var request = Part<UIButton>(popup(), "m_RequestButton");
+			popup().OnAddFriendTap();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.FriendRequestSuccessMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
+			Assert.False(request.enabled);
+			Yes();
+
+			popup().OnPresentTap();
+			Until(() => ZendeTra.SendGiftPage.Instance != null && ZendeTra.SendGiftPage.Instance.OtherProfile != null, 5f);
+			var page = ZendeTra.SendGiftPage.Instance;
+			Assert.Equal("ライバル", page.OtherProfile.Name);
+			bool sent = false;
+			PopUp.CreateSendGiftConfirmPopup(new SendGiftInfo(GameItemType.PaintPiece, null, page.OtherProfile, page.OtherAppearance) { OKAction = () => sent = true });
+			Until(() => Popup() is ZendeTra.SendGiftPopupController, 5f);
+			Assert.Equal(Solnelix.SR.GiftPopupSendGiftMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
+			Yes();
+			Assert.True(sent);
+		}
+
+		// the circle input panel as its prefab has it: each row carries its input and counter, the pickers their editors
+		static GameObject CircleInputPrefab()
+		{
+			var go = Shelved("CircleInputNavItem");
+			go.AddComponent<UINavigationItem>();
+			go.AddComponent<NavigationItemIndentifier>();
+			go.AddComponent<CircleInputController>();
+			foreach (var row in new[] { "KeyWord", "ID", "CircleName", "CircleComment" })
+			{
+				var t = Find(go, row);
+				var count = t.AddComponent<CircleInputTextCount>();
+				Wire(count, "m_TextInput", t.AddComponent<UIInput>());
+				if (row == "CircleComment") Wire(count, "m_MaxCount", 60);
+			}
+			Find(go, "PolicyEdit").AddComponent<CirclePolicyEdit>();
+			Find(go, "RequestEdit").AddComponent<CircleRequestEdit>();
+			Find(go, "OKButton").AddComponent<UILabel>();
+			return go;
+		}
+
+		static GameObject Find(GameObject root, string name)
+		{
+			return root.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
+		}
+
+		// the circle screen from its prefab wired as the scene has it (menu and info items, input, search and settings
+		// panels, back button), its tutorial already seen; gives the menu (shown to a player without a circle)
+		static CircleMenuController CircleMenu()
+		{
+			var prefab = (CircleSceneController)Resources.Load("circlescenecontroller/", typeof(Beltelio.UI.Page));
+			prefab.GetComponentsInChildren<UINavigationItem>(true).First(i => i.name == "CircleMenuNavItem").gameObject.AddComponent<CircleMenuController>();
+			var items = typeof(CircleSceneController).GetField("m_NavItems", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(prefab);
+			Wire(items, "CircleInputNavItem", CircleInputPrefab());
+			Wire(items, "CircleSearchNavItem", CircleSearchPrefab());
+			var setting = Shelved("CircleSettingNavItem");
+			setting.AddComponent<UINavigationItem>();
+			setting.AddComponent<NavigationItemIndentifier>();
+			setting.AddComponent<CircleSettingController>();
+			Wire(items, "CircleSettingNavItem", setting);
+			prefab.GetComponentsInChildren<UINavigationItem>(true).First(i => i.name == "CircleInfoNavItem").gameObject.AddComponent<CircleInfoController>();
+			Part<Transform>(prefab, "m_NavigateBackButton").gameObject.AddComponent<UIButton>();
+			PlayerPrefs.SetInt("Tutorial_CircleSceneController(Clone)", 1);
+			NavigationHelper.Instance.Navigate(typeof(CircleSceneController), null);
+			Until(() => Object.FindObjectOfType<CircleSceneController>() != null && !NavigationHelper.Instance.IsNavigating, 10f);
+			Run(0.5f);
+			return Object.FindObjectOfType<CircleMenuController>();
+		}
+
+		static GameObject CircleSearchPrefab()
+		{
+			var go = Shelved("CircleSearchNavItem");
+			go.AddComponent<UINavigationItem>();
+			go.AddComponent<NavigationItemIndentifier>();
+			var search = go.AddComponent<CircleSearchController>();
+			Part<Transform>(search, "m_TableList").gameObject.AddComponent<UIScrollView>();
+			Wire(search, "m_CircleCell", Shelved("CircleCell").AddComponent<CircleCellInfo>().gameObject);
+			return go;
+		}
+
+		// a prefab kept out of the scene: active itself, under an inactive shelf
+		static GameObject Shelved(string name)
+		{
+			var shelf = new GameObject("Prefabs");
+			shelf.SetActive(false);
+			var go = new GameObject(name);
+			go.transform.SetParent(shelf.transform, false);
+			return go;
+		}
+
+		[Fact]
+		public void CircleIsCreatedFromTheMenuAndAnNGNameIsRefused()
+		{
+			Home();
+			CircleMenu().OnCreateCleck();
+			Until(() => Object.FindObjectOfType<CircleInputController>() != null, 5f);
+			Run(0.5f);
+			var input = Object.FindObjectOfType<CircleInputController>();
+			var name = Find(input.gameObject, "CircleName").GetComponent<UIInput>();
+
+			name.value = "ばかサークル";
+			input.OnOKClick();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.CircleErrorCreateNgword, Part<UILabel>(Popup(), "m_Content").text);
+			Popup().OnYesTap();
+			Until(() => Popup() == null, 5f);
+
+			name.value = "たのしいサークル";
+			input.OnOKClick();
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.CircleCreateSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
+		}
+
+		[Fact]
+		public void CircleIsFoundByItsCodeAndAJoinRequestIsSent()
+		{
+			Home();
+			CircleMenu().OnSearchCleck();
+			Until(() => Object.FindObjectOfType<CircleInputController>() != null, 5f);
+			Run(0.5f);
+			var input = Object.FindObjectOfType<CircleInputController>();
+			Find(input.gameObject, "ID").GetComponent<UIInput>().value = "100000032";
+			input.OnOKClick();
+			Until(() => Object.FindObjectOfType<CircleCellInfo>() != null, 5f);
+			var cell = Object.FindObjectOfType<CircleCellInfo>();
+			Assert.Equal("まったりクラブ", Part<UILabel>(cell, "m_Name").text);
+			Assert.Equal("5/30", Part<UILabel>(cell, "m_Member").text);
+			Assert.True(Part<UIButton>(cell, "m_RequestButton").isEnabled);
+
+			cell.OnRequestClick();
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.CircleRequestSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
+		}
+	
+		[Fact]
+		public void CircleMemberSeesTheirCircleAndLeavesIt()
+		{
+			var dir = DataCopy();
+			var userinfo = System.IO.Path.Combine(dir, "api", "userinfo.json");
+			System.IO.File.WriteAllText(userinfo, System.IO.File.ReadAllText(userinfo).Replace("\"circle_id\": 0", "\"circle_id\": 31"));
+			Home(dir);
+			CircleMenu();
+			var info = Object.FindObjectOfType<CircleInfoController>();
+			Until(() => Part<UILabel>(info, "m_Name").text == "たのしいサークル", 5f);
+			Assert.Equal("2/30", Part<UILabel>(info, "m_Member").text);
+			Assert.Equal("フレンドA", Part<UILabel>(info, "m_HostName").text);
+
+			info.OnSettingClick();
+			Until(() => Object.FindObjectOfType<CircleSettingController>() != null, 5f);
+			Run(0.5f);
+			Object.FindObjectOfType<CircleSettingController>().OnCircleLeave();
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.CircleLeaveSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
+		}
+	}
+}
