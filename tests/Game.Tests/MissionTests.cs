@@ -352,20 +352,9 @@ namespace Game.Tests
 		// the legacy Animation that the scene's art gives each animated object of the game page (clips are art: blank here)
 		static void Animations(Component page)
 		{
-			foreach (var c in page.GetComponentsInChildren<CharacterAnimeController>(true))
-				if (c.charaObj != null && c.charaObj.GetComponent<Animation>() == null) c.charaObj.AddComponent<Animation>();
 			foreach (var t in page.GetComponentsInChildren<Transform>(true))
 				if (t.GetComponent<Animation>() == null) t.gameObject.AddComponent<Animation>();
 			foreach (var g in page.GetComponentsInChildren<MiniGameHPGauge>(true)) Field<GameObject>(g, "m_HPGaugeEffect").AddComponent<ParticleSystem>();
-		}
-
-		// where a character's clip would end, its animation event calls the handler (as the Player's `send` does)
-		static void AnimationEvents() { }
-		static void AnimationEventsX()
-		{
-			foreach (var c in UnityEngine.Object.FindObjectsOfType<CharacterAnimeController>())
-				if (c.charaObj != null && c.charaObj.GetComponent<Animation>() != null && !c.charaObj.GetComponent<Animation>().isPlaying && Field<object>(c, "m_Animes") is System.Collections.Generic.Queue<string> q && q.Count > 0)
-					c.SendMessage("OnFinishAnime");
 		}
 
 		// from the mission screen through matching and the shipped match to its end and the return to the mission scene
@@ -396,7 +385,7 @@ namespace Game.Tests
 			Set(missionPrefab, "m_PlatformPosition", Enumerable.Repeat(Vector3.zero, 6).ToList());
 			Set(missionPrefab, "m_NPCs", Enumerable.Range(0, 3).Select(_ => UnityEngine.Object.Instantiate(AvatarPrefab()).GetComponent<AvatarController>()).ToArray());
 			// the match plays out to the server's time up; the game end posts the finish and goes back with its result
-			Until(() => { AnimationEvents(); return typeof(MissionSceneController).IsAssignableFrom(CurrentPage) && MissionSceneController.Instance != null; }, 120f);
+			Until(() => typeof(MissionSceneController).IsAssignableFrom(CurrentPage) && MissionSceneController.Instance != null, 120f);
 		}
 
 		[Fact]
@@ -412,14 +401,13 @@ namespace Game.Tests
 			Assert.Equal(1, Beltelio.Data.GameDb.From<MissionProgress>().Single(p => p.MissionId == 4101).ClearCount);
 			Assert.Equal(1200, Beltelio.Data.GameDb.From<MiniGameMastery>().Single(m => m.MiniGameType == MiniGameType.DAIFUGO).HighScore);
 			// the result's first step, the statistics (score, coin, friend points), closed by the next button
-			Until(() => { AnimationEvents(); return Field<bool>(result, "m_WaitNext"); }, 30f);
+			Until(() => Field<bool>(result, "m_WaitNext"), 30f);
 			var statistics = Field<MissionResultStatisticsController>(result, "m_Statistics");
 			Assert.True(statistics.gameObject.activeSelf);
 			Assert.Equal(30, Field<int>(statistics, "m_PlayerCoin"));
 			result.OnNextTap();
 			// then the norma and experience
-			Until(() => { AnimationEvents(); return !statistics.gameObject.activeSelf || Field<MissionQuotaController>(result, "m_Quota").gameObject.activeSelf; }, 30f);
-			Assert.True(Field<MissionQuotaController>(result, "m_Quota").gameObject.activeSelf);
+			Until(() => Field<MissionQuotaController>(result, "m_Quota").gameObject.activeSelf && !statistics.gameObject.activeSelf, 30f);
 		}
 
 		[Fact]

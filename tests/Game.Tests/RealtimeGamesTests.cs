@@ -69,7 +69,7 @@ namespace Game.Tests
 			team.ToggleReadyStatus();
 			Until(() => team.CanStart, 20f);
 			Assert.Equal(typeof(T), TimeWarpSceneController.GetGamePage(team.MissionData.MiniGameType));
-			WiredPage<T>();
+			WirePage<T>();
 			NavigationHelper.Instance.Navigate(typeof(T), team, true);
 			Until(() => CurrentPage == typeof(T), 10f);
 			return Find<T>();
@@ -116,12 +116,9 @@ namespace Game.Tests
 
 		// the page's prefab as its scene holds it: each part the page reaches through its parts' serialized fields is there
 		// (the engine's placeholders stop three levels down)
-		static T WiredPage<T>() where T : Beltelio.UI.Page
+		static void WirePage<T>() where T : Beltelio.UI.Page
 		{
-			var path = new Uri("res://" + typeof(T).FullName).GetComponents(UriComponents.Host | UriComponents.Path, UriFormat.Unescaped);
-			var page = (T)Resources.Load(path, typeof(Beltelio.UI.Page));
-			Wire(page, 0, new System.Collections.Generic.HashSet<object>());
-			return page;
+			Wire(Prefab<T>(), 0, new System.Collections.Generic.HashSet<object>());
 		}
 
 		// the parts the scenes' prefab fields carry, by "Class.field" or field name
@@ -257,8 +254,14 @@ namespace Game.Tests
 				}
 		}
 
+		// the game's end: the mission's result fetched (the team let go) and the mission screen opened with it
+		static void ToResult()
+		{
+			Until(() => MissionModel.Instance.CurrentTeam == null && typeof(MissionSceneController).IsAssignableFrom(CurrentPage), 60f);
+		}
+
 		// my card's cell that holds a number, as the card shows it
-		static Bingo.BingoBlockController Cell(Bingo.BingoQuizSceneController page, int number)
+		static Bingo.BingoBlockController Cell(int number)
 		{
 			var card = Find<Bingo.BingoMyBlockController>();
 			var blocks = Field<Bingo.BingoBlockController[][]>(card, "m_Blocks");
@@ -276,22 +279,20 @@ namespace Game.Tests
 			// my turn: a tap on the first ball (5)
 			Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0].SendMessage("OnClick");
 			Until(() => Bingo.BingoRuleController.Instance.ReachCount[0] == 2, 30f);
-			Assert.Equal("icon_soldier_01", Field<UISprite>(Cell(page, 5), "m_Mark").spriteName);
+			Assert.Equal("icon_soldier_01", Field<UISprite>(Cell(5), "m_Mark").spriteName);
 			// a number lies in row (n-1)/3 of every card, at the column that card holds it
 			Assert.Equal(new[] { 1, 1 }, Bingo.BingoRuleController.Instance.CheckCallvalue(0, 5));
 			Assert.Equal(new[] { 1, 2 }, Bingo.BingoRuleController.Instance.CheckCallvalue(1, 5));
 			Assert.Equal(new[] { 2, 0 }, Bingo.BingoRuleController.Instance.CheckCallvalue(1, 9));
 			// the next player's pick (9) makes my bingo, and the time-up ends the game
 			Until(() => Bingo.BingoRuleController.Instance.BingoCount[0] == 1, 30f);
-
-			Until(() => page.m_Define == null, 60f);
+			ToResult();
 		}
 
 		[Fact]
 		public void MagicalFireDealsTheLettersOfTheChosenQuizAndASwapAnswersIt()
 		{
 			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord);
-			var types = Field<FireQuestionTypeSelectController>(page, "m_QuestionTypeDisplay");
 			Until(() => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData") != null && Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData").AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			page.SendChooseQuiz(0);
 			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
@@ -303,11 +304,11 @@ namespace Game.Tests
 			Run(1);
 			page.SendMessage("OnOkTap");
 			Until(() => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData") != null && Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData").Score == 100, 30f);
-			Until(() => page.m_Define == null, 60f);
+			ToResult();
 		}
 
 		[Fact]
-		public void TruckRunnerAnswersAOneChoiceQuestionAndSpeedsUp()
+		public void TruckRunnerSpeedsUpOnARightAnswerAndSlowsOnAWrongOne()
 		{
 			var page = ToGame<TruckQuizController>("truckrunner", MiniGameType.TruckRunner);
 			Until(() => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
@@ -317,7 +318,15 @@ namespace Game.Tests
 			Until(() => page.m_RecvData.Distance == 150f, 30f);
 			Assert.Equal(2f, page.m_RecvData.Speed);
 			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, page.m_RecvData.LastAnswerResult);
-			Until(() => page.m_Define == null, 60f);
+			// the next question answered wrong slows the truck down
+			Until(() => page.m_RecvData.TurnCount == 2 && !page.m_Define.Get_NowCommunication(), 30f);
+			page.SendChooseQuiz(0);
+			Until(() => page.m_RecvData.TurnCount == 3 && page.GetCurrentActiveSelection() == 4, 30f);
+			page.SendChooseAnswer(0);
+			Until(() => page.m_RecvData.Distance == 220f, 30f);
+			Assert.Equal(1f, page.m_RecvData.Speed);
+			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Wrong, page.m_RecvData.LastAnswerResult);
+			ToResult();
 		}
 
 		[Fact]
@@ -343,7 +352,7 @@ namespace Game.Tests
 			page.SendChooseAnswer(2, 2);
 			Until(() => data().Score == 30, 30f);
 			Assert.Equal(new[] { true, true, true, false }, data().ResultPerReel);
-			Until(() => page.m_Define == null, 60f);
+			ToResult();
 		}
 
 		public override void Dispose()

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 
 using Beltelio.Net.Http.Headers;
 
@@ -10,14 +11,15 @@ namespace Beltelio.Net.Http
 {
 	public sealed class HttpFormUrlEncodedContent : HttpContentBase
 	{
-		readonly Dictionary<string, string> _data = new Dictionary<string, string>();
+		// a key may stand more than once (Add appends, the indexer replaces), as a form's list fields do
+		readonly NameValueCollection _data = new NameValueCollection();
 
 		public HttpFormUrlEncodedContent()
 		{
 			Headers.ContentType = new HttpMediaTypeHeaderValue("application/x-www-form-urlencoded");
 		}
 
-		public IDictionary<string, string> Data
+		public NameValueCollection Data
 		{
 			get { return _data; }
 		}
@@ -34,7 +36,13 @@ namespace Beltelio.Net.Http
 
 		public override string ReadAsString()
 		{
-			return Encode(_data);
+			var pairs = new List<KeyValuePair<string, string>>();
+			foreach (string key in _data) {
+				foreach (var value in _data.GetValues(key) ?? new string[] { null }) {
+					pairs.Add(new KeyValuePair<string, string>(key, value));
+				}
+			}
+			return Encode(pairs);
 		}
 
 		internal static string Encode(IEnumerable<KeyValuePair<string, string>> data)
