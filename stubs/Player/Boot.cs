@@ -71,6 +71,8 @@ namespace Player
 				// the page's prefab, as the game loads it (PageHelper); its sprites draw with blank art
 				var prefab = (Component)Resources.Load(new Uri(uri).GetComponents(UriComponents.Host | UriComponents.Path, UriFormat.Unescaped), typeof(Beltelio.UI.Page));
 				foreach (var sprite in prefab.GetComponentsInChildren<UISprite>(true)) if (sprite.atlas == null) sprite.atlas = art;
+				// the title's sign-in button, as its scene has it
+				if (page.FullName == "ZendeTra.TitleSceneController") ((GameObject)page.GetField("SignInBtn").GetValue(prefab)).AddComponent<UIButton>();
 			}
 			foreach (var child in SceneObjects)
 			{

@@ -256,19 +256,22 @@ namespace Game.Tests
 		}
 
 		// the closet page as its scene holds it: four tab lists of paged cells, the item detail and the sell box
-		static void ClosetScene()
+		static void ClosetScene(ZendeTra.CharaClosetSceneController page = null)
 		{
-			var page = Prefab<ZendeTra.CharaClosetSceneController>();
+			page = page ?? Prefab<ZendeTra.CharaClosetSceneController>();
+			var select = page is BaseSelectSceneController; // base select: its own tab controller and vertical lists
+			if (select) Wire(page, "m_ClosetTabController", Add<BaseSelectTabController>(page, "m_ClosetTabController"));
 			Doll(Field<AvatarController>(page, "m_AvatarController"));
 			var tab = Field<ClosetTabController>(page, "m_ClosetTabController");
 			var headers = Enumerable.Range(0, 4).Select(i => Add<ClosetTabHeaderController>(tab, "Tab" + i)).ToArray();
-			var lists = Enumerable.Range(0, 4).Select(i => Add<ClosetListController>(tab, "List" + i)).ToArray();
+			var lists = Enumerable.Range(0, 4).Select(i => select ? (BaseListController)Add<BaseSelectListController>(tab, "List" + i) : Add<ClosetListController>(tab, "List" + i)).ToArray();
 			foreach (var list in lists)
 			{
 				Wire(list, "m_ItemPrefab", CellPrefab("Item", typeof(ClosetItemController)));
 				Wire(list, "m_PagePrefab", CellPrefab("Page", typeof(UIGrid), typeof(PageController)));
 				Field<GameObject>(list, "m_ScrollView").AddComponent<UICenterOnChild>();
 				Field<GameObject>(list, "m_ScrollView").AddComponent<UIPanel>();
+				if (select) Field<GameObject>(list, "m_ScrollView").AddComponent<UIScrollView>();
 				Wire(list, "m_PagerController", Add<TextPagerController>(list, "m_PagerController"));
 				Wire(list, "_closetTabController", tab);
 			}
@@ -315,6 +318,135 @@ namespace Game.Tests
 			Assert.Equal(1020, ProfileModel.Instance.CurrentPlayer.BasicInfo.Coin); // the server's answer
 			Assert.Equal(0, sell.NumberOfSoldItem);
 			Popup<CommonPopupController>(c => Field<UILabel>(c, "m_Title").text == Solnelix.SR.ClosetSoldConfirmTitle);
+		}
+	
+		[Fact]
+		public void ClosetSellsTwoItemsAtOnce()
+		{
+			var data = Data(null);
+			var userinfo = Path.Combine(data, "api", "userinfo.json");
+			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [{\"id\": 4, \"avatar_equipment_id\": 101, \"lv\": 1, \"exp\": 0, \"is_protected\": 0}, {\"id\": 5, \"avatar_equipment_id\": 201, \"lv\": 2, \"exp\": 0, \"is_protected\": 0},"));
+			AtHome(data);
+			ClosetScene();
+			Go(typeof(ZendeTra.CharaClosetSceneController), null);
+			var page = Object.FindObjectOfType<ZendeTra.CharaClosetSceneController>();
+			Field<BaseTabHeaderController[]>(Field<ClosetTabController>(page, "m_ClosetTabController"), "m_TabHeaders")[3].SendMessage("OnClick"); // all
+			Run(0.5f);
+			page.OnSaleButtonTap();
+			foreach (var cell in Object.FindObjectsOfType<ClosetItemController>().Where(c => c.IsVisible && c.EquipItem.Id >= 4)) cell.OnClick();
+			SoldOutDetailController.Instance.SaleButtonClicked();
+			Popup<ZendeTra.ClosetSellMultiPopup>().OnYesTap();
+			Until(() => ProfileModel.Instance.CurrentPlayer.Equipments.Count() == 2, 5f);
+			Assert.Equal(new[] { 1, 2 }, ProfileModel.Instance.CurrentPlayer.Equipments.Select(e => e.Id).OrderBy(i => i));
+			Assert.Equal(1020, ProfileModel.Instance.CurrentPlayer.BasicInfo.Coin);
+		}
+	
+		[Fact]
+		public void BaseSelectThenPowerUpWithAMaterialShowsTheServersResult()
+		{
+			AtHome();
+			var scene = Prefab<ZendeTra.PowerUpSceneController>(); // the material list, its slots and the preview as the scene joins them
+			var slots = Field<PowerUpMaterialSlotController>(scene, "m_SlotController");
+			var list = Field<PowerUpMaterialListController>(scene, "m_MaterialList");
+			Wire(slots, "m_Slots", Enumerable.Range(0, 5).Select(i => Add<PowerUpMaterialItemController>(slots, "Slot" + i)).ToArray());
+			Wire(slots, "m_ListController", list);
+			Wire(scene, "m_InforDisplay", Add<ItemUpInforDisplayController>(scene, "m_InforDisplay"));
+			Wire(slots, "m_InforDisplay", Field<ItemUpInforDisplayController>(scene, "m_InforDisplay"));
+			Wire(list, "m_SlotController", slots);
+			Wire(list, "m_MaterialPrefab", CellPrefab("Material", typeof(PowerUpMaterialItemController)));
+			Wire(scene, "m_Curtain", Add<CurtainController>(scene, "m_Curtain"));
+			var ring = Field<PowerUpRingController>(scene, "m_RingController");
+			Wire(ring, "m_ItemIconController", Add<EquipmentIconController>(ring, "m_ItemIconController"));
+			Field<GameObject>(scene, "m_PowerUpBtn").AddComponent<UIButton>();
+			Field<GameObject>(scene, "m_PowerUpBtn").AddComponent<BoxCollider>();
+			ClosetScene(Prefab<BaseSelectSceneController>());
+			Go(typeof(BaseSelectSceneController), typeof(ZendeTra.PowerUpSceneController)); // as my character's power-up button
+			Field<BaseTabHeaderController[]>(Field<ClosetTabController>(Object.FindObjectOfType<BaseSelectSceneController>(), "m_ClosetTabController"), "m_TabHeaders")[1].SendMessage("OnClick"); // tops
+			Run(0.5f);
+			Object.FindObjectsOfType<ClosetItemController>().First(c => c.IsVisible && c.EquipItem.Id == 1).OnClick(); // the worn shirt
+			Until(() => CurrentPage == typeof(ZendeTra.PowerUpSceneController) && !NavigationHelper.Instance.IsNavigating, 10f);
+			Run(0.5f);
+
+			var page = Object.FindObjectOfType<ZendeTra.PowerUpSceneController>();
+			Object.FindObjectsOfType<PowerUpMaterialItemController>().Single(m => m.IsListItem).OnClick(); // the seed into a slot
+			Assert.Equal("10", Field<UILabel>(Field<ItemUpInforDisplayController>(page, "m_InforDisplay"), "m_CoinCost").text);
+			page.OnPowerUpConfirmPopup();
+			Popup<ZendeTra.EvolutionConfirmPopup>().OnYesTap();
+			Until(() => page.CurrentEquipment.Level == 2, 5f);
+			Run(1.5f); // the rings and the curtain, then the new values
+			Assert.Equal("2", Field<UILabel>(Field<ItemValueChangeDisplay>(Field<ItemUpInforDisplayController>(page, "m_InforDisplay"), "m_LvValue"), "m_ToValue").text);
+			Assert.Equal(2, ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Id == 1).Level);
+			Assert.Equal(990, ProfileModel.Instance.CurrentPlayer.BasicInfo.Coin);
+			Assert.Equal(2, SystemManager.Instance.CurrentProfile.CraftMaterials.Single().Amount);
+		}
+	
+		[Fact]
+		public void EvolutionOfAMaxLevelItemShowsTheServersNewItem()
+		{
+			var data = Data(null);
+			var userinfo = Path.Combine(data, "api", "userinfo.json");
+			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [{\"id\": 4, \"avatar_equipment_id\": 101, \"lv\": 10, \"exp\": 0, \"is_protected\": 0},")); // a spare shirt at the top level
+			AtHome(data);
+			var scene = Prefab<ZendeTra.EvolutionSceneController>();
+			foreach (var part in new[] { typeof(EvolResultPopup), typeof(EvolRingController), typeof(EvolutionItemInfor) }) // with their nested parts
+			{
+				var name = part == typeof(EvolResultPopup) ? "m_Popup" : part == typeof(EvolRingController) ? "m_RingController" : "m_InforDisplay";
+				Wire(scene, name, new GameObject(name).AddComponent(part));
+				Field<Component>(scene, name).transform.SetParent(scene.transform, false);
+			}
+			var cards = Field<EvolResultPopup>(scene, "m_Popup");
+			foreach (var card in new[] { "m_Source", "m_Destination" }) Wire(cards, card, Add<ClosetItemDisplayController>(cards, card));
+			var slots = Field<EvolMaterialSlotController>(scene, "m_SlotController");
+			Wire(slots, "m_Slots", Enumerable.Range(0, 5).Select(i => Add<EvolMaterialItemController>(slots, "Slot" + i)).ToArray());
+			foreach (var slot in Field<EvolMaterialItemController[]>(slots, "m_Slots")) Field<ShineIconController>(slot, "m_ShineIcon").gameObject.AddComponent<UISprite>();
+			Field<GameObject>(scene, "m_EvolpBtn").AddComponent<UIButton>();
+			Go(typeof(ZendeTra.EvolutionSceneController), ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Id == 4));
+
+			var page = Object.FindObjectOfType<ZendeTra.EvolutionSceneController>();
+			Assert.Equal("100", Field<UILabel>(page, "m_CoinCost").text);
+			page.OnEvolTap();
+			Popup<ZendeTra.EvolutionConfirmPopup>().OnYesTap();
+			var result = Field<EvolResultPopup>(page, "m_Popup");
+			Until(() => result.IsShow, 30f); // after the ring and curtain show
+			Assert.Equal(new[] { 1, 2, 6 }, ProfileModel.Instance.CurrentPlayer.Equipments.Select(e => e.Id).OrderBy(i => i)); // the shirt became a hat
+			Assert.Equal(1, ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Id == 6).Data.Id);
+			Assert.Equal(900, ProfileModel.Instance.CurrentPlayer.BasicInfo.Coin);
+			Assert.Equal("ぼうし", Field<UILabel>(Field<ClosetItemDisplayController>(result, "m_Destination"), "m_ItemName").text);
+		}
+	
+		[Fact]
+		public void MyItemsListTheMaterialsOpensTheirDetailAndSwitchesToPieces()
+		{
+			AtHome();
+			var scene = Prefab<ZendeTra.MyItemAndPiecePage>(); // the items table with its cell and item prefabs
+			scene.EnteranceType = BasicGiftData.EnteranceType.FromMyItem;
+			Wire(scene, "_myItemTableViewController", Add<ViewMyItemTableViewController>(scene, "_myItemTableViewController"));
+			var cellPrefab = Field<GameObject>(Field<ViewMyItemTableViewController>(scene, "_myItemTableViewController"), "_prefabTableViewCell");
+			cellPrefab.AddComponent<UITableViewCell>();
+			var gift = Field<GameObject>(cellPrefab.AddComponent<ViewMyItemCellController>(), "_prefabGift");
+			gift.AddComponent<MyItemController>();
+			gift.AddComponent<BoxCollider>();
+			Wire(scene, "_pieceTableViewController", Add<PieceTableViewController>(scene, "_pieceTableViewController")); // and the pieces table alike
+			cellPrefab = Field<GameObject>(Field<PieceTableViewController>(scene, "_pieceTableViewController"), "_prefabTableViewCell");
+			cellPrefab.AddComponent<UITableViewCell>();
+			gift = Field<GameObject>(cellPrefab.AddComponent<PieceCellController>(), "_prefabGift");
+			gift.AddComponent<PieceController>();
+			gift.AddComponent<BoxCollider>();
+			GlobalUIController.Instance.GetAtlas(GlobalUIController.Atlas.GameItem).name = "GameItemAtlas"; // the art's name: the stand-in's blank atlas lacks it
+			Go(typeof(ZendeTra.MyItemAndPiecePage), null);
+			Run(0.5f);
+
+			Func<GameItemType, MyItemController> item = type => Object.FindObjectsOfType<MyItemController>().Single(c => Field<MyItemData>(c, "_myItemData")?.ItemType == type);
+			Assert.Equal("3", Field<UILabel>(item(GameItemType.CraftMaterial), "_numberLabel").text); // three seeds
+			Assert.Equal("1", Field<UILabel>(item(GameItemType.EvolutionMaterial), "_numberLabel").text);
+			item(GameItemType.CraftMaterial).SendMessage("OnClick");
+			var detail = Popup<ZendeTra.ItemDetailPopup>();
+			Assert.Equal("3", Field<UILabel>(detail, "m_ItemNumberLabel").text);
+
+			var page = Object.FindObjectOfType<ZendeTra.MyItemAndPiecePage>();
+			Field<UIToggle>(page, "_pieceButton").SendMessage("OnClick");
+			Assert.False(Field<ViewMyItemTableViewController>(page, "_myItemTableViewController").gameObject.activeSelf);
+			Assert.True(Field<PieceTableViewController>(page, "_pieceTableViewController").gameObject.activeSelf);
 		}
 	
 		[Fact]

@@ -276,5 +276,134 @@ namespace Game.Tests
 			Assert.Equal("TAKEOVER01", Field<UIInput>(Find<DataMigrationEntryPopupController>(), "m_Code").value);
 			Assert.True(Field<UIButton>(page, "m_CodeButton").isEnabled);
 		}
+
+		[Fact]
+		public void ChangeDeviceTableListsItsWaysAndAsksBeforeYahooSignIn()
+		{
+			BootToHome();
+			var root = Field<UINavigationItem>(Prefab<ZendeTra.MenuPage>(), "_rootNavigationItem").gameObject;
+			root.AddComponent<NavigationItemIndentifier>();
+			Field<GameObject>(root.AddComponent<MainMenuTableViewController>(), "_prefabTableViewCell").AddComponent<MainMenuCellController>();
+			NavigationHelper.Instance.Navigate(typeof(ZendeTra.MenuPage));
+			Until(() => CurrentPage == typeof(ZendeTra.MenuPage) && !NavigationHelper.Instance.IsNavigating, 5f);
+			var main = Find<MainMenuTableViewController>();
+			var device = Field<List<MenuListItemData>>(main, "_menuItemList").First(i => i.IconName == "icon_device").NavItemPrefab;
+			device.AddComponent<NavigationItemIndentifier>();
+			Field<GameObject>(device.GetComponent<ChangeDeviceTableViewController>(), "_prefabTableViewCell").AddComponent<BaseMenuCellController>();
+
+			Row(Field<UITableView>(main, "_tableView"), "icon_device").SendMessage("OnClick");
+			Until(() => Find<ChangeDeviceTableViewController>() != null, 2f);
+			Run(1f);
+			var cells = Field<UITableView>(Find<ChangeDeviceTableViewController>(), "_tableView").GetComponentsInChildren<BaseMenuCellController>();
+			Assert.Equal(new[] { "機種変更について", "データ引き継ぎ", "引き継ぎパスワード発行", "Yahoo! IDで引き継ぐ" }, cells.Select(c => Field<UILabel>(c, "_titleLabel").text));
+			cells[3].SendMessage("OnClick");
+			Until(() => Find<CommonPopupController>() != null, 2f);
+			Assert.Equal(Solnelix.SR.YIDRegistTitle, Field<UILabel>(Find<CommonPopupController>(), "m_Title").text);
+		}
+
+		// a popup of exactly type T (a prompt is a CommonPopupController, as are the menu popups built on it)
+		static T Only<T>() where T : Component
+		{
+			return Object.FindObjectsOfType<T>().FirstOrDefault(p => p.GetType() == typeof(T));
+		}
+
+		[Fact]
+		public void OptionTogglesSaveTheirSettings()
+		{
+			Boot();
+			UntilTitleReady();
+			var cell = new GameObject("OptionCell").AddComponent<OptionMenuCellController>();
+			Run(0.1f);
+			var bgm = Field<UIToggle>(Field<OptionToggleController>(cell, "BGMToggleController"), "_toggle");
+			var push = Field<UIToggle>(Field<OptionToggleController>(cell, "PushToggleController"), "_toggle");
+			Assert.True(bgm.value);
+			bgm.value = false;
+			Assert.False(UserSettings.IsBGMOn);
+			push.value = !UserSettings.IsPushOn;
+			Assert.Equal(push.value, UserSettings.IsPushOn);
+		}
+
+		[Fact]
+		public void ChangeNamePopupSavesANewNameAndKeepsTheOldOnEmptyLongOrRefused()
+		{
+			var data = DataCopy();
+			var route = Path.Combine(data, "api", "update_nickname.json");
+			var saved = File.ReadAllText(route);
+			File.WriteAllText(route, "{\"error_code\": 1030, \"error_message\": \"NG word\"}");
+			BootToHome(dataDir: data);
+			var player = Solnelix.Models.ProfileModel.Instance.CurrentPlayer.BasicInfo;
+			var name = player.Name;
+			var cell = new GameObject("NicknameCell").AddComponent<NicknameCellController>();
+			cell.OnChangeClick();
+			Until(() => Find<ZendeTra.MenuChangeNamePopup>() != null, 2f);
+			var popup = Find<ZendeTra.MenuChangeNamePopup>();
+			var input = Field<UIInput>(popup, "_nameInput");
+			Assert.Equal(name, input.value);
+
+			input.value = "  ";
+			popup.OnChangeClick();
+			Run(1f);
+			Assert.Null(Only<CommonPopupController>());
+			input.value = "ながいながいながいなまえ";
+			popup.OnChangeClick();
+			Until(() => Only<CommonPopupController>() != null, 2f);
+			Assert.Equal(Solnelix.SR.MenuChangeNameBeyondLimitPopupTitle, Field<UILabel>(Only<CommonPopupController>(), "m_Title").text);
+			Only<CommonPopupController>().OnYesTap();
+			Until(() => Only<CommonPopupController>() == null, 2f);
+			Assert.Equal(name, player.Name);
+
+			input.value = "バカ";
+			popup.OnChangeClick();
+			Until(() => !Field<bool>(popup, "_isSending"), 5f);
+			Assert.NotNull(Find<ZendeTra.MenuChangeNamePopup>());
+			Assert.Equal(name, player.Name);
+			File.WriteAllText(route, saved);
+
+			input.value = "ハナコ";
+			popup.OnChangeClick();
+			Until(() => Find<ZendeTra.MenuChangeNamePopup>() == null, 5f);
+			Assert.Equal("ハナコ", player.Name);
+			Assert.Equal("ハナコ", Field<UIInput>(cell, "_nicknameInput").defaultText);
+		}
+
+		[Fact]
+		public void FriendInvitePopupSendsANumberCodeOnly()
+		{
+			BootToHome();
+			new GameObject("FriendInviteCell").AddComponent<FriendInviteCellController>().OnInputFinished();
+			Until(() => Find<ZendeTra.MenuFriendInvitePopup>() != null, 2f);
+			var popup = Find<ZendeTra.MenuFriendInvitePopup>();
+			Assert.Equal(Solnelix.SR.SceneMenuFriendInvite, Field<UILabel>(popup, "m_Title").text);
+			Field<UIInput>(popup, "_codeInput").value = "abc";
+			popup.OnSendClick();
+			Until(() => Only<CommonPopupController>() != null, 2f);
+			Assert.Equal(Solnelix.SR.MenuDataTransferInputErrorTitle, Field<UILabel>(Only<CommonPopupController>(), "m_Title").text);
+			Only<CommonPopupController>().OnYesTap();
+			Until(() => Only<CommonPopupController>() == null, 2f);
+
+			Field<UIInput>(popup, "_codeInput").value = "12345";
+			popup.OnSendClick();
+			Until(() => Find<ZendeTra.MenuFriendInviteSuccessPopup>() != null, 5f);
+			Assert.Equal(Solnelix.SR.MenuFriendInviteReceiveGiftPopupTitle, Field<UILabel>(Find<ZendeTra.MenuFriendInviteSuccessPopup>(), "m_Title").text);
+			Until(() => Find<ZendeTra.MenuFriendInvitePopup>() == null, 2f);
+		}
+
+		[Fact]
+		public void AppealMarkPopupShowsTheMarkAndAnswersOnOk()
+		{
+			BootToHome();
+			var done = false;
+			PopUp.CreateGetAppealMarkPopup(new MarkData(3, "はなまる", "よくできました"), () => done = true);
+			Until(() => Find<ZendeTra.SimpleGetItemPopup>() != null, 2f);
+			var popup = Find<ZendeTra.SimpleGetItemPopup>();
+			Assert.False(GlobalUIController.Instance.EnableBackKey);
+			Assert.Equal(Solnelix.SR.AppealMarkGetTitle, Field<UILabel>(popup, "m_Title").text);
+			Assert.Equal(Solnelix.SR.AppealMarkGet("よくできました"), Field<UILabel>(popup, "m_Content").text);
+			Assert.Equal("appeal_3", Field<UISprite>(popup, "m_AppealIcon").spriteName);
+			popup.OnOkTap();
+			Until(() => Find<ZendeTra.SimpleGetItemPopup>() == null, 2f);
+			Assert.True(done);
+			Assert.True(GlobalUIController.Instance.EnableBackKey);
+		}
 	}
 }

@@ -15,25 +15,11 @@ namespace Game.Tests
 	{
 		string dataDir;
 
-		// the shipped data with the Daifugo class (mission group 4, mini game 4) and its mission 4101 of 10 stamina
+		// the shipped data (the Daifugo class, its mission 4101 of 10 stamina and three normas) with the player's stamina
 		string DaifugoData(int stamina = 50)
 		{
 			dataDir = Path.Combine(Path.GetTempPath(), "mission-tests-" + Guid.NewGuid().ToString("N"));
 			Copy(Player.Boot.DefaultDataDir, dataDir);
-			var master = Path.Combine(dataDir, "product", "Android", "api", "master_data_1_0_6.json");
-			var data = JObject.Parse(File.ReadAllText(master));
-			var r = (JObject)(data["result"] ?? data);
-			// the classes in the wheel's order, as the game's master data numbers them: truck, slot, Daifugo after the magical word
-			foreach (var c in new[] { Tuple.Create(2, "トロッコ"), Tuple.Create(3, "スロット"), Tuple.Create(4, "大富豪") })
-			{
-				var group = (JObject)r["mission_group"][0].DeepClone();
-				group["id"] = c.Item1; group["mini_game_id"] = c.Item1; group["name"] = c.Item2;
-				((JArray)r["mission_group"]).Add(group);
-			}
-			var mission = (JObject)r["mission"][0].DeepClone();
-			mission["id"] = 4101; mission["mission_group_id"] = 4; mission["mini_game_id"] = 4; mission["name"] = "はじめての大富豪";
-			((JArray)r["mission"]).Add(mission);
-			File.WriteAllText(master, data.ToString());
 			var userinfo = Path.Combine(dataDir, "api", "userinfo.json");
 			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"stamina\": 50", "\"stamina\": " + stamina));
 			return dataDir;
@@ -380,6 +366,7 @@ namespace Game.Tests
 			digit.SetActive(false);
 			digit.AddComponent<UISprite>();
 			foreach (var n in panel.GetComponentsInChildren<NumberDisplayController>(true)) Set(n, "m_NumberPrefab", digit);
+			Set(panel.GetComponentInChildren<MissionQuotaController>(true), "m_ItemPrefab", Prefab<QuotaItemController>());
 			var missionPrefab = Resources.Load(PagePath(typeof(MissionSceneController2)), typeof(Beltelio.UI.Page));
 			Set(missionPrefab, "m_ResultPanelPrefab", panel);
 			Set(missionPrefab, "m_PlatformPosition", Enumerable.Repeat(Vector3.zero, 6).ToList());
@@ -406,8 +393,17 @@ namespace Game.Tests
 			Assert.True(statistics.gameObject.activeSelf);
 			Assert.Equal(30, Field<int>(statistics, "m_PlayerCoin"));
 			result.OnNextTap();
-			// then the norma and experience
-			Until(() => Field<MissionQuotaController>(result, "m_Quota").gameObject.activeSelf && !statistics.gameObject.activeSelf, 30f);
+			// then the norma and experience: the mission's three normas, in their order
+			var quota = Field<MissionQuotaController>(result, "m_Quota");
+			Until(() => quota.gameObject.activeSelf && !statistics.gameObject.activeSelf && Field<bool>(result, "m_WaitNext"), 30f);
+			Assert.Equal(new[] { "1かいクリアする", "スコア1000いじょう", "1いになる" },
+				Field<System.Collections.Generic.List<QuotaItemController>>(quota, "m_Items").Select(i => Field<UILabel>(i, "m_Title").text).ToArray());
+			// no team mates to thank: the next button closes the result and the mission list comes back
+			result.OnNextTap();
+			Until(() => result == null, 30f);
+			Assert.True(Field<StaminaDisplayer>(mission, "m_StaminaObj").gameObject.activeSelf);
+			Until(() => Field<Transform>(mission, "m_BackgroundTrans").localPosition.y == 0f, 5f);
+			Assert.True(Field<Camera>(mission, "m_CircleCamera").enabled);
 		}
 
 		[Fact]

@@ -25,7 +25,6 @@ namespace Game.Tests
 		protected static void Boot(string dataDir = null)
 		{
 			Player.Boot.Start(dataDir);
-			Prefab<ZendeTra.TitleSceneController>().SignInBtn.AddComponent<UIButton>();
 		}
 
 		protected static System.Type CurrentPage

@@ -113,6 +113,64 @@ namespace Game.Tests
 			Assert.Equal(new[] { false, true }, log.Select(l => l.IsPlayer));
 		}
 
+		// the text lines the chat log now shows
+		static string[] Shown()
+		{
+			return Field<UITable>(ChatLogController.Instance, "m_Table").GetComponentsInChildren<ChatTextLine>().Select(l => Field<UILabel>(l, "m_Text").text).ToArray();
+		}
+
+		[Fact]
+		public void ChatLogTabsShowTheLogOfTheirType()
+		{
+			Home();
+			var chat = ChatController.Instance;
+			chat.HasLog = true;
+			chat.ClearOthers();
+			Until(() => chat.SearchTarget(2) != null, 5f);
+			chat.TargetData = chat.SearchTarget(2);
+			chat.OnChatTap();
+			chat.FromServerShowMessage(MessageTokenType.Freeword, "ルームです", new ChatInfo { playerID = 7, playerName = "ゲスト" }, (MyPageProfile)null);
+
+			// the log tabs as the chat prefab has them: a list, a header and a title per message type, the lists in the paged view
+			var go = new GameObject("LogTab");
+			go.SetActive(false);
+			var tabs = go.AddComponent<LogTabController>();
+			var page = Part<UIScrollView>(tabs, "m_TabPage");
+			page.gameObject.AddComponent<UICenterOnChild>();
+			var lists = new BaseListController[4];
+			var headers = new BaseTabHeaderController[4];
+			var titles = new List<GameObject>();
+			for (int i = 0; i < 4; i++)
+			{
+				var list = new GameObject("List" + i).AddComponent<LogListController>();
+				list.transform.SetParent(page.transform, false);
+				var view = Field<GameObject>(list, "m_ScrollView") ?? new GameObject("View" + i);
+				Wire(list, "m_ScrollView", view);
+				view.AddComponent<UITable>();
+				view.AddComponent<UIScrollView>();
+				lists[i] = list;
+				headers[i] = new GameObject("Tab" + i).AddComponent<BaseTabHeaderController>();
+				titles.Add(new GameObject("Title" + i));
+			}
+			Wire(tabs, "m_Lists", lists);
+			Wire(tabs, "m_TabHeaders", headers);
+			Wire(tabs, "m_Title", titles);
+			go.SetActive(true);
+			Run(0.1f);
+			Assert.Equal(MessageModel.TYPE.ROOM, chat.MessageType);
+			Assert.Equal(new[] { "ルームです" }, Shown());
+
+			headers[1].SendMessage("OnClick");
+			Until(() => Shown().Length == 2, 5f);
+			Assert.Equal(new[] { "こんにちは", "やあ" }, Shown());
+			Assert.Equal(new[] { false, true, false, false }, lists.Select(l => l.gameObject.activeSelf));
+			Assert.Equal(new[] { false, true, false, false }, titles.Select(t => t.activeSelf));
+
+			headers[0].SendMessage("OnClick");
+			Assert.Equal(MessageModel.TYPE.ROOM, chat.MessageType);
+			Assert.Equal(new[] { "ルームです" }, Shown());
+		}
+
 		[Fact]
 		public void FriendsPageListsAcceptsARequestFindsAPlayerAndDeletesInEditMode()
 		{
@@ -471,6 +529,82 @@ namespace Game.Tests
 			Assert.Equal(Solnelix.SR.CircleRequestSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
 		}
 	
+		// home as the host of circle 31
+		void HomeAsCircleHost()
+		{
+			var dir = DataCopy();
+			var userinfo = System.IO.Path.Combine(dir, "api", "userinfo.json");
+			System.IO.File.WriteAllText(userinfo, System.IO.File.ReadAllText(userinfo).Replace("\"circle_id\": 0", "\"circle_id\": 31"));
+			var find = System.IO.Path.Combine(dir, "api", "circle", "find.json");
+			System.IO.File.WriteAllText(find, System.IO.File.ReadAllText(find).Replace("\"id\": 2,", "\"id\": 1,"));
+			Home(dir);
+		}
+
+		[Fact]
+		public void CircleHostEditsTheSettingsAndAnNGNameIsRefused()
+		{
+			HomeAsCircleHost();
+			CircleMenu();
+			var circle = Object.FindObjectOfType<CircleInfoController>();
+			Until(() => Part<UILabel>(circle, "m_Name").text == "たのしいサークル", 5f);
+			circle.OnSettingClick();
+			Until(() => Object.FindObjectOfType<CircleSettingController>() != null, 5f);
+			Run(0.5f);
+			Object.FindObjectOfType<CircleSettingController>().OnEditCircleOption();
+			Until(() => Object.FindObjectOfType<CircleInputController>() != null, 5f);
+			Run(0.5f);
+			var input = Object.FindObjectOfType<CircleInputController>();
+			var name = Find(input.gameObject, "CircleName").GetComponent<UIInput>();
+			Assert.Equal("たのしいサークル", name.value);
+			Assert.Equal(eCirclePolicyType.Waiwai, Find(input.gameObject, "PolicyEdit").GetComponent<CirclePolicyEdit>().PolicyType);
+
+			name.value = "ばかサークル";
+			input.OnOKClick();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.CircleErrorCreateNgword, Part<UILabel>(Popup(), "m_Content").text);
+			Popup().OnYesTap();
+			Until(() => Popup() == null, 5f);
+
+			name.value = "あたらしいサークル";
+			input.OnOKClick();
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.CircleEditSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
+		}
+
+		[Fact]
+		public void CircleHostAcceptsAJoinRequest()
+		{
+			HomeAsCircleHost();
+			var prefab = (CircleSceneController)Resources.Load("circlescenecontroller/", typeof(Beltelio.UI.Page));
+			var members = Shelved("CircleMemberNavItem");
+			members.AddComponent<UINavigationItem>();
+			members.AddComponent<NavigationItemIndentifier>();
+			var list = members.AddComponent<CircleMemberController>();
+			list.m_UITable.gameObject.AddComponent<UIScrollView>();
+			var pager = Field<TextPagerController>(list.m_PageSet, "_Pager");
+			Wire(pager, "m_PageLabel", pager.gameObject.AddComponent<UILabel>());	// the pager's page label, deeper than the placeholders go
+			var cell = FriendCell<CircleRequestCellController>();
+			cell.transform.SetParent(members.transform.parent, false);
+			cell.SetActive(true);
+			list.m_CircleReqestCellPrefab = cell;
+			list.m_EmptyRequestCell = Shelved("EmptyRequest");
+			var items = typeof(CircleSceneController).GetField("m_NavItems", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(prefab);
+			Wire(items, "CircleMemberNavItem", members);
+			CircleMenu();
+			var info = Object.FindObjectOfType<CircleInfoController>();
+			Until(() => Part<UILabel>(info, "m_Name").text == "たのしいサークル", 5f);
+
+			info.OnRequestListClick();
+			Until(() => Object.FindObjectOfType<CircleRequestCellController>() != null, 5f);
+			var request = Object.FindObjectOfType<CircleRequestCellController>();
+			Assert.Equal("申請者D", Part<UILabel>(request, "_nameLabel").text);
+			request.SendMessage("OnConfirmButtonClick", (object)null);
+			Yes();
+			Until(() => Object.FindObjectOfType<CircleRequestCellController>() == null, 5f);
+			Assert.False(Object.FindObjectOfType<CircleMemberController>().m_EditButton.isEnabled);
+		}
+
 		[Fact]
 		public void CircleMemberSeesTheirCircleAndLeavesIt()
 		{

@@ -63,7 +63,19 @@ public class ChatController : MonoBehaviour
     public bool HasTextBox { get; set; }
     public bool IsNotify { get; set; }
     public PartnerData TargetData { get; set; }
-    public MessageModel.TYPE MessageType { get; set; }
+    private MessageModel.TYPE m_MessageType;
+    public MessageModel.TYPE MessageType
+    {
+        get { return m_MessageType; }
+        set
+        {
+            m_MessageType = value;
+            if (m_Log != null && m_Log.IsShow)
+            {
+                m_Log.Show(true, value);
+            }
+        }
+    }
     public string MissionRoomId { get; set; }
     public int MissionId { get; set; }
     public int LobbyRoomId { get; set; }
