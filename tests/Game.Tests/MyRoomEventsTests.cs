@@ -1,6 +1,7 @@
 // The myroom and events areas at run time: the coupon screen and its log, the Yahoo sign-in gate, a campaign code, the
 // daily board and its popup, a completed catalogue quest, a completed painting, my room's nice history and its save
-// rules, and the coupon lineup's states.
+// rules, the coupon lineup's states, and my room opened from the home: its furniture, a piece placed from the box and saved,
+// and the room's limit of pieces.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -239,6 +240,162 @@ namespace Game.Tests
 			var row = Assert.Single(Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<CouponLogCellController>(true));
 			Assert.Equal("10%オフクーポン", Field<UILabel>(row, "m_Title").text);
 			Assert.Equal(Solnelix.ServerTime.FromUnixTime(1500000000).ToString("yyyy/MM/dd HH:mm"), Field<UILabel>(Field<DateTimeLabel>(row, "m_Date"), "m_Label").text);
+		}
+	
+		// an avatar's parts, each on its limb's sprite, as the avatar prefab nests them
+		static void Rig(AvatarController avatar)
+		{
+			foreach (var f in typeof(AvatarController).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Where(f => f.FieldType == typeof(UISprite)))
+			{
+				var part = (UISprite)f.GetValue(avatar);
+				if (part == null || part.transform.parent.GetComponent<UISprite>() != null) continue;
+				var limb = new GameObject(f.Name + "Base");
+				limb.AddComponent<UISprite>();
+				limb.transform.SetParent(part.transform.parent, false);
+				part.transform.SetParent(limb.transform, false);
+			}
+		}
+
+		// the parts a scene's data holds deeper than the engine's placeholders go: each empty serialized widget or object
+		// field of the page's parts gets a child of its own, as the scene's objects would be
+		static void FillDeep(Component page)
+		{
+			const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+			for (int round = 0; round < 2; round++)
+				foreach (var c in page.GetComponentsInChildren<MonoBehaviour>(true))
+					for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+						foreach (var f in t.GetFields(all | System.Reflection.BindingFlags.DeclaredOnly))
+						{
+							if (f.IsStatic || f.GetValue(c) as UnityEngine.Object != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+							if (f.FieldType == typeof(GameObject)) { var g = new GameObject(f.Name); g.transform.SetParent(c.transform, false); f.SetValue(c, g); }
+							else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.FieldType != typeof(Transform))
+							{
+								var g = new GameObject(f.Name);
+								g.transform.SetParent(c.transform, false);
+								f.SetValue(c, g.AddComponent(f.FieldType));
+							}
+						}
+		}
+
+		// my room's scene: the avatars (the packed avatar atlas is art: a blank one), the privacy toggles
+		static MyRoomSceneController MyRoom()
+		{
+			var atlas = new GameObject("share");
+			atlas.transform.SetParent(ShareTexture.Instance.transform, false);
+			typeof(ShareTexture).GetProperty("Atlas").SetValue(ShareTexture.Instance, atlas.AddComponent<UIAtlas>());
+			Rig(Field<AvatarController>(LiveThumbTexture.Instance, "m_AvatarController"));
+			Set(LiveThumbTexture.Instance, "m_Sample", new Texture2D(512, 512));
+			Set(LiveThumbTexture.Instance, "m_SmallSample", new Texture2D(512, 512));
+			var prefab = Prefab<MyRoomSceneController>();
+			var box = Field<MyRoomItemBoxController>(prefab, "m_ItemBox");	// the item box's page and item prefabs
+			foreach (var name in new[] { "m_PagePrefab", "m_ItemPrefab" })
+			{
+				var g = new GameObject(name);
+				g.transform.SetParent(box.transform, false);
+				if (name == "m_PagePrefab") g.AddComponent<UIGrid>(); else { g.AddComponent<MyRoomItemFurniture>(); g.AddComponent<UIDragScrollView>(); }
+				Set(box, name, g);
+			}
+			FillDeep(prefab);
+			var scroll = Field<GameObject>(box, "m_ScrollView");
+			if (scroll.GetComponent<UICenterOnChild>() == null) scroll.AddComponent<UICenterOnChild>();
+			var category = Field<MyRoomMainCateGory>(box, "m_Select");	// the box's one category ("all") and its toggle prefab
+			Set(category, "m_IconName", new[] { "all" });
+			var toggle = new GameObject("TogglePrefab");
+			toggle.transform.SetParent(category.transform, false);
+			toggle.AddComponent<UIToggle>(); toggle.AddComponent<UIButton>(); toggle.AddComponent<MyRoomCateGoryToggle>();
+			Set(category, "m_TogglePrefab", toggle);
+			Field<GameObject>(category, "m_ScrollView").AddComponent<UIGrid>();
+			var pager = new GameObject("Pager");	// the box's page counter
+			pager.transform.SetParent(box.transform, false);
+			Set(box, "m_PagerController", pager.AddComponent<TextPagerController>());
+			FillDeep(prefab);
+			var room = Field<MyRoomRoomController>(prefab, "m_Room");	// the floor, wall, mat and window layers the furniture goes on
+			room.m_FurnitureParent = Enumerable.Range(0, 5).Select(i => { var g = new GameObject("Layer" + i); g.transform.SetParent(room.transform, false); return g; }).ToArray();
+			foreach (var a in prefab.GetComponentsInChildren<AvatarController>(true)) Rig(a);
+			foreach (var a in prefab.GetComponentsInChildren<CharacterAnimeController>(true))
+				if (a.charaObj.GetComponent<Animation>() == null) a.charaObj.AddComponent<Animation>();	// the avatar's motions
+			foreach (var i in prefab.GetComponentsInChildren<CharaInfo>(true))
+				if (i.GetComponent<Teldanor.AnimationHelper>() == null) i.gameObject.AddComponent<Teldanor.AnimationHelper>();	// the balloons' animations
+			Set(Field<MyRoomOptionPopup>(prefab, "m_OptionPopup"), "m_SecurityToggle", Toggles(Field<MyRoomOptionPopup>(prefab, "m_OptionPopup"), 3));
+			Set(box.m_SortPopup, "m_SortToggle", Toggles(box.m_SortPopup, 4));	// by id, placing, rarity, price
+			Set(box.m_SortPopup, "m_AscDesToggle", Toggles(box.m_SortPopup, 2));
+			foreach (var info in prefab.GetComponentsInChildren<MyRoomNiceInfoPopup>(true))	// the history button's collider
+			{
+				var history = new GameObject("History");
+				history.transform.SetParent(info.transform, false);
+				history.AddComponent<BoxCollider>();
+				Set(info, "m_History", history.AddComponent<UIButton>());
+			}
+			foreach (var n in new[] { "", "(Clone)" }) PlayerPrefs.SetInt("Tutorial_" + prefab.name + n, 1);	// a player who has seen its tutorial
+			GlobalUIController.Instance.ToNextScene(16, null);	// the home's my-room entry
+			Until(() => CurrentPage == typeof(MyRoomSceneController));
+			return Find<MyRoomSceneController>();
+		}
+
+		static List<UIToggle> Toggles(Component parent, int count)
+		{
+			var toggles = new List<UIToggle>();
+			for (int i = 0; i < count; i++)
+			{
+				var t = new GameObject("Toggle" + i);
+				t.transform.SetParent(parent.transform, false);
+				toggles.Add(t.AddComponent<UIToggle>());
+			}
+			return toggles;
+		}
+
+		[Fact]
+		public void MyRoomOpensWithMyFurniturePlaced()
+		{
+			BootToHome();
+			var room = MyRoom();
+			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
+			var placed = Assert.Single(room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true));
+			Assert.Equal(12, placed.m_MyFurniture.Id);
+		}
+	
+		[Fact]
+		public void APieceTakenFromTheBoxIsPlacedAndSaved()
+		{
+			BootToHome();
+			var room = MyRoom();
+			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
+			room.OnMakeoverButton();
+			var box = Field<MyRoomItemBoxController>(room, "m_ItemBox");
+			Until(() => box.m_ItemFurniture.Count == 2 && room.m_BottonFlg);
+			box.m_ItemFurniture.Single(i => i.m_MyData.Id == 11).OnClick();	// the boxed piece: its popup
+			var popup = room.m_Room.m_FurnitureDataPopup;
+			Until(() => Field<bool>(popup, "m_flg"));
+			popup.OnPutButton();
+			Until(() => room.m_Room.m_IsPuter.m_Mode == OnFurnitureState.WAIT && room.m_BottonFlg);	// let go: it stands on the floor
+			room.OnOKButton();
+			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
+			var data = Field<MyRoomDataController>(room, "m_DataCtrl");
+			Assert.NotEqual(0, data.Get_MyFurnitureData(11).Placed_Id);
+			Assert.Equal(2, room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true).Length);
+			Assert.Empty(data.Save());	// nothing left unsaved
+		}
+
+		[Fact]
+		public void AFullRoomTakesNoMorePiecesFromTheBox()
+		{
+			var dir = DataCopy();	// 100 pieces on the floor (the room's limit) and one in the box
+			var rows = Enumerable.Range(1, 100).Select(i => "{\"furniture\": {\"id\": " + (100 + i) + ", \"user_id\": 1, \"room_item_id\": 1, \"placed_id\": " + i + ", \"pos_x\": 0, \"pos_y\": 700}}").ToList();
+			rows.Add("{\"furniture\": {\"id\": 11, \"user_id\": 1, \"room_item_id\": 1, \"placed_id\": 0}}");
+			System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "api/room/item_list.json"), "{\"error_code\": 0, \"timestamp\": 1500000000, \"result\": [" + string.Join(",", rows) + "]}");
+			BootToHome(dataDir: dir);
+			var room = MyRoom();
+			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
+			room.OnMakeoverButton();
+			var box = Field<MyRoomItemBoxController>(room, "m_ItemBox");
+			Until(() => box.m_ItemFurniture.Count == 101 && room.m_BottonFlg);
+			box.m_ItemFurniture.Single(i => i.m_MyData.Id == 11).OnClick();
+			var popup = room.m_Room.m_FurnitureDataPopup;
+			Until(() => Field<bool>(popup, "m_flg"));
+			popup.OnPutButton();
+			Run(1);
+			Assert.Equal(0, Field<MyRoomDataController>(room, "m_DataCtrl").Get_MyFurnitureData(11).Placed_Id);	// stays in the box
+			Assert.Equal(100, room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true).Length);
 		}
 	}
 }
