@@ -195,25 +195,7 @@ namespace Game.Tests
 			Assert.True(op.Success, op.Exception == null ? "failed" : op.Exception.ToString());
 		}
 
-		static T Field<T>(object o, string name)
-		{
-			for (var t = o.GetType(); t != null; t = t.BaseType)
-			{
-				var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (f != null) return (T)f.GetValue(o);
-			}
-			throw new MissingFieldException(o.GetType().Name, name);
-		}
 
-		static void Set(object o, string name, object value)
-		{
-			for (var t = o.GetType(); t != null; t = t.BaseType)
-			{
-				var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (f != null) { f.SetValue(o, value); return; }
-			}
-			throw new MissingFieldException(o.GetType().Name, name);
-		}
 
 		// what a tap on the wheel's Daifugo class does (CircleMissionController -> MissionSceneController.OnSelectMinigame)
 		static MissonItemController[] OpenDaifugoClass(MissionSceneController scene)

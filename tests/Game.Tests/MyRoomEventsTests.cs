@@ -30,17 +30,7 @@ namespace Game.Tests
 			Assert.True(op.Status == OperationStatus.RanToCompletion, "failed: " + op.Exception);
 		}
 
-		// a page's or popup's prefab (what its route "res://<type>" loads), to set what its scene data would hold
-		static T Prefab<T>() where T : Component
-		{
-			var path = new Uri("res://" + typeof(T).FullName).GetComponents(UriComponents.Host | UriComponents.Path, UriFormat.Unescaped);
-			return (T)Resources.Load(path, typeof(Beltelio.UI.Page));
-		}
 
-		static void Set(object target, string field, object value)
-		{
-			target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
-		}
 
 		// navigation to a page, as the game's buttons do it
 		static T Go<T>(object param = null) where T : Component

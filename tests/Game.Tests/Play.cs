@@ -48,10 +48,20 @@ namespace Game.Tests
 			return UnityEngine.Object.FindObjectOfType<T>();
 		}
 
-		// a serialized field of a scene object, as the scene's data holds it
+		// a serialized field of a scene object (declared by its class or a base class), as the scene's data holds it
 		protected static T Field<T>(object o, string name)
 		{
-			return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(o);
+			return (T)FieldOf(o, name).GetValue(o);
+		}
+
+		static System.Reflection.FieldInfo FieldOf(object o, string name)
+		{
+			for (var t = o.GetType(); t != null; t = t.BaseType)
+			{
+				var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+				if (f != null) return f;
+			}
+			throw new System.MissingFieldException(o.GetType().Name, name);
 		}
 
 		// a copy of the shipped server data in a temporary folder (removed after the test), for a test to change and Boot(dir)
@@ -168,7 +178,7 @@ namespace Game.Tests
 		// sets a serialized field of a scene object, as the scene's data would
 		protected static void Set(object o, string name, object value)
 		{
-			o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(o, value);
+			FieldOf(o, name).SetValue(o, value);
 		}
 
 		// from the program's start to the home screen as a new player named `name`, through the game's own handlers
