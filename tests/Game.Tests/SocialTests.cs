@@ -483,16 +483,17 @@ namespace Game.Tests
 			return go;
 		}
 
-		[Fact]
-		public void CircleIsCreatedFromTheMenuAndAnNGNameIsRefused()
+		// the circle's name input screen, once it is up
+		static CircleInputController CircleInput()
 		{
-			Home();
-			CircleMenu().OnCreateCleck();
 			Until(() => Object.FindObjectOfType<CircleInputController>() != null, 5f);
 			Run(0.5f);
-			var input = Object.FindObjectOfType<CircleInputController>();
-			var name = Find(input.gameObject, "CircleName").GetComponent<UIInput>();
+			return Object.FindObjectOfType<CircleInputController>();
+		}
 
+		// an NG name is refused with the NG-word error; a clean one is confirmed and saved with the success message
+		void NgNameRefusedThenNameSaved(CircleInputController input, UIInput name, string clean, string success)
+		{
 			name.value = "ばかサークル";
 			input.OnOKClick();
 			Until(() => Popup() != null, 5f);
@@ -500,11 +501,22 @@ namespace Game.Tests
 			Popup().OnYesTap();
 			Until(() => Popup() == null, 5f);
 
-			name.value = "たのしいサークル";
+			name.value = clean;
 			input.OnOKClick();
 			Yes();
 			Until(() => Popup() != null, 5f);
-			Assert.Equal(Solnelix.SR.CircleCreateSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
+			Assert.Equal(success, Part<UILabel>(Popup(), "m_Content").text);
+		}
+
+		[Fact]
+		public void CircleIsCreatedFromTheMenuAndAnNGNameIsRefused()
+		{
+			Home();
+			CircleMenu().OnCreateCleck();
+			var input = CircleInput();
+			var name = Find(input.gameObject, "CircleName").GetComponent<UIInput>();
+
+			NgNameRefusedThenNameSaved(input, name, "たのしいサークル", Solnelix.SR.CircleCreateSuccessMsg);
 		}
 
 		[Fact]
@@ -512,9 +524,7 @@ namespace Game.Tests
 		{
 			Home();
 			CircleMenu().OnSearchCleck();
-			Until(() => Object.FindObjectOfType<CircleInputController>() != null, 5f);
-			Run(0.5f);
-			var input = Object.FindObjectOfType<CircleInputController>();
+			var input = CircleInput();
 			Find(input.gameObject, "ID").GetComponent<UIInput>().value = "100000032";
 			input.OnOKClick();
 			Until(() => Object.FindObjectOfType<CircleCellInfo>() != null, 5f);
@@ -551,25 +561,12 @@ namespace Game.Tests
 			Until(() => Object.FindObjectOfType<CircleSettingController>() != null, 5f);
 			Run(0.5f);
 			Object.FindObjectOfType<CircleSettingController>().OnEditCircleOption();
-			Until(() => Object.FindObjectOfType<CircleInputController>() != null, 5f);
-			Run(0.5f);
-			var input = Object.FindObjectOfType<CircleInputController>();
+			var input = CircleInput();
 			var name = Find(input.gameObject, "CircleName").GetComponent<UIInput>();
 			Assert.Equal("たのしいサークル", name.value);
 			Assert.Equal(eCirclePolicyType.Waiwai, Find(input.gameObject, "PolicyEdit").GetComponent<CirclePolicyEdit>().PolicyType);
 
-			name.value = "ばかサークル";
-			input.OnOKClick();
-			Until(() => Popup() != null, 5f);
-			Assert.Equal(Solnelix.SR.CircleErrorCreateNgword, Part<UILabel>(Popup(), "m_Content").text);
-			Popup().OnYesTap();
-			Until(() => Popup() == null, 5f);
-
-			name.value = "あたらしいサークル";
-			input.OnOKClick();
-			Yes();
-			Until(() => Popup() != null, 5f);
-			Assert.Equal(Solnelix.SR.CircleEditSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
+			NgNameRefusedThenNameSaved(input, name, "あたらしいサークル", Solnelix.SR.CircleEditSuccessMsg);
 		}
 
 		[Fact]
