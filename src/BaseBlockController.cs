@@ -19,6 +19,8 @@ namespace Com.Soft.Samurai.Oosouji
         protected float _distance = 1.5f;
 
         protected int _blockNumber;
+        /// <summary>プレハブが持つID（虹ブロックは RAINBOW_BLOCK_ID）。出現したブロックは SetBlock で決まる</summary>
+        [SerializeField]
         protected int _blockId;
         protected bool _isDead;
 

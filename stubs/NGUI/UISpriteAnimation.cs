@@ -34,8 +34,10 @@ public class UISpriteAnimation : MonoBehaviour
 		while (mActive && mDelta >= rate)
 		{
 			mDelta -= rate;
-			if (++mIndex >= mSpriteNames.Count) { mIndex = 0; mActive = loop; }
+			if (++mIndex >= mSpriteNames.Count) { mIndex = 0; mActive = loop; if (!loop) OnFinished(); }
 			if (mActive) mSprite.spriteName = mSpriteNames[mIndex];
 		}
 	}
+
+	protected virtual void OnFinished() { }
 }

@@ -13,7 +13,7 @@ namespace Player
 	{
 		public static GameServer.Server Server { get; private set; }
 
-		// name in the scene, component: objects the game reaches by Instance or by path, set up by no code of its own
+		// name in the scene, components: objects the game reaches by Instance or by path, set up by no code of its own
 		static readonly string[][] SceneObjects =
 		{
 			new[] { "YConnectController", "Yahoo.Games.Core.YConnectWrapper" },
@@ -25,6 +25,7 @@ namespace Player
 			new[] { "ShareTexture", "ShareTexture" },
 			new[] { "LiveTexture", "LiveTexture" },
 			new[] { "LiveThumbTexture", "LiveThumbTexture" },
+			new[] { "MiniChat", "UIPanel", "MiniChatController" },
 		};
 
 		// resource path, component: prefabs under the game's Resources folders that carry a component of a type not named by their path
@@ -78,7 +79,7 @@ namespace Player
 			{
 				var obj = new GameObject(child[0]);
 				obj.transform.SetParent(go.transform, false);
-				obj.AddComponent(assembly.GetType(child[1], true));
+				foreach (var component in child.Skip(1)) obj.AddComponent(assembly.GetType(component, true));
 			}
 			// the global UI's popups (shortcut, community), as its scene lists them
 			var global = go.GetComponentInChildren<GlobalUIController>(true);

@@ -1,4 +1,5 @@
-// Stand-in for the Unity Ads SDK (UnityEngine.Advertisements): a plain player with no ad network, so no ad is ever ready and Show reports Failed.
+// Stand-in for the Unity Ads SDK (UnityEngine.Advertisements): a plain player with no ad network, so no ad is ready and
+// Show reports Failed, unless a test sets ShowResultForTest: then an ad is ready and Show reports that result.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -12,11 +13,13 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool IsReady(string placementId) { return false; }
+		public static ShowResult? ShowResultForTest;
+
+		public static bool IsReady(string placementId) { return ShowResultForTest.HasValue; }
 
 		public static void Show(string placementId, ShowOptions options)
 		{
-			if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Failed);
+			if (options != null && options.resultCallback != null) options.resultCallback(ShowResultForTest ?? ShowResult.Failed);
 		}
 	}
 }

@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine.Animation and AnimationState (Unity engine): legacy animation whose clips are blank, so a played state ends after its length (0).
+// Stand-in for UnityEngine.Animation and AnimationState (Unity engine): legacy animation whose clips are blank, so a played
+// state ends after its length (0 unless a clip given by AddClip says more); a clip's events reach the object's scripts
+// by SendMessage once the playing state's time passes them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,6 +12,7 @@ namespace UnityEngine
 	{
 		internal bool playing;
 		internal float startTime;
+		internal float eventsDone = -1f;
 		float t;
 		public string name { get; set; }
 		public AnimationClip clip { get; internal set; }
@@ -60,9 +63,23 @@ namespace UnityEngine
 			var s = State(animation);
 			if (s == null) return false;
 			foreach (var o in states) if (o != s) o.playing = false;
-			s.enabled = true; s.playing = true; s.time = s.speed < 0f ? s.length : 0f;
+			s.enabled = true; s.playing = true; s.time = s.speed < 0f ? s.length : 0f; s.eventsDone = -1f;
 			return true;
 		}
+		public void AddClip(AnimationClip clip, string newName) { State(newName).clip = clip; }
+
+		void Update()
+		{
+			foreach (var s in states.ToArray())
+			{
+				if (!s.playing || !s.enabled || s.clip == null || s.clip.events.Count == 0) continue;
+				float now = Mathf.Min(s.time, s.length), done = s.eventsDone;
+				s.eventsDone = now;
+				foreach (var e in s.clip.events.ToArray())
+					if (e.time > done && e.time <= now) gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void Stop() { foreach (var s in states) { s.playing = false; s.enabled = false; s.time = 0f; } }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.AssetBundle, AssetBundleRequest and Caching (Unity engine): a bundle made by WWW holds the
-// file it came from: where that file's text names a type, its prefab (and main asset) is the blank prefab that Resources
-// gives for that name (one carrying the component of that type), else its main asset is the text; any other asset is a
-// blank placeholder (missing art). Nothing is cached.
+// file it came from: where that file's text names types (space-separated), its prefab (and main asset) is a blank prefab
+// carrying a component of each, named after the bundle's file (as an atlas is), else its main asset is the text; any other
+// asset is a blank placeholder (missing art). Nothing is cached.
 using System;
 
 namespace UnityEngine
@@ -9,6 +9,7 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		readonly byte[] data;
+		Object prefab;
 		public AssetBundle() : this(new byte[0]) { }
 		internal AssetBundle(byte[] data) { this.data = data; }
 		public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle(binary); }
@@ -22,7 +23,9 @@ namespace UnityEngine
 		Object NamedPrefab()
 		{
 			var text = new TextAsset(data).text.Trim();
-			return System.Text.RegularExpressions.Regex.IsMatch(text, @"^[A-Za-z_][\w.]*$") ? Resources.Load(text, typeof(GameObject)) : null;
+			if (prefab == null && System.Text.RegularExpressions.Regex.IsMatch(text, @"^[A-Za-z_][\w.]*(\s+[A-Za-z_][\w.]*)*$"))
+				prefab = Resources.BlankPrefab(string.IsNullOrEmpty(name) ? null : name, text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
+			return prefab;
 		}
 		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 		public Object[] LoadAllAssets() { return new[] { mainAsset }; }

@@ -53,6 +53,14 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
+		internal readonly System.Collections.Generic.List<AnimationEvent> events = new System.Collections.Generic.List<AnimationEvent>();
 		public float length { get; set; }
+		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+	}
+
+	public class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public float time { get; set; }
 	}
 }

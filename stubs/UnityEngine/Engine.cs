@@ -55,6 +55,7 @@ namespace UnityStandIn
 			Scheduler.Clear(); WWW.Clear();
 			Time.Reset(); fixedAcc = 0; QuitRequested = false;
 			PlayerPrefs.DeleteAll(); UnityEngine.Random.InitState(0);
+			Input.mousePosition = Vector3.zero; Input.mouseHeld = false; Input.EndFrame();
 			Resources.ClearCache();
 		}
 
@@ -77,6 +78,7 @@ namespace UnityStandIn
 			Scheduler.Tick(true);
 			ProcessDestroyQueue();
 			live.RemoveAll(b => b.destroyed);
+			Input.EndFrame();
 			Time.EndFrame();
 		}
 

@@ -1,4 +1,5 @@
-// Stand-in for Unity's physics (Unity engine): colliders keep their settings; nothing is simulated and casts hit nothing.
+// Stand-in for Unity's physics (Unity engine): colliders keep their settings; nothing is simulated and casts hit nothing;
+// OverlapCircleAll finds the live 2D colliders whose object's centre lies in the circle.
 namespace UnityEngine
 {
 	public struct LayerMask
@@ -51,6 +52,9 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return default(RaycastHit2D); }
-		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) { return new Collider2D[0]; }
+		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
+		{
+			return System.Array.FindAll(Object.FindObjectsOfType<Collider2D>(), c => c.enabled && c.gameObject.activeInHierarchy && Vector2.Distance(c.transform.position, point) <= radius);
+		}
 	}
 }

@@ -61,6 +61,16 @@ namespace UnityEngine
 
 		static GameObject Prefab(string name) { return new GameObject(name, false, true); }
 
+		// A new blank prefab named name carrying the MonoBehaviours whose full names are typeNames; null if one is no such type.
+		internal static GameObject BlankPrefab(string name, string[] typeNames)
+		{
+			var types = Array.ConvertAll(typeNames, FindBehaviour);
+			if (types.Length == 0 || Array.IndexOf(types, null) >= 0) return null;
+			var p = Prefab(name ?? types[0].FullName);
+			foreach (var t in types) p.AddComponent(t);
+			return p;
+		}
+
 		static string FindFile(string path)
 		{
 			if (dirs == null)

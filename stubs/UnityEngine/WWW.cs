@@ -53,7 +53,8 @@ namespace UnityEngine
 		}
 		public Dictionary<string, string> responseHeaders { get { return result == null ? new Dictionary<string, string>() : result.headers; } }
 		public Texture2D texture { get { return tex ?? (tex = new Texture2D(2, 2)); } }
-		public AssetBundle assetBundle { get { return result == null || result.error != null ? null : bundle ?? (bundle = new AssetBundle(result.bytes)); } }
+		public AssetBundle assetBundle { get { return result == null || result.error != null ? null : bundle ?? (bundle = new AssetBundle(result.bytes) { name = BundleName() }); } }
+		string BundleName() { var f = Path.GetFileName(new Uri(url).AbsolutePath); return f.Split('.')[0]; }
 
 		public void Dispose()
 		{

@@ -16,9 +16,17 @@ namespace Game.Tests
 	public class RealtimeGamesTests : Play
 	{
 		// the shipped data whose mission/start token names the game's match file, with a mission of that game
-		string GameData(string match, MiniGameType type)
+		string GameData(string match, MiniGameType type, Action<JArray> steps = null)
 		{
 			var dataDir = DataCopy();
+			if (steps != null)
+			{
+				// the test's own match: the game's match file with its steps changed
+				var file = Path.Combine(dataDir, "realtime", match + ".json");
+				var script = JObject.Parse(File.ReadAllText(file));
+				steps((JArray)script["steps"]);
+				File.WriteAllText(file, script.ToString());
+			}
 			var master = Path.Combine(dataDir, "product", "Android", "api", "master_data_1_0_6.json");
 			var data = JObject.Parse(File.ReadAllText(master));
 			var r = (JObject)(data["result"] ?? data);
@@ -47,9 +55,9 @@ namespace Game.Tests
 		}
 
 		// a signed-in player matched for the game's mission, handed to the game's page as TimeWarp hands it
-		T ToGame<T>(string match, MiniGameType type) where T : Beltelio.UI.Page
+		T ToGame<T>(string match, MiniGameType type, Action<JArray> steps = null) where T : Beltelio.UI.Page
 		{
-			Boot(GameData(match, type));
+			Boot(GameData(match, type, steps));
 			PlayerPrefs.SetString("SolnelixSessionContext_PlayerToken", "token");
 			Until(() => CurrentPage == typeof(TitleSceneController), 10f);
 			Done(SystemManager.Instance.App.BootAsync());
@@ -129,13 +137,16 @@ namespace Game.Tests
 			{ "m_Reach", new[] { typeof(Bingo.BingoReachEffectController), typeof(NumberDisplaySet) } },
 			{ "m_Bingo", new[] { typeof(Bingo.BingoReachEffectController), typeof(NumberDisplaySet) } },
 			{ "m_LossCutin", new[] { typeof(LossCutin) } },
+			{ "m_CutInPrefab", new[] { typeof(SkillCutInController) } },
 			{ "smokePrefab", new[] { typeof(UISprite) } },
 			{ "m_OrbPrefab", new[] { typeof(LightOrbController) } },
 			{ "SlotMachineAnimation.lstLight", new[] { typeof(UISprite) } },
 			{ "SlotMachineAnimation.lstLightLeft", new[] { typeof(UISprite) } },
 			{ "SlotMachineAnimation.lstLightRight", new[] { typeof(UISprite) } },
 			{ "SlotMachineAnimation.lstLightPlayerAnswer", new[] { typeof(UISprite) } },
+			{ "SlotMachineAnimation.lstSignArrow", new[] { typeof(UISprite) } },
 			{ "AnswerGrid.m_ItemPrefab", new[] { typeof(ItemOneChoiceScript) } },
+			{ "TruckMultiChoiceController.AnswerGrid.m_ItemPrefab", new[] { typeof(ItemMultiChoiceScript) } },
 			{ "TruckQuestionTypeSelectController.m_Prefab", new[] { typeof(TruckQuestionTypeItemController) } },
 			{ "m_LetterPrefab", new[] { typeof(FireLetterController), typeof(BoxCollider) } },
 		};
@@ -143,6 +154,7 @@ namespace Game.Tests
 		static Type[] PartsOf(FieldInfo f)
 		{
 			Type[] parts;
+			if (WirePath.Count > 1 && Prefabs.TryGetValue(WirePath[WirePath.Count - 2].Name + "." + f.DeclaringType.Name + "." + f.Name, out parts)) return parts;
 			if (Prefabs.TryGetValue(f.DeclaringType.Name + "." + f.Name, out parts) || Prefabs.TryGetValue(f.Name, out parts)) return parts;
 			return new Type[0];
 		}
@@ -167,7 +179,7 @@ namespace Game.Tests
 			if (c == null || depth > 8 || !seen.Add(c)) return;
 			if (c is AvatarController) Rig((AvatarController)c);
 			if (c is Bingo.BingoCardBase && c.GetComponent<UIPanel>() == null) c.gameObject.AddComponent<UIPanel>();
-			if (c is StoneButton && c.GetComponent<BoxCollider>() == null) c.gameObject.AddComponent<BoxCollider>();
+			if ((c is StoneButton || c is UIButton) && c.GetComponent<BoxCollider>() == null) c.gameObject.AddComponent<BoxCollider>();
 			if (c is MFFogController && c.GetComponent<UIWidget>() == null) c.gameObject.AddComponent<UISprite>();
 			if (c.GetComponent<Animation>() == null) c.gameObject.AddComponent<Animation>();
 			WirePath.Add(c.GetType());
@@ -217,7 +229,7 @@ namespace Game.Tests
 						var a = (Array)f.GetValue(c);
 						if ((a == null || a.Length == 0) && !WirePath.Contains(f.FieldType.GetElementType()))
 						{
-							a = Array.CreateInstance(f.FieldType.GetElementType(), f.Name.Contains("Skill") ? 3 : 4);
+							a = Array.CreateInstance(f.FieldType.GetElementType(), f.Name.Contains("Skill") || f.Name == "Opponents" ? 3 : 4);
 							for (int i = 0; i < a.Length; i++)
 							{
 								var go = new GameObject(f.Name + i);
@@ -245,6 +257,32 @@ namespace Game.Tests
 				}
 		}
 
+		// player 1 (me) given a skill (its id is its effect type) with `count` uses, one used from step `usedFrom` on
+		static void GiveSkill(JArray steps, int id, int count, int usedFrom)
+		{
+			steps[0]["send"][0]["json"]["game_info"]["players"][0]["skills"] = new JArray(new JObject { { "id", id }, { "usage", count }, { "effect_type", id }, { "effect_param_a", 1 } });
+			for (int i = 0; i < steps.Count; i++)
+				foreach (var state in steps[i].SelectTokens("$..game_state.players[0]"))
+				{
+					state["remain_skill_counts"] = new JArray(i < usedFrom ? count : count - 1);
+					state["skill_state"] = new JArray(i < usedFrom ? 0 : 1);
+				}
+		}
+
+		// a server step sending what follows the client call `after`; a message's null json is the game state of step `stateOf`
+		static JObject Step(JArray steps, string after, int stateOf, params JObject[] send)
+		{
+			foreach (var m in send)
+				if (m["json"] != null && m["json"].Type == JTokenType.Null) m["json"] = new JObject { { "game_state", steps[stateOf].SelectToken("$..game_state").DeepClone() } };
+			return new JObject { { "after", after }, { "send", new JArray(send) } };
+		}
+
+		// the question the game's HUD shows
+		static string Question(MiniGameMultiDefine define)
+		{
+			return Field<UILabel>(Field<MinigameHUD_Question>(define, "m_Question"), "m_QuestionLabel").text;
+		}
+
 		// the game's end: the mission's result fetched (the team let go) and the mission screen opened with it
 		static void ToResult()
 		{
@@ -260,12 +298,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ABingoRoundMarksTheCardsThenReachesAndBingos()
+		public void ABingoRoundMarksTheCardsThenReachesAndBingosAndTheBattleTakesACastle()
 		{
 			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO);
+			// the rule screen: the mission's intro with the bingo's title and teacher
+			Until(() => Find<MissionIntroAnim>() != null, 30f);
+			Assert.Equal("mgm_title_bingo", Field<UISprite>(Find<MissionIntroAnim>(), "m_Title").spriteName);
+			Assert.Equal("正々堂々\n勝負だ！", Field<UILabel>(Find<MissionIntroAnim>(), "m_TeacherLabel").text);
 			var selection = Field<Bingo.BingoSelectionController>(page, "m_SelectionCtrl");
 			Until(() => Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items") != null && page.m_RecvData.Selections != null && !page.m_Define.Get_NowCommunication(), 60f);
+			// the selection: three balls, each coloured by the card row its number lies in
 			Assert.Equal(new[] { 5, 1, 9 }, Bingo.BingoRuleController.Instance.Selections);
+			var balls = Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items");
+			Until(() => balls.All(b => b.gameObject.activeSelf && Field<UISprite>(b, "m_MainSprite").spriteName != ""), 10f);
+			Assert.Equal(new[] { "circleblock_b", "circleblock_a", "circleblock_c" }, balls.Select(b => Field<UISprite>(b, "m_MainSprite").spriteName));
 			Assert.Equal(new[] { 4, 5, 6 }, Bingo.BingoRuleController.Instance.Boards[0][1]);
 			// my turn: a tap on the first ball (5)
 			Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0].SendMessage("OnClick");
@@ -275,19 +321,105 @@ namespace Game.Tests
 			Assert.Equal(new[] { 1, 1 }, Bingo.BingoRuleController.Instance.CheckCallvalue(0, 5));
 			Assert.Equal(new[] { 1, 2 }, Bingo.BingoRuleController.Instance.CheckCallvalue(1, 5));
 			Assert.Equal(new[] { 2, 0 }, Bingo.BingoRuleController.Instance.CheckCallvalue(1, 9));
-			// the next player's pick (9) makes my bingo, and the time-up ends the game
+			// the next player's pick (9) makes my bingo: my soldiers march on the three castles and Player 2's falls
 			Until(() => Bingo.BingoRuleController.Instance.BingoCount[0] == 1, 30f);
+			// every card marks the called 9 where it holds it, with the caller's soldier
+			Assert.Equal("icon_soldier_02", Field<UISprite>(Cell(9), "m_Mark").spriteName);
+			var card2 = Field<Bingo.BingoCharacterController>(page, "m_CharaCtrl").Opponents.Single(o => o.m_GlobalId == 1);
+			Assert.Equal("icon_soldier_02", Field<UISprite>(Field<Bingo.BingoBlockController[][]>(card2, "m_Blocks")[2][0], "m_Mark").spriteName);
+			Until(() => Find<LossCutin>() != null, 30f);
+			Assert.Equal("Player 2", Field<UILabel>(Find<LossCutin>(), "m_PlayerName").text);
+			var castles = Field<Bingo.BingoPlayerCastleController[]>(Field<Bingo.BingoBattleController>(page, "m_BattleCtrl"), "m_Castles");
+			Func<int, Bingo.BingoPlayerCastleController> castle = g => castles.Single(c => c.m_Globalid == g);
+			Assert.Equal(3, castle(0).m_Platton.Count);
+			Assert.Equal(new[] { "bingo_castle_blue_break2", "bingo_castle_purple_break1", "bingo_castle_green" }, new[] { 1, 2, 3 }.Select(g => Field<UISprite>(castle(g), "m_Castle").spriteName));
+			Assert.True(page.m_Define.IsGameOver(1) && !page.m_Define.IsGameOver(2));
+			// the time-up ends the game
 			ToResult();
 		}
 
 		[Fact]
-		public void MagicalFireDealsTheLettersOfTheChosenQuizAndASwapAnswersIt()
+		public void InTheBingoBattleMoreBingosBeatFewerAndTheLastCastleStandingWins()
+		{
+			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO, steps =>
+			{
+				// my two bingos against Player 2's one; the three others' castles fall
+				foreach (var gs in steps.SelectTokens("$[7:]..game_state"))
+				{
+					gs["bingo_count"] = new JArray(2, 1, 0, 0);
+					for (int i = 1; i < 4; i++) gs["players"][i]["current_hp"] = 0;
+				}
+			});
+			var selection = Field<Bingo.BingoSelectionController>(page, "m_SelectionCtrl");
+			Until(() => Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items") != null && page.m_RecvData.Selections != null && !page.m_Define.Get_NowCommunication(), 60f);
+			Run(1);
+			Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0].SendMessage("OnClick");
+			Until(() => Bingo.BingoRuleController.Instance.BingoCount[0] == 2, 60f);
+			var castles = Field<Bingo.BingoPlayerCastleController[]>(Field<Bingo.BingoBattleController>(page, "m_BattleCtrl"), "m_Castles");
+			Func<int, Bingo.BingoPlayerCastleController> castle = g => castles.Single(c => c.m_Globalid == g);
+			Until(() => castle(0).m_Platton.Count == 3, 30f);
+			Func<int, Bingo.BingoPlattonController.PLATTON_ACTION[]> actions = g => castle(g).m_Platton.Select(p => Field<Bingo.BingoPlattonController.PLATTON_ACTION>(p, "m_Action")).ToArray();
+			// my platoon beats Player 2's on the field, the others march on the castles without a bingo
+			Assert.Equal(new[] { Bingo.BingoPlattonController.PLATTON_ACTION.PLATTON_WIN, Bingo.BingoPlattonController.PLATTON_ACTION.CASTLE, Bingo.BingoPlattonController.PLATTON_ACTION.CASTLE }, actions(0));
+			Assert.Equal(new[] { Bingo.BingoPlattonController.PLATTON_ACTION.PLATTON_LOSS, Bingo.BingoPlattonController.PLATTON_ACTION.CASTLE, Bingo.BingoPlattonController.PLATTON_ACTION.CASTLE }, actions(1));
+			Assert.Empty(castle(2).m_Platton);
+			Assert.Equal(new[] { 1, 2, 3 }, castle(0).m_Platton.Select(p => p.m_Enemy.m_Globalid));
+			Assert.Equal(new[] { 0, 2, 3 }, castle(1).m_Platton.Select(p => p.m_Enemy.m_Globalid));
+			Until(() => new[] { 1, 2, 3 }.All(g => page.m_Define.IsGameOver(g)), 30f);
+			Assert.False(page.m_Define.IsGameOver(0));
+			// my soldiers gather home and cheer
+			var soldiers = castle(0).m_Platton.SelectMany(p => Field<System.Collections.Generic.List<Bingo.BingoSoldierController>>(p, "m_Soldiers")).ToArray();
+			Assert.NotEmpty(soldiers);
+			Until(() => soldiers.All(x => Field<Bingo.BingoSoldierController.SOLDIER_ANIM>(x, "m_Anim") == Bingo.BingoSoldierController.SOLDIER_ANIM.WIN), 30f);
+			ToResult();
+		}
+
+		[Fact]
+		public void BingosXRaySkillUncoversTheOpponentsCards()
+		{
+			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO, steps =>
+			{
+				// my x-ray on my turn (its broadcast), my turn's balls again, then my pick makes a reach and the time is up
+				steps.Insert(3, Step(steps, "UseSkill", 2, new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } }));
+				steps.Insert(4, steps[2].DeepClone());
+				var timeup = steps.Last;
+				while (steps.Count > 7) steps.RemoveAt(7);
+				steps.Add(timeup);
+				GiveSkill(steps, 501, 1, 3);
+			});
+			var selection = Field<Bingo.BingoSelectionController>(page, "m_SelectionCtrl");
+			Until(() => Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items") != null && page.m_RecvData.Selections != null && !page.m_Define.Get_NowCommunication(), 60f);
+			var opponents = Field<Bingo.BingoCharacterController>(page, "m_CharaCtrl").Opponents;
+			Func<Bingo.BingoCardBase, bool> shown = card => Field<Bingo.BingoBlockController[][]>(card, "m_Blocks").SelectMany(b => b).All(b => Field<Component>(b, "m_Number").gameObject.activeSelf);
+			Assert.DoesNotContain(opponents, o => shown(o));
+			page.SendUseSkill(0);
+			Until(() => Find<SkillCutInController>() != null, 10f);
+			Assert.Equal("カンニング", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
+			Until(() => opponents.All(o => o.My_XRay_Count == 1), 10f);
+			Assert.All(opponents, o => Assert.True(shown(o)));
+			// the skill done, my turn's balls again
+			Run(3);
+			Until(() => !page.m_Define.Get_NowCommunication(), 10f);
+			Assert.Equal(0, page.m_RecvData.CurrentPlayer.State.SkillCounts[0]);
+			Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0].SendMessage("OnClick");
+			Until(() => Bingo.BingoRuleController.Instance.ReachCount[0] == 2, 30f);
+			ToResult();
+		}
+
+		[Fact]
+		public void MagicalFireDealsTheLettersOfTheTappedQuizTypeAndASwapAnswersIt()
 		{
 			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord);
 			Until(() => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData") != null && Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData").AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(0);
+			// the first quiz type's tap
+			Field<FireQuestionTypeItemController[]>(Field<FireQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_Items")[0].SendMessage("OnTap");
 			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
 			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
+			// the type's level: 2 letters, 1 change; the task names the word to change
+			Assert.Equal("2", Field<UILabel>(Field<FireQuestionTypeItemController[]>(Field<FireQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_Items")[0], "m_LetterNumber").text);
+			Until(() => Question(page.m_Define) != "", 10f);
+			Assert.Equal("1回チェンジでちがう言葉をつくろう！\nミス→?", Question(page.m_Define));
+			Assert.Equal("[ffffff]1[-]", Field<UILabel>(page, "m_ExchangeCount").text);
 			// a drag of the hand's ス onto the river's カ (the list swaps them and tells the page), then OK
 			letters.ExchangeData(1, 2);
 			letters.OnExchanged(1, 2);
@@ -295,6 +427,171 @@ namespace Game.Tests
 			Run(1);
 			page.SendMessage("OnOkTap");
 			Until(() => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData") != null && Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData").Score == 100, 30f);
+			// the right word shown, the answerer marked right
+			Until(() => Field<UILabel>(Field<FireAnswerDisplayer>(page, "m_AnswerDisplay"), "m_Label").text == "ミカ", 10f);
+			var team = Field<FireTeamController>(page, "m_TeamCtrl");
+			var answerer = Field<FireCharacterController[]>(team, "m_Characters")[team.CurrentAnswerer];
+			Until(() => Field<UISprite>(Field<FireAnswerMark>(answerer, "m_AnswerMark"), "m_Mark").spriteName == "img_right", 10f);
+			ToResult();
+		}
+
+		[Fact]
+		public void BingosDefenderSkillKeepsMyCastleWholeInTheBattle()
+		{
+			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO, steps =>
+			{
+				// my defender on my turn (its broadcast), my turn's balls again; then Player 2's bingo attacks the three other castles
+				steps.Insert(3, Step(steps, "UseSkill", 2, new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } }));
+				steps.Insert(4, steps[2].DeepClone());
+				foreach (var gs in steps.SelectTokens("$[9:]..game_state"))
+				{
+					gs["bingo_count"] = new JArray(0, 1, 0, 0);
+					gs["players"][2]["current_hp"] = 50;
+					gs["players"][3]["current_hp"] = 50;
+				}
+				GiveSkill(steps, 507, 1, 3);
+			});
+			var selection = Field<Bingo.BingoSelectionController>(page, "m_SelectionCtrl");
+			Until(() => Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items") != null && page.m_RecvData.Selections != null && !page.m_Define.Get_NowCommunication(), 60f);
+			page.SendUseSkill(0);
+			Until(() => Find<SkillCutInController>() != null, 10f);
+			Assert.Equal("ディフェンダー", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
+			// the skill done, my turn's balls again
+			Run(3);
+			Until(() => !page.m_Define.Get_NowCommunication(), 10f);
+			Assert.Equal(1, page.m_RecvData.CurrentPlayer.State.SkillState[0]);
+			Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0].SendMessage("OnClick");
+			Until(() => Bingo.BingoRuleController.Instance.BingoCount[1] == 1, 60f);
+			var castles = Field<Bingo.BingoPlayerCastleController[]>(Field<Bingo.BingoBattleController>(page, "m_BattleCtrl"), "m_Castles");
+			Func<int, Bingo.BingoPlayerCastleController> castle = g => castles.Single(c => c.m_Globalid == g);
+			Until(() => Field<GameObject>(castle(2), "m_BrokenEffect").activeSelf, 30f);
+			// Player 2's soldiers reach my castle too, but its aura holds: no damage shown
+			Assert.Equal(new[] { 0, 2, 3 }, castle(1).m_Platton.Select(p => p.m_Enemy.m_Globalid));
+			Assert.True(Field<GameObject>(castle(0), "m_DefenderEffect").activeSelf);
+			Assert.False(Field<GameObject>(castle(0), "m_BrokenEffect").activeSelf);
+			Assert.True(Field<GameObject>(castle(3), "m_BrokenEffect").activeSelf);
+			ToResult();
+		}
+
+		[Fact]
+		public void MagicalFireResetTakesBackTheSwapAndAWrongWordMarksTheAnswerer()
+		{
+			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, steps =>
+			{
+				// the server echoes the swap, then the reset (-2) and the submit; it finds the word wrong
+				steps.Insert(4, JObject.Parse("{'after': 'ChoseAnswer', 'send': [{'type': 'AnswerChosen', 'index': -2, 'userIndex': 0, 'correct': 0}]}"));
+				var result = steps[6]["send"][0];
+				result["correct"] = 0;
+				result["json"]["comment"] = "";
+				result["json"]["game_state"]["team_combo"] = 0;
+				result["json"]["game_state"]["score"] = 0;
+			});
+			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
+			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			page.SendChooseQuiz(0);
+			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
+			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
+			letters.ExchangeData(1, 2);
+			letters.OnExchanged(1, 2);
+			Run(1);
+			Assert.Equal("ミカ", letters.GetHandString());
+			// the reset button: the hand as dealt again
+			Field<FireDecideButton>(page, "m_ResetButton").SendMessage("OnClick");
+			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
+			Field<FireDecideButton>(page, "m_OKButton").SendMessage("OnClick");
+			Until(() => data().LastAnswerResult == Solnelix.Net.Services.AnsweringResult.Wrong && data().TeamTotalQuestion == 1, 30f);
+			var team = Field<FireTeamController>(page, "m_TeamCtrl");
+			var answerer = Field<FireCharacterController[]>(team, "m_Characters")[team.CurrentAnswerer];
+			Until(() => Field<UISprite>(Field<FireAnswerMark>(answerer, "m_AnswerMark"), "m_Mark").spriteName == "img_wrong", 10f);
+			Assert.Equal(0, data().Score);
+			ToResult();
+		}
+
+		[Fact]
+		public void MagicalFiresTeamRoundShowsATeammatesSwapAndFourRightWordsArePerfectWithTheCombo()
+		{
+			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, steps =>
+			{
+				// my word right at once, then the three others' turns on the same quiz type, each right: the team's combo grows to 4
+				var quiz = steps[2]["send"][0];
+				var submit = steps[4];
+				var result = steps[5];
+				var timeup = steps[6];
+				while (steps.Count > 3) steps.RemoveAt(3);
+				for (int k = 0; k < 4; k++)
+				{
+					if (k > 0)
+					{
+						var next = (JObject)quiz.DeepClone();
+						next["json"]["turn_user_index"] = k; next["json"]["turnCount"] = k + 1;
+						steps.Add(new JObject { { "after", "QuizResultResult" }, { "wait", 30 }, { "send", new JArray(next) } });
+					}
+					var chosen = (JObject)submit.DeepClone();
+					chosen["send"][0]["userIndex"] = k;
+					if (k > 0) { chosen["after"] = "ShowQuizResult"; chosen["wait"] = 30; }
+					if (k == 1)
+					{
+						// Player 2 swaps the first hand letter with the second river letter (server positions 1 and 12) before submitting
+						var swap = (JObject)chosen.DeepClone();
+						swap["send"][0]["index"] = 112; swap["send"][0]["correct"] = 0;
+						steps.Add(swap);
+						chosen["after"] = "AnswerChosenResult";
+					}
+					steps.Add(chosen);
+					var right = (JObject)result.DeepClone();
+					right["send"][0]["json"]["game_state"]["team_combo"] = k + 1;
+					right["send"][0]["json"]["game_state"]["score"] = 100 * (k + 1);
+					steps.Add(right);
+				}
+				steps.Add(timeup);
+			});
+			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
+			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			page.SendChooseQuiz(0);
+			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
+			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
+			Run(1);
+			Field<FireDecideButton>(page, "m_OKButton").SendMessage("OnClick");
+			Until(() => data().AnswererIndex == 1 && letters.GetHandString() == "ンス", 30f);
+			// the chain so far (my right word) in the task; the teammate's one change used up
+			Assert.Equal("1回チェンジでちがう言葉をつくろう！\nミス→ミカ→?", Question(page.m_Define));
+			Assert.Equal("[ff502e]0[-]", Field<UILabel>(page, "m_ExchangeCount").text);
+			Until(() => data().Score == 400 && data().TeamTotalQuestion == 4, 60f);
+			var perfect = Field<FirePerfectEffect>(page, "m_PerfectEffect");
+			Until(() => perfect.gameObject.activeSelf && Field<UILabel>(perfect, "m_ComboLabel").text == "4", 10f);
+			Assert.Equal(4, data().TeamCombo);
+			ToResult();
+		}
+
+		[Fact]
+		public void MagicalFiresChangeSkillDealsNewLetters()
+		{
+			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, steps =>
+			{
+				// my change: its broadcast, then the same quiz with other letters; the time is up with them on the table
+				var quiz = (JObject)steps[2]["send"][0].DeepClone();
+				quiz["json"]["quiz"]["answer_box"] = "ナス:1:1";
+				quiz["json"]["quiz"]["options"] = JArray.Parse("[['キ:1', 'ン:2']]");
+				var timeup = steps.Last;
+				timeup["after"] = "ShowQuizResult";
+				while (steps.Count > 3) steps.RemoveAt(3);
+				steps.Add(Step(steps, "UseSkill", 2, new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } }, quiz));
+				steps.Add(timeup);
+				GiveSkill(steps, 105, 1, 3);
+			});
+			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
+			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			page.SendChooseQuiz(0);
+			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
+			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
+			Run(1);
+			page.SendUseSkill(0);
+			Until(() => Find<SkillCutInController>() != null, 10f);
+			Assert.Equal("チェンジ", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
+			Until(() => letters.GetHandString() == "ナス", 10f);
+			Assert.Equal("キ", letters[2].Data.Text);
+			Assert.Equal(SkillEffectType.None, page.LastSkillEffect);
+			Assert.Equal(0, data().CurrentPlayer.State.SkillCounts[0]);
 			ToResult();
 		}
 
@@ -305,9 +602,14 @@ namespace Game.Tests
 			Until(() => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			page.SendChooseQuiz(0);
 			Until(() => page.GetCurrentActiveSelection() == 4, 30f);
-			page.SendChooseAnswer(1);
+			Run(1);
+			// a tap on the second of the one-choice stones (東京)
+			var stones = Field<System.Collections.Generic.List<TruckBaseChoiceItemController>>(Field<TruckOneChoiceController>(page, "m_OneChoice"), "m_Items");
+			Assert.Equal("東京", Field<UILabel>(stones[1], "m_Label").text);
+			Field<StoneButton>(stones[1], "m_StoneButton").SendMessage("OnClick");
 			Until(() => page.m_RecvData.Distance == 150f, 30f);
 			Assert.Equal(2f, page.m_RecvData.Speed);
+			Assert.Equal(2f, page.RailSpeed);
 			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, page.m_RecvData.LastAnswerResult);
 			// the next question answered wrong slows the truck down
 			Until(() => page.m_RecvData.TurnCount == 2 && !page.m_Define.Get_NowCommunication(), 30f);
@@ -316,33 +618,273 @@ namespace Game.Tests
 			page.SendChooseAnswer(0);
 			Until(() => page.m_RecvData.Distance == 220f, 30f);
 			Assert.Equal(1f, page.m_RecvData.Speed);
+			Assert.Equal(1f, page.RailSpeed);
 			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Wrong, page.m_RecvData.LastAnswerResult);
+			// the miss shown with the right choice
+			Until(() => Field<UILabel>(page.answerDisplayController, "m_CorrectAnswer").text == "静岡", 10f);
+			Assert.Equal("img_wrong", Field<UISprite>(Field<AnswerResultDisplayController>(page, "m_AnswerResult"), "m_Result").spriteName);
+			// the time-up stops the truck
+			Assert.True(page.IsStartGame);
+			Until(() => !page.IsStartGame, 60f);
 			ToResult();
 		}
 
 		[Fact]
-		public void ChainSlotReelsSelectCancelAndScore()
+		public void TruckRunnersChosenSeveralChoiceQuestionMarksEachRightPick()
+		{
+			var page = ToGame<TruckQuizController>("truckrunner", MiniGameType.TruckRunner, steps =>
+			{
+				// the third type (several choices): two of four are right, the second right pick ends the question
+				var quiz = steps[2]["send"][0]["json"];
+				quiz["quiz_index"] = 2;
+				quiz["quiz"] = JObject.Parse("{'text': '戦国大名は？', 'attribute': {'genre_type': 3, 'genre_name': 'れきし', 'reward_count': 1, 'level': 2, 'quiz_form': 1, 'quiz_info': '複数'}, 'options': [['坂本龍馬', '織田信長', '西郷隆盛', '武田信玄']], 'comments': [], 'correct_rate': '30%', 'answer_box': '24'}");
+				steps[3]["send"][0]["correct"] = 3;
+				steps.Insert(4, JObject.Parse("{'after': 'ChoseAnswer', 'send': [{'type': 'AnswerChosen', 'index': 3, 'userIndex': 0, 'correct': 1}]}"));
+				steps[5]["send"][0]["json"]["correct_answers"] = new JArray(1, 3);
+				steps[5]["send"][0]["json"]["comment"] = "織田信長と武田信玄";
+				while (steps.Count > 7) steps.RemoveAt(6);
+			});
+			Until(() => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			var types = Field<System.Collections.Generic.List<TruckQuestionTypeItemController>>(Field<TruckQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_TypeItems");
+			types[2].SendMessage("OnTap");
+			var multi = Field<TruckMultiChoiceController>(page, "m_MultiChoice");
+			var shield = Field<GameObject>(page, "m_Shield");
+			Until(() => page.GetCurrentActiveSelection() == 4 && !shield.activeSelf, 30f);
+			Run(1);
+			Assert.True(multi.gameObject.activeSelf);
+			Assert.Equal(2, page.m_RecvData.SelectedQuizTypeIndex);
+			var remain = Field<UILabel>(multi, "m_CountRemainLabel");
+			Assert.Equal("2", remain.text);
+			var items = Field<System.Collections.Generic.List<TruckBaseChoiceItemController>>(multi, "m_Items");
+			Assert.Equal("織田信長", Field<UILabel>(items[1], "m_Label").text);
+			Field<StoneButton>(items[1], "m_StoneButton").SendMessage("OnClick");
+			Until(() => remain.text == "1" && !shield.activeSelf, 30f);
+			Assert.Equal("img_right", Field<UISprite>(items[1], "m_AnswerResult").spriteName);
+			Assert.Equal(new[] { 1 }, page.m_RecvData.SelectedAnswers);
+			Field<StoneButton>(items[3], "m_StoneButton").SendMessage("OnClick");
+			Until(() => page.m_RecvData.Distance == 150f, 30f);
+			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, page.m_RecvData.LastAnswerResult);
+			Assert.Equal("織田信長と武田信玄", Field<UILabel>(page.answerDisplayController, "m_DescriptMultiChoice").text);
+			ToResult();
+		}
+
+		[Fact]
+		public void TruckRunnersAutoCorrectSkillAnswersForTheTeam()
+		{
+			var page = ToGame<TruckQuizController>("truckrunner", MiniGameType.TruckRunner, steps =>
+			{
+				// my auto-correct: its broadcast, then the helper's (99) right pick
+				steps[3] = Step(steps, "UseSkill", 2,
+					new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } },
+					new JObject { { "type", "AnswerChosen" }, { "index", 1 }, { "userIndex", 99 }, { "correct", 1 } });
+				var timeup = steps.Last;
+				while (steps.Count > 5) steps.RemoveAt(5);
+				steps.Add(timeup);
+				GiveSkill(steps, 202, 1, 3);
+			});
+			Until(() => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			page.SendChooseQuiz(0);
+			Until(() => page.GetCurrentActiveSelection() == 4, 30f);
+			Run(1);
+			page.SendUseSkill(0);
+			var effect = Field<TruckAutoCorrectEffect>(page, "m_AutoCorrectEffect");
+			Until(() => effect.gameObject.activeSelf && Find<SkillCutInController>() != null, 10f);
+			Assert.Equal("オートコレクト", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
+			var items = Field<System.Collections.Generic.List<TruckBaseChoiceItemController>>(Field<TruckOneChoiceController>(page, "m_OneChoice"), "m_Items");
+			Until(() => Field<UISprite>(items[1], "m_AnswerResult").enabled, 10f);
+			Assert.Equal("img_right", Field<UISprite>(items[1], "m_AnswerResult").spriteName);
+			Until(() => page.m_RecvData.Distance == 150f, 30f);
+			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, page.m_RecvData.LastAnswerResult);
+			Assert.Equal(0, page.m_RecvData.CurrentPlayer.State.SkillCounts[0]);
+			ToResult();
+		}
+
+		[Fact]
+		public void TruckRunnersEraseSkillBreaksAChoiceStone()
+		{
+			var page = ToGame<TruckQuizController>("truckrunner", MiniGameType.TruckRunner, steps =>
+			{
+				// my erase: its broadcast, then the server's erased choice (the third); my pick of the second is right
+				steps.Insert(3, Step(steps, "UseSkill", 2,
+					new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } },
+					new JObject { { "type", "AnswerChosen" }, { "index", 2 }, { "userIndex", 0 }, { "correct", 2 } }));
+				var timeup = steps.Last;
+				while (steps.Count > 6) steps.RemoveAt(6);
+				steps.Add(timeup);
+				GiveSkill(steps, 203, 1, 3);
+			});
+			Until(() => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			page.SendChooseQuiz(0);
+			Until(() => page.GetCurrentActiveSelection() == 4, 30f);
+			Run(1);
+			page.SendUseSkill(0);
+			Until(() => Find<SkillCutInController>() != null, 10f);
+			Assert.Equal("イレース", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
+			Until(() => page.GetCurrentActiveSelection() == 3, 10f);
+			var choice = Field<TruckOneChoiceController>(page, "m_OneChoice");
+			var items = Field<System.Collections.Generic.List<TruckBaseChoiceItemController>>(choice, "m_Items");
+			Assert.False(items[2].gameObject.activeSelf);
+			Assert.Contains(Field<GameObject[]>(Field<EraseEffectController>(choice, "m_StoneBrokenAnim"), "m_Anims"), a => a.activeSelf);
+			Until(() => !page.m_Define.Get_NowCommunication(), 10f);
+			page.SendChooseAnswer(1);
+			Until(() => page.m_RecvData.Distance == 150f, 30f);
+			Assert.Equal(0, page.m_RecvData.CurrentPlayer.State.SkillCounts[0]);
+			ToResult();
+		}
+
+		[Fact]
+		public void ChainSlotsChosenQuizReelsSelectCancelAndScore()
 		{
 			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot);
 			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(1);
+			// the second quiz type's tap
+			Field<System.Collections.Generic.List<MinigameQuestionTypeItemBase>>(Field<SlotQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_Items")[1].SendMessage("OnTap");
 			var reels = Field<System.Collections.Generic.List<SlotReelController>>(page, "m_ReelCtrls");
 			Until(() => data().Quiz != null && !page.m_Define.Get_NowCommunication(), 30f);
 			Run(2);
 			Assert.True(reels[0].IsMyHandle && !reels[1].IsMyHandle);
-			page.SendChooseAnswer(0, 2);
+			// a tap on my first reel's third item stops it there, a second tap on it lets it go
+			var items = Field<System.Collections.Generic.List<SlotReelItemController>>(reels[0], "m_Items");
+			items[2].SendMessage("OnClick");
 			Until(() => data().SelectedAnswers[0] == 2, 10f);
 			Run(2);
-			page.SendCancelAnswer(0);
-			Until(() => data().SelectedAnswers[0] == -1, 10f);
+			items[2].SendMessage("OnClick");
+			Until(() => data().SelectedAnswers[0] == -1 && reels[0].GetCurrentSelected() == -1, 10f);
 			Run(2);
 			page.SendChooseAnswer(0, 1);
 			Until(() => data().SelectedAnswers[3] == 3, 10f);
 			Run(2);
 			page.SendChooseAnswer(2, 2);
-			Until(() => data().Score == 30, 30f);
-			Assert.Equal(new[] { true, true, true, false }, data().ResultPerReel);
+			// 春夏春春 against 春夏秋冬: the last two reels are wrong, marked so, and the answer shown
+			Until(() => data().Score == 20, 30f);
+			Assert.Equal(new[] { true, true, false, false }, data().ResultPerReel);
+			var marks = Field<UISprite[]>(Field<SlotSelectionController>(page, "m_SelectionCtrl"), "m_AnswerResultMarks");
+			Until(() => marks[3].spriteName == "img_wrong", 10f);
+			Assert.Equal(new[] { "img_right", "img_right", "img_wrong", "img_wrong" }, marks.Select(m => m.spriteName));
+			Until(() => Field<UILabel>(Field<MinigameAnswerDisplayController>(page, "m_AnswerDisplay"), "m_CorrectAnswer").text == "春夏秋冬", 10f);
+			ToResult();
+		}
+
+		[Fact]
+		public void ChainSlotsAutoCorrectSkillStopsAReelOnItsRightItem()
+		{
+			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot, steps =>
+			{
+				// my auto-correct: its broadcast, then the helper's (99) stop of reel 4 on its right item (冬, the third)
+				steps.Insert(3, Step(steps, "UseSkill", 2,
+					new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } },
+					new JObject { { "type", "AnswerChosen" }, { "index", 302 }, { "userIndex", 99 }, { "correct", 3 } }));
+				var timeup = steps.Last;
+				timeup["after"] = "AnswerChosenResult";
+				while (steps.Count > 4) steps.RemoveAt(4);
+				steps.Add(timeup);
+				GiveSkill(steps, 302, 1, 3);
+			});
+			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
+			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			page.SendChooseQuiz(1);
+			Until(() => data().Quiz != null && !page.m_Define.Get_NowCommunication(), 30f);
+			Run(2);
+			page.SendUseSkill(0);
+			var effect = Field<SlotAutoCorrectEffect>(page, "m_AutoCorrectEffect");
+			Until(() => effect.gameObject.activeSelf && Find<SkillCutInController>() != null, 10f);
+			Assert.Equal("オートコレクト", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
+			var reel = Field<System.Collections.Generic.List<SlotReelController>>(page, "m_ReelCtrls")[3];
+			Until(() => reel.GetCurrentSelected() == 2, 10f);
+			Assert.Equal(2, data().SelectedAnswers[3]);
+			var marks = Field<UISprite[]>(Field<SlotSelectionController>(page, "m_SelectionCtrl"), "m_AnswerResultMarks");
+			Until(() => marks[3].spriteName == "img_right", 10f);
+			Assert.Equal(0, data().CurrentPlayer.State.SkillCounts[0]);
+			ToResult();
+		}
+
+		[Fact]
+		public void ChainSlotsRightReelsScoreWithTheTeamCombo()
+		{
+			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot, steps =>
+			{
+				// my reel 1 and the others' reels 2 and 4 stop right, then my reel 3: all right, the team's second right in a row
+				var chosen = (JObject)steps[3]["send"][0];
+				Func<int, int, JObject> pick = (index, user) => { var m = (JObject)chosen.DeepClone(); m["index"] = index; m["userIndex"] = user; return m; };
+				var result = steps[7];
+				var timeup = steps[8];
+				while (steps.Count > 3) steps.RemoveAt(3);
+				steps.Add(new JObject { { "after", "ChoseAnswer" }, { "send", new JArray(pick(1, 0), pick(101, 1), pick(302, 2)) } });
+				steps.Add(new JObject { { "after", "ChoseAnswer" }, { "send", new JArray(pick(200, 0)) } });
+				steps.Add(result);
+				steps.Add(timeup);
+				result["send"][0]["correct"] = 1;
+				foreach (var gs in steps.SelectTokens("$[4:]..game_state"))
+				{
+					gs["team_combo"] = 2; gs["score"] = 40;
+					gs["selected_answers"] = new JArray(1, 1, 0, 2);
+					gs["result_per_reel"] = new JArray(true, true, true, true);
+				}
+			});
+			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
+			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			page.SendChooseQuiz(1);
+			Until(() => data().Quiz != null && !page.m_Define.Get_NowCommunication(), 30f);
+			Run(2);
+			page.SendChooseAnswer(0, 1);
+			Until(() => data().SelectedAnswers[3] == 2, 10f);
+			Run(2);
+			page.SendChooseAnswer(2, 0);
+			Until(() => data().Score == 40, 30f);
+			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, data().LastAnswerResult);
+			var result = Field<AnswerResultDisplayController>(page, "m_AnswerResult");
+			Until(() => Field<UILabel>(result, "m_ComboLabel").text == "2", 10f);
+			Assert.True(Field<GameObject>(result, "m_Combo").activeSelf);
+			var marks = Field<UISprite[]>(Field<SlotSelectionController>(page, "m_SelectionCtrl"), "m_AnswerResultMarks");
+			Assert.All(marks, m => Assert.Equal("img_right", m.spriteName));
+			Assert.Equal("春夏秋冬", Field<UILabel>(Field<MinigameAnswerDisplayController>(page, "m_AnswerDisplay"), "m_CorrectAnswer").text);
+			ToResult();
+		}
+
+		[Fact]
+		public void ChainSlotsEraseSkillTakesAnItemOffMyReelAndTheReelScrollsPastIt()
+		{
+			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot, steps =>
+			{
+				// my erase: the skill's broadcast (one use left), then the server's pick of the item it erases (my reel 1, item 2);
+				// then my tap stops reel 1 at item 3
+				steps.Insert(3, Step(steps, "UseSkill", 2,
+					new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } },
+					new JObject { { "type", "AnswerChosen" }, { "index", 1 }, { "userIndex", 0 }, { "correct", 2 } }));
+				steps[4]["send"][0]["index"] = 2;
+				var timeup = steps.Last;
+				timeup["after"] = "AnswerChosenResult";
+				while (steps.Count > 5) steps.RemoveAt(5);
+				steps.Add(timeup);
+				GiveSkill(steps, 303, 2, 3);
+			});
+			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
+			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			page.SendChooseQuiz(1);
+			Until(() => data().Quiz != null && !page.m_Define.Get_NowCommunication(), 30f);
+			Run(2);
+			var skill = Field<SkillButton[]>(Field<SkillUIBase>(Field<MinigameHUDBase>(page.m_Define, "m_MinigameHUD"), "m_Skill"), "m_SkillButtons")[0];
+			Assert.Equal("2", Field<UILabel>(skill, "m_RemainLabel").text);
+			page.SendUseSkill(0);
+			Until(() => Find<SkillCutInController>() != null, 10f);
+			Assert.Equal("イレース", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
+			var effect = Field<SlotEraseReelEffect[]>(page, "m_EraseEffects")[0];
+			Until(() => effect.gameObject.activeSelf, 10f);
+			var reel = Field<System.Collections.Generic.List<SlotReelController>>(page, "m_ReelCtrls")[0];
+			var items = Field<System.Collections.Generic.List<SlotReelItemController>>(reel, "m_Items");
+			Until(() => !items[1].IsUse() && !page.Shield.activeSelf, 10f);
+			Assert.Equal("1", Field<UILabel>(skill, "m_RemainLabel").text);
+			Assert.Equal(1, data().CurrentPlayer.State.SkillCounts[0]);
+			// the reel's down button passes the erased item; the items shrink with their distance from the centre
+			reel.OnScrollDown();
+			Run(1);
+			Assert.Equal(2, Field<int>(reel, "m_Current"));
+			Assert.Equal(new[] { 0.65f, 0.8f, 1f, 0.8f }, items.Select(it => it.transform.localScale.x));
+			// a tap on the centre item stops the reel there
+			items[2].SendMessage("OnClick");
+			Assert.Equal(2, reel.GetCurrentSelected());
+			Until(() => data().SelectedAnswers[0] == 2, 10f);
 			ToResult();
 		}
 

@@ -113,6 +113,28 @@ namespace Game.Tests
 			Assert.Equal(new[] { false, true }, log.Select(l => l.IsPlayer));
 		}
 
+		[Fact]
+		public void ANewFriendMessageIsToldOnTheHomeScreenByTheMiniChat()
+		{
+			var dir = DataCopy();
+			Home(dir);
+			var mini = MiniChatController.Instance;	// the home's mini chat: its text line prefab, as its scene holds it
+			var line = Shelved("ChatTextLine");
+			line.AddComponent<ChatTextLine>();
+			mini.ChatTextPrefab = line;
+			mini.TakePolling();	// the home's first poll keeps the last message as seen
+			Run(1);
+			Assert.Null(mini.ContentRoot.GetComponentInChildren<ChatTextLine>());
+
+			var last = System.IO.Path.Combine(dir, "api", "message", "last.json");
+			System.IO.File.WriteAllText(last, System.IO.File.ReadAllText(last).Replace("\"message_body\": \"こんにちは\"", "\"message_body\": \"あとでね\"").Replace("\"updated_at\": 1500000000\n   },", "\"updated_at\": 1500000100\n   },"));
+			mini.TakePolling();	// the home's next poll
+			Until(() => mini.ContentRoot.GetComponentInChildren<ChatTextLine>() != null, 5f);
+			var shown = mini.ContentRoot.GetComponentInChildren<ChatTextLine>();
+			Assert.Equal("あとでね", Field<UILabel>(shown, "m_Text").text);
+			Until(() => mini.ContentRoot.GetComponentInChildren<ChatTextLine>() == null, 10f);	// the toast slides away
+		}
+
 		// the text lines the chat log now shows
 		static string[] Shown()
 		{
@@ -414,6 +436,164 @@ namespace Game.Tests
 			Assert.True(sent);
 		}
 
+		// a scene part's own widgets, deeper than the engine's placeholders go: each empty serialized widget field gets a child
+		static void Deep(Component part)
+		{
+			foreach (var f in part.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+				if (typeof(UIWidget).IsAssignableFrom(f.FieldType) && f.GetValue(part) as Object == null)
+				{
+					var go = new GameObject(f.Name);
+					go.transform.SetParent(part.transform, false);
+					f.SetValue(part, go.AddComponent(f.FieldType));
+				}
+		}
+
+		// a scene's row of parts under a parent, each with its own widgets
+		static T[] Rows<T>(Component parent, int count) where T : Component
+		{
+			return Enumerable.Range(0, count).Select(i =>
+			{
+				var item = new GameObject(typeof(T).Name + i).AddComponent<T>();
+				item.transform.SetParent(parent.transform, false);
+				Deep(item);
+				return item;
+			}).ToArray();
+		}
+
+		// an avatar's sprites as its prefab has them: each limb drawn on a base sprite
+		static void Rig(AvatarController avatar)
+		{
+			foreach (var f in typeof(AvatarController).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Where(f => f.FieldType == typeof(UISprite)))
+			{
+				var part = (UISprite)f.GetValue(avatar);
+				if (part == null)
+				{
+					part = new GameObject(f.Name).AddComponent<UISprite>();
+					part.transform.SetParent(avatar.transform, false);
+					f.SetValue(avatar, part);
+				}
+				if (part.transform.parent.GetComponent<UISprite>() != null) continue;
+				var limb = new GameObject(f.Name + "Base");
+				limb.AddComponent<UISprite>();
+				limb.transform.SetParent(part.transform.parent, false);
+				part.transform.SetParent(limb.transform, false);
+			}
+		}
+
+		// the profile popup of player 6 ("ライバル"), once its status is in
+		static ZendeTra.AvatarInforPopupController Profile()
+		{
+			var atlas = new GameObject("share");	// the packed avatar atlas is art: a blank one
+			atlas.transform.SetParent(ShareTexture.Instance.transform, false);
+			typeof(ShareTexture).GetProperty("Atlas").SetValue(ShareTexture.Instance, atlas.AddComponent<UIAtlas>());
+			var prefab = Prefab<ZendeTra.AvatarInforPopupController>();
+			foreach (var mark in prefab.GetComponentsInChildren<MarkInfoController>(true)) Deep(mark);	// the appeal mark's detail
+			foreach (var avatar in prefab.GetComponentsInChildren<AvatarController>(true)) Rig(avatar);
+			var display = prefab.GetComponentInChildren<AvatarInforDisplayController>(true);
+			Wire(display, "m_PlaytimeItems", Rows<PlaytimeItem>(display, 3));	// the three play-time rows
+			Wire(display, "m_ItemIcons", Rows<EquipmentIconController>(display, 3));	// head, body and foot
+			var other = new BasicProfile();
+			other.SetBasicProfile(Newtonsoft.Json.JsonConvert.DeserializeObject<PlayerInfoSlim>("{\"id\":6,\"nickname\":\"ライバル\",\"user_code\":100006,\"appeal_mark_id\":1}"),
+				Newtonsoft.Json.JsonConvert.DeserializeObject<AvatarAppearance>("{\"face_avatar_visual_id\":2,\"hair_avatar_visual_id\":1}"));
+			PopUp.CreateAvatarInforPopup(other);
+			Until(() => Object.FindObjectOfType<ZendeTra.AvatarInforPopupController>() != null, 5f);
+			Run(0.5f);
+			return Object.FindObjectOfType<ZendeTra.AvatarInforPopupController>();
+		}
+
+		[Fact]
+		public void ProfilePopupLeadsToTheirRoom()
+		{
+			Home();
+			Profile().OnMyRoomTap();
+			Until(() => CurrentPage == typeof(MyRoomSceneController), 10f);
+			var room = Object.FindObjectOfType<MyRoomSceneController>();
+			Assert.Equal(6, room.m_MyRoomSceneData.m_PlayerImfoSlim.Id);
+			Assert.False(room.m_IsMyRoom);
+		}
+
+		[Fact]
+		public void ProfilePopupInvitesAPlayerWithoutACircleToMine()
+		{
+			var dir = DataCopy();
+			var userinfo = System.IO.Path.Combine(dir, "api", "userinfo.json");
+			System.IO.File.WriteAllText(userinfo, System.IO.File.ReadAllText(userinfo).Replace("\"circle_id\": 0", "\"circle_id\": 31"));
+			var profile = System.IO.Path.Combine(dir, "api", "profile.json");
+			System.IO.File.WriteAllText(profile, System.IO.File.ReadAllText(profile).Replace("\"can_circle_invitation\": false", "\"can_circle_invitation\": true"));
+			Home(dir);
+			var popup = Profile();
+			var button = Part<UIButton>(popup, "m_CircleButton");
+			Assert.True(button.isEnabled);
+			Assert.Equal("crt_btn_circle_invite", Part<UISprite>(popup, "m_CircleButtonIcon").spriteName);
+
+			popup.CirclePromotion();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.CirclePersuadeMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.CirclePersuadeSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
+			Assert.False(button.isEnabled);
+			Assert.Equal("crt_btn_circle_off", Part<UISprite>(popup, "m_CircleButtonIcon").spriteName);
+		}
+
+		[Fact]
+		public void ProfilePopupSendsAYellThatClearsTheDayTaskAndAllTasks()
+		{
+			var dir = DataCopy();
+			var yell = System.IO.Path.Combine(dir, "api", "yell", "send.json");
+			System.IO.File.WriteAllText(yell, System.IO.File.ReadAllText(yell).Replace("\"complete_all_reward\": null", "\"complete_all_reward\": {\"item_type\": 1, \"item_id\": 0, \"amount\": 300}"));	// the day's last task
+			Home(dir);
+			var popup = Profile();
+			popup.OnYellTap();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(string.Format(Solnelix.SR.YellMessage, "ライバル"), Part<UILabel>(Popup(), "m_Content").text);
+			Popup().OnYesTap();
+			System.Func<ZendeTra.DailyTaskCompletedPopup> task = () => Object.FindObjectOfType<ZendeTra.DailyTaskCompletedPopup>();
+			Until(() => task() != null, 5f);
+			Assert.Equal(Solnelix.SR.DailyBoardTaskYell(2), Part<UILabel>(task(), "_taskDescriptionLabel").text);
+			Assert.Equal(Solnelix.SR.DailyBoardTaskCompletedFriendPoint(10), Part<UILabel>(task(), "_rewardMsg").text);
+			task().OnYesTap();
+			Until(() => Object.FindObjectOfType<GetItemPopupController>() != null, 5f);
+			var all = Object.FindObjectOfType<GetItemPopupController>();
+			Assert.Equal(Solnelix.SR.QuotaComplete, Part<UILabel>(all, "m_Title").text);
+			Assert.Equal(Solnelix.SR.DailyBoardTaskCompletedCoin(300), Part<UILabel>(all, "m_Message").text);
+		}
+
+		[Fact]
+		public void APieceIsSentAsAGiftFromTheProfilesGiftPage()
+		{
+			var dir = DataCopy();
+			var userinfo = System.IO.Path.Combine(dir, "api", "userinfo.json");
+			System.IO.File.WriteAllText(userinfo, System.IO.File.ReadAllText(userinfo).Replace("\"user_paint_piece\": []", "\"user_paint_piece\": [{\"id\": 1, \"user_id\": 1, \"paint_piece_id\": 1, \"is_set\": 0, \"having_amount\": 2}]"));
+			Home(dir);
+			// the gift page as its prefab has it: opened for a present, its piece list with the header row, the painting's
+			// row and the piece prefab
+			var gifts = Prefab<ZendeTra.SendGiftPage>();
+			gifts.EnteranceType = BasicGiftData.EnteranceType.FromSendGiftPage;
+			var list = Field<PieceTableViewController>(gifts, "_pieceTableViewController");
+			Wire(list, "_prefabGiftTypeCell", CellPrefab<UITableViewCell>());
+			var row = CellPrefab<UITableViewCell>();
+			var rowCell = row.AddComponent<PieceCellController>();
+			var piece = Shelved("Piece");
+			piece.AddComponent<BoxCollider>();
+			piece.AddComponent<PieceController>();
+			Wire(rowCell, "_prefabGift", piece);
+			Wire(list, "_prefabTableViewCell", row);
+			Profile().OnPresentTap();
+			Until(() => Object.FindObjectsOfType<PieceController>().Length == 6, 5f);	// the painting's six pieces
+
+			Object.FindObjectsOfType<PieceController>().OrderBy(p => p.transform.GetSiblingIndex()).First().SendMessage("OnClick");	// the one held twice
+			Until(() => Popup() is ZendeTra.SendGiftPopupController, 5f);
+			Assert.Equal(Solnelix.SR.GiftPopupSendGiftMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.GiftPopupSendMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
+			Assert.Equal(1, Beltelio.Data.GameDb.From<PaintPieceCollectionInfo>().Single(p => p.Data.Id == 1).Amount);
+			Popup().OnYesTap();
+			Until(() => Object.FindObjectOfType<ZendeTra.DailyTaskCompletedPopup>() != null, 5f);
+			Assert.Equal(Solnelix.SR.DailyBoardTaskCompletedFriendPoint(10), Part<UILabel>(Object.FindObjectOfType<ZendeTra.DailyTaskCompletedPopup>(), "_rewardMsg").text);
+		}
+
 		// the circle input panel as its prefab has it: each row carries its input and counter, the pickers their editors
 		static GameObject CircleInputPrefab()
 		{
@@ -471,6 +651,155 @@ namespace Game.Tests
 			Part<Transform>(search, "m_TableList").gameObject.AddComponent<UIScrollView>();
 			Wire(search, "m_CircleCell", Shelved("CircleCell").AddComponent<CircleCellInfo>().gameObject);
 			return go;
+		}
+
+		// the circle scene's prefab with its nav-item block, for a test to add the panels it drives
+		static object CircleNavItems()
+		{
+			var prefab = (CircleSceneController)Resources.Load("circlescenecontroller/", typeof(Beltelio.UI.Page));
+			return typeof(CircleSceneController).GetField("m_NavItems", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(prefab);
+		}
+
+		static string[] CircleNames()
+		{
+			return Object.FindObjectsOfType<CircleCellInfo>().Select(c => Part<UILabel>(c, "m_Name").text).OrderBy(n => n).ToArray();
+		}
+
+		[Fact]
+		public void CircleRecommendListShowsCirclesAndAFullOneTakesNoRequest()
+		{
+			Home();
+			var go = Shelved("CircleRecommendNavItem");
+			go.AddComponent<UINavigationItem>();
+			go.AddComponent<NavigationItemIndentifier>();
+			var recommend = go.AddComponent<CircleRecommendController>();
+			Part<Transform>(recommend, "m_TableList").gameObject.AddComponent<UIScrollView>();
+			Wire(recommend, "m_CircleCell", Shelved("CircleCell").AddComponent<CircleCellInfo>().gameObject);
+			Wire(CircleNavItems(), "CircleRecommendNavItem", go);
+			CircleMenu().OnRecommendCleck();
+			Until(() => Object.FindObjectsOfType<CircleCellInfo>().Length == 2, 5f);
+			Assert.Equal(new[] { "ガッツリ部", "わいわい広場" }, CircleNames());
+			var cells = Object.FindObjectsOfType<CircleCellInfo>().OrderBy(c => Part<UILabel>(c, "m_Name").text).ToArray();
+			Assert.Equal("30/30", Part<UILabel>(cells[0], "m_Member").text);
+			Assert.False(Part<UIButton>(cells[0], "m_RequestButton").isEnabled);
+			Assert.True(Part<UIButton>(cells[1], "m_RequestButton").isEnabled);
+		}
+
+		[Fact]
+		public void CircleInvitationsLeaveOutNGSendersAndOneIsDeclined()
+		{
+			Home();
+			var go = Shelved("CircleInviteNavItem");
+			go.AddComponent<UINavigationItem>();
+			go.AddComponent<NavigationItemIndentifier>();
+			var invites = go.AddComponent<CircleInvitationController>();
+			Part<Transform>(invites, "m_TableList").gameObject.AddComponent<UIScrollView>();
+			Wire(invites, "m_CircleCell", Shelved("CircleCell").AddComponent<CircleCellInfo>().gameObject);
+			var pager = Field<TextPagerController>(invites.m_PageSet, "_Pager");
+			Wire(pager, "m_PageLabel", pager.gameObject.AddComponent<UILabel>());
+			Wire(CircleNavItems(), "CircleInviteNavItem", go);
+			CircleMenu().OnInviteClick();
+			Until(() => Object.FindObjectOfType<CircleCellInfo>() != null, 5f);
+			var cell = Assert.Single(Object.FindObjectsOfType<CircleCellInfo>());	// the NG player's invitation is left out
+			Assert.Equal("たのしいサークル", Part<UILabel>(cell, "m_Name").text);
+			Assert.Equal("フレンドA", Part<UILabel>(cell, "m_InvitationUserName").text);
+			Assert.True(Part<Transform>(cell, "m_Invitation").gameObject.activeSelf);
+
+			cell.OnNgClick();
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.CirclePersuadeListRefusalSuccessMsg("たのしいサークル"), Part<UILabel>(Popup(), "m_Content").text);
+			Yes();
+			Until(() => Object.FindObjectOfType<CircleCellInfo>() == null, 5f);
+		}
+
+		// the policy/join picker popup as its prefab has it: a toggle under a parent named for each choice, "None" last
+		static void WirePolicyPopup()
+		{
+			var popup = Prefab<CirclePolicySelectPopupController>();
+			System.Func<string[], int, UIToggle[]> toggles = (names, group) => names.Select(n =>
+			{
+				var parent = new GameObject(n);
+				parent.transform.SetParent(popup.transform, false);
+				var t = new GameObject("Toggle").AddComponent<UIToggle>();
+				t.transform.SetParent(parent.transform, false);
+				t.group = group;
+				return t;
+			}).ToArray();
+			Wire(popup, "m_PolicyToggles", toggles(new[] { "Waiwai", "Mattari", "MyPace", "Gattsuri", "None" }, 1));
+			Wire(popup, "m_RequestToggles", toggles(new[] { "Auto", "Judge", "No", "None" }, 2));
+		}
+
+		[Fact]
+		public void CircleSearchByConditionsPicksAPolicyAndListsWhatIsFound()
+		{
+			Home();
+			WirePolicyPopup();
+			CircleMenu().OnSearchCleck();
+			var input = CircleInput();
+			var policy = Find(input.gameObject, "PolicyEdit").GetComponent<CirclePolicyEdit>();
+			Assert.Equal(eCirclePolicyType.None, policy.PolicyType);
+			policy.OnChangePolicyButton();
+			System.Func<CirclePolicySelectPopupController> picker = () => Object.FindObjectOfType<CirclePolicySelectPopupController>();
+			Until(() => picker() != null, 5f);
+			Run(0.1f);
+			var choices = Field<UIToggle[]>(picker(), "m_PolicyToggles");
+			Assert.True(choices[4].value);
+			Assert.False(Field<UIToggle[]>(picker(), "m_RequestToggles")[0].transform.parent.gameObject.activeSelf);
+			choices[1].SendMessage("OnClick");
+			Assert.False(choices[4].value);
+			picker().OnBackTap();
+			Until(() => picker() == null, 5f);
+			Assert.Equal(eCirclePolicyType.Mattari, policy.PolicyType);
+			Assert.Equal("policy_mattari", Part<UISprite>(policy, "PolicySprite").spriteName);
+
+			Find(input.gameObject, "KeyWord").GetComponent<UIInput>().value = "クラブ";
+			input.OnOKClick();
+			Until(() => Object.FindObjectOfType<CircleCellInfo>() != null, 5f);
+			Assert.Equal(new[] { "まったりクラブ" }, CircleNames());
+		}
+
+		[Fact]
+		public void CircleMembersAreListedHostFirstAndTheHostRemovesOne()
+		{
+			HomeAsCircleHost();
+			var members = Shelved("CircleMemberNavItem");
+			members.AddComponent<UINavigationItem>();
+			members.AddComponent<NavigationItemIndentifier>();
+			var list = members.AddComponent<CircleMemberController>();
+			list.m_UITable.gameObject.AddComponent<UIScrollView>();
+			var pager = Field<TextPagerController>(list.m_PageSet, "_Pager");
+			Wire(pager, "m_PageLabel", pager.gameObject.AddComponent<UILabel>());
+			list.m_DeleteButton.AddComponent<UILabel>();
+			var cell = FriendCell<CircleMemberCellController>();
+			cell.AddComponent<UITableViewCell>();
+			cell.transform.SetParent(members.transform.parent, false);
+			cell.SetActive(true);
+			list.m_CircleMemberCellPrefab = cell;
+			Wire(CircleNavItems(), "CircleMemberNavItem", members);
+			CircleMenu();
+			var info = Object.FindObjectOfType<CircleInfoController>();
+			Until(() => Part<UILabel>(info, "m_Name").text == "たのしいサークル", 5f);
+
+			info.OnMemberClick();
+			System.Func<CircleMemberCellController[]> cells = () => Object.FindObjectsOfType<CircleMemberCellController>().OrderBy(c => c.transform.GetSiblingIndex()).ToArray();
+			Until(() => cells().Length == 3, 5f);
+			Assert.Equal(new[] { "プレイヤー", "サブC", "メンバーB" }, cells().Select(c => Part<UILabel>(c, "_nameLabel").text));
+			Assert.True(Part<UISprite>(cells()[0], "_leader").gameObject.activeSelf);
+			var page = Object.FindObjectOfType<CircleMemberController>();
+			Assert.True(page.m_EditButton.gameObject.activeSelf);
+
+			page.OnEditButtonClick();
+			Run(0.5f);
+			var box = Part<UIToggle>(cells()[2], "_checkBoxToggle");
+			Assert.True(box.gameObject.activeSelf);
+			Assert.False(Part<UIToggle>(cells()[0], "_checkBoxToggle").gameObject.activeSelf);
+			box.SendMessage("OnClick");
+			Assert.Equal("削除(1/10)", page.DeleteButtonLabel.text);
+			page.DeleteMemberClick();
+			Yes();
+			Until(() => cells().Length == 2, 5f);
+			Assert.Equal(new[] { "プレイヤー", "サブC" }, cells().Select(c => Part<UILabel>(c, "_nameLabel").text));
 		}
 
 		// a prefab kept out of the scene: active itself, under an inactive shelf

@@ -3,9 +3,9 @@
 /// </summary>
 public enum eCirclePolicyType
 {
-	None = 0,
-	Waiwai,
+	Waiwai = 1,
 	Mattari,
 	Mypace,
 	Gattsuri,
+	None,	// the select popup's fifth toggle (toggles[(int)type - 1])
 }

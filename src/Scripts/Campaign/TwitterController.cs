@@ -35,6 +35,10 @@ public static class TwitterController
 
 	public static void Load()
 	{
+		TwitterManager.requestDidFinishEvent -= OnRequestFinished;
+		TwitterManager.requestDidFinishEvent += OnRequestFinished;
+		TwitterManager.requestDidFailEvent -= OnRequestFailed;
+		TwitterManager.requestDidFailEvent += OnRequestFailed;
 		user_account = PlayerPrefs.GetString(KEY_ACCOUNT, string.Empty);
 		followers = PlayerPrefs.GetInt(KEY_FOLLOWERS, 0);
 	}
@@ -91,6 +95,15 @@ public static class TwitterController
 				int.TryParse(l_Value.ToString(), out followers);
 			}
 		}
+		s_Access = Access.None;
+	}
+
+	/// <summary>
+	/// Prime31 の requestDidFailEvent：問い合わせは答えなしで終わる
+	/// </summary>
+	public static void OnRequestFailed(string a_Error)
+	{
+		Debug.LogWarning("Twitter request failed: " + a_Error);
 		s_Access = Access.None;
 	}
 }

@@ -7,6 +7,7 @@ using Holoville.HOTween;
 using Solnelix.Models;
 
 // ガチャの筐体1台分（筐体のデータ・ガチャの種類・看板や背景のテクスチャ・割引の状態・演出の開始）
+[RequireComponent(typeof(UIDragScrollView))]
 public class GachaTypeItemController : MonoBehaviour
 {
 	const string READY_ANIM = "GachaReadyAnim";
@@ -149,7 +150,8 @@ public class GachaTypeItemController : MonoBehaviour
 	public void SetReady()
 	{
 		Touchable = false;
-		StartCoroutine(IReady());
+		// 呼び出し側が筐体を付け替える（一旦非アクティブにする）ので、演出側で待つ
+		m_EffectCtrl.StartCoroutine(IReady());
 	}
 
 	IEnumerator IReady()

@@ -3,8 +3,8 @@
 /// </summary>
 public enum eCircleRequestType
 {
-    None = 0,
-    Auto,
+    Auto = 1,
     Judge,
     No,
+    None,	// the select popup's fourth toggle (toggles[(int)type - 1])
 }

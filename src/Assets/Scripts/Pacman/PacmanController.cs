@@ -75,8 +75,8 @@ public class PacmanController : MiniGameSingleSceneBase {
 
 		m_Sound.myStart();
 		m_Map.myStart();
-		pacmanMove.myStart(m_Define.ReCheckSkill);
 		setPassiveSkill(status.Get_PassiveSkill());
+		pacmanMove.myStart(m_Define.ReCheckSkill);
 		m_Score.myStart();
 		m_Time.myStart();
 		m_Monsters.myStart();

@@ -56,11 +56,12 @@ namespace Solnelix.Models
 		}
 
 		/// <summary>
-		/// Floor furniture and mats are put anywhere; wall furniture and windows go to fixed places.
+		/// Floor furniture, wall furniture and mats are put anywhere on their part of the room; windows (and the other
+		/// one-of-a-kind parts) go to fixed places.
 		/// </summary>
 		public bool IsFreePut()
 		{
-			return Panel_Type == FurniturePanelType.FLOOR_FURNITURE || Panel_Type == FurniturePanelType.MAT;
+			return Panel_Type == FurniturePanelType.FLOOR_FURNITURE || Panel_Type == FurniturePanelType.WALL_FURNITURE || Panel_Type == FurniturePanelType.MAT;
 		}
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Solnelix.Models;
 
 /// <summary>
-/// ミニゲーム後のリザルト：タイトル → 成績（スコア・コイン・アイテム）→ ノルマと経験値 → 仲間（お礼・友達申請）の順に、
+/// ミニゲーム後のリザルト：タイトル → 成績（スコア・コイン・アイテム）→ ノルマと経験値 → 仲間（お礼・友達申請、選んだ仲間へのお礼は次へで送る）の順に、
 /// 「次へ」をタップするごとに進み、最後にミッション選択へ戻る。
 /// </summary>
 public class MissionResultController : MonoBehaviour
@@ -18,12 +18,14 @@ public class MissionResultController : MonoBehaviour
 	private MissionCharaAvatar m_Charas;
 	private ZendeTra.MissionSceneController m_Scene;
 	private bool m_WaitNext;
+	private MiniGameType m_GameType;
 
 	public void Init(MissionResult result, MissionCharaAvatar charas, ZendeTra.MissionSceneController scene, bool isFake)
 	{
 		m_Result = result;
 		m_Charas = charas;
 		m_Scene = scene;
+		m_GameType = SystemManager.Instance.CurrentMission.MiniGameType;
 
 		m_Title.Init();
 		m_Statistics.Init(result);
@@ -84,6 +86,11 @@ public class MissionResultController : MonoBehaviour
 		{
 			m_AddFriend.Show();
 			yield return WaitNext();
+			if (m_AddFriend.ThankProfile != null)
+			{
+				var thanks = FriendModel.Instance.SendThanksAsync(m_AddFriend.ThankProfile.PlayerInfo.Id, m_GameType);
+				while (!thanks.IsCompleted) { yield return null; }
+			}
 		}
 
 		bool hidden = false;

@@ -219,7 +219,7 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView
                     {
                         _myFurnitureDatas = new List<FurnitureModel.Get_MyFurnitureDataResult>(result.Result);
                     }
-                });
+                }).AsCoroutine();
         }
 
         private void BuyEvent(int id)

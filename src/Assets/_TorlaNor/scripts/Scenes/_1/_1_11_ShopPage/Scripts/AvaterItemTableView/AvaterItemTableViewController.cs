@@ -323,7 +323,7 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView
 
             var popupSetting = new NewCommonPopupSettings ( NewCommonPopupIcons.IconType.Equipment );
             popupSetting.Title = SR.ShopPopupChangeTitle;
-            popupSetting.Content = SR.ShopPopupChangeMsg ( furnitureData.avaterItemExchangeData.ItemEquipmentData.Name, ItemTypeData.GetItemData(101).name );
+            popupSetting.Content = SR.ShopPopupChangeMsg ( furnitureData.avaterItemExchangeData.ItemEquipmentData.Name, ItemTypeData.GetItemData((int)furnitureData.avaterItemExchangeData.ExchangeData.NeedItem).name );
             popupSetting.Caption = "必要";
             popupSetting.Cost     = furnitureData.avaterItemExchangeData.ExchangeData.Price;
             popupSetting.Count = popupIconDatalist.Count;
