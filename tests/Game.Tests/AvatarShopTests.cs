@@ -587,7 +587,7 @@ namespace Game.Tests
 			var data = GachaData(100, m => Row(m, "avatar_equipment", 1)["rarity"] = 3); // a high-rare hat
 			var draw = JObject.Parse(File.ReadAllText(Path.Combine(data, "api", "gacha", "draw.json")));
 			var ids = Enumerable.Range(3, 10).ToArray(); // the server's ten: the hat first, then nine shirts
-			draw["result"]["reward"] = new JArray(ids.Select(id => new JObject { ["rewards"] = new JArray(new JObject { ["item_id"] = id, ["item_type"] = 5, ["amount"] = 1 }) }));
+			draw["result"]["reward"] = new JArray(ids.Select(id => new JObject { ["rewards"] = new JArray(new JObject { ["item_id"] = id, ["item_type"] = 1, ["amount"] = 1 }) }));
 			draw["result"]["user_avatar_equipment"] = new JArray(ids.Select(id => new JObject { ["id"] = id, ["avatar_equipment_id"] = id == 3 ? 1 : 101, ["lv"] = 1, ["exp"] = 0, ["is_protected"] = 0 }));
 			File.WriteAllText(Path.Combine(data, "api", "gacha", "draw.json"), draw.ToString());
 			AtHome(data);
@@ -1033,7 +1033,7 @@ namespace Game.Tests
 			var data = Data(null);
 			var gifts = Path.Combine(data, "api", "premium", "get.json");
 			var answer = JObject.Parse(File.ReadAllText(gifts));
-			answer["result"]["items"][0]["list"][0] = new JObject { ["item_id"] = 1, ["item_amount"] = 1, ["item_type"] = 5, ["item_para"] = 0 }; // this month: the hat
+			answer["result"]["items"][0]["list"][0] = new JObject { ["item_id"] = 1, ["item_amount"] = 1, ["item_type"] = 1, ["item_para"] = 0 }; // this month: the hat
 			File.WriteAllText(gifts, answer.ToString());
 			AtHome(data);
 			var prefab = Prefab<PremiumPrivilegePopupController>();
@@ -1150,7 +1150,7 @@ namespace Game.Tests
 				chassis["id"] = 2; chassis["gacha_group_id"] = 2; chassis["gacha_id"] = 2; chassis["image_code"] = "friend"; chassis["image_title"] = "フレンドガチャ";
 				((JArray)m["gacha_banner_info"]).Add(chassis);
 				var gacha = (JObject)Row(m, "gacha", 1).DeepClone();
-				gacha["id"] = 3; gacha["name"] = "フレンド1回"; gacha["gacha_group_id"] = 2; gacha["gacha_id"] = 2; gacha["cost_item_type"] = 4; gacha["cost_amount"] = 200;
+				gacha["id"] = 3; gacha["name"] = "フレンド1回"; gacha["gacha_group_id"] = 2; gacha["gacha_id"] = 2; gacha["cost_item_type"] = 5; gacha["cost_amount"] = 200;
 				((JArray)m["gacha"]).Add(gacha);
 			}));
 			GachaScene();

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,27 +11,6 @@ namespace Game.Tests
 	// The Daifugo card game from the mission screen's matching, against a match the test writes for the realtime stand-in
 	public class DaifugoTests : Play
 	{
-		// the mission tests' route to the Daifugo page (their helpers, shared rather than copied), called by reflection
-		// until they are internal: then each body becomes the plain call MissionTests.X(...)
-		static class MissionRoute
-		{
-			static object Call(string name, Type generic, params object[] args)
-			{
-				var m = typeof(MissionTests).GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic);
-				if (generic != null) m = m.MakeGenericMethod(generic);
-				args = args.Concat(Enumerable.Repeat(Type.Missing, m.GetParameters().Length - args.Length)).ToArray();
-				try { return m.Invoke(null, args); }
-				catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
-			}
-
-			public static MissionSceneController ToMissionScreen(string data) { return (MissionSceneController)Call("ToMissionScreen", null, data); }
-			public static DaifugoSceneController WireDaifugo() { return (DaifugoSceneController)Call("WireDaifugo", null); }
-			public static MissonItemController[] OpenDaifugoClass(MissionSceneController scene) { return (MissonItemController[])Call("OpenDaifugoClass", null, scene); }
-			public static void Animations(Component page) { Call("Animations", null, page); }
-			public static void Fill(GameObject root, int depth) { Call("Fill", null, root, depth); }
-			public static T Child<T>(Component owner, string field) where T : Component { return (T)Call("Child", typeof(T), owner, field); }
-		}
-
 		static readonly JObject Shipped = JObject.Parse(File.ReadAllText(Path.Combine(Player.Boot.DefaultDataDir, "realtime", "daifugo.json")));
 
 		// the shipped game state with the test's changes (arrays replaced whole)
@@ -100,16 +78,16 @@ namespace Game.Tests
 		// from the mission screen's Daifugo class through matching to the Daifugo page, its scene wired as its prefab holds it
 		static DaifugoSceneController ToDaifugo(string data, Action<SkillUI> skillBar = null)
 		{
-			var scene = MissionRoute.ToMissionScreen(data);
-			var page = MissionRoute.WireDaifugo();
-			var skills = MissionRoute.Child<SkillUI>(Field<MinigameMultiHUD>(page.m_Define, "m_MinigameHUD"), "m_Skill");
-			MissionRoute.Fill(skills.gameObject, 6);
+			var scene = MissionTests.ToMissionScreen(data);
+			var page = MissionTests.WireDaifugo();
+			var skills = MissionTests.Child<SkillUI>(Field<MinigameMultiHUD>(page.m_Define, "m_MinigameHUD"), "m_Skill");
+			MissionTests.Fill(skills.gameObject, 6);
 			Field<UIButton>(skills, "m_RecoverButton").gameObject.AddComponent<BoxCollider>();
 			if (skillBar != null) skillBar(skills);
-			MissionRoute.Animations(page);
+			MissionTests.Animations(page);
 			Live(Field<GameObject>(page.m_Desk, "m_CardPrefab"));
 			var status = Field<GameObject>(page.m_Define, "m_PlayerStatusPrefab");
-			MissionRoute.Animations(status.transform);
+			MissionTests.Animations(status.transform);
 			Live(status);
 			// the battle cut-in's parts: the losers' balloon prefab and the winner's name label
 			var battle = Field<DaifugoCutInController>(page, "m_BattleCtrl");
@@ -124,7 +102,7 @@ namespace Game.Tests
 			var effects = page.m_Desk.m_EffectCtrl;
 			foreach (var hidden in new[] { Field<DaifugoEvolEffect>(effects, "m_EvolEffect").gameObject, Field<GameObject>(Field<EvolutionWarningEffect>(effects, "m_EvolWarning"), "m_Evolution"), Field<GameObject>(effects, "m_Pass"), Field<GameObject>(effects, "m_Alert"), Field<GameObject>(effects, "m_TiedMark") })
 				hidden.SetActive(false);
-			var items = MissionRoute.OpenDaifugoClass(scene);
+			var items = MissionTests.OpenDaifugoClass(scene);
 			Field<UIButton>(items[0], "m_Button").SendMessage("OnClick");
 			Run(1);
 			Field<MinigameClassController>(scene, "m_ClassController").OnStartTap();

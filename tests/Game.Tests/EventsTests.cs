@@ -41,7 +41,7 @@ namespace Game.Tests
 		{
 			var dir = DataCopy();
 			var lineup = System.IO.Path.Combine(dir, "api", "coupon", "lineup.json");
-			System.IO.File.WriteAllText(lineup, System.IO.File.ReadAllText(lineup).Replace("\"item_type\": 19", "\"item_type\": 1"));	// a coin coupon
+			System.IO.File.WriteAllText(lineup, System.IO.File.ReadAllText(lineup).Replace("\"item_type\": 19", "\"item_type\": 4"));	// a coin coupon
 			var userinfo = System.IO.Path.Combine(dir, "api", "userinfo.json");
 			System.IO.File.WriteAllText(userinfo, System.IO.File.ReadAllText(userinfo).Replace("\"friend_point\": 0", "\"friend_point\": 100"));
 			BootToHome("Tester", dir);

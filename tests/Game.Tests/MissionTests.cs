@@ -614,7 +614,7 @@ namespace Game.Tests
 			finish["result"]["user_mini_game"]["lv"] = 2;
 			finish["result"]["user"] = JObject.Parse(File.ReadAllText(Path.Combine(data, "api", "userinfo.json")))["result"]["user"].DeepClone();
 			finish["result"]["user"]["total_complete_mission_quota"] = 1;
-			finish["result"]["drop_bonus"] = new JArray(new JObject { ["item_type"] = 2, ["item_id"] = 0, ["amount"] = 5 }, new JObject { ["item_type"] = 16, ["item_id"] = 0, ["amount"] = 1 });
+			finish["result"]["drop_bonus"] = new JArray(new JObject { ["item_type"] = 2, ["item_id"] = 0, ["amount"] = 5 }, new JObject { ["item_type"] = 18, ["item_id"] = 0, ["amount"] = 1 });
 			File.WriteAllText(entryFile, entry.ToString());
 			File.WriteAllText(finishFile, finish.ToString());
 			// the player's level in the Daifugo class before the match

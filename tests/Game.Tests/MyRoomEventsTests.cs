@@ -130,7 +130,7 @@ namespace Game.Tests
 		{
 			SignedIn();
 			var reward = Newtonsoft.Json.JsonConvert.DeserializeObject<Solnelix.Models.DailyMissionClearReward>(
-				"{\"type\": 1, \"clear_count\": 3, \"message\": \"デイリー達成！\", \"item_type\": 1, \"amount\": 100}");
+				"{\"type\": 1, \"clear_count\": 3, \"message\": \"デイリー達成！\", \"item_type\": 4, \"amount\": 100}");
 			PopUp.CreateDailyTaskCompletedPopup(reward);
 			Until(() => Find<ZendeTra.DailyTaskCompletedPopup>() != null, 5f);
 			var popup = Find<ZendeTra.DailyTaskCompletedPopup>();
@@ -682,7 +682,7 @@ namespace Game.Tests
 			var user = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "api/like/receive.json")))["result"]["user"];
 			user["friend_point"] = 10;
 			System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "api/like/receive.json"), "{\"error_code\": 0, \"timestamp\": 1500000000, \"result\": {\"receive_count\": 3, \"like_receive_rewards\": ["
-				+ "{\"sender_id\": 2, \"item_type\": 4, \"item_id\": 0, \"amount\": 5, \"item_para\": 0}, {\"sender_id\": 3, \"item_type\": 4, \"item_id\": 0, \"amount\": 5, \"item_para\": 0}], \"user\": " + user + "}}");
+				+ "{\"sender_id\": 2, \"item_type\": 5, \"item_id\": 0, \"amount\": 5, \"item_para\": 0}, {\"sender_id\": 3, \"item_type\": 5, \"item_id\": 0, \"amount\": 5, \"item_para\": 0}], \"user\": " + user + "}}");
 			BootToHome(dataDir: dir);
 			var room = MyRoom();
 			var popup = Field<MyRoomNicePopup>(room.m_BrowseUI, "m_NicePopup");

@@ -148,6 +148,8 @@ namespace Game.Tests
 			{ "AnswerGrid.m_ItemPrefab", new[] { typeof(ItemOneChoiceScript) } },
 			{ "TruckMultiChoiceController.AnswerGrid.m_ItemPrefab", new[] { typeof(ItemMultiChoiceScript) } },
 			{ "TruckQuestionTypeSelectController.m_Prefab", new[] { typeof(TruckQuestionTypeItemController) } },
+			{ "TruckInputWordController.m_ItemPrefab", new[] { typeof(ItemInputChoiceScript) } },
+			{ "m_WordItemPrefab", new[] { typeof(WordItemScript) } },
 			{ "m_LetterPrefab", new[] { typeof(FireLetterController), typeof(BoxCollider) } },
 		};
 
@@ -407,35 +409,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MagicalFireDealsTheLettersOfTheTappedQuizTypeAndASwapAnswersIt()
-		{
-			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord);
-			Until(() => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData") != null && Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData").AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			// the first quiz type's tap
-			Field<FireQuestionTypeItemController[]>(Field<FireQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_Items")[0].SendMessage("OnTap");
-			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
-			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
-			// the type's level: 2 letters, 1 change; the task names the word to change
-			Assert.Equal("2", Field<UILabel>(Field<FireQuestionTypeItemController[]>(Field<FireQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_Items")[0], "m_LetterNumber").text);
-			Until(() => Question(page.m_Define) != "", 10f);
-			Assert.Equal("1回チェンジでちがう言葉をつくろう！\nミス→?", Question(page.m_Define));
-			Assert.Equal("[ffffff]1[-]", Field<UILabel>(page, "m_ExchangeCount").text);
-			// a drag of the hand's ス onto the river's カ (the list swaps them and tells the page), then OK
-			letters.ExchangeData(1, 2);
-			letters.OnExchanged(1, 2);
-			Assert.Equal("ミカ", letters.GetHandString());
-			Run(1);
-			page.SendMessage("OnOkTap");
-			Until(() => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData") != null && Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData").Score == 100, 30f);
-			// the right word shown, the answerer marked right
-			Until(() => Field<UILabel>(Field<FireAnswerDisplayer>(page, "m_AnswerDisplay"), "m_Label").text == "ミカ", 10f);
-			var team = Field<FireTeamController>(page, "m_TeamCtrl");
-			var answerer = Field<FireCharacterController[]>(team, "m_Characters")[team.CurrentAnswerer];
-			Until(() => Field<UISprite>(Field<FireAnswerMark>(answerer, "m_AnswerMark"), "m_Mark").spriteName == "img_right", 10f);
-			ToResult();
-		}
-
-		[Fact]
 		public void BingosDefenderSkillKeepsMyCastleWholeInTheBattle()
 		{
 			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO, steps =>
@@ -474,6 +447,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MagicalFireDealsTheLettersOfTheTappedQuizTypeAndASwapAnswersIt()
+		{
+			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord);
+			Until(() => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData") != null && Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData").AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			// the first quiz type's tap
+			Field<FireQuestionTypeItemController[]>(Field<FireQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_Items")[0].SendMessage("OnTap");
+			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
+			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
+			// the type's level: 2 letters, 1 change; the task names the word to change
+			Assert.Equal("2", Field<UILabel>(Field<FireQuestionTypeItemController[]>(Field<FireQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_Items")[0], "m_LetterNumber").text);
+			Until(() => Question(page.m_Define) != "", 10f);
+			Assert.Equal("1回チェンジでちがう言葉をつくろう！\nミス→?", Question(page.m_Define));
+			Assert.Equal("[ffffff]1[-]", Field<UILabel>(page, "m_ExchangeCount").text);
+			// a drag of the hand's ス onto the river's カ (the list swaps them and tells the page), then OK
+			letters.ExchangeData(1, 2);
+			letters.OnExchanged(1, 2);
+			Assert.Equal("ミカ", letters.GetHandString());
+			// sent as turn 1's swap of server positions 2 (the hand's second) and 11 (the river's first: the river counts from 10 less the hand)
+			Until(() => Sent.Contains("<- ChoseAnswer(index=10211)"), 10f);
+			Run(1);
+			page.SendMessage("OnOkTap");
+			Until(() => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData") != null && Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData").Score == 100, 30f);
+			// the right word shown, the answerer marked right
+			Until(() => Field<UILabel>(Field<FireAnswerDisplayer>(page, "m_AnswerDisplay"), "m_Label").text == "ミカ", 10f);
+			var team = Field<FireTeamController>(page, "m_TeamCtrl");
+			var answerer = Field<FireCharacterController[]>(team, "m_Characters")[team.CurrentAnswerer];
+			Until(() => Field<UISprite>(Field<FireAnswerMark>(answerer, "m_AnswerMark"), "m_Mark").spriteName == "img_right", 10f);
+			ToResult();
+		}
+
+		[Fact]
 		public void MagicalFireResetTakesBackTheSwapAndAWrongWordMarksTheAnswerer()
 		{
 			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, steps =>
@@ -504,6 +508,36 @@ namespace Game.Tests
 			var answerer = Field<FireCharacterController[]>(team, "m_Characters")[team.CurrentAnswerer];
 			Until(() => Field<UISprite>(Field<FireAnswerMark>(answerer, "m_AnswerMark"), "m_Mark").spriteName == "img_wrong", 10f);
 			Assert.Equal(0, data().Score);
+			ToResult();
+		}
+
+		[Fact]
+		public void MagicalFiresHelpSkillMakesTheWordForMe()
+		{
+			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, steps =>
+			{
+				// my help: its broadcast, then the helper's (99) swap and submit; the word is right
+				var swap = (JObject)steps[3]["send"][0].DeepClone();
+				var submit = (JObject)steps[4]["send"][0].DeepClone();
+				swap["userIndex"] = 99; submit["userIndex"] = 99;
+				steps[3] = Step(steps, "UseSkill", 2, new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } }, swap, submit);
+				steps.RemoveAt(4);
+				GiveSkill(steps, 102, 1, 3);
+			});
+			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
+			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			page.SendChooseQuiz(0);
+			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
+			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
+			Run(1);
+			page.SendUseSkill(0);
+			Until(() => Field<FireAutoCorrectEffect>(page, "m_AutoCorrectEffect").gameObject.activeSelf && Find<SkillCutInController>() != null, 10f);
+			Assert.Equal("ヘルプ", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
+			Assert.Equal(SkillEffectType.WORD_Help, page.LastSkillEffect);
+			// the helper's swap shows; my buttons stay off while it works
+			Until(() => letters.GetHandString() == "ミカ", 10f);
+			Assert.False(Field<BoxCollider>(Field<FireDecideButton>(page, "m_OKButton"), "m_BoxCollider").enabled);
+			Until(() => data().Score == 100 && data().LastAnswerResult == Solnelix.Net.Services.AnsweringResult.Right, 30f);
 			ToResult();
 		}
 
@@ -733,6 +767,60 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TruckRunnersInputWordQuestionIsTypedLetterByLetter()
+		{
+			var page = ToGame<TruckQuizController>("truckrunner", MiniGameType.TruckRunner, steps =>
+			{
+				// the second type (input a word): ふ○さ○, its blanks typed from four letters; each tap answered as it goes on
+				var quiz = steps[2]["send"][0]["json"];
+				quiz["quiz_index"] = 1;
+				quiz["quiz"] = JObject.Parse("{'text': '日本一高い山は？', 'attribute': {'genre_type': 2, 'genre_name': 'ことば', 'reward_count': 1, 'level': 1, 'quiz_form': 3, 'quiz_info': '入力'}, 'options': [['ん', 'じ', 'か', 'い']], 'comments': [], 'correct_rate': '50%', 'answer_box': 'ふ○さ○'}");
+				var result = steps[4];
+				var timeup = steps.Last;
+				while (steps.Count > 3) steps.RemoveAt(3);
+				// か, its deletion (-2), じ, ん, then the submit (-1), which is right
+				foreach (var pick in new[] { 2, -2, 1, 0, -1 })
+					steps.Add(JObject.Parse("{'after': 'ChoseAnswer', 'send': [{'type': 'AnswerChosen', 'index': " + pick + ", 'userIndex': 0, 'correct': " + (pick == -1 ? 1 : 3) + "}]}"));
+				result["send"][0]["json"]["correct_answers"] = new JArray(1, 0);
+				steps.Add(result);
+				steps.Add(timeup);
+			});
+			Until(() => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			page.SendChooseQuiz(1);
+			var word = Field<TruckInputWordController>(page, "m_InputWord");
+			var shield = Field<GameObject>(page, "m_Shield");
+			Until(() => page.GetCurrentActiveSelection() == 4 && !shield.activeSelf, 30f);
+			Run(1);
+			var letters = Field<System.Collections.Generic.List<TruckBaseChoiceItemController>>(word, "m_Items");
+			var boxes = Field<System.Collections.Generic.List<WordItemScript>>(word, "m_WordItemList");
+			Func<string[]> shown = () => boxes.Select(b => b.m_Label.text).ToArray();
+			Assert.Equal(new[] { "ん", "じ", "か", "い" }, letters.Select(l => Field<UILabel>(l, "m_Label").text));
+			Assert.Equal(new[] { "ふ", "", "さ", "" }, shown());
+			Assert.Equal(new[] { false, true, false, true }, boxes.Select(b => b.isNeedFillText));
+			Action<Action> tap = click => { click(); Until(() => !page.m_Define.Get_NowCommunication() && !shield.activeSelf, 10f); Run(1); };
+			tap(() => Field<StoneButton>(letters[2], "m_StoneButton").SendMessage("OnClick"));
+			Assert.Equal(new[] { "ふ", "[99ff00]か[-]", "さ", "" }, shown());
+			tap(() => Field<StoneButton>(word, "m_DeleteBtn").SendMessage("OnClick"));
+			Assert.Equal(new[] { "ふ", "", "さ", "" }, shown());
+			tap(() => Field<StoneButton>(letters[1], "m_StoneButton").SendMessage("OnClick"));
+			tap(() => Field<StoneButton>(letters[0], "m_StoneButton").SendMessage("OnClick"));
+			Assert.Equal(new[] { "ふ", "[99ff00]じ[-]", "さ", "[99ff00]ん[-]" }, shown());
+			Assert.Equal(new[] { 1, 0 }, page.m_RecvData.SelectedAnswers);
+			var ok = Field<StoneButton>(word, "m_OkBtn");
+			Assert.True(ok.gameObject.activeSelf);
+			ok.SendMessage("OnClick");
+			Until(() => page.m_RecvData.Distance == 150f, 30f);
+			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, page.m_RecvData.LastAnswerResult);
+			Assert.Equal("ふじさん", Field<UILabel>(page.answerDisplayController, "m_CorrectAnswer").text);
+			var sent = Sent;
+			// each tap sent with the turn (1) in its ten-thousands, the delete and the submit negated
+			var picks = new[] { 10002, -10002, 10001, 10000, -10001 }.Select(i => sent.IndexOf("<- ChoseAnswer(index=" + i + ")")).ToArray();
+			Assert.DoesNotContain(-1, picks);
+			Assert.Equal(picks.OrderBy(i => i), picks);
+			ToResult();
+		}
+
+		[Fact]
 		public void ChainSlotsChosenQuizReelsSelectCancelAndScore()
 		{
 			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot);
@@ -754,6 +842,8 @@ namespace Game.Tests
 			Run(2);
 			page.SendChooseAnswer(0, 1);
 			Until(() => data().SelectedAnswers[3] == 3, 10f);
+			// the teammates' reels roll to their picks and stop there
+			Until(() => reels[1].GetCurrentSelected() == 1 && reels[3].GetCurrentSelected() == 3, 10f);
 			Run(2);
 			page.SendChooseAnswer(2, 2);
 			// 春夏春春 against 春夏秋冬: the last two reels are wrong, marked so, and the answer shown
@@ -888,8 +978,21 @@ namespace Game.Tests
 			ToResult();
 		}
 
+		// what the client sent to the realtime stand-in, from its log
+		readonly StringWriter log = new StringWriter();
+		readonly TextWriter synced, console = Console.Out;
+		string Sent { get { lock (synced) return log.ToString(); } }
+
+		public RealtimeGamesTests()
+		{
+			synced = TextWriter.Synchronized(log);
+			Console.SetOut(synced);
+		}
+
 		public override void Dispose()
 		{
+			Console.SetOut(console);
+			console.Write(Sent);
 			if (Solnelix.MiniGames.MiniGame.Current != null) Solnelix.MiniGames.MiniGame.Current.Dispose();
 			base.Dispose();
 		}

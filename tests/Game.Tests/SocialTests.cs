@@ -541,7 +541,7 @@ namespace Game.Tests
 		{
 			var dir = DataCopy();
 			var yell = System.IO.Path.Combine(dir, "api", "yell", "send.json");
-			System.IO.File.WriteAllText(yell, System.IO.File.ReadAllText(yell).Replace("\"complete_all_reward\": null", "\"complete_all_reward\": {\"item_type\": 1, \"item_id\": 0, \"amount\": 300}"));	// the day's last task
+			System.IO.File.WriteAllText(yell, System.IO.File.ReadAllText(yell).Replace("\"complete_all_reward\": null", "\"complete_all_reward\": {\"item_type\": 4, \"item_id\": 0, \"amount\": 300}"));	// the day's last task
 			Home(dir);
 			var popup = Profile();
 			popup.OnYellTap();

@@ -109,8 +109,8 @@ public class ShopItemMaxPopupController : PopupBase
 			haveCount = Solnelix.Models.ProfileModel.Instance.CurrentPlayer.Equipments.Count();
 			capacityCount = Solnelix.Models.ProfileModel.Instance.CurrentPlayer.BasicInfo.EquipmentCapacity;
 			
-			itemTypeName = ItemTypeData.GetItemData((int)GameItemType.Equipment).name;
-			capacityUpName = ItemTypeData.GetItemData((int)GameItemType.EquipmentCapacity).name;
+			itemTypeName = ItemTypeData.GetItemData(1).name;
+			capacityUpName = ItemTypeData.GetItemData(11).name;
 		}
 		else if(this._overItemType == OverItemType.RoomItem)
 		{
@@ -147,8 +147,8 @@ public class ShopItemMaxPopupController : PopupBase
 			haveCount = response.Count();
 			capacityCount = Solnelix.Models.ProfileModel.Instance.CurrentPlayer.BasicInfo.FurnitureCapacity;
 
-			itemTypeName = ItemTypeData.GetItemData((int)GameItemType.RoomItem).name;
-			capacityUpName = ItemTypeData.GetItemData((int)GameItemType.RoomItemCapacity).name;
+			itemTypeName = ItemTypeData.GetItemData(13).name;
+			capacityUpName = ItemTypeData.GetItemData(14).name;
 		}
 		else
 		{
