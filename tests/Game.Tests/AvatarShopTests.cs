@@ -303,9 +303,15 @@ namespace Game.Tests
 				Field<GameObject>(list, "m_ScrollView").AddComponent<UIPanel>();
 				if (select) Field<GameObject>(list, "m_ScrollView").AddComponent<UIScrollView>();
 				Wire(list, "m_PagerController", Add<TextPagerController>(list, "m_PagerController"));
+				Field<UIProgressBar>(list, "m_ScrollBar").value = 0f; // the scroll bar at the first page
 				Wire(list, "_closetTabController", tab);
 			}
 			Wire(tab, "m_TabHeaders", headers.Cast<BaseTabHeaderController>().ToArray());
+			var arrow = Field<ArrowController>(tab, "_arrow"); // the page-turning arrows, each button calling its handler
+			Wire(arrow, "m_PrevArrow", Add<UIButton>(arrow, "m_PrevArrow"));
+			Wire(arrow, "m_NextArrow", Add<UIButton>(arrow, "m_NextArrow"));
+			EventDelegate.Add(Field<UIButton>(arrow, "m_PrevArrow").onClick, arrow.OnClickPrev);
+			EventDelegate.Add(Field<UIButton>(arrow, "m_NextArrow").onClick, arrow.OnClickNext);
 			Wire(tab, "m_Lists", lists.Cast<BaseListController>().ToArray());
 			var detail = Add<ClosetItemDetailController>(page, "ItemDetail");
 			Wire(detail, "m_ItemCard", Enumerable.Range(0, 3).Select(i => Add<ClosetItemDisplayController>(detail, "m_ItemCard" + i)).ToArray());
@@ -351,6 +357,38 @@ namespace Game.Tests
 			Popup<CommonPopupController>(c => Field<UILabel>(c, "m_Title").text == Solnelix.SR.ClosetSoldConfirmTitle);
 		}
 	
+		[Fact]
+		public void ClosetTurnsItsPagesOfEightAndFillsTheNextPagesAsItGoes()
+		{
+			var data = Data(null);
+			var userinfo = Path.Combine(data, "api", "userinfo.json");
+			var hats = string.Join("", Enumerable.Range(3, 50).Select(id => "{\"id\": " + id + ", \"avatar_equipment_id\": 1, \"lv\": 1, \"exp\": 0, \"is_protected\": 0},")); // fifty hats: seven pages
+			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [" + hats).Replace("\"avatar_equipment_capacity\": 50", "\"avatar_equipment_capacity\": 100"));
+			AtHome(data);
+			ClosetScene();
+			Go(typeof(ZendeTra.CharaClosetSceneController), null);
+			Run(1f);
+			var tab = Field<ClosetTabController>(Object.FindObjectOfType<ZendeTra.CharaClosetSceneController>(), "m_ClosetTabController");
+			var list = tab.CurrentList; // the first tab: hats
+			Func<int, int[]> page = index => Field<GameObject>(list, "m_ScrollView").GetComponentsInChildren<PageController>().Where(p => p.PageIndex == index)
+				.SelectMany(p => p.GetComponentsInChildren<ClosetItemController>()).Where(c => c.IsVisible).Select(c => c.EquipItem.Id).ToArray();
+			var pager = Field<UILabel>(Field<TextPagerController>(list, "m_PagerController"), "m_PageLabel");
+			Assert.Equal("1/7", pager.text);
+			Assert.Equal(Enumerable.Range(3, 8), page(0));
+			Assert.Equal(new[] { 51, 52 }, page(6)); // the last page holds the two left
+			Assert.Empty(page(4)); // five page objects: the first four and the last
+
+			var next = Field<UIButton>(Field<ArrowController>(tab, "_arrow"), "m_NextArrow");
+			for (int i = 0; i < 4; i++) next.SendMessage("OnClick");
+			Assert.Equal("5/7", pager.text);
+			Assert.Equal(Enumerable.Range(35, 8), page(4)); // filled on the way, by the pages left behind
+			Assert.Equal(Enumerable.Range(43, 8), page(5));
+			next.SendMessage("OnClick");
+			next.SendMessage("OnClick");
+			Assert.Equal("7/7", pager.text);
+			Assert.False(next.isEnabled); // no page after the last
+		}
+
 		[Fact]
 		public void ClosetSellsTwoItemsAtOnce()
 		{
@@ -411,15 +449,11 @@ namespace Game.Tests
 			Assert.Equal(2, SystemManager.Instance.CurrentProfile.CraftMaterials.Single().Amount);
 		}
 	
-		[Fact]
-		public void EvolutionOfAMaxLevelItemShowsTheServersNewItem()
+		// the evolution page as its scene holds it: the result popup, ring and item card with their nested parts, the material slots
+		static void EvolutionScene()
 		{
-			var data = Data(null);
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [{\"id\": 4, \"avatar_equipment_id\": 101, \"lv\": 10, \"exp\": 0, \"is_protected\": 0},")); // a spare shirt at the top level
-			AtHome(data);
 			var scene = Prefab<ZendeTra.EvolutionSceneController>();
-			foreach (var part in new[] { typeof(EvolResultPopup), typeof(EvolRingController), typeof(EvolutionItemInfor) }) // with their nested parts
+			foreach (var part in new[] { typeof(EvolResultPopup), typeof(EvolRingController), typeof(EvolutionItemInfor) })
 			{
 				var name = part == typeof(EvolResultPopup) ? "m_Popup" : part == typeof(EvolRingController) ? "m_RingController" : "m_InforDisplay";
 				Wire(scene, name, new GameObject(name).AddComponent(part));
@@ -431,6 +465,46 @@ namespace Game.Tests
 			Wire(slots, "m_Slots", Enumerable.Range(0, 5).Select(i => Add<EvolMaterialItemController>(slots, "Slot" + i)).ToArray());
 			foreach (var slot in Field<EvolMaterialItemController[]>(slots, "m_Slots")) Field<ShineIconController>(slot, "m_ShineIcon").gameObject.AddComponent<UISprite>();
 			Field<GameObject>(scene, "m_EvolpBtn").AddComponent<UIButton>();
+		}
+
+		[Fact]
+		public void MyCharaEvolutionLeadsThroughBaseSelectWhereOnlyEvolvableItemsAreLitToTheChosenItemsEvolution()
+		{
+			var data = Data(null);
+			var userinfo = Path.Combine(data, "api", "userinfo.json");
+			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [{\"id\": 4, \"avatar_equipment_id\": 101, \"lv\": 10, \"exp\": 0, \"is_protected\": 0},")); // a spare shirt at the top level
+			AtHome(data);
+			MyCharaSceneData();
+			EvolutionScene();
+			ClosetScene(Prefab<BaseSelectSceneController>());
+			Go(typeof(ZendeTra.MyCharaScene), null);
+			Object.FindObjectOfType<ZendeTra.MyCharaScene>().OnEvolButtonTap();
+			Until(() => CurrentPage == typeof(BaseSelectSceneController) && !NavigationHelper.Instance.IsNavigating, 10f);
+			Run(0.5f);
+			var tab = Field<ClosetTabController>(Object.FindObjectOfType<BaseSelectSceneController>(), "m_ClosetTabController");
+			Field<BaseTabHeaderController[]>(tab, "m_TabHeaders")[3].SendMessage("OnClick"); // all
+			Run(0.5f);
+			Func<int, ClosetItemController> cell = id => Field<GameObject>(tab.CurrentList, "m_ScrollView").GetComponentsInChildren<ClosetItemController>().Single(c => c.IsVisible && c.EquipItem.Id == id);
+			Func<int, Color> lit = id => Field<EquipmentIconController>(cell(id), "m_Icon").Color;
+			Assert.Equal(Color.white, lit(4)); // shirts evolve
+			Assert.Equal(Color.white, lit(1));
+			Assert.Equal(Color.gray, lit(2)); // shoes have no evolution
+
+			cell(4).OnClick();
+			Until(() => CurrentPage == typeof(ZendeTra.EvolutionSceneController) && !NavigationHelper.Instance.IsNavigating, 10f);
+			var page = Object.FindObjectOfType<ZendeTra.EvolutionSceneController>();
+			Assert.Equal(4, Field<Equipment>(page, "m_Equipment").Id);
+			Assert.Equal("100", Field<UILabel>(page, "m_CoinCost").text); // the shirt's evolution cost
+		}
+
+		[Fact]
+		public void EvolutionOfAMaxLevelItemShowsTheServersNewItem()
+		{
+			var data = Data(null);
+			var userinfo = Path.Combine(data, "api", "userinfo.json");
+			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [{\"id\": 4, \"avatar_equipment_id\": 101, \"lv\": 10, \"exp\": 0, \"is_protected\": 0},")); // a spare shirt at the top level
+			AtHome(data);
+			EvolutionScene();
 			Go(typeof(ZendeTra.EvolutionSceneController), ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Id == 4));
 
 			var page = Object.FindObjectOfType<ZendeTra.EvolutionSceneController>();

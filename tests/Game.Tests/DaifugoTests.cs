@@ -9,7 +9,7 @@ using ZendeTra;
 namespace Game.Tests
 {
 	// The Daifugo card game from the mission screen's matching, against a match the test writes for the realtime stand-in
-	public class DaifugoTests : Play
+	public class DaifugoTests : RealtimePlay
 	{
 		static readonly JObject Shipped = JObject.Parse(File.ReadAllText(Path.Combine(Player.Boot.DefaultDataDir, "realtime", "daifugo.json")));
 
@@ -458,25 +458,6 @@ namespace Game.Tests
 			page.m_RecvData.JokerCardCount = new[] { 0, 0, 0, 0 };
 			desk.SearchCanUseCard(Sheaf(5));
 			Assert.Equal(new[] { false, false, false, false, false, true, false }, Usable(hand, 7));
-		}
-
-		// what the client sent to the realtime stand-in, from its log
-		readonly StringWriter log = new StringWriter();
-		readonly TextWriter synced, console = Console.Out;
-		string Sent { get { lock (synced) return log.ToString(); } }
-
-		public DaifugoTests()
-		{
-			synced = TextWriter.Synchronized(log);
-			Console.SetOut(synced);
-		}
-
-		public override void Dispose()
-		{
-			Console.SetOut(console);
-			console.Write(Sent);
-			if (Solnelix.MiniGames.MiniGame.Current != null) Solnelix.MiniGames.MiniGame.Current.Dispose();
-			base.Dispose();
 		}
 	}
 }

@@ -200,4 +200,26 @@ namespace Game.Tests
 			foreach (var dir in copies) System.IO.Directory.Delete(dir, true);
 		}
 	}
+
+	// a test of a multiplayer game: what the client sent to the realtime stand-in, from its log on the console
+	public abstract class RealtimePlay : Play
+	{
+		readonly System.IO.StringWriter log = new System.IO.StringWriter();
+		readonly System.IO.TextWriter synced, console = Console.Out;
+		protected string Sent { get { lock (synced) return log.ToString(); } }
+
+		protected RealtimePlay()
+		{
+			synced = System.IO.TextWriter.Synchronized(log);
+			Console.SetOut(synced);
+		}
+
+		public override void Dispose()
+		{
+			Console.SetOut(console);
+			console.Write(Sent);
+			if (Solnelix.MiniGames.MiniGame.Current != null) Solnelix.MiniGames.MiniGame.Current.Dispose();
+			base.Dispose();
+		}
+	}
 }

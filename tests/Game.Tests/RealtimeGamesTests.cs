@@ -13,7 +13,7 @@ using ZendeTra;
 namespace Game.Tests
 {
 	// The four realtime mini-games, each against its match file (stubs/GameServer/data/realtime/<game>.json)
-	public class RealtimeGamesTests : Play
+	public class RealtimeGamesTests : RealtimePlay
 	{
 		// the shipped data whose mission/start token names the game's match file, with a mission of that game
 		string GameData(string match, MiniGameType type, Action<JArray> steps = null)
@@ -976,25 +976,6 @@ namespace Game.Tests
 			Assert.Equal(2, reel.GetCurrentSelected());
 			Until(() => data().SelectedAnswers[0] == 2, 10f);
 			ToResult();
-		}
-
-		// what the client sent to the realtime stand-in, from its log
-		readonly StringWriter log = new StringWriter();
-		readonly TextWriter synced, console = Console.Out;
-		string Sent { get { lock (synced) return log.ToString(); } }
-
-		public RealtimeGamesTests()
-		{
-			synced = TextWriter.Synchronized(log);
-			Console.SetOut(synced);
-		}
-
-		public override void Dispose()
-		{
-			Console.SetOut(console);
-			console.Write(Sent);
-			if (Solnelix.MiniGames.MiniGame.Current != null) Solnelix.MiniGames.MiniGame.Current.Dispose();
-			base.Dispose();
 		}
 	}
 }
