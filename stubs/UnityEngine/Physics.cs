@@ -1,5 +1,6 @@
-// Stand-in for Unity's physics (Unity engine): colliders keep their settings; nothing is simulated and casts hit nothing;
-// OverlapCircleAll finds the live 2D colliders whose object's centre lies in the circle.
+// Stand-in for Unity's physics (Unity engine): colliders keep their settings; nothing is simulated; RaycastAll crosses the live
+// box colliders (unrotated boxes at their world place and scale), nearest first; 2D casts hit nothing; OverlapCircleAll finds the
+// live 2D colliders whose object's centre lies in the circle.
 namespace UnityEngine
 {
 	public struct LayerMask
@@ -46,7 +47,27 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
+		public static RaycastHit[] RaycastAll(Ray ray)
+		{
+			var hits = new System.Collections.Generic.List<System.Tuple<float, RaycastHit>>();
+			foreach (var b in Object.FindObjectsOfType<BoxCollider>())
+			{
+				if (!b.enabled) continue;
+				Vector3 c = b.transform.position, h = Vector3.Scale(b.size, b.transform.lossyScale) * 0.5f;
+				float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
+				float[] lo = { c.x - Mathf.Abs(h.x), c.y - Mathf.Abs(h.y), c.z - Mathf.Abs(h.z) }, hi = { c.x + Mathf.Abs(h.x), c.y + Mathf.Abs(h.y), c.z + Mathf.Abs(h.z) };
+				float near = 0f, far = float.PositiveInfinity;
+				for (int i = 0; i < 3 && near <= far; i++)
+				{
+					if (d[i] == 0f) { if (o[i] < lo[i] || o[i] > hi[i]) far = -1f; continue; }
+					float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+					near = Mathf.Max(near, Mathf.Min(t1, t2)); far = Mathf.Min(far, Mathf.Max(t1, t2));
+				}
+				if (near <= far) hits.Add(System.Tuple.Create(near, new RaycastHit { collider = b }));
+			}
+			hits.Sort((x, y) => x.Item1.CompareTo(y.Item1));
+			return hits.ConvertAll(x => x.Item2).ToArray();
+		}
 	}
 
 	public static class Physics2D

@@ -478,6 +478,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MagicalFireLetterDraggedOntoAnotherHandLetterSwapsThem()
+		{
+			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord);
+			Until(() => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData") != null && Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData").AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			page.SendChooseQuiz(0);
+			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
+			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
+			Run(1);
+			// the scene's UI camera (NGUI's: orthographic, near plane behind the UI; the root unscaled, so a unit a pixel) and the letters' touch boxes
+			var eye = new GameObject("Camera");
+			var cam = eye.AddComponent<Camera>();
+			cam.orthographic = true; cam.orthographicSize = Screen.height / 2f; cam.nearClipPlane = -10f;
+			eye.AddComponent<UICamera>();
+			foreach (var box in letters.GetComponentsInChildren<BoxCollider>(true)) box.size = new Vector3(90f, 90f, 1f);
+			// ミ pressed and dragged by the finger onto ス, which lights up; let go there
+			FireLetterController mi = letters[0], su = letters[1];
+			mi.SendMessage("OnPress", true);
+			mi.SendMessage("OnDragStart");
+			UICamera.lastTouchPosition = cam.WorldToScreenPoint(su.transform.position + new Vector3(20f, -20f));
+			mi.SendMessage("OnDrag", Vector2.zero);
+			Assert.True(Field<UISprite>(su, "m_Effect").gameObject.activeSelf);
+			mi.SendMessage("OnDragEnd");
+			mi.SendMessage("OnPress", false);
+			Assert.Equal("スミ", letters.GetHandString());
+			// the one change used up; sent as turn 1's swap of hand positions 1 and 2
+			Assert.Equal("[ff502e]0[-]", Field<UILabel>(page, "m_ExchangeCount").text);
+			Until(() => Sent.Contains("<- ChoseAnswer(index=10102)"), 10f);
+		}
+
+		[Fact]
 		public void MagicalFireResetTakesBackTheSwapAndAWrongWordMarksTheAnswerer()
 		{
 			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, steps =>
