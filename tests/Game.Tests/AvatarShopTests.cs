@@ -218,32 +218,27 @@ namespace Game.Tests
 			AtHome(data);
 			Application.platform = RuntimePlatform.Android;
 			ShopScene();
-			var log = new StringWriter();
-			var console = Console.Out;
-			Console.SetOut(log);
-			try
-			{
-				Go(typeof(ZendeTra.ShopPage), ZendeTra.ShopPage.ShopType.ShopDiamond.ToString());
-				Until(() => Object.FindObjectOfType<DiamondCellController>() != null, 10f);
-				var cell = Object.FindObjectOfType<DiamondCellController>();
-				Assert.Equal("10", Field<UILabel>(cell, "_msgLabel_1").text);
-				var diamonds = Field<UILabel>(Object.FindObjectOfType<ZendeTra.ShopPage>(), "_diamondLabel");
-				Assert.Equal("10", diamonds.text);
+			int from = Printed.Length;
+			Func<string> log = () => Printed.Substring(from);
+			Go(typeof(ZendeTra.ShopPage), ZendeTra.ShopPage.ShopType.ShopDiamond.ToString());
+			Until(() => Object.FindObjectOfType<DiamondCellController>() != null, 10f);
+			var cell = Object.FindObjectOfType<DiamondCellController>();
+			Assert.Equal("10", Field<UILabel>(cell, "_msgLabel_1").text);
+			var diamonds = Field<UILabel>(Object.FindObjectOfType<ZendeTra.ShopPage>(), "_diamondLabel");
+			Assert.Equal("10", diamonds.text);
 
-				// the store's stand-in answers unpaid: no receipt, nothing bought
-				Field<UIButton>(cell, "_buyButton").SendMessage("OnClick");
-				Until(() => log.ToString().Contains("[ERR:r]ShopInvalidReceipt"), 10f);
-				Until(() => !ZendeTra.ShopPage.Instance.IsPopup, 5f);
-				Assert.Equal(10, ProfileModel.Instance.CurrentPlayer.BasicInfo.TotalDiamond);
+			// the store's stand-in answers unpaid: no receipt, nothing bought
+			Field<UIButton>(cell, "_buyButton").SendMessage("OnClick");
+			Until(() => log().Contains("[ERR:r]ShopInvalidReceipt"), 10f);
+			Until(() => !ZendeTra.ShopPage.Instance.IsPopup, 5f);
+			Assert.Equal(10, ProfileModel.Instance.CurrentPlayer.BasicInfo.TotalDiamond);
 
-				// over the month's limit for the player's age group: the server's check stops it before the store
-				File.WriteAllText(Path.Combine(data, "api", "market", "check.json"), "{\"error_code\": 0, \"result\": {\"ok\": 0}}");
-				Field<UIButton>(cell, "_buyButton").SendMessage("OnClick");
-				Until(() => log.ToString().Contains("[ERR:r]ShopReachPurchaseLimit"), 10f);
-				Until(() => !ZendeTra.ShopPage.Instance.IsPopup, 5f);
-				Assert.Equal("10", diamonds.text);
-			}
-			finally { Console.SetOut(console); Console.Write(log.ToString()); }
+			// over the month's limit for the player's age group: the server's check stops it before the store
+			File.WriteAllText(Path.Combine(data, "api", "market", "check.json"), "{\"error_code\": 0, \"result\": {\"ok\": 0}}");
+			Field<UIButton>(cell, "_buyButton").SendMessage("OnClick");
+			Until(() => log().Contains("[ERR:r]ShopReachPurchaseLimit"), 10f);
+			Until(() => !ZendeTra.ShopPage.Instance.IsPopup, 5f);
+			Assert.Equal("10", diamonds.text);
 		}
 	
 		[Fact]

@@ -9,7 +9,7 @@ using ZendeTra;
 namespace Game.Tests
 {
 	// The Daifugo card game from the mission screen's matching, against a match the test writes for the realtime stand-in
-	public class DaifugoTests : RealtimePlay
+	public class DaifugoTests : Play
 	{
 		static readonly JObject Shipped = JObject.Parse(File.ReadAllText(Path.Combine(Player.Boot.DefaultDataDir, "realtime", "daifugo.json")));
 
@@ -159,7 +159,7 @@ namespace Game.Tests
 			hand[2].SendMessage("OnClick");
 			Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn").SendMessage("OnClick");
 			Until(() => page.m_Desk.OnDeskCards.GlobalID == 0);
-			Assert.Contains("<- ChooseCard(work1=20002, work2=-1, work3=-1, work4=-1)", Sent);
+			Assert.Contains("<- ChooseCard(work1=20002, work2=-1, work3=-1, work4=-1)", Printed);
 			Assert.Equal(CardNumber.CK, page.m_Desk.OnDeskCards.Number);
 			Assert.Equal(1, page.m_Desk.OnDeskCards.Pair);
 		}
@@ -188,7 +188,7 @@ namespace Game.Tests
 			Assert.False(Field<bool>(decide, "m_IsPassMode"));
 			decide.SendMessage("OnClick");
 			Until(() => page.m_Desk.OnDeskCards.GlobalID == 0);
-			Assert.Contains("<- ChooseCard(work1=20001, work2=2, work3=-1, work4=-1)", Sent);
+			Assert.Contains("<- ChooseCard(work1=20001, work2=2, work3=-1, work4=-1)", Printed);
 			Assert.Equal(new object[] { 2, CardNumber.C9 }, new object[] { page.m_Desk.OnDeskCards.Pair, page.m_Desk.OnDeskCards.Number });
 		}
 
@@ -211,7 +211,7 @@ namespace Game.Tests
 			hand[2].SendMessage("OnClick");
 			Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn").SendMessage("OnClick");
 			Until(() => page.m_Desk.OnDeskCards.GlobalID == 0);
-			Assert.Contains("<- ChooseCard(work1=10000, work2=1, work3=2, work4=-1)", Sent);
+			Assert.Contains("<- ChooseCard(work1=10000, work2=1, work3=2, work4=-1)", Printed);
 			Assert.Equal(new object[] { 3, CardType.Spades, CardNumber.C7 }, new object[] { page.m_Desk.OnDeskCards.Pair, page.m_Desk.OnDeskCards.Type, page.m_Desk.OnDeskCards.Number });
 		}
 
@@ -233,8 +233,8 @@ namespace Game.Tests
 			var decide = Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn");
 			Assert.True(Field<bool>(decide, "m_IsPassMode"));
 			decide.SendMessage("OnClick");
-			Until(() => Sent.Contains("<- ChooseCard(work1=30099, work2=-1, work3=-1, work4=-1)"));
-			Until(() => Sent.Contains("BroadcastChooseCardResult"));
+			Until(() => Printed.Contains("<- ChooseCard(work1=30099, work2=-1, work3=-1, work4=-1)"));
+			Until(() => Printed.Contains("BroadcastChooseCardResult"));
 			Assert.Equal(CardNumber.C9, page.m_Desk.OnDeskCards.Number);
 		}
 
@@ -307,7 +307,7 @@ namespace Game.Tests
 			Assert.Equal(70, gauge.GetHp());
 			page.SendUseSkill(0);
 			Until(() => shown().EndsWith("Player 1 ライフアップ"));
-			Assert.Contains("<- UseSkill(skillIndex=0)", Sent);
+			Assert.Contains("<- UseSkill(skillIndex=0)", Printed);
 			Until(() => gauge.GetHp() == 100 && gauge.EndDraw());
 		}
 
@@ -360,7 +360,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { 5, 5, 5 }, Field<DaifugoCutInAvatar[]>(battle, "m_LoseAvatar").Take(3).Select(l => Field<GameObject>(l, "m_BalloonPos").GetComponentsInChildren<BombBalloon>(true).Length).ToArray());
 			Assert.Equal(new[] { 0, 2, 3 }, page.m_TurnManager.LastResult.LoseIndex);
 			Until(() => Field<bool>(page, "m_Gameover"), 30f);
-			Assert.Contains("-> Timeup", Sent);
+			Assert.Contains("-> Timeup", Printed);
 		}
 
 		// the own turn after player 2's lead of the given cards (places in its hand), the own hand holding one joker

@@ -667,18 +667,11 @@ namespace Game.Tests
 		}
 
 		// what the program logs (the game's Debug lines, the game server's) while `run` runs
-		static string Logged(Action run)
+		string Logged(Action run)
 		{
-			var log = new StringWriter();
-			var console = Console.Out;
-			Console.SetOut(TextWriter.Synchronized(log));
-			try { run(); }
-			finally
-			{
-				Console.SetOut(console);
-				console.Write(log.ToString());
-			}
-			return log.ToString();
+			int from = Printed.Length;
+			run();
+			return Printed.Substring(from);
 		}
 
 		[Fact]
@@ -692,18 +685,11 @@ namespace Game.Tests
 			match["each"]["ClientReady"] = new JArray(new JObject { ["type"] = "UpdateGameState", ["json"] = "{\"game_state\": " });
 			File.WriteAllText(file, match.ToString());
 			// what the client answers, as the realtime server logs it
-			var log = new StringWriter();
-			var console = Console.Out;
-			Console.SetOut(TextWriter.Synchronized(log));
-			try
-			{
-				var page = StartMatch(data);
-				Until(() => page.m_Desk.m_PlayerCards[0].Any(c => c.m_Card.Player == 0), 60f);
-				// (the server logs the answers as its own thread reads them)
-				Until(() => log.ToString().Contains("<- ShowQuizTypeResult(result=0)"), 10f);
-			}
-			finally { Console.SetOut(console); }
-			Assert.Contains("<- UpdateGameStateResult(result=1)", log.ToString());
+			var page = StartMatch(data);
+			Until(() => page.m_Desk.m_PlayerCards[0].Any(c => c.m_Card.Player == 0), 60f);
+			// (the server logs the answers as its own thread reads them)
+			Until(() => Printed.Contains("<- ShowQuizTypeResult(result=0)"), 10f);
+			Assert.Contains("<- UpdateGameStateResult(result=1)", Printed);
 		}
 
 		[Fact]

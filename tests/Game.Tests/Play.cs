@@ -9,11 +9,20 @@ namespace Game.Tests
 {
 	public abstract class Play : IDisposable
 	{
+		readonly System.IO.StringWriter printed = new System.IO.StringWriter();
+		readonly System.IO.TextWriter synced, console = Console.Out;
+
 		protected Play()
 		{
+			synced = System.IO.TextWriter.Synchronized(printed);
+			Console.SetOut(synced);
 			if (Engine.SourceRoot == null) Engine.SourceRoot = RootOf();
 			Engine.Reset();
 		}
+
+		// what the program printed since the test began: the game's Debug lines, the game server's log and the realtime
+		// stand-in's (what the client sent); shown on the console when the test ends
+		protected string Printed { get { lock (synced) return printed.ToString(); } }
 
 		// the checkout's root from this file's place, for a build whose output lies outside it
 		static string RootOf([System.Runtime.CompilerServices.CallerFilePath] string file = null)
@@ -195,31 +204,12 @@ namespace Game.Tests
 
 		public virtual void Dispose()
 		{
+			Console.SetOut(console);
+			console.Write(Printed);
+			if (Solnelix.MiniGames.MiniGame.Current != null) Solnelix.MiniGames.MiniGame.Current.Dispose();
 			Engine.Reset();
 			if (Player.Boot.Server != null) Player.Boot.Server.Dispose();
 			foreach (var dir in copies) System.IO.Directory.Delete(dir, true);
-		}
-	}
-
-	// a test of a multiplayer game: what the client sent to the realtime stand-in, from its log on the console
-	public abstract class RealtimePlay : Play
-	{
-		readonly System.IO.StringWriter log = new System.IO.StringWriter();
-		readonly System.IO.TextWriter synced, console = Console.Out;
-		protected string Sent { get { lock (synced) return log.ToString(); } }
-
-		protected RealtimePlay()
-		{
-			synced = System.IO.TextWriter.Synchronized(log);
-			Console.SetOut(synced);
-		}
-
-		public override void Dispose()
-		{
-			Console.SetOut(console);
-			console.Write(Sent);
-			if (Solnelix.MiniGames.MiniGame.Current != null) Solnelix.MiniGames.MiniGame.Current.Dispose();
-			base.Dispose();
 		}
 	}
 }

@@ -13,7 +13,7 @@ using ZendeTra;
 namespace Game.Tests
 {
 	// The four realtime mini-games, each against its match file (stubs/GameServer/data/realtime/<game>.json)
-	public class RealtimeGamesTests : RealtimePlay
+	public class RealtimeGamesTests : Play
 	{
 		// the shipped data whose mission/start token names the game's match file, with a mission of that game
 		string GameData(string match, MiniGameType type, Action<JArray> steps = null)
@@ -465,7 +465,7 @@ namespace Game.Tests
 			letters.OnExchanged(1, 2);
 			Assert.Equal("ミカ", letters.GetHandString());
 			// sent as turn 1's swap of server positions 2 (the hand's second) and 11 (the river's first: the river counts from 10 less the hand)
-			Until(() => Sent.Contains("<- ChoseAnswer(index=10211)"), 10f);
+			Until(() => Printed.Contains("<- ChoseAnswer(index=10211)"), 10f);
 			Run(1);
 			page.SendMessage("OnOkTap");
 			Until(() => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData") != null && Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData").Score == 100, 30f);
@@ -504,7 +504,7 @@ namespace Game.Tests
 			Assert.Equal("スミ", letters.GetHandString());
 			// the one change used up; sent as turn 1's swap of hand positions 1 and 2
 			Assert.Equal("[ff502e]0[-]", Field<UILabel>(page, "m_ExchangeCount").text);
-			Until(() => Sent.Contains("<- ChoseAnswer(index=10102)"), 10f);
+			Until(() => Printed.Contains("<- ChoseAnswer(index=10102)"), 10f);
 		}
 
 		[Fact]
@@ -842,7 +842,7 @@ namespace Game.Tests
 			Until(() => page.m_RecvData.Distance == 150f, 30f);
 			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, page.m_RecvData.LastAnswerResult);
 			Assert.Equal("ふじさん", Field<UILabel>(page.answerDisplayController, "m_CorrectAnswer").text);
-			var sent = Sent;
+			var sent = Printed;
 			// each tap sent with the turn (1) in its ten-thousands, the delete and the submit negated
 			var picks = new[] { 10002, -10002, 10001, 10000, -10001 }.Select(i => sent.IndexOf("<- ChoseAnswer(index=" + i + ")")).ToArray();
 			Assert.DoesNotContain(-1, picks);
