@@ -70,8 +70,9 @@ namespace UnityEngine
 
 		void Update()
 		{
-			foreach (var s in states.ToArray())
+			for (int i = 0; i < states.Count; i++)
 			{
+				var s = states[i];
 				if (!s.playing || !s.enabled || s.clip == null || s.clip.events.Count == 0) continue;
 				float now = Mathf.Min(s.time, s.length), done = s.eventsDone;
 				s.eventsDone = now;
