@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's start: the game server stand-in, the network setting pointed at it, and the boot
 // scene: one GameObject carrying ZendeTra.ZendeTra, whose route table lists every concrete Page as res://<type>, with
-// the scene's objects that the game finds but never creates as its children (blank, as placeholders fill them).
+// the scene's objects that the game finds but never creates as its children, and the scenes' and prefabs' data
+// (Scenes/, applied once before anything wakes).
 using System;
 using System.IO;
 using System.Linq;
@@ -12,6 +13,7 @@ namespace Player
 	public static class Boot
 	{
 		public static GameServer.Server Server { get; private set; }
+		public static string DataDir { get; private set; }
 
 		// name in the scene, components: objects the game reaches by Instance or by path, set up by no code of its own
 		static readonly string[][] SceneObjects =
@@ -41,14 +43,16 @@ namespace Player
 
 		static bool started;
 
-		public static GameObject Start(string dataDir = null)
+		// the app's start on a new device, or again on the same one (restart: its PlayerPrefs kept)
+		public static GameObject Start(string dataDir = null, bool restart = false)
 		{
-			Engine.Reset();
+			Engine.Reset(restart);
 			FreshStatics(typeof(Beltelio.UI.Page).Assembly, started);
 			started = true;
 			if (Server != null) Server.Dispose();
 			Server = new GameServer.Server();
-			Server.Start(dataDir ?? DefaultDataDir);
+			DataDir = dataDir ?? DefaultDataDir;
+			Server.Start(DataDir);
 			var config = Beltelio.Configuration.Current.Entries;
 			config.Clear();
 			config.Add(new Beltelio.ConfigurationEntry { Key = "HostUri", Value = Server.Uri.ToString() });
@@ -72,8 +76,6 @@ namespace Player
 				// the page's prefab, as the game loads it (PageHelper); its sprites draw with blank art
 				var prefab = (Component)Resources.Load(new Uri(uri).GetComponents(UriComponents.Host | UriComponents.Path, UriFormat.Unescaped), typeof(Beltelio.UI.Page));
 				foreach (var sprite in prefab.GetComponentsInChildren<UISprite>(true)) if (sprite.atlas == null) sprite.atlas = art;
-				// the title's sign-in button, as its scene has it
-				if (page.FullName == "ZendeTra.TitleSceneController") ((GameObject)page.GetField("SignInBtn").GetValue(prefab)).AddComponent<UIButton>();
 			}
 			foreach (var child in SceneObjects)
 			{
@@ -81,20 +83,11 @@ namespace Player
 				obj.transform.SetParent(go.transform, false);
 				foreach (var component in child.Skip(1)) obj.AddComponent(assembly.GetType(component, true));
 			}
-			// the global UI's popups (shortcut, community), as its scene lists them
-			var global = go.GetComponentInChildren<GlobalUIController>(true);
-			var popups = new GlobalUIPopupBaseController[] { Child<GlobalUIShortcutPopupController>(global), Child<GlobalUICommuPopupController>(global) };
-			typeof(GlobalUIController).GetField("m_Popups", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(global, popups);
+			// what the scenes and prefabs hold beyond the blank placeholders
+			SceneData.Apply(go);
 			go.SetActive(true);
 			Engine.Frame();
 			return go;
-		}
-
-		static T Child<T>(Component parent) where T : Component
-		{
-			var obj = new GameObject(typeof(T).Name);
-			obj.transform.SetParent(parent.transform, false);
-			return obj.AddComponent<T>();
 		}
 
 		// Each start of the Unity player is a new process: the first start here runs every static constructor of the game;

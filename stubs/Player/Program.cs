@@ -1,7 +1,9 @@
 // The player program: boots the game (Boot.Start) and reads commands from standard input:
-// wait S | show | click PATH | input PATH TEXT | send PATH METHOD [ARG] | quit
+// wait S | show | click PATH | input PATH TEXT | send PATH METHOD [ARG...] | press X Y | move X Y [S] | release |
+// restart | quit. A path step NAME[N] is the Nth child of that name (from 0). --data DIR serves another server data folder.
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -13,7 +15,8 @@ namespace Player
 	{
 		public static int Main(string[] args)
 		{
-			Boot.Start();
+			var data = Array.IndexOf(args, "--data");
+			Boot.Start(data >= 0 && data + 1 < args.Length ? Path.GetFullPath(args[data + 1]) : null);
 			Console.WriteLine("ready: game server at " + Boot.Server.Uri);
 			string line;
 			while ((line = Console.ReadLine()) != null)
@@ -56,23 +59,86 @@ namespace Player
 				case "send":
 				{
 					var p = rest.Split(new[] { ' ' }, 3);
-					if (p.Length < 2) return "error: send PATH METHOD [ARG]";
+					if (p.Length < 2) return "error: send PATH METHOD [ARG...]";
 					var go = Target(p[0]);
-					if (p.Length > 2) go.SendMessage(p[1], Argument(go, p[1], p[2]));
-					else go.SendMessage(p[1]);
+					if (p.Length < 3) go.SendMessage(p[1]);
+					else if (!CallWith(go, p[1], p[2].Split(' '))) go.SendMessage(p[1], Argument(go, p[1], p[2]));
 					Engine.Frame();
 					return "ok";
 				}
+				// the device's finger: pressed, moved (over S seconds of game time, a step a frame) and released at a screen position
+				case "press":
+					Input.mousePosition = Point(rest);
+					Input.mouseHeld = true;
+					Engine.Frame();
+					return "ok";
+				case "move":
+				{
+					var p = rest.Split(' ');
+					Vector3 from = Input.mousePosition, to = Point(p[0] + " " + p[1]);
+					int frames = p.Length > 2 ? Math.Max(1, (int)Math.Round(float.Parse(p[2], CultureInfo.InvariantCulture) / Engine.FrameTime)) : 1;
+					for (int i = 1; i <= frames; i++)
+					{
+						Input.mousePosition = Vector3.Lerp(from, to, (float)i / frames);
+						Engine.Frame();
+					}
+					return "ok";
+				}
+				case "release":
+					Input.mouseHeld = false;
+					Engine.Frame();
+					return "ok";
+				// the app closed and started again on the same device: its PlayerPrefs kept
+				case "restart":
+					Boot.Start(Boot.DataDir, true);
+					return "ok: game server at " + Boot.Server.Uri;
 				default:
 					return "error: unknown command " + parts[0];
 			}
 		}
 
+		// the object at a path of names from a root; NAME[N] is the Nth child of that name
 		static GameObject Target(string path)
 		{
-			var go = Engine.Find(path);
-			if (go == null) throw new ArgumentException("no object at " + path);
-			return go;
+			Transform t = null;
+			foreach (var step in path.Trim('/').Split('/'))
+			{
+				var open = step.EndsWith("]") ? step.LastIndexOf('[') : -1;
+				var name = open > 0 ? step.Substring(0, open) : step;
+				var n = open > 0 ? int.Parse(step.Substring(open + 1, step.Length - open - 2)) : 0;
+				var named = (t == null ? Engine.Roots.Select(r => r.transform) : Enumerable.Range(0, t.childCount).Select(t.GetChild)).Where(c => c.name == name);
+				t = named.Skip(n).FirstOrDefault();
+				if (t == null) throw new ArgumentException("no object at " + path);
+			}
+			return t.gameObject;
+		}
+
+		static Vector3 Point(string text)
+		{
+			var p = text.Split(' ');
+			return new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), 0f);
+		}
+
+		// a method of that name taking as many parameters as there are arguments (more than one), called with them converted
+		static bool CallWith(GameObject go, string method, string[] args)
+		{
+			if (args.Length < 2) return false;
+			foreach (var c in go.GetComponents<Component>())
+			{
+				var m = c.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+				if (m == null) continue;
+				m.Invoke(c, m.GetParameters().Select((x, i) => Convert(x.ParameterType, args[i])).ToArray());
+				return true;
+			}
+			return false;
+		}
+
+		static object Convert(Type t, string text)
+		{
+			if (t.IsEnum) return Enum.Parse(t, text);
+			if (t == typeof(string) || t == typeof(object)) return text;
+			return System.Convert.ChangeType(text, t, CultureInfo.InvariantCulture);
 		}
 
 		// the argument converted to the type of the first one-parameter method of that name on the object
@@ -83,10 +149,7 @@ namespace Player
 				var m = c.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
 					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1);
 				if (m == null) continue;
-				var t = m.GetParameters()[0].ParameterType;
-				if (t.IsEnum) return Enum.Parse(t, text);
-				if (t == typeof(string) || t == typeof(object)) return text;
-				return Convert.ChangeType(text, t, CultureInfo.InvariantCulture);
+				return Convert(m.GetParameters()[0].ParameterType, text);
 			}
 			return text;
 		}

@@ -6,7 +6,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		static string persistent, cache;
-		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }	// the game's Android build
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Japanese;
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;

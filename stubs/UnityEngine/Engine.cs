@@ -48,13 +48,15 @@ namespace UnityStandIn
 			return null;
 		}
 
-		public static void Reset()
+		// a new scene and clock; the device's PlayerPrefs go too unless kept (the app started again on the same device)
+		public static void Reset(bool keepPrefs = false)
 		{
 			foreach (var r in roots.ToArray()) Guard(() => DestroyNow(r));
 			roots.Clear(); live.Clear(); destroyQueue.Clear(); keep.Clear();
 			Scheduler.Clear(); WWW.Clear();
 			Time.Reset(); fixedAcc = 0; QuitRequested = false;
-			PlayerPrefs.DeleteAll(); UnityEngine.Random.InitState(0);
+			if (!keepPrefs) PlayerPrefs.DeleteAll();
+			UnityEngine.Random.InitState(0);
 			Input.mousePosition = Vector3.zero; Input.mouseHeld = false; Input.EndFrame();
 			Resources.ClearCache();
 		}

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Input (Unity engine): no touches or keys; one pointer that a test (or the player) places and
-// holds with mousePosition and mouseHeld, as a finger would: pressed or released in the frame where mouseHeld changed.
+// Stand-in for UnityEngine.Input (Unity engine): no keys; one finger that the player (or a test) places and holds with
+// mousePosition and mouseHeld: the mouse button and the one touch follow it, pressed or released in the frame where
+// mouseHeld changed.
 using System;
 
 namespace UnityEngine
@@ -17,8 +18,12 @@ namespace UnityEngine
 		public static bool mouseHeld;
 		static bool heldLastFrame;
 		internal static void EndFrame() { heldLastFrame = mouseHeld; }
-		public static int touchCount { get { return 0; } }
-		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+		public static int touchCount { get { return mouseHeld ? 1 : 0; } }
+		public static Touch GetTouch(int index)
+		{
+			if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
+			return new Touch { position = mousePosition };
+		}
 		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseHeld && !heldLastFrame; }
 		public static bool GetKey(KeyCode key) { return false; }

@@ -31,7 +31,6 @@ namespace Game.Tests
 
 		public override void Dispose()
 		{
-			Application.platform = RuntimePlatform.LinuxPlayer;
 			UnityEngine.Advertisements.Advertisement.ShowResultForTest = null;
 			base.Dispose();
 		}
@@ -216,7 +215,6 @@ namespace Game.Tests
 		{
 			var data = Data(null);
 			AtHome(data);
-			Application.platform = RuntimePlatform.Android;
 			ShopScene();
 			int from = Printed.Length;
 			Func<string> log = () => Printed.Substring(from);
@@ -891,7 +889,6 @@ namespace Game.Tests
 			var signed = File.ReadAllText(list);
 			File.WriteAllText(list, signed.Replace("\"is_popup\": 0", "\"is_popup\": 1")); // no birth date given yet
 			AtHome(data);
-			Application.platform = RuntimePlatform.Android;
 			ShopScene();
 			var cells = Field<YearMonthTableView>(Prefab<ZendeTra.YearMonthListPopup>(), "_yearMonthViewController"); // the month list's cells
 			Field<GameObject>(cells, "_prefabTableViewCell").AddComponent<UITableViewCell>();

@@ -38,9 +38,6 @@ namespace Game.Tests
 		public void EmptyTooLongOrNgNameIsRefused()
 		{
 			Boot();
-			var button = Field<GameObject>(Prefab<ZendeTra.RegistrationScene>(), "m_OKButton");
-			button.AddComponent<UIButton>();
-			button.AddComponent<UISprite>();
 			var page = ToRegistration();
 			var okButton = Field<GameObject>(page, "m_OKButton").GetComponent<UIButton>();
 			Run(0.1f);
@@ -65,7 +62,6 @@ namespace Game.Tests
 		public void ReturningPlayerSignsInToHome()
 		{
 			Boot();
-			HomeSceneData();
 			PlayerPrefs.SetString(TokenKey, "stand-in-player-token");
 			var seen = new HashSet<System.Type>();
 			TapStart();

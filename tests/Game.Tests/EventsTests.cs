@@ -489,7 +489,6 @@ namespace Game.Tests
 			var result = System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "api", "campaign", "result.json"));
 			System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "api", "campaign", "notice.json"), result);	// the won prize not yet told
 			Boot(dir);
-			HomeSceneData();
 			AnnouncePopup();
 			PlayerPrefs.SetString("SolnelixSessionContext_PlayerToken", "stand-in-player-token");	// signed up before
 			TapStart();
@@ -558,7 +557,6 @@ namespace Game.Tests
 			var reward = System.IO.Path.Combine(dir, "api", "monthly_quest", "get_reward.json");
 			System.IO.File.WriteAllText(reward, System.IO.File.ReadAllText(reward).Replace("\"user_monthly_quest_reward_gift\": null", "\"user_monthly_quest_reward_gift\": {\"item_type\": 2, \"item_id\": 0, \"amount\": 5}"));	// the board's last square
 			Boot(dir);
-			HomeSceneData();
 			// the home's daily board as its scene holds it: the squares' places and the square prefab
 			var bonus = Prefab<ZendeTra.TopSceneController>().GetComponent<DailyBonusController>();
 			Set(bonus, "m_Parents", Enumerable.Range(1, 2).Select(i =>

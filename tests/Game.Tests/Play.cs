@@ -118,9 +118,7 @@ namespace Game.Tests
 		// the registration's name field: the scene's UIInput over the page's name label, typed into
 		internal static void TypeName(ZendeTra.RegistrationScene page, string name)
 		{
-			var label = Field<UILabel>(page, "m_NameInputLabel");
-			var input = label.GetComponent<UIInput>() ?? label.gameObject.AddComponent<UIInput>();
-			input.label = label;
+			var input = Field<UILabel>(page, "m_NameInputLabel").GetComponent<UIInput>();
 			input.value = name;
 			input.Submit();
 		}
@@ -136,54 +134,6 @@ namespace Game.Tests
 			get { return GlobalUIController.Instance != null && Field<UnityEngine.GameObject>(GlobalUIController.Instance, "m_UIGroup").activeInHierarchy; }
 		}
 
-		// what the home screen's scene holds and the boot needs: its characters' animations, the avatars' sprite rigs,
-		// the player's avatar and name-tag prefab in the NPC manager
-		protected static void HomeSceneData()
-		{
-			var top = Prefab<ZendeTra.TopSceneController>();
-			top.gameObject.AddComponent<DailyBonusController>();
-			foreach (var chara in top.GetComponentsInChildren<CharacterAnimeController>(true))
-				if (chara.charaObj != null && chara.charaObj.GetComponent<UnityEngine.Animation>() == null) chara.charaObj.AddComponent<UnityEngine.Animation>();
-			var player = Field<AvatarController>(Field<TopSceneCharacter>(top, "m_CharaCtrl"), "m_AvatarCtrl");
-			AvatarRig(player);
-			var thumbs = LiveThumbTexture.Instance;
-			AvatarRig(Field<AvatarController>(thumbs, "m_AvatarController"));
-			Set(thumbs, "m_Sample", new UnityEngine.Texture2D(300, 300));
-			Set(thumbs, "m_SmallSample", new UnityEngine.Texture2D(50, 50));
-			var npcs = Field<NPCManager>(top, "m_NPCManager");
-			Set(npcs, "m_Player", player.gameObject);
-			var npc = Field<UnityEngine.GameObject>(npcs, "m_NPCPrefab");
-			AvatarRig(npc.AddComponent<AvatarController>());
-			npc.AddComponent<NPC>();
-			var tag = Field<UnityEngine.GameObject>(npcs, "m_TagPrefab").AddComponent<CharaInfo>();
-			OnBase<Teldanor.AnimationHelper>(Field<UILabel>(tag, "_message"));
-			OnBase<Teldanor.AnimationHelper>(Field<UISprite>(tag, "_stamp"));
-		}
-
-		// an avatar's sprites as its prefab holds them: face, arms, legs and body drawn on their base sprites
-		static void AvatarRig(AvatarController avatar)
-		{
-			foreach (var f in typeof(AvatarController).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
-				if (f.FieldType == typeof(UISprite) && f.GetValue(avatar) == null)
-				{
-					var go = new UnityEngine.GameObject(f.Name);
-					go.transform.SetParent(avatar.transform, false);
-					f.SetValue(avatar, go.AddComponent<UISprite>());
-				}
-			foreach (var name in new[] { "m_Face", "m_ArmLeft", "m_ArmRight", "m_LegLeft", "m_LegRight", "m_BodyTop" })
-				OnBase<UISprite>(Field<UISprite>(avatar, name));
-		}
-
-		// a scene part placed on a parent that carries T (a sprite's base sprite, a label's animated frame)
-		static void OnBase<T>(UnityEngine.Component part) where T : UnityEngine.Component
-		{
-			if (part.transform.parent.GetComponent<T>() != null) return;
-			var parent = new UnityEngine.GameObject(part.name + "Base");
-			parent.transform.SetParent(part.transform.parent, false);
-			parent.AddComponent<T>();
-			part.transform.SetParent(parent.transform, false);
-		}
-
 		// sets a serialized field of a scene object, as the scene's data would
 		protected static void Set(object o, string name, object value)
 		{
@@ -194,7 +144,6 @@ namespace Game.Tests
 		protected static void BootToHome(string name = "Tester", string dataDir = null)
 		{
 			Boot(dataDir);
-			HomeSceneData();
 			var page = ToRegistration();
 			TypeName(page, name);
 			page.OnOkTap();

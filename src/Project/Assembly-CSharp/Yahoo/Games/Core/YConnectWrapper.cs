@@ -43,8 +43,6 @@ namespace Yahoo.Games.Core
 			#elif UNITY_ANDROID
 			AndroidJavaObject instance = GetYConnectInstance();
 			instance.Call("yconnectForUnity");
-			#else
-			OnAuthorizationCallback("{\"resultString\":\"false\",\"tokenExp\":\"0\"}");
 			#endif
 		}
 
@@ -56,8 +54,6 @@ namespace Yahoo.Games.Core
 			#elif UNITY_ANDROID
 			AndroidJavaObject instance = GetYConnectInstance();
 			instance.Call("refreshYConnect", refreshToken);
-			#else
-			OnRefreshCallback("{\"resultString\":\"false\",\"tokenExp\":\"0\"}");
 			#endif
 		}
 
