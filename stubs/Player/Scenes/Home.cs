@@ -1,5 +1,6 @@
 // Scene data of the boot, core and net area: the title, registration, the home screen and the global UI, the common
 // popups. See SceneData.cs.
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -22,15 +23,76 @@ namespace Player
 			// the global UI's popups (shortcut, community)
 			var global = SceneObject<GlobalUIController>();
 			Set(global, "m_Popups", new GlobalUIPopupBaseController[] { NewChild<GlobalUIShortcutPopupController>(global), NewChild<GlobalUICommuPopupController>(global) });
+			// its groups inside the UI group: the header (title, marquee, home button), the back button and coins, the footer
+			var ui = Field<GameObject>(global, "m_UIGroup").transform;
+			foreach (var group in new[] { "m_TopGroup", "m_LeftGroup", "m_BottomGroup" }) Field<Transform>(global, group).SetParent(ui, false);
+			var top = Field<Transform>(global, "m_TopGroup");
+			Field<Transform>(global, "m_TitleObj").SetParent(top, false);
+			Field<UISprite>(global, "m_TitleSprite").transform.SetParent(Field<Transform>(global, "m_TitleObj"), false);
+			Field<UILabel>(global, "m_TitleLabel").transform.SetParent(Field<Transform>(global, "m_TitleObj"), false);
+			Field<GameObject>(global, "m_MarqueeObj").transform.SetParent(top, false);
+			Field<UILabel>(global, "m_Marquee").transform.SetParent(Field<GameObject>(global, "m_MarqueeObj").transform, false);
+			Tap(Field<GameObject>(global, "m_HomeBtn"), global, "OnHomeBtnTap").transform.SetParent(top, false);
+			var left = Field<Transform>(global, "m_LeftGroup");
+			Tap(Field<Transform>(global, "m_BackBtn").gameObject, global, "OnBackBtnTap").transform.SetParent(left, false);
+			var coins = Field<Transform>(global, "m_CoinBanner");
+			coins.SetParent(left, false);
+			Field<UILabel>(global, "m_Coin").transform.SetParent(coins, false);
+			var plus = Field<UIButton>(global, "m_CoinPlus");
+			plus.transform.SetParent(coins, false);
+			Tap(plus.gameObject, plus.gameObject.AddComponent<ShopPlusBtnController>(), "OnGoToShopCoinPage");
+			var footer = Field<Transform>(global, "m_FooterGroup");
+			footer.SetParent(Field<Transform>(global, "m_BottomGroup"), false);
+			Set(global, "m_Buttons", new[] { "MyChara", "Shortcut", "Comu", "Menu" }.Select(n => Tap(NewChild(footer, n), global, "On" + n + "ButtonTap")).ToArray());
+
+			// the common popups' buttons: yes and no (their labels on them) of CommonPopupController's, the rows of one, two
+			// (side by side or stacked) buttons of NewCommonPopupController's, on each popup built on them (one OK button where
+			// the popup sets its own content)
+			foreach (var type in typeof(CommonPopupController).Assembly.GetTypes().Where(t => !t.IsAbstract && (typeof(CommonPopupController).IsAssignableFrom(t) || typeof(NewCommonPopupController).IsAssignableFrom(t))))
+			{
+				var popup = (PopupBase)typeof(SceneData).GetMethod("Page", Instance | System.Reflection.BindingFlags.Static).MakeGenericMethod(type).Invoke(null, null);
+				if (popup is CommonPopupController)
+					foreach (var b in new[] { "Yes", "No" })
+					{
+						var button = Tap(Field<GameObject>(popup, "m_" + b + "Button"), popup, "On" + b + "Tap");
+						button.transform.SetParent(Field<GameObject>(popup, "m_ButtonGroup").transform, false);
+						Field<UILabel>(popup, "m_" + b + "ButtonTitle").transform.SetParent(button.transform, false);
+						Field<UISprite>(popup, b == "Yes" ? "m_YesButtonBackground" : "m_NoButtonnBackground").transform.SetParent(button.transform, false);
+					}
+				var table = popup is NewCommonPopupController ? Field<NewCommonPopupTable>(popup, "m_Table") : null;
+				if (table == null || Field<GameObject[]>(table, "m_Buttons").Length > 0) continue;
+				var rows = type.GetMethod("OnSet").DeclaringType == typeof(NewCommonPopupController) ? new[] { "Hori", "Vert", "One" } : new[] { "One" };
+				Set(table, "m_Buttons", rows.Select(row =>
+				{
+					var buttons = NewChild(table.transform, row).AddComponent<NewCommonPopupButtons>();
+					Set(buttons, "m_Buttons", Enumerable.Range(1, row == "One" ? 1 : 2).Select(i => Tap(NewChild(buttons.transform, "Button" + i), popup, "OnClickButton" + i).AddComponent<NewCommonPopupButton>().GetComponent<UIButton>()).ToArray());
+					return buttons.gameObject;
+				}).ToArray());
+			}
 
 			// the home: its daily bonus square, its characters' animations, the player's avatar, the NPCs and their name tags
-			var top = Page<ZendeTra.TopSceneController>();
-			top.gameObject.AddComponent<DailyBonusController>();
-			foreach (var chara in top.GetComponentsInChildren<CharacterAnimeController>(true))
+			var home = Page<ZendeTra.TopSceneController>();
+			home.gameObject.AddComponent<DailyBonusController>();
+			// its buttons: the spots on the background, the room, the coin and diamond pluses, the catalogue, the gift box,
+			// the daily button, the notification bar and the footer menu (my chara, communication hub, menu)
+			var spots = Field<TopSceneBackgroundController>(home, "m_BackgroundCtrl");
+			Set(spots, "m_Buttons", new[] { "College:OnMissionTap", "Gacha:OnGachaTap", "Museum:OnMuseumTap", "Shop:OnShopTap", "Team:OnTeamTap", "Coupon:OnBoardTap" }
+				.Select(s => Tap(NewChild(Field<GameObject>(spots, "m_BG").transform, s.Split(':')[0]), home, s.Split(':')[1])).ToArray());
+			Tap(Field<UIButton>(home, "m_RoomButton").gameObject, home, "OnRoomTap");
+			Tap(Field<UIButton>(home, "m_CoinPlus").gameObject, Field<UIButton>(home, "m_CoinPlus").gameObject.AddComponent<ShopPlusBtnController>(), "OnGoToShopCoinPage");
+			Tap(Field<UIButton>(home, "m_DiamondPlus").gameObject, Field<UIButton>(home, "m_DiamondPlus").gameObject.AddComponent<ShopPlusBtnController>(), "OnGoToShopDiamondPage");
+			Tap(Field<GameObject>(home, "m_DataMigration"), home, "OnDataMigTap");
+			NewChild(home.transform, "Catalogue").AddComponent<MenuButtonController>();
+			NewChild(home.transform, "GiftBox").AddComponent<GiftBoxPresentBtnController>();
+			NewChild(home.transform, "DailyButton").AddComponent<DailyButtonController>();
+			Field<GameObject>(home, "m_Notification").AddComponent<NotificationBar>();
+			var menu = NewChild(Field<Transform>(home, "m_BottomPanel"), "FooterMenu").AddComponent<FooterMenuController>();
+			foreach (var n in new[] { "MyChara", "Comu", "Menu" }) Tap(NewChild(menu.transform, n), menu, "On" + n + "ButtonTap");
+			foreach (var chara in home.GetComponentsInChildren<CharacterAnimeController>(true))
 				if (chara.charaObj != null && chara.charaObj.GetComponent<Animation>() == null) chara.charaObj.AddComponent<Animation>();
-			var player = Field<AvatarController>(Field<TopSceneCharacter>(top, "m_CharaCtrl"), "m_AvatarCtrl");
+			var player = Field<AvatarController>(Field<TopSceneCharacter>(home, "m_CharaCtrl"), "m_AvatarCtrl");
 			Rig(player);
-			var npcs = Field<NPCManager>(top, "m_NPCManager");
+			var npcs = Field<NPCManager>(home, "m_NPCManager");
 			Set(npcs, "m_Player", player.gameObject);
 			var npc = Field<GameObject>(npcs, "m_NPCPrefab");
 			Rig(npc.AddComponent<AvatarController>());
@@ -48,9 +110,21 @@ namespace Player
 
 		static T NewChild<T>(Component parent) where T : Component
 		{
-			var obj = new GameObject(typeof(T).Name);
-			obj.transform.SetParent(parent.transform, false);
-			return obj.AddComponent<T>();
+			return NewChild(parent.transform, typeof(T).Name).AddComponent<T>();
+		}
+
+		static GameObject NewChild(Transform parent, string name)
+		{
+			var obj = new GameObject(name);
+			obj.transform.SetParent(parent, false);
+			return obj;
+		}
+
+		// a button whose tap calls a handler of the scene's (its UIButton's On Click list)
+		static GameObject Tap(GameObject button, MonoBehaviour target, string handler)
+		{
+			(button.GetComponent<UIButton>() ?? button.AddComponent<UIButton>()).onClick.Add(new EventDelegate(target, handler));
+			return button;
 		}
 	}
 }
