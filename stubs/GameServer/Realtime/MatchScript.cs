@@ -5,8 +5,11 @@
 //     "steps": [ { "after": "ClientReady", "wait": 0, "send": [ { "type": "GameStart", "json": { ... } } ] }, ... ] }
 // A message's "type" names a turn_based_quiz function and its other fields that function's arguments (MasterUnit's
 // names); a JSON object or array in a string argument is sent as its JSON text; the string "${arg}" stands for that
-// argument of the client call that triggered it. "each" is sent after every such call; the steps are played in order,
-// each one after the client call that it names (and then "wait" client frames later).
+// argument of the client call that triggered it, the player's own pick echoed (an int one less the turn count that the
+// client adds to its picks, MiniGameMultiDefine.TurnRecvDataSet's ten-thousands). "each" is sent after every such call;
+// the steps are played in order, each one after the client call that it names (and then "wait" client frames later);
+// a step's other fields are values that call must carry (e.g. "index": -1, a submit), so a turn of picks in any number,
+// each echoed by "each", goes on to its end at the pick that ends it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,7 +61,7 @@ namespace GameServer.Realtime
 			if (root.TryGetProperty("steps", out steps) && nextStep < steps.GetArrayLength())
 			{
 				var step = steps[nextStep];
-				if (step.GetProperty("after").GetString() == call.Name)
+				if (step.GetProperty("after").GetString() == call.Name && Carries(step, call))
 				{
 					nextStep++;
 					JsonElement wait, send;
@@ -67,6 +70,24 @@ namespace GameServer.Realtime
 				}
 			}
 			return messages;
+		}
+
+		// the values a step names besides its call, wait and messages are all in the call
+		static bool Carries(JsonElement step, RpcCall call)
+		{
+			foreach (var p in step.EnumerateObject())
+			{
+				object arg;
+				if (p.Name == "after" || p.Name == "wait" || p.Name == "send") continue;
+				if (!call.Args.TryGetValue(p.Name, out arg) || !Equals(Pick(arg), p.Value.GetInt64())) return false;
+			}
+			return true;
+		}
+
+		// a call's argument as the server passes it on: a pick less the turn count the client adds to it
+		static object Pick(object arg)
+		{
+			return arg is int ? (object)((long)(int)arg % 10000) : arg;
 		}
 
 		static void Add(List<Message> messages, JsonElement list, RpcCall call, int due)
@@ -97,7 +118,7 @@ namespace GameServer.Realtime
 				case JsonValueKind.String:
 					var s = v.GetString();
 					object arg;
-					if (s.StartsWith("${") && s.EndsWith("}") && call.Args.TryGetValue(s.Substring(2, s.Length - 3), out arg)) return arg;
+					if (s.StartsWith("${") && s.EndsWith("}") && call.Args.TryGetValue(s.Substring(2, s.Length - 3), out arg)) return Pick(arg);
 					return s;
 				case JsonValueKind.Object:
 				case JsonValueKind.Array: return JsonSerializer.Serialize(v);
