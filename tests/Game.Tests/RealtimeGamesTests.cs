@@ -66,10 +66,6 @@ namespace Game.Tests
 			var atlas = new GameObject("share");
 			atlas.transform.SetParent(ShareTexture.Instance.transform, false);
 			typeof(ShareTexture).GetProperty("Atlas").SetValue(ShareTexture.Instance, atlas.AddComponent<UIAtlas>());
-			// the boot scene's thumbnail camera's avatar rig: each part's sprite under its limb's sprite
-			Rig(Field<AvatarController>(LiveThumbTexture.Instance, "m_AvatarController"));
-			Set(LiveThumbTexture.Instance, "m_Sample", new Texture2D(300, 300));
-			Set(LiveThumbTexture.Instance, "m_SmallSample", new Texture2D(50, 50));
 			// the mission screen's choice
 			var mission = GameDb.From<MissionData>().Get((int)type * 1000 + 101);
 			SystemManager.Instance.CurrentMission = mission;
@@ -77,23 +73,9 @@ namespace Game.Tests
 			team.ToggleReadyStatus();
 			Until(() => team.CanStart, 20f);
 			Assert.Equal(typeof(T), TimeWarpSceneController.GetGamePage(team.MissionData.MiniGameType));
-			WirePage<T>();
 			NavigationHelper.Instance.Navigate(typeof(T), team, true);
 			Until(() => CurrentPage == typeof(T), 10f);
 			return Find<T>();
-		}
-
-		static void Rig(AvatarController avatar)
-		{
-			foreach (var f in typeof(AvatarController).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Where(f => f.FieldType == typeof(UISprite)))
-			{
-				var part = (UISprite)f.GetValue(avatar);
-				if (part == null || part.transform.parent.GetComponent<UISprite>() != null) continue;
-				var limb = new GameObject(f.Name + "Base");
-				limb.AddComponent<UISprite>();
-				limb.transform.SetParent(avatar.transform, false);
-				part.transform.SetParent(limb.transform, false);
-			}
 		}
 
 		static void Done(Operation op)
@@ -102,162 +84,6 @@ namespace Game.Tests
 			Assert.True(op.Success, op.Exception == null ? "failed" : op.Exception.ToString());
 		}
 
-
-		static void Set(object o, string name, object value)
-		{
-			for (var t = o.GetType(); t != null; t = t.BaseType)
-			{
-				var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (f != null) { f.SetValue(o, value); return; }
-			}
-			throw new MissingFieldException(o.GetType().Name, name);
-		}
-
-		// the page's prefab as its scene holds it: each part the page reaches through its parts' serialized fields is there
-		// (the engine's placeholders stop three levels down)
-		static void WirePage<T>() where T : Beltelio.UI.Page
-		{
-			Wire(Prefab<T>(), 0, new System.Collections.Generic.HashSet<object>());
-		}
-
-		// the parts the scenes' prefab fields carry, by "Class.field" or field name
-		static readonly System.Collections.Generic.Dictionary<string, Type[]> Prefabs = new System.Collections.Generic.Dictionary<string, Type[]>
-		{
-			{ "m_NumberPrefab", new[] { typeof(UISprite) } },
-			{ "m_MissionIntroPrefab", new[] { typeof(MissionIntroAnim) } },
-			{ "m_StartAnimPrefab", new[] { typeof(ScaleInAnim), typeof(ScaleOutAnim) } },
-			{ "m_TimeUpPrefab", new[] { typeof(ScaleInAnim) } },
-			{ "m_HPGaugeEffect", new[] { typeof(ParticleSystem) } },
-			{ "m_PlayerStatusPrefab", new[] { typeof(TacticsBingoPlayerStatus) } },
-			{ "BingoSelectionController.m_ItemPrefab", new[] { typeof(Bingo.BingoSelectionItemController) } },
-			{ "m_SoldierPrefab", new[] { typeof(Bingo.BingoSoldierController) } },
-			{ "m_PlattonPrefab", new[] { typeof(Bingo.BingoPlattonController) } },
-			{ "m_BlockPrefab", new[] { typeof(Bingo.BingoBlockController) } },
-			{ "m_ReachPrefab", new[] { typeof(Bingo.BingoReachEffectController), typeof(NumberDisplaySet) } },
-			{ "m_Reach", new[] { typeof(Bingo.BingoReachEffectController), typeof(NumberDisplaySet) } },
-			{ "m_Bingo", new[] { typeof(Bingo.BingoReachEffectController), typeof(NumberDisplaySet) } },
-			{ "m_LossCutin", new[] { typeof(LossCutin) } },
-			{ "m_CutInPrefab", new[] { typeof(SkillCutInController) } },
-			{ "smokePrefab", new[] { typeof(UISprite) } },
-			{ "m_OrbPrefab", new[] { typeof(LightOrbController) } },
-			{ "SlotMachineAnimation.lstLight", new[] { typeof(UISprite) } },
-			{ "SlotMachineAnimation.lstLightLeft", new[] { typeof(UISprite) } },
-			{ "SlotMachineAnimation.lstLightRight", new[] { typeof(UISprite) } },
-			{ "SlotMachineAnimation.lstLightPlayerAnswer", new[] { typeof(UISprite) } },
-			{ "SlotMachineAnimation.lstSignArrow", new[] { typeof(UISprite) } },
-			{ "AnswerGrid.m_ItemPrefab", new[] { typeof(ItemOneChoiceScript) } },
-			{ "TruckMultiChoiceController.AnswerGrid.m_ItemPrefab", new[] { typeof(ItemMultiChoiceScript) } },
-			{ "TruckQuestionTypeSelectController.m_Prefab", new[] { typeof(TruckQuestionTypeItemController) } },
-			{ "TruckInputWordController.m_ItemPrefab", new[] { typeof(ItemInputChoiceScript) } },
-			{ "m_WordItemPrefab", new[] { typeof(WordItemScript) } },
-			{ "m_LetterPrefab", new[] { typeof(FireLetterController), typeof(BoxCollider) } },
-		};
-
-		static Type[] PartsOf(FieldInfo f)
-		{
-			Type[] parts;
-			if (WirePath.Count > 1 && Prefabs.TryGetValue(WirePath[WirePath.Count - 2].Name + "." + f.DeclaringType.Name + "." + f.Name, out parts)) return parts;
-			if (Prefabs.TryGetValue(f.DeclaringType.Name + "." + f.Name, out parts) || Prefabs.TryGetValue(f.Name, out parts)) return parts;
-			return new Type[0];
-		}
-
-		static GameObject Part(Component owner, string name, Type[] parts, int depth, System.Collections.Generic.HashSet<object> seen, GameObject go = null)
-		{
-			if (parts.Length > 0 && (name.Contains("Prefab") || name.StartsWith("m_Reach") || name.StartsWith("m_Bingo") || name == "m_LossCutin"))
-			{
-				// a prefab: an asset carrying its parts (not a live object of the scene)
-				go = (GameObject)Resources.Load(parts[0].FullName, typeof(GameObject));
-				if (go.GetComponent<Animation>() != null) return go;
-				depth = -1; // wired from its own root
-			}
-			if (go == null) { go = new GameObject(name); go.transform.SetParent(owner.transform, false); }
-			if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>();
-			foreach (var part in parts) Wire(go.GetComponent(part) ?? go.AddComponent(part), depth + 1, seen);
-			return go;
-		}
-
-		static void Wire(Component c, int depth, System.Collections.Generic.HashSet<object> seen)
-		{
-			if (c == null || depth > 8 || !seen.Add(c)) return;
-			if (c is AvatarController) Rig((AvatarController)c);
-			if (c is Bingo.BingoCardBase && c.GetComponent<UIPanel>() == null) c.gameObject.AddComponent<UIPanel>();
-			if ((c is StoneButton || c is UIButton) && c.GetComponent<BoxCollider>() == null) c.gameObject.AddComponent<BoxCollider>();
-			if (c is MFFogController && c.GetComponent<UIWidget>() == null) c.gameObject.AddComponent<UISprite>();
-			if (c.GetComponent<Animation>() == null) c.gameObject.AddComponent<Animation>();
-			WirePath.Add(c.GetType());
-			try { WireFields(c, depth, seen); } finally { WirePath.RemoveAt(WirePath.Count - 1); }
-			if (c is SlotQuestionDisplay)
-				foreach (var label in c.GetComponentsInChildren<UILabel>(true)) if (label.GetComponent<TypewriterEffect>() == null) label.gameObject.AddComponent<TypewriterEffect>();
-		}
-
-		static readonly System.Collections.Generic.List<Type> WirePath = new System.Collections.Generic.List<Type>();
-
-		static void WireFields(Component c, int depth, System.Collections.Generic.HashSet<object> seen)
-		{
-			for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.FieldType == typeof(GameObject))
-					{
-						f.SetValue(c, Part(c, f.Name, PartsOf(f), depth, seen, (GameObject)f.GetValue(c)));
-						continue;
-					}
-					if (f.FieldType == typeof(GameObject[]))
-					{
-						var gos = (GameObject[])f.GetValue(c);
-						if (gos == null || gos.Length == 0) gos = new GameObject[4];
-						for (int i = 0; i < gos.Length; i++) gos[i] = Part(c, f.Name + i, PartsOf(f), depth, seen, gos[i]);
-						f.SetValue(c, gos);
-						continue;
-					}
-					if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
-					{
-						var et = f.FieldType.GetGenericArguments()[0];
-						var list = (System.Collections.IList)f.GetValue(c);
-						if (list == null) { list = (System.Collections.IList)Activator.CreateInstance(f.FieldType); f.SetValue(c, list); }
-						if (list.Count == 0 && !WirePath.Contains(et) && (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et) && !et.IsAbstract))
-							for (int i = 0; i < 4; i++)
-							{
-								var go = new GameObject(f.Name + i);
-								go.transform.SetParent(c.transform, false);
-								list.Add(et == typeof(GameObject) ? (object)go : go.AddComponent(et));
-							}
-						foreach (var e in list) if (e is Component) Wire((Component)e, depth + 1, seen);
-						continue;
-					}
-					if (f.FieldType.IsArray && typeof(Component).IsAssignableFrom(f.FieldType.GetElementType()) && !f.FieldType.GetElementType().IsAbstract)
-					{
-						var a = (Array)f.GetValue(c);
-						if ((a == null || a.Length == 0) && !WirePath.Contains(f.FieldType.GetElementType()))
-						{
-							a = Array.CreateInstance(f.FieldType.GetElementType(), f.Name.Contains("Skill") || f.Name == "Opponents" ? 3 : 4);
-							for (int i = 0; i < a.Length; i++)
-							{
-								var go = new GameObject(f.Name + i);
-								go.transform.SetParent(c.transform, false);
-								a.SetValue(go.AddComponent(f.FieldType.GetElementType()), i);
-							}
-							f.SetValue(c, a);
-						}
-						if (a != null) foreach (Component e in a) Wire(e, depth + 1, seen);
-						continue;
-					}
-					var type = f.FieldType == typeof(MinigameHUDBase) ? typeof(MinigameMultiHUD) : f.FieldType == typeof(SkillUIBase) ? typeof(SkillUI)
-						: f.FieldType == typeof(MinigameQuestionTypeItemBase) ? typeof(TruckQuestionTypeItemController) : f.FieldType;
-					if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) continue;
-					var v = (Component)f.GetValue(c);
-					if (v == null && WirePath.Contains(type)) continue; // a link back up (the game sets it at run time)
-					if (v == null)
-					{
-						var go = new GameObject(f.Name);
-						go.transform.SetParent(c.transform, false);
-						v = go.AddComponent(type);
-						f.SetValue(c, v);
-					}
-					Wire(v, depth + 1, seen);
-				}
-		}
 
 		// player 1 (me) given a skill (its id is its effect type) with `count` uses, one used from step `usedFrom` on
 		static void GiveSkill(JArray steps, int id, int count, int usedFrom)

@@ -133,7 +133,7 @@ public class TruckInputWordController : TruckBaseChoiceController
         }
     }
 
-    public override void FinishAnswer()
+    public void FinishAnswer()
     {
         for (int i = 0; i < m_Items.Count; i++)
         {

@@ -7,7 +7,7 @@ namespace Bingo
 	{
 		[SerializeField]	private UISprite			m_NameBackground;
 
-		public override void Init( int a_LocalId, PlayerSkillData[] a_skill )
+		public void Init( int a_LocalId, PlayerSkillData[] a_skill )
 		{
 			base.Init( a_LocalId, a_skill );
 
