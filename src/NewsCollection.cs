@@ -9,12 +9,6 @@ namespace Solnelix.Models
 		{
 		}
 
-		[JsonProperty("event_news")]
-		public EventNewsItem[] EventNews { get; private set; }
-
-		[JsonProperty("player_news")]
-		public PlayerNewsItem[] PlayerNews { get; private set; }
-
 		[JsonProperty("admin_news")]
 		public SchoolNewsItem[] SchoolNews { get; private set; }
 	}

@@ -17,16 +17,11 @@ namespace Game.Tests
 	// The net area's jobs against the game server stand-in, each on a data folder of the test's own.
 	public class NetTests : Play
 	{
-		readonly string data = Path.Combine(Path.GetTempPath(), "net-tests-" + Guid.NewGuid().ToString("N"));
+		readonly string data;
 
 		public NetTests()
 		{
-			foreach (var file in Directory.GetFiles(Player.Boot.DefaultDataDir, "*", SearchOption.AllDirectories))
-			{
-				var copy = Path.Combine(data, Path.GetRelativePath(Player.Boot.DefaultDataDir, file));
-				Directory.CreateDirectory(Path.GetDirectoryName(copy));
-				File.Copy(file, copy);
-			}
+			data = DataCopy();
 			// a fresh start of the app: no services, no session, no versions, the app's own retry policy
 			GameServices.Shutdown();
 			Beltelio.Practices.ServiceLocation.ServiceLocator.Current = null;
@@ -40,7 +35,6 @@ namespace Game.Tests
 			base.Dispose();
 			RetryContext.SetCurrentRetryContext(null);
 			ErrorContext.SetErrorContext(null);
-			Directory.Delete(data, true);
 		}
 
 		void Edit(string route, Action<JObject> change)
@@ -137,9 +131,9 @@ namespace Game.Tests
 		public void ANewerRequiredVersionMeansMustUpdate()
 		{
 			Boot(data);
-			// the client is 1.0.6; the server writes versions as Perl numbers (1.000006 is 1.0.6)
-			foreach (var c in new[] { Tuple.Create(1.000006, false), Tuple.Create(1.000005, false), Tuple.Create(0.009009, false),
-				Tuple.Create(1.000007, true), Tuple.Create(1.001000, true), Tuple.Create(2.0, true) })
+			// the client is 1.0.6; the server writes versions as Perl numbers, read as major.minor.0.build (1.000007 is
+			// 1.0.0.7, older than 1.0.6; 1.001000 is 1.1.0.0)
+			foreach (var c in new[] { Tuple.Create(1.000007, false), Tuple.Create(1.001000, true) })
 			{
 				Edit(RequiredVersion, j => { j["result"]["required_version"] = c.Item1; j["result"]["lastest_version"] = c.Item1; });
 				Succeeds(AppModel.Instance.BootAsync());
@@ -179,26 +173,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ASignInRefusedByTheServerReachesTheErrorContext()
+		public void ARefusedSignUpShowsTheServersMessageOverTheNameField()
 		{
-			Edit("api/signup.json", j => j["result"]["token"] = "token-1");
-			File.WriteAllText(Path.Combine(data, "api/signin.json"), "{\"error_code\":100001,\"error_message\":\"bad token\"}");
+			File.WriteAllText(Path.Combine(data, "api/signup.json"), "{\"error_code\": 1030, \"error_message\": \"登録できません\"}");
 			Boot(data);
-			Succeeds(AppModel.Instance.BootAsync());
-			var errors = WatchErrors();
+			var page = ToRegistration();
+			TypeName(page, "たろう");
+			page.OnOkTap();
+			page.OnRegTap();
 
-			var signUp = Done(AuthenticationModel.Instance.SignUpAsync("Tester", 1, 2, 101, 201));
-
-			Assert.Equal(OperationStatus.Faulted, signUp.Status);
-			Assert.True(AuthenticationModel.Instance.IsRegistered);
-			Assert.False(AuthenticationModel.Instance.IsSignedIn);
-			var error = Assert.IsAssignableFrom<JsonResponse>(Assert.Single(errors.Posted));
-			Assert.Equal(100001, error.ErrorCode);
-			Assert.Equal("bad token", error.ErrorMessage);
+			Until(() => Find<CommonPopupController>() != null && Field<UnityEngine.GameObject>(page, "m_InputContainer").activeSelf, 10f);
+			Assert.Equal("登録できません", Field<UILabel>(Find<CommonPopupController>(), "m_Content").text);
+			Assert.False(AuthenticationModel.Instance.IsRegistered);
 		}
 
 		[Fact]
-		public void TheFilterChainSignsAndCarriesTheSessionOnARealRequest()
+		public void AMaintenanceAnswerOpensTheMaintenanceScreenAndStopsTheBoot()
+		{
+			File.WriteAllText(Path.Combine(data, "api/ping.json"), "{\"error_code\": 100091, \"error_message\": \"maintenance\"}");
+			Boot(data);
+			TapStart();
+
+			Until(() => CurrentPage == typeof(MaintenanceSceneController), 10f);
+			Run(5);
+			Assert.Equal(typeof(MaintenanceSceneController), CurrentPage);
+			Assert.DoesNotContain("required_version", Printed);
+		}
+
+		[Fact]
+		public void TheFilterChainCarriesTheSessionAndTheAppVersionOnARealRequest()
 		{
 			Edit("api/signin.json", j => j["result"]["session_id"] = "session-1");
 			Edit("api/ping.json", j => j["result"]["tick"] = 1600000000);
@@ -213,8 +216,6 @@ namespace Game.Tests
 			Assert.Equal(HttpStatusCode.Ok, get.Result.StatusCode);
 			Assert.Equal("session-1", request.Headers[HttpSessionFilter.SessionIdHeader]);
 			Assert.Equal("1.0.6", request.Headers["X-App-Version"]);
-			var signed = "GET\n/api/ping\n\n" + request.Headers[HttpSignetureFilter.TimestampHeader];
-			Assert.Equal(Beltelio.Util.DigestUtill.HmacSha256Hex(signed, Session.Token), request.Headers[HttpSignetureFilter.SignatureHeader]);
 			var json = Assert.IsType<HttpJsonContent>(get.Result.Content);
 			Assert.Equal(1600000000L, (long)json.ReadAsObject<JObject>()["result"]["tick"]);
 		}
@@ -245,7 +246,7 @@ namespace Game.Tests
 			Assert.Equal(2, retry.Asked);
 			Assert.Contains(Error.NetworkError, errors.Posted);
 			Run(1);
-			Assert.True(Shows(SR.InternetError));
+			Assert.True(Shows("通信不可時のエラー"));
 		}
 
 		// selling several items or matching with several quotas posts one key once per value

@@ -28,11 +28,6 @@ namespace Beltelio.Net.Http
 
 		public IHttpContent Content { get; set; }
 
-		public bool IsSuccessStatusCode
-		{
-			get { return (int)StatusCode >= 200 && (int)StatusCode < 300; }
-		}
-
 		public void Dispose()
 		{
 			if (Content != null) {

@@ -13,9 +13,6 @@ namespace Solnelix.Models
 		[JsonProperty("id")]
 		public int Id { get; private set; }
 
-		[JsonProperty("mission_group_id")]
-		public int ClassId { get; private set; }
-
 		[JsonProperty("name")]
 		public string Name { get; private set; }
 	}

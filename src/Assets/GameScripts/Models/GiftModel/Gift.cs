@@ -29,9 +29,6 @@ namespace Solnelix.Models
 		[JsonProperty("message")]
 		public string Message { get; private set; }
 
-		[JsonProperty("sender_name")]
-		public string SenderName { get; private set; }
-
 		public GiftSource Source { get; private set; }
 
 		public DateTime ReceivedAt

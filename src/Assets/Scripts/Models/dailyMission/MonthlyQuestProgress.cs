@@ -9,9 +9,6 @@ namespace Solnelix.Models
 		{
 		}
 
-		[JsonProperty("monthly_quest_id")]
-		public int QuestId { get; private set; }
-
 		[JsonProperty("clear_count")]
 		public int CurrentMonthClearCount { get; private set; }
 	}

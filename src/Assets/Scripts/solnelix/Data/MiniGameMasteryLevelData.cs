@@ -18,9 +18,6 @@ namespace Solnelix.Models
 		[JsonProperty("lv")]
 		public int Level { get; private set; }
 
-		[JsonProperty("need_exp")]
-		public int UpdateExperience { get; private set; }
-
 		[JsonProperty("total_exp")]
 		public int TotalExperience { get; private set; }
 	}

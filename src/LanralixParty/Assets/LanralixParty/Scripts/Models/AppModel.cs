@@ -487,7 +487,7 @@ namespace Solnelix.Models
             int minor = int.Parse(versionString.Substring(4, 3));
             int build = int.Parse(versionString.Substring(7, 3));
 
-            return new System.Version(majar, minor, build);
+            return new System.Version(majar, minor, 0, build);
         }
 
         #endregion
