@@ -1,4 +1,5 @@
-// The avatar and shop areas' jobs: my character, closet, power-up, items; shop, purchases, gacha, premium.
+// The avatar and shop areas' jobs: my character, closet, power-up, items; shop, purchases, gacha, premium. Each screen is
+// reached from the home as a player reaches it: the footer's my character, the hub's shop and gacha, the shortcut popup.
 using System;
 using System.IO;
 using System.Linq;
@@ -7,15 +8,87 @@ using Solnelix.Models;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView;
+using TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView;
 
 namespace Game.Tests
 {
 	public class AvatarShopTests : Play
 	{
-		// from the program's start to the home screen, as a new player
+		// from the program's start to the home screen as a new player, its first popups closed (the catalogue's reward, the review)
 		static void AtHome(string dataDir = null)
 		{
 			BootToHome("Tester", dataDir);
+			Popup<CatalogQuestCompletedPopupController>().OnBackTap();
+			Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ReviewPopupTitle).OnClickButton2();
+			Until(() => !PopUp.IsAnyPopup(), 5f);
+		}
+
+		// the page a tap opened, once it is shown (the catalogue's reward popup that a page shows on arrival closed)
+		static T Opened<T>() where T : Component
+		{
+			Until(() => CurrentPage == typeof(T) && !NavigationHelper.Instance.IsNavigating, 10f);
+			Run(1.5f);
+			var reward = Find<CatalogQuestCompletedPopupController>();
+			if (reward != null) reward.OnBackTap();
+			Until(() => !PopUp.IsAnyPopup(), 5f);
+			return Find<T>();
+		}
+
+		// the footer's my character
+		static ZendeTra.MyCharaScene MyChara()
+		{
+			GlobalUIController.Instance.OnMyCharaButtonTap();
+			return Opened<ZendeTra.MyCharaScene>();
+		}
+
+		// my character's power-up or evolution button: base select, its tab of all items shown
+		static BaseSelectSceneController BaseSelect(bool evolution)
+		{
+			var chara = MyChara();
+			if (evolution) chara.OnEvolButtonTap(); else chara.OnPowerUpButtonTap();
+			var page = Opened<BaseSelectSceneController>();
+			Tab(page, 3);
+			return page;
+		}
+
+		static ZendeTra.CharaClosetSceneController Closet()
+		{
+			MyChara().OnClosetButtonTap();
+			return Opened<ZendeTra.CharaClosetSceneController>();
+		}
+
+		// a closet tab's header tapped: 0 hats, 1 tops, 2 shoes, 3 all
+		static void Tab(ZendeTra.CharaClosetSceneController page, int tab)
+		{
+			Field<BaseTabHeaderController[]>(Field<ClosetTabController>(page, "m_ClosetTabController"), "m_TabHeaders")[tab].SendMessage("OnClick");
+			Run(0.5f);
+		}
+
+		static ClosetItemController Cell(int id)
+		{
+			return Object.FindObjectsOfType<ClosetItemController>().Single(c => c.IsVisible && c.EquipItem.Id == id);
+		}
+
+		// the hub's shop button, then the root's button for a tab
+		static ZendeTra.ShopPage Shop(Action<ZendeTra.ShopPage> tab = null)
+		{
+			Find<ZendeTra.TopSceneController>().OnShopTap();
+			var shop = Opened<ZendeTra.ShopPage>();
+			Until(() => Find<ShopBannerController>().IsLoaded, 10f);
+			Run(3f); // the first visit's tutorial shown and closed
+			Until(() => !PopUp.IsAnyPopup(), 5f);
+			if (tab != null) tab(shop);
+			Run(1f); // the tab pushed in
+			return shop;
+		}
+
+		// the hub's gacha button
+		static GachaTypeController Gacha()
+		{
+			Find<ZendeTra.TopSceneController>().OnGachaTap();
+			Opened<ZendeTra.GachaSceneController>();
+			return Find<GachaTypeController>();
 		}
 
 		// a copy of the shipped server data with the master data's result changed
@@ -29,6 +102,26 @@ namespace Game.Tests
 			return dir;
 		}
 
+		// a copy of the shipped data where one of its files has a text replaced
+		string Data(string file, string from, string to, Action<JObject> master = null)
+		{
+			var data = Data(master);
+			var path = Path.Combine(new[] { data, "api" }.Concat(file.Split('/')).ToArray());
+			File.WriteAllText(path, File.ReadAllText(path).Replace(from, to));
+			return data;
+		}
+
+		// the player's avatar items besides the worn shirt (1) and shoes (2)
+		string Items(string items, Action<JObject> master = null)
+		{
+			return Data("userinfo.json", "\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [" + items, master);
+		}
+
+		static string Item(int id, int equipment, int level = 1, int isProtected = 0)
+		{
+			return "{\"id\": " + id + ", \"avatar_equipment_id\": " + equipment + ", \"lv\": " + level + ", \"exp\": 0, \"is_protected\": " + isProtected + "},";
+		}
+
 		public override void Dispose()
 		{
 			UnityEngine.Advertisements.Advertisement.ShowResultForTest = null;
@@ -40,52 +133,6 @@ namespace Game.Tests
 			return (JObject)((JArray)master[table]).First(r => (int)r["id"] == id);
 		}
 
-		static void Go(Type page, object param)
-		{
-			NavigationHelper.Instance.Navigate(page, param);
-			Until(() => CurrentPage == page && !NavigationHelper.Instance.IsNavigating, 10f);
-			Run(0.5f);
-		}
-
-		static T Add<T>(Component parent, string name) where T : Component
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(parent.transform, false);
-			return go.AddComponent<T>();
-		}
-
-		// a field of the object's class or of a base class
-		static new T Field<T>(object owner, string field)
-		{
-			return (T)Info(owner, field).GetValue(owner);
-		}
-
-		static void Wire(object owner, string field, object value)
-		{
-			var placeholder = Info(owner, field).GetValue(owner) as Component;
-			if (placeholder != null && !ReferenceEquals(placeholder, value)) Object.DestroyImmediate(placeholder.gameObject);
-			Info(owner, field).SetValue(owner, value);
-		}
-
-		static System.Reflection.FieldInfo Info(object owner, string field)
-		{
-			for (var t = owner.GetType(); t != null; t = t.BaseType)
-			{
-				var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-				if (f != null) return f;
-			}
-			throw new MissingFieldException(owner.GetType().Name, field);
-		}
-
-		// the paper doll's sprites as its prefab nests them: face, arms, legs and the top each on a body-part sprite
-		static void Doll(AvatarController doll)
-		{
-			foreach (var part in new[] { "m_HairBehide", "m_HairFront", "m_Hat", "m_BackHat", "m_BackBodyTop", "m_BodyBottom" })
-				Wire(doll, part, Add<UISprite>(doll, part));
-			foreach (var part in new[] { "m_Face", "m_ArmRight", "m_ArmLeft", "m_LegRight", "m_LegLeft", "m_BodyTop" })
-				Wire(doll, part, Add<UISprite>(Add<UISprite>(doll, part + "Base"), part));
-		}
-
 		static T Popup<T>(Func<T, bool> which = null) where T : Component
 		{
 			Func<T> find = () => Object.FindObjectsOfType<T>().FirstOrDefault(p => which == null || which(p));
@@ -93,57 +140,32 @@ namespace Game.Tests
 			return find();
 		}
 
-		// the my-character page's display as its scene holds it: the appeal mark, the paper doll, the item and play-time slots
-		static void MyCharaSceneData()
+		static string Message(NewCommonPopupController popup)
 		{
-			DisplayData(Field<AvatarInforDisplayController>(Prefab<ZendeTra.MyCharaScene>(), "m_DisplayController"));
-		}
-
-		static void DisplayData(AvatarInforDisplayController display)
-		{
-			var mark = Field<MarkInfoController>(display, "m_AppealDetailCtrl");
-			Wire(mark, "_markIcon", Add<UISprite>(mark, "_markIcon"));
-			Wire(mark, "_markNameLabel", Add<UILabel>(mark, "_markNameLabel"));
-			Wire(mark, "_markInfoLabel", Add<UILabel>(mark, "_markInfoLabel"));
-			Doll(Field<AvatarController>(display, "m_AvatarController"));
-			Wire(display, "m_ItemIcons", Enumerable.Range(0, 3).Select(i => Add<EquipmentIconController>(display, "m_ItemIcon" + i)).ToArray());
-			Wire(display, "m_PlaytimeItems", Enumerable.Range(0, 3).Select(i => Add<PlaytimeItem>(display, "m_PlaytimeItem" + i)).ToArray());
-		}
-
-		// a pieces table as a scene holds it: the cells of each paint and the piece prefab they fill
-		static void PieceTable(Component owner, string field)
-		{
-			Wire(owner, field, Add<PieceTableViewController>(owner, field));
-			var cellPrefab = Field<GameObject>(Field<PieceTableViewController>(owner, field), "_prefabTableViewCell");
-			cellPrefab.AddComponent<UITableViewCell>();
-			var gift = Field<GameObject>(cellPrefab.AddComponent<PieceCellController>(), "_prefabGift");
-			gift.AddComponent<PieceController>();
-			gift.AddComponent<BoxCollider>();
+			return Field<UILabel>(Field<NewCommonPopupTable>(popup, "m_Table"), "m_Message").text;
 		}
 
 		[Fact]
 		public void MyCharaShowsTheStatusAndEditsMemoAndPlayTime()
 		{
 			AtHome();
-			MyCharaSceneData();
-			Go(typeof(ZendeTra.MyCharaScene), null);
-			var page = Object.FindObjectOfType<ZendeTra.MyCharaScene>();
+			var page = MyChara();
 			var shown = Field<AvatarInforDisplayController>(page, "m_DisplayController");
 			Assert.Equal("プレイヤー", Field<UILabel>(shown, "m_AvatarName").text);
 			Assert.Equal("20", Field<UILabel>(shown, "m_HPLabel").text); // body and foot at level 1: 10 each
 			Assert.Equal("2", Field<UILabel>(shown, "m_TechnicLabel").text);
+			Assert.Equal("よろしく", Field<UILabel>(Field<MarkInfoController>(shown, "m_AppealDetailCtrl"), "_markNameLabel").text);
 
 			page.OnMemoTap();
 			var memo = Popup<ZendeTra.MemoEditPopupController>();
-			Field<UILabel>(memo, "m_MemoLabel").text = "よろしくね";
-			memo.OnMemoLabelChange();
+			var input = Field<UIInput>(memo, "m_Input");
+			input.value = "よろしくね"; // typed onto the memo label
+			input.Submit();
 			memo.OnOkTap();
 			Until(() => Field<UILabel>(shown, "m_Memo").text == "よろしくね", 5f);
 			Assert.Equal("よろしくね", ProfileModel.Instance.CurrentPlayer.BasicInfo.StatusMessage);
 
-			var group = Field<CheckBoxGroup>(Prefab<ZendeTra.PlaytimeEditPopupController>(), "m_CheckBoxGroup");
-			Wire(group, "m_CheckBoxes", Enumerable.Range(0, 2).Select(i => Add<RadioBoxController>(group, "m_CheckBox" + i)).ToList());
-			Until(() => Object.FindObjectOfType<ZendeTra.MemoEditPopupController>() == null, 5f);
+			Until(() => Find<ZendeTra.MemoEditPopupController>() == null, 5f);
 			page.OnPlaytimeTap();
 			var playtime = Popup<ZendeTra.PlaytimeEditPopupController>();
 			var boxes = Field<System.Collections.Generic.List<RadioBoxController>>(Field<CheckBoxGroup>(playtime, "m_CheckBoxGroup"), "m_CheckBoxes");
@@ -152,216 +174,130 @@ namespace Game.Tests
 			Until(() => ProfileModel.Instance.CurrentPlayer.PlayTime.play_time1 == 2, 5f);
 			Assert.Equal("よる", Field<UILabel>(Field<PlaytimeItem[]>(shown, "m_PlaytimeItems")[0], "m_Label").text);
 		}
-	
-		[Fact]
-		public void PowerUpUsesOnlyMatchingMaterialsAndPreviewsTheLevelWithTheBonus()
-		{
-			AtHome(Data(m =>
-			{
-				Row(m, "powerup_material", 1)["tag"] = "cloth";
-				Row(m, "avatar_equipment", 101)["bonus_tag"] = "cloth";
-				Row(m, "avatar_equipment", 201)["useful_tag"] = "shoe, boot";
-			}));
-			var shirt = ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Data.Id == 101);
-			var shoes = ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Data.Id == 201);
-			var seed = SystemManager.Instance.CurrentProfile.CraftMaterials.Single();
-			Assert.True(PowerUpHelper.CanPowerUpWithMaterial(shirt, seed)); // no usable tags: any material
-			Assert.False(PowerUpHelper.CanPowerUpWithMaterial(shoes, seed)); // tags that the seed lacks
-
-			var one = PowerUpHelper.PreviewPowerUpWithMaterials(shirt, new[] { seed });
-			Assert.Equal(2, one.Level); // 10 exp x 1.5 bonus = 15: level 2 from 10, level 3 at 30
-			Assert.Equal(5, one.CurrentExperience);
-			Assert.Equal(20, one.NextLevelExperience);
-			Assert.Equal(10, one.CostCoin);
-			Assert.Equal(shirt.Data.GetHpForLevel(2), one.Hp);
-
-			var many = PowerUpHelper.PreviewPowerUpWithMaterials(shirt, Enumerable.Repeat(seed, 31));
-			Assert.Equal(10, many.Level); // 465 exp passes the top level (450): it stops at the maximum with no next level
-			Assert.Equal(0, many.NextLevelExperience);
-			Assert.Equal(310, many.CostCoin);
-		}
-	
-		// the shop page as its scene holds it: each tab a navigation item, the diamond tab with its table and cells
-		static void ShopScene()
-		{
-			var shop = Prefab<ZendeTra.ShopPage>();
-			foreach (var tab in new[] { "_diamondNavGameObject", "_itemNavGameObject", "_coinNavGameObject", "_itemSetNavGameObject", "_roomItemNavGameObject", "_avaterItemNavGameObject" })
-			{
-				Field<GameObject>(shop, tab).AddComponent<UINavigationItem>();
-				Field<GameObject>(shop, tab).AddComponent<NavigationItemIndentifier>();
-				Field<GameObject>(shop, tab).SetActive(false); // shown when the tab is pushed
-			}
-			var diamonds = Field<GameObject>(shop, "_diamondNavGameObject").AddComponent<DiamondTableViewController>();
-			Object.DestroyImmediate(shop.DiamondTableViewController.gameObject);
-			shop.DiamondTableViewController = diamonds;
-			Field<GameObject>(diamonds, "_prefabTableViewCell").AddComponent<UITableViewCell>();
-			Field<GameObject>(diamonds, "_prefabTableViewCell").AddComponent<DiamondCellController>();
-			Field<GameObject>(diamonds, "_prefabTableViewCellCompliance").AddComponent<UITableViewCell>();
-			Field<GameObject>(diamonds, "_prefabTableViewCellCompliance").AddComponent<ComplianceCellController>();
-			PlayerPrefs.SetInt("Tutorial_ZendeTra.ShopPage(Clone)", 1); // the shop's first-visit tutorial seen
-		}
-
-		// a shop tab's table as the scene holds it on the tab's navigation item, with its cell prefab
-		static T ShopTab<T>(string tab, Type cell) where T : Component
-		{
-			var table = Field<GameObject>(Prefab<ZendeTra.ShopPage>(), tab).AddComponent<T>();
-			Field<GameObject>(table, "_prefabTableViewCell").AddComponent<UITableViewCell>();
-			Field<GameObject>(table, "_prefabTableViewCell").AddComponent(cell);
-			return table;
-		}
 
 		[Fact]
-		public void ShopDiamondTabListsThePacksAndThePurchaseIsRefusedByTheLimitCheckAndTheStore()
+		public void MyCharaMemoOverTwentyFourCharactersIsRefused()
 		{
-			var data = Data(null);
-			AtHome(data);
-			ShopScene();
-			int from = Printed.Length;
-			Func<string> log = () => Printed.Substring(from);
-			Go(typeof(ZendeTra.ShopPage), ZendeTra.ShopPage.ShopType.ShopDiamond.ToString());
-			Until(() => Object.FindObjectOfType<DiamondCellController>() != null, 10f);
-			var cell = Object.FindObjectOfType<DiamondCellController>();
-			Assert.Equal("10", Field<UILabel>(cell, "_msgLabel_1").text);
-			var diamonds = Field<UILabel>(Object.FindObjectOfType<ZendeTra.ShopPage>(), "_diamondLabel");
-			Assert.Equal("10", diamonds.text);
-
-			// the store's stand-in answers unpaid: no receipt, nothing bought
-			Field<UIButton>(cell, "_buyButton").SendMessage("OnClick");
-			Until(() => log().Contains("[ERR:r]ShopInvalidReceipt"), 10f);
-			Until(() => !ZendeTra.ShopPage.Instance.IsPopup, 5f);
-			Assert.Equal(10, ProfileModel.Instance.CurrentPlayer.BasicInfo.TotalDiamond);
-
-			// over the month's limit for the player's age group: the server's check stops it before the store
-			File.WriteAllText(Path.Combine(data, "api", "market", "check.json"), "{\"error_code\": 0, \"result\": {\"ok\": 0}}");
-			Field<UIButton>(cell, "_buyButton").SendMessage("OnClick");
-			Until(() => log().Contains("[ERR:r]ShopReachPurchaseLimit"), 10f);
-			Until(() => !ZendeTra.ShopPage.Instance.IsPopup, 5f);
-			Assert.Equal("10", diamonds.text);
-		}
-	
-		[Fact]
-		public void GachaConfirmsWhenDiamondsSufficeAndTheDiscountOneTakesOnlyPaidDiamonds()
-		{
-			var data = Data(m => { Row(m, "gacha", 1)["cost_amount"] = 100; Row(m, "gacha", 1)["cost_oneday"] = 50; Row(m, "gacha_banner_info", 1)["image_title"] = "ノーマル筐体"; }); // a 100-diamond gacha
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"free_diamond\": 10", "\"free_diamond\": 100"));
-			AtHome(data);
-			// the gacha scene's chassis and its popup controller
-			var scene = new GameObject("GachaScene");
-			var chassis = scene.AddComponent<GachaTypeItemController>();
-			Assert.True(chassis.SetChassisData(GachaModel.Instance.GetAvailableGachaGroups().Single().Chassis));
-			var option = chassis.m_OptionData.First(o => o.Id == 1);
-			var confirm = scene.AddComponent<GachaConfirmPopupController>();
-			int confirmed = 0, closed = 0;
-
-			confirm.CreatePopup(chassis, option, 0, () => confirmed++, () => closed++); // 100 of 100 free diamonds
-			var popup = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == "ノーマル筐体"); // the confirm, titled with the chassis
-			popup.OnClickButton1();
-			Until(() => popup == null, 5f);
-			Assert.Equal(1, confirmed);
-
-			confirm.CreatePopup(chassis, option, 1, () => confirmed++, () => closed++); // discounted 50: paid diamonds only, none
-			popup = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupDiamondNotEnoughTitle);
-			popup.OnClickButton1(); // to the diamond shop
-			Until(() => CurrentPage == typeof(ZendeTra.ShopPage), 10f);
-			Assert.Equal(1, confirmed);
-		}
-	
-		// a cell prefab: an active object kept under an inactive holder, so that only its copies wake
-		static GameObject CellPrefab(string name, params Type[] components)
-		{
-			var holder = new GameObject(name + "Prefab");
-			holder.SetActive(false);
-			var go = new GameObject(name);
-			go.transform.SetParent(holder.transform, false);
-			foreach (var c in components) go.AddComponent(c);
-			return go;
-		}
-
-		// the closet page as its scene holds it: four tab lists of paged cells, the item detail and the sell box
-		static void ClosetScene(ZendeTra.CharaClosetSceneController page = null)
-		{
-			page = page ?? Prefab<ZendeTra.CharaClosetSceneController>();
-			var select = page is BaseSelectSceneController; // base select: its own tab controller and vertical lists
-			if (select) Wire(page, "m_ClosetTabController", Add<BaseSelectTabController>(page, "m_ClosetTabController"));
-			Doll(Field<AvatarController>(page, "m_AvatarController"));
-			var tab = Field<ClosetTabController>(page, "m_ClosetTabController");
-			var headers = Enumerable.Range(0, 4).Select(i => Add<ClosetTabHeaderController>(tab, "Tab" + i)).ToArray();
-			var lists = Enumerable.Range(0, 4).Select(i => select ? (BaseListController)Add<BaseSelectListController>(tab, "List" + i) : Add<ClosetListController>(tab, "List" + i)).ToArray();
-			foreach (var list in lists)
-			{
-				Wire(list, "m_ItemPrefab", CellPrefab("Item", typeof(ClosetItemController)));
-				Wire(list, "m_PagePrefab", CellPrefab("Page", typeof(UIGrid), typeof(PageController), typeof(UIWidget)));
-				Field<GameObject>(list, "m_ScrollView").AddComponent<UICenterOnChild>();
-				Field<GameObject>(list, "m_ScrollView").AddComponent<UIPanel>();
-				if (select) Field<GameObject>(list, "m_ScrollView").AddComponent<UIScrollView>();
-				Wire(list, "m_PagerController", Add<TextPagerController>(list, "m_PagerController"));
-				Field<UIProgressBar>(list, "m_ScrollBar").value = 0f; // the scroll bar at the first page
-				Wire(list, "_closetTabController", tab);
-			}
-			Wire(tab, "m_TabHeaders", headers.Cast<BaseTabHeaderController>().ToArray());
-			var arrow = Field<ArrowController>(tab, "_arrow"); // the page-turning arrows, each button calling its handler
-			Wire(arrow, "m_PrevArrow", Add<UIButton>(arrow, "m_PrevArrow"));
-			Wire(arrow, "m_NextArrow", Add<UIButton>(arrow, "m_NextArrow"));
-			EventDelegate.Add(Field<UIButton>(arrow, "m_PrevArrow").onClick, arrow.OnClickPrev);
-			EventDelegate.Add(Field<UIButton>(arrow, "m_NextArrow").onClick, arrow.OnClickNext);
-			Wire(tab, "m_Lists", lists.Cast<BaseListController>().ToArray());
-			var detail = Add<ClosetItemDetailController>(page, "ItemDetail");
-			Wire(detail, "m_ItemCard", Enumerable.Range(0, 3).Select(i => Add<ClosetItemDisplayController>(detail, "m_ItemCard" + i)).ToArray());
-			Wire(detail, "m_SelectingItem", Add<ClosetItemDisplayController>(detail, "m_SelectingItem"));
-			var sell = Add<SoldOutDetailController>(page, "SoldOutDetail");
-			Wire(sell, "_selectedItem", CellPrefab("Selected", typeof(SelectedItemController)));
-			Add<UILabel>(Field<UIButton>(sell, "_soldButton"), "Label");
-			Wire(sell, "_tabController", tab);
-		}
-
-		[Fact]
-		public void ClosetListsByTabAndSellsWithThePopupsButRefusesProtectedOrWornItems()
-		{
-			var data = Data(null);
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			// besides the worn shirt (1) and shoes (2): a protected hat (3), a spare shirt (4) and spare shoes (5)
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [{\"id\": 3, \"avatar_equipment_id\": 1, \"lv\": 1, \"exp\": 0, \"is_protected\": 1}, {\"id\": 4, \"avatar_equipment_id\": 101, \"lv\": 1, \"exp\": 0, \"is_protected\": 0}, {\"id\": 5, \"avatar_equipment_id\": 201, \"lv\": 2, \"exp\": 0, \"is_protected\": 0},"));
-			AtHome(data);
-			ClosetScene();
-			Go(typeof(ZendeTra.CharaClosetSceneController), null);
+			AtHome();
+			MyChara().OnMemoTap();
+			var memo = Popup<ZendeTra.MemoEditPopupController>();
+			var input = Field<UIInput>(memo, "m_Input");
+			input.value = new string('あ', 25);
+			input.Submit();
+			Assert.Equal("文字数オーバーです", Field<UILabel>(memo, "m_CountLabel").text);
+			memo.OnOkTap();
+			var refused = Popup<CommonPopupController>(c => Field<UILabel>(c, "m_Title").text == "エラー");
+			Assert.Equal("ひとことコメントは最大24文字です。", Field<UILabel>(refused, "m_Content").text);
 			Run(1f);
-			var tab = Field<ClosetTabController>(Object.FindObjectOfType<ZendeTra.CharaClosetSceneController>(), "m_ClosetTabController");
-			Func<ClosetItemController[]> shown = () => Object.FindObjectsOfType<ClosetItemController>().Where(c => c.IsVisible).OrderBy(c => c.EquipItem.Id).ToArray();
-			Assert.Equal(new[] { 3 }, shown().Select(c => c.EquipItem.Id)); // the first tab: hats
-			Field<BaseTabHeaderController[]>(tab, "m_TabHeaders")[3].SendMessage("OnClick"); // all
-			Run(0.5f);
-			var cells = shown();
-			Assert.Equal(new[] { 1, 2, 3, 4, 5 }, cells.Select(c => c.EquipItem.Id));
+			Assert.NotNull(Find<ZendeTra.MemoEditPopupController>()); // still open, nothing sent
+			Assert.Equal("", ProfileModel.Instance.CurrentPlayer.BasicInfo.StatusMessage);
+		}
 
-			Object.FindObjectOfType<ZendeTra.CharaClosetSceneController>().OnSaleButtonTap();
+		[Fact]
+		public void MyCharaWantedItemPopupSetsThePieceTheCharacterWants()
+		{
+			AtHome();
+			var page = MyChara();
+			page.OnWantItemTap();
+			Popup<ZendeTra.WantedItemPopup>();
+			Func<PieceController> second = () => Object.FindObjectsOfType<PieceController>().FirstOrDefault(c => Field<PieceData>(c, "_pieceData")?.PieceInfo.Name == "ひまわり 2");
+			Until(() => second() != null, 5f);
+			second().SendMessage("OnClick");
+			var display = Field<AvatarInforDisplayController>(page, "m_DisplayController");
+			Until(() => Field<UILabel>(display, "m_WantItem").text == "ひまわり 2", 5f);
+			Until(() => Find<ZendeTra.WantedItemPopup>() == null, 5f);
+			Assert.Equal(2, ProfileModel.Instance.CurrentPlayer.PlayerWishList.item_id);
+		}
+
+		[Fact]
+		public void ProfileEditFromMyCharaChangesTheAppealMarkThroughItsPopup()
+		{
+			AtHome(Data("mypage.json", "\"appeal_mark_list\": []", "\"appeal_mark_list\": [{\"appeal_mark_id\": 1, \"is_new\": 0, \"story_id\": 0}, {\"appeal_mark_id\": 2, \"is_new\": 0, \"story_id\": 0}]")); // both marks earned
+			MyChara().OnEditButtonTap();
+			var page = Opened<ZendeTra.ProfileEditSceneController>();
+			Assert.Equal("プレイヤー", Field<UILabel>(Field<AvatarInforDisplayController>(page, "m_DisplayController"), "m_AvatarName").text);
+
+			page.OnMarkTap();
+			var popup = Popup<ZendeTra.AppearanceMarkPopup>();
+			Func<MarkController> second = () => Object.FindObjectsOfType<MarkController>().FirstOrDefault(m => Field<MarkData>(m, "_mData")?.MarkID == 2);
+			Until(() => second() != null, 5f);
+			second().SendMessage("OnClick");
+			Assert.Equal("がんばろう", Field<UILabel>(popup.MarkInfoController, "_markNameLabel").text);
+			popup.OnNoTap(); // closing keeps the choice
+			Until(() => ProfileModel.Instance.CurrentPlayer.BasicInfo.AppeaMarkID == 2, 5f);
+			Assert.Equal("appeal_2", Field<UISprite>(page, "m_Appeal").spriteName);
+		}
+
+		[Fact]
+		public void MyCharaAvatarIsDrawnFromThePlayersFaceHairAndWornItems()
+		{
+			var data = Items(Item(3, 1), m => Row(m, "avatar_equipment", 1)["hair"] = (int)HairVisibility.FrontHairVisible); // a cap over the fringe
+			var userinfo = Path.Combine(data, "api", "userinfo.json");
+			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"head_user_avatar_equipment_id\": 0", "\"head_user_avatar_equipment_id\": 3")); // worn with the shirt and shoes
+			AtHome(data);
+			var doll = Field<AvatarController>(Field<AvatarInforDisplayController>(MyChara(), "m_DisplayController"), "m_AvatarController");
+			Func<string, UISprite> part = name => Field<UISprite>(doll, name);
+			Assert.Equal("f_2_s", part("m_Face").spriteName); // face 2, hair 1
+			Assert.Equal("fronthair_1_s", part("m_HairFront").spriteName);
+			Assert.Equal("upperbody_101_s", part("m_BodyTop").spriteName);
+			Assert.Equal("arm_101_s", part("m_ArmLeft").spriteName);
+			Assert.Equal("leg_201_s", part("m_LegLeft").spriteName);
+			Assert.Equal("frontcap_1_s", part("m_Hat").spriteName);
+			Assert.True(part("m_HairFront").gameObject.activeSelf);
+			Assert.False(part("m_HairBehide").gameObject.activeSelf); // the cap hides the back hair
+		}
+
+		[Fact]
+		public void ClosetListsByTabAndSellsTwoWithThePopupsButRefusesProtectedOrWornItems()
+		{
+			AtHome(Items(Item(3, 1, 1, 1) + Item(4, 101) + Item(5, 201, 2))); // a protected hat (3), a spare shirt (4) and spare shoes (5)
+			var page = Closet();
+			Func<int[]> shown = () => Object.FindObjectsOfType<ClosetItemController>().Where(c => c.IsVisible).Select(c => c.EquipItem.Id).OrderBy(i => i).ToArray();
+			Assert.Equal(new[] { 3 }, shown()); // the first tab: hats
+			Tab(page, 3); // all
+			Assert.Equal(new[] { 1, 2, 3, 4, 5 }, shown());
+
+			page.OnSaleButtonTap();
 			var sell = SoldOutDetailController.Instance;
-			foreach (var cell in cells) cell.OnClick();
+			foreach (var id in new[] { 1, 2, 3, 4, 5 }) Cell(id).OnClick();
 			Assert.Equal(new[] { 4, 5 }, sell.EquipmentsToBeSelling().Select(e => e.Id).OrderBy(i => i)); // protected and worn ones refused
-			cells[4].OnClick(); // taken out again
+			Cell(5).OnClick(); // taken out
 			Assert.Equal(new[] { 4 }, sell.EquipmentsToBeSelling().Select(e => e.Id));
+			Cell(5).OnClick(); // and in again
+			Assert.Equal("20", Field<UILabel>(sell.SoldMonyController, "_moneyLabel").text);
 
 			sell.SaleButtonClicked();
 			Popup<ZendeTra.ClosetSellMultiPopup>().OnYesTap();
-			Until(() => ProfileModel.Instance.CurrentPlayer.Equipments.Count() == 4, 5f);
-			Assert.Equal(new[] { 1, 2, 3, 5 }, ProfileModel.Instance.CurrentPlayer.Equipments.Select(e => e.Id).OrderBy(i => i));
+			Until(() => ProfileModel.Instance.CurrentPlayer.Equipments.Count() == 3, 5f);
+			Assert.Equal(new[] { 1, 2, 3 }, ProfileModel.Instance.CurrentPlayer.Equipments.Select(e => e.Id).OrderBy(i => i));
 			Assert.Equal(1020, ProfileModel.Instance.CurrentPlayer.BasicInfo.Coin); // the server's answer
-			Assert.Equal(0, sell.NumberOfSoldItem);
 			Popup<CommonPopupController>(c => Field<UILabel>(c, "m_Title").text == Solnelix.SR.ClosetSoldConfirmTitle);
 		}
-	
+
+		[Fact]
+		public void ClosetSellsOneItemFromItsDetail()
+		{
+			AtHome(Items(Item(4, 101)));
+			var page = Closet();
+			Tab(page, 1); // tops
+			Cell(4).OnClick();
+			var detail = ClosetItemDetailController.Instance;
+			Until(() => detail.IsShow, 5f);
+			detail.OnSaleTap();
+			Popup<ZendeTra.ClosetSellSinglePopup>().OnYesTap();
+			Until(() => ProfileModel.Instance.CurrentPlayer.Equipments.Count() == 2, 5f);
+			Assert.Equal(1020, ProfileModel.Instance.CurrentPlayer.BasicInfo.Coin);
+		}
+
 		[Fact]
 		public void ClosetTurnsItsPagesOfEightAndFillsTheNextPagesAsItGoes()
 		{
-			var data = Data(null);
+			var hats = string.Join("", Enumerable.Range(3, 50).Select(id => Item(id, 1))); // fifty hats: seven pages
+			var data = Items(hats);
 			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			var hats = string.Join("", Enumerable.Range(3, 50).Select(id => "{\"id\": " + id + ", \"avatar_equipment_id\": 1, \"lv\": 1, \"exp\": 0, \"is_protected\": 0},")); // fifty hats: seven pages
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [" + hats).Replace("\"avatar_equipment_capacity\": 50", "\"avatar_equipment_capacity\": 100"));
+			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"avatar_equipment_capacity\": 50", "\"avatar_equipment_capacity\": 100"));
 			AtHome(data);
-			ClosetScene();
-			Go(typeof(ZendeTra.CharaClosetSceneController), null);
-			Run(1f);
-			var tab = Field<ClosetTabController>(Object.FindObjectOfType<ZendeTra.CharaClosetSceneController>(), "m_ClosetTabController");
+			var tab = Field<ClosetTabController>(Closet(), "m_ClosetTabController");
 			var list = tab.CurrentList; // the first tab: hats
 			Func<int, int[]> page = index => Field<GameObject>(list, "m_ScrollView").GetComponentsInChildren<PageController>().Where(p => p.PageIndex == index)
 				.SelectMany(p => p.GetComponentsInChildren<ClosetItemController>()).Where(c => c.IsVisible).Select(c => c.EquipItem.Id).ToArray();
@@ -383,172 +319,218 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ClosetSellsTwoItemsAtOnce()
+		public void ClosetEquipsASpareShirtAndProtectsIt()
 		{
-			var data = Data(null);
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [{\"id\": 4, \"avatar_equipment_id\": 101, \"lv\": 1, \"exp\": 0, \"is_protected\": 0}, {\"id\": 5, \"avatar_equipment_id\": 201, \"lv\": 2, \"exp\": 0, \"is_protected\": 0},"));
+			var data = Items(Item(4, 101, 3));
+			var equip = Path.Combine(data, "api", "closet", "equip.json"); // the server's answer: the set now wears shirt 4
+			File.WriteAllText(equip, File.ReadAllText(equip).Replace("\"body_user_avatar_equipment_id\": 1", "\"body_user_avatar_equipment_id\": 4"));
 			AtHome(data);
-			ClosetScene();
-			Go(typeof(ZendeTra.CharaClosetSceneController), null);
-			var page = Object.FindObjectOfType<ZendeTra.CharaClosetSceneController>();
-			Field<BaseTabHeaderController[]>(Field<ClosetTabController>(page, "m_ClosetTabController"), "m_TabHeaders")[3].SendMessage("OnClick"); // all
-			Run(0.5f);
-			page.OnSaleButtonTap();
-			foreach (var cell in Object.FindObjectsOfType<ClosetItemController>().Where(c => c.IsVisible && c.EquipItem.Id >= 4)) cell.OnClick();
-			SoldOutDetailController.Instance.SaleButtonClicked();
-			Popup<ZendeTra.ClosetSellMultiPopup>().OnYesTap();
-			Until(() => ProfileModel.Instance.CurrentPlayer.Equipments.Count() == 2, 5f);
-			Assert.Equal(new[] { 1, 2 }, ProfileModel.Instance.CurrentPlayer.Equipments.Select(e => e.Id).OrderBy(i => i));
-			Assert.Equal(1020, ProfileModel.Instance.CurrentPlayer.BasicInfo.Coin);
+			Tab(Closet(), 1); // tops
+			Cell(4).OnClick();
+			var detail = ClosetItemDetailController.Instance;
+			Until(() => detail.IsShow, 5f);
+			detail.OnEquipTap();
+			Until(() => ProfileModel.Instance.CurrentPlayer.Avatar.CurrentEquipmentSet.BodyEquipment.Id == 4, 5f);
+			Assert.Equal(4, Field<ClosetItemDisplayController[]>(detail, "m_ItemCard")[1].CurrentEquipment.Id); // the worn-top card
+
+			Cell(4).OnClick();
+			Until(() => detail.IsShow, 5f);
+			Field<UIToggle>(detail, "m_ProtectedToggle").SendMessage("OnClick"); // protect it
+			Until(() => ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Id == 4).IsProtected, 5f);
+			Assert.True(Field<UIToggle>(detail, "m_ProtectedToggle").value);
 		}
-	
+
+		[Fact]
+		public void ClosetUnprotectsAProtectedItemWhichCanThenBeSold()
+		{
+			AtHome(Items(Item(3, 1, 1, 1))); // a protected hat
+			var page = Closet();
+			Cell(3).OnClick();
+			var detail = ClosetItemDetailController.Instance;
+			Until(() => detail.IsShow, 5f);
+			Assert.True(Field<UIToggle>(detail, "m_ProtectedToggle").value);
+			Field<UIToggle>(detail, "m_ProtectedToggle").SendMessage("OnClick");
+			Until(() => !ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Id == 3).IsProtected, 5f);
+			Assert.False(Field<GameObject>(Cell(3), "m_ProtectMark").activeSelf);
+
+			detail.OnCloseTap();
+			page.OnSaleButtonTap();
+			Cell(3).OnClick();
+			Assert.Equal(new[] { 3 }, SoldOutDetailController.Instance.EquipmentsToBeSelling().Select(e => e.Id));
+		}
+
 		[Fact]
 		public void BaseSelectThenPowerUpWithAMaterialShowsTheServersResult()
 		{
 			AtHome();
-			var scene = Prefab<ZendeTra.PowerUpSceneController>(); // the material list, its slots and the preview as the scene joins them
-			var slots = Field<PowerUpMaterialSlotController>(scene, "m_SlotController");
-			var list = Field<PowerUpMaterialListController>(scene, "m_MaterialList");
-			Wire(slots, "m_Slots", Enumerable.Range(0, 5).Select(i => Add<PowerUpMaterialItemController>(slots, "Slot" + i)).ToArray());
-			Wire(slots, "m_ListController", list);
-			Wire(scene, "m_InforDisplay", Add<ItemUpInforDisplayController>(scene, "m_InforDisplay"));
-			Wire(slots, "m_InforDisplay", Field<ItemUpInforDisplayController>(scene, "m_InforDisplay"));
-			Wire(list, "m_SlotController", slots);
-			Wire(list, "m_MaterialPrefab", CellPrefab("Material", typeof(PowerUpMaterialItemController)));
-			Wire(scene, "m_Curtain", Add<CurtainController>(scene, "m_Curtain"));
-			var ring = Field<PowerUpRingController>(scene, "m_RingController");
-			Wire(ring, "m_ItemIconController", Add<EquipmentIconController>(ring, "m_ItemIconController"));
-			Field<GameObject>(scene, "m_PowerUpBtn").AddComponent<UIButton>();
-			Field<GameObject>(scene, "m_PowerUpBtn").AddComponent<BoxCollider>();
-			ClosetScene(Prefab<BaseSelectSceneController>());
-			Go(typeof(BaseSelectSceneController), typeof(ZendeTra.PowerUpSceneController)); // as my character's power-up button
-			Field<BaseTabHeaderController[]>(Field<ClosetTabController>(Object.FindObjectOfType<BaseSelectSceneController>(), "m_ClosetTabController"), "m_TabHeaders")[1].SendMessage("OnClick"); // tops
-			Run(0.5f);
-			Object.FindObjectsOfType<ClosetItemController>().First(c => c.IsVisible && c.EquipItem.Id == 1).OnClick(); // the worn shirt
-			Until(() => CurrentPage == typeof(ZendeTra.PowerUpSceneController) && !NavigationHelper.Instance.IsNavigating, 10f);
-			Run(0.5f);
-
-			var page = Object.FindObjectOfType<ZendeTra.PowerUpSceneController>();
+			BaseSelect(false);
+			Cell(1).OnClick(); // the worn shirt
+			var page = Opened<ZendeTra.PowerUpSceneController>();
 			Object.FindObjectsOfType<PowerUpMaterialItemController>().Single(m => m.IsListItem).OnClick(); // the seed into a slot
-			Assert.Equal("10", Field<UILabel>(Field<ItemUpInforDisplayController>(page, "m_InforDisplay"), "m_CoinCost").text);
-			page.OnPowerUpConfirmPopup();
+			var info = Field<ItemUpInforDisplayController>(page, "m_InforDisplay");
+			Assert.Equal("10", Field<UILabel>(info, "m_CoinCost").text);
+			Field<PowerUpMaterialListController>(page, "m_MaterialList").OnOKTap(); // the material list closed
+			Run(1f);
+			Field<GameObject>(page, "m_PowerUpBtn").SendMessage("OnClick");
 			Popup<ZendeTra.EvolutionConfirmPopup>().OnYesTap();
 			Until(() => page.CurrentEquipment.Level == 2, 5f);
 			Run(1.5f); // the rings and the curtain, then the new values
-			Assert.Equal("2", Field<UILabel>(Field<ItemValueChangeDisplay>(Field<ItemUpInforDisplayController>(page, "m_InforDisplay"), "m_LvValue"), "m_ToValue").text);
+			Assert.Equal("2", Field<UILabel>(Field<ItemValueChangeDisplay>(info, "m_LvValue"), "m_ToValue").text);
 			Assert.Equal(2, ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Id == 1).Level);
 			Assert.Equal(990, ProfileModel.Instance.CurrentPlayer.BasicInfo.Coin);
 			Assert.Equal(2, SystemManager.Instance.CurrentProfile.CraftMaterials.Single().Amount);
 		}
-	
-		// the evolution page as its scene holds it: the result popup, ring and item card with their nested parts, the material slots
-		static void EvolutionScene()
+
+		[Fact]
+		public void PowerUpListsOnlyMatchingMaterialsAndPreviewsTheLevelWithTheBonus()
 		{
-			var scene = Prefab<ZendeTra.EvolutionSceneController>();
-			foreach (var part in new[] { typeof(EvolResultPopup), typeof(EvolRingController), typeof(EvolutionItemInfor) })
+			AtHome(Data(m =>
 			{
-				var name = part == typeof(EvolResultPopup) ? "m_Popup" : part == typeof(EvolRingController) ? "m_RingController" : "m_InforDisplay";
-				Wire(scene, name, new GameObject(name).AddComponent(part));
-				Field<Component>(scene, name).transform.SetParent(scene.transform, false);
-			}
-			var cards = Field<EvolResultPopup>(scene, "m_Popup");
-			foreach (var card in new[] { "m_Source", "m_Destination" }) Wire(cards, card, Add<ClosetItemDisplayController>(cards, card));
-			var slots = Field<EvolMaterialSlotController>(scene, "m_SlotController");
-			Wire(slots, "m_Slots", Enumerable.Range(0, 5).Select(i => Add<EvolMaterialItemController>(slots, "Slot" + i)).ToArray());
-			foreach (var slot in Field<EvolMaterialItemController[]>(slots, "m_Slots")) Field<ShineIconController>(slot, "m_ShineIcon").gameObject.AddComponent<UISprite>();
-			Field<GameObject>(scene, "m_EvolpBtn").AddComponent<UIButton>();
+				Row(m, "powerup_material", 1)["tag"] = "cloth";
+				Row(m, "avatar_equipment", 101)["bonus_tag"] = "cloth";
+				Row(m, "avatar_equipment", 201)["useful_tag"] = "shoe, boot";
+			}));
+			BaseSelect(false);
+			Cell(2).OnClick(); // the shoes take only shoe or boot materials
+			Opened<ZendeTra.PowerUpSceneController>();
+			Assert.Empty(Object.FindObjectsOfType<PowerUpMaterialItemController>().Where(m => m.IsListItem));
+
+			BaseSelect(false);
+			Cell(1).OnClick(); // the shirt takes any, and the seed's tag is its bonus
+			var page = Opened<ZendeTra.PowerUpSceneController>();
+			Object.FindObjectsOfType<PowerUpMaterialItemController>().Single(m => m.IsListItem).OnClick();
+			var info = Field<ItemUpInforDisplayController>(page, "m_InforDisplay");
+			Assert.Equal("2", Field<UILabel>(Field<ItemValueChangeDisplay>(info, "m_LvValue"), "m_ToValue").text); // 10 exp x 1.5 = 15: level 2 from 10
+			Assert.Equal("5 / 20", Field<UILabel>(info, "m_LvExp").text);
+			Assert.Equal("10", Field<UILabel>(info, "m_CoinCost").text);
 		}
 
 		[Fact]
-		public void MyCharaEvolutionLeadsThroughBaseSelectWhereOnlyEvolvableItemsAreLitToTheChosenItemsEvolution()
+		public void MyCharaEvolutionLeadsThroughBaseSelectWhereOnlyEvolvableItemsAreLitAndAnItemBelowTheTopLevelIsRefused()
 		{
-			var data = Data(null);
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [{\"id\": 4, \"avatar_equipment_id\": 101, \"lv\": 10, \"exp\": 0, \"is_protected\": 0},")); // a spare shirt at the top level
-			AtHome(data);
-			MyCharaSceneData();
-			EvolutionScene();
-			ClosetScene(Prefab<BaseSelectSceneController>());
-			Go(typeof(ZendeTra.MyCharaScene), null);
-			Object.FindObjectOfType<ZendeTra.MyCharaScene>().OnEvolButtonTap();
-			Until(() => CurrentPage == typeof(BaseSelectSceneController) && !NavigationHelper.Instance.IsNavigating, 10f);
-			Run(0.5f);
-			var tab = Field<ClosetTabController>(Object.FindObjectOfType<BaseSelectSceneController>(), "m_ClosetTabController");
-			Field<BaseTabHeaderController[]>(tab, "m_TabHeaders")[3].SendMessage("OnClick"); // all
-			Run(0.5f);
-			Func<int, ClosetItemController> cell = id => Field<GameObject>(tab.CurrentList, "m_ScrollView").GetComponentsInChildren<ClosetItemController>().Single(c => c.IsVisible && c.EquipItem.Id == id);
-			Func<int, Color> lit = id => Field<EquipmentIconController>(cell(id), "m_Icon").Color;
+			AtHome(Items(Item(4, 101, 10))); // a spare shirt at the top level
+			BaseSelect(true);
+			Func<int, Color> lit = id => Field<EquipmentIconController>(Cell(id), "m_Icon").Color;
 			Assert.Equal(Color.white, lit(4)); // shirts evolve
 			Assert.Equal(Color.white, lit(1));
 			Assert.Equal(Color.gray, lit(2)); // shoes have no evolution
 
-			cell(4).OnClick();
-			Until(() => CurrentPage == typeof(ZendeTra.EvolutionSceneController) && !NavigationHelper.Instance.IsNavigating, 10f);
-			var page = Object.FindObjectOfType<ZendeTra.EvolutionSceneController>();
-			Assert.Equal(4, Field<Equipment>(page, "m_Equipment").Id);
-			Assert.Equal("100", Field<UILabel>(page, "m_CoinCost").text); // the shirt's evolution cost
+			Cell(1).OnClick(); // the worn shirt, at level 1
+			var page = Opened<ZendeTra.EvolutionSceneController>();
+			Assert.Equal(1, Field<Equipment>(page, "m_Equipment").Id);
+			var button = Field<GameObject>(page, "m_EvolpBtn");
+			Assert.False(button.GetComponent<UIButton>().isEnabled);
+			button.SendMessage("OnClick");
+			Run(1f);
+			Assert.Null(Find<ZendeTra.EvolutionConfirmPopup>());
 		}
 
 		[Fact]
 		public void EvolutionOfAMaxLevelItemShowsTheServersNewItem()
 		{
-			var data = Data(null);
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [{\"id\": 4, \"avatar_equipment_id\": 101, \"lv\": 10, \"exp\": 0, \"is_protected\": 0},")); // a spare shirt at the top level
-			AtHome(data);
-			EvolutionScene();
-			Go(typeof(ZendeTra.EvolutionSceneController), ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Id == 4));
-
-			var page = Object.FindObjectOfType<ZendeTra.EvolutionSceneController>();
-			Assert.Equal("100", Field<UILabel>(page, "m_CoinCost").text);
-			page.OnEvolTap();
+			AtHome(Items(Item(4, 101, 10))); // a spare shirt at the top level
+			BaseSelect(true);
+			Cell(4).OnClick();
+			var page = Opened<ZendeTra.EvolutionSceneController>();
+			Assert.Equal("100", Field<UILabel>(page, "m_CoinCost").text); // the shirt's evolution cost
+			Field<GameObject>(page, "m_EvolpBtn").SendMessage("OnClick");
 			Popup<ZendeTra.EvolutionConfirmPopup>().OnYesTap();
 			var result = Field<EvolResultPopup>(page, "m_Popup");
 			Until(() => result.IsShow, 30f); // after the ring and curtain show
 			Assert.Equal(new[] { 1, 2, 6 }, ProfileModel.Instance.CurrentPlayer.Equipments.Select(e => e.Id).OrderBy(i => i)); // the shirt became a hat
-			Assert.Equal(1, ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Id == 6).Data.Id);
 			Assert.Equal(900, ProfileModel.Instance.CurrentPlayer.BasicInfo.Coin);
 			Assert.Equal("ぼうし", Field<UILabel>(Field<ClosetItemDisplayController>(result, "m_Destination"), "m_ItemName").text);
 		}
-	
+
+		[Fact]
+		public void EvolutionIsRefusedForWantOfCoins()
+		{
+			var data = Items(Item(4, 101, 10));
+			var userinfo = Path.Combine(data, "api", "userinfo.json");
+			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"coin\": 1000", "\"coin\": 50")); // half the cost
+			AtHome(data);
+			BaseSelect(true);
+			Cell(4).OnClick();
+			var page = Opened<ZendeTra.EvolutionSceneController>();
+			Field<GameObject>(page, "m_EvolpBtn").SendMessage("OnClick");
+			var refused = Popup<CommonPopupController>(c => Field<UILabel>(c, "m_Title").text == "進化できません");
+			Assert.Equal("進化に必要なコインが足りません", Field<UILabel>(refused, "m_Content").text);
+			Assert.Null(Find<ZendeTra.EvolutionConfirmPopup>());
+			Assert.Contains(ProfileModel.Instance.CurrentPlayer.Equipments, e => e.Id == 4);
+		}
+
 		[Fact]
 		public void MyItemsListTheMaterialsOpensTheirDetailAndSwitchesToPieces()
 		{
 			AtHome();
-			var scene = Prefab<ZendeTra.MyItemAndPiecePage>(); // the items table with its cell and item prefabs
-			scene.EnteranceType = BasicGiftData.EnteranceType.FromMyItem;
-			Wire(scene, "_myItemTableViewController", Add<ViewMyItemTableViewController>(scene, "_myItemTableViewController"));
-			var cellPrefab = Field<GameObject>(Field<ViewMyItemTableViewController>(scene, "_myItemTableViewController"), "_prefabTableViewCell");
-			cellPrefab.AddComponent<UITableViewCell>();
-			var gift = Field<GameObject>(cellPrefab.AddComponent<ViewMyItemCellController>(), "_prefabGift");
-			gift.AddComponent<MyItemController>();
-			gift.AddComponent<BoxCollider>();
-			PieceTable(scene, "_pieceTableViewController"); // and the pieces table alike
-			GlobalUIController.Instance.GetAtlas(GlobalUIController.Atlas.GameItem).name = "GameItemAtlas"; // the art's name: the stand-in's blank atlas lacks it
-			Go(typeof(ZendeTra.MyItemAndPiecePage), null);
-			Run(0.5f);
-
+			MyChara().OnItemButtonTap();
+			var page = Opened<ZendeTra.MyItemAndPiecePage>();
 			Func<GameItemType, MyItemController> item = type => Object.FindObjectsOfType<MyItemController>().Single(c => Field<MyItemData>(c, "_myItemData")?.ItemType == type);
 			Assert.Equal("3", Field<UILabel>(item(GameItemType.CraftMaterial), "_numberLabel").text); // three seeds
 			Assert.Equal("1", Field<UILabel>(item(GameItemType.EvolutionMaterial), "_numberLabel").text);
 			item(GameItemType.CraftMaterial).SendMessage("OnClick");
 			var detail = Popup<ZendeTra.ItemDetailPopup>();
 			Assert.Equal("3", Field<UILabel>(detail, "m_ItemNumberLabel").text);
+			Assert.Equal("きょうかのたね", Field<UILabel>(detail, "m_ItemNameLabel").text);
 
-			var page = Object.FindObjectOfType<ZendeTra.MyItemAndPiecePage>();
 			Field<UIToggle>(page, "_pieceButton").SendMessage("OnClick");
 			Assert.False(Field<ViewMyItemTableViewController>(page, "_myItemTableViewController").gameObject.activeSelf);
 			Assert.True(Field<PieceTableViewController>(page, "_pieceTableViewController").gameObject.activeSelf);
 		}
-	
+
 		[Fact]
-		public void PremiumLoginShowsTheOfferAndFailsWhileYahooIsSignedOut()
+		public void MyPiecesTabOpensTheDetailOfAHeldPiece()
 		{
-			AtHome();
-			int finished = 0;
-			PopUp.CreatePremiumLoginPopup(i => finished++); // as the login bonus page opens it
-			var popup = Popup<PremiumLoginPopupController>();
+			AtHome(Data("userinfo.json", "\"user_paint_piece\": []", "\"user_paint_piece\": [{\"id\": 1, \"user_id\": 1, \"paint_piece_id\": 2, \"having_amount\": 3, \"is_set\": 0}]")); // three of the second sunflower piece
+			MyChara().OnItemButtonTap();
+			Field<UIToggle>(Opened<ZendeTra.MyItemAndPiecePage>(), "_pieceButton").SendMessage("OnClick");
+			Func<string, PieceController> piece = name => Object.FindObjectsOfType<PieceController>().FirstOrDefault(c => Field<PieceData>(c, "_pieceData")?.PieceInfo.Name == name);
+			Until(() => piece("ひまわり 2") != null, 5f);
+			piece("ひまわり 1").SendMessage("OnClick"); // none held: no detail
+			Run(0.5f);
+			Assert.Null(Find<ZendeTra.PieceDetailPopup>());
+			piece("ひまわり 2").SendMessage("OnClick");
+			var detail = Popup<ZendeTra.PieceDetailPopup>();
+			Assert.Equal("ひまわり", Field<UILabel>(detail, "_paintNameLabel").text);
+			Assert.Equal("3", Field<UILabel>(detail, "_haveNumberLabel").text);
+		}
+
+		[Fact]
+		public void BaseSelectSortPopupOrdersTheItemsByTheChosenKeyAndDirection()
+		{
+			AtHome(Items(Item(4, 101, 5) + Item(5, 201, 2)));
+			var page = BaseSelect(false);
+			var tab = Field<ClosetTabController>(page, "m_ClosetTabController");
+			Func<int[]> shown = () => Field<GameObject>(tab.CurrentList, "m_ScrollView").GetComponentsInChildren<ClosetItemController>().Where(c => c.IsVisible).Select(c => c.EquipItem.Id).ToArray();
+			Assert.Equal(new[] { 1, 2, 4, 5 }, shown()); // by rarity, all alike: in the order got
+
+			page.OnSortButtonTap();
+			var chooser = Field<AlertSortController>(Popup<AlertSortPopupController>(), "m_SortController");
+			Run(0.5f);
+			var keys = Field<System.Collections.Generic.List<UIToggle>>(chooser, "_sortToggles");
+			foreach (var key in keys) key.value = key == keys[(int)EquipmentSortOptions2.Level];
+			chooser.SortOrderChanged();
+			var directions = Field<System.Collections.Generic.List<UIToggle>>(chooser, "_aseDesSortToggles");
+			directions[0].value = false;
+			directions[1].value = true; // descending
+			chooser.AseDesOrderChanged();
+			chooser.ConfirmButtonClicked();
+			Until(() => Find<AlertSortPopupController>() == null, 5f);
+			Run(0.5f);
+			Assert.Equal(new[] { 4, 5, 1, 2 }, shown()); // level 5, 2, then the level-1 pair in the order got
+			Assert.Equal(12, PlayerPrefs.GetInt(SortController.USER_DEFAULT_SORT_KEY)); // kept for next time
+		}
+
+		[Fact]
+		public void PremiumLoginAtTheLoginBonusShowsTheOfferAndFailsWhileYahooIsSignedOut()
+		{
+			var data = Data("app_info.json", "\"is_enable_premium_member\": 0", "\"is_enable_premium_member\": 1");
+			var check = Path.Combine(data, "api", "premium", "is_show_monthly_check.json"); // this month's gift not yet taken
+			File.WriteAllText(check, File.ReadAllText(check).Replace("\"status\": 1", "\"status\": 0"));
+			AtHome(data);
+			Player.Boot.Start(data, true); // a returning player: the login bonus, then the premium offer
+			TapStart();
+			var popup = Popup<PremiumLoginPopupController>(null);
 			var premium = Field<PremiumNavItem>(popup, "m_Premium");
 			Until(() => premium.IsLoaded, 10f);
 			Assert.Equal("Yahoo!プレミアム会員は毎月ダイヤがもらえます", Field<UILabel>(premium, "m_Message").text);
@@ -557,81 +539,253 @@ namespace Game.Tests
 			var failed = Popup<CommonPopupController>(c => Field<UILabel>(c, "m_Title").text == "エラー");
 			Assert.Equal("ログインに失敗しました。", Field<UILabel>(failed, "m_Content").text);
 			failed.OnYesTap();
-			Until(() => finished == 1, 5f);
-			Assert.Null(Object.FindObjectOfType<PremiumLoginPopupController>());
+			UntilHome();
+			Assert.Null(Find<PremiumLoginPopupController>());
 		}
 
-		// the gacha scene's parts as it joins them: the chassis carousel on its scroll view, the effects, the result, the buttons
-		static GachaTypeController GachaScene()
+		[Fact]
+		public void ShopRootShowsTheServersBannerAndATapOpensItsPopup()
 		{
-			var scene = Prefab<ZendeTra.GachaSceneController>();
-			var type = Add<GachaTypeController>(scene, "m_GachaTypeCtrl");
-			var effect = Add<GachaEffectController>(scene, "m_EffectCtrl");
-			var result = Add<GachaResultController>(scene, "m_ResultCtrl");
-			var buttons = Add<GachaButtonSet>(type, "m_ButtonSet");
-			Wire(scene, "m_GachaTypeCtrl", type);
-			Wire(scene, "m_EffectCtrl", effect);
-			Wire(type, "m_EffectCtrl", effect);
-			Wire(type, "m_ResultCtrl", result);
-			Wire(effect, "m_ResultCtrl", result);
-			Wire(type, "m_ButtonSet", buttons);
-			Wire(result, "m_ButtonSet", buttons);
-			Wire(result, "m_ConfirmPopupCtrl", Field<GachaConfirmPopupController>(type, "m_ConfirmPopupCtrl"));
-			Wire(result, "m_MaxPopupCtrl", Field<GachaMaxPopupController>(type, "m_MaxPopupCtrl"));
-			Wire(result, "m_ResultDish", Field<GachaResultDishController>(effect, "m_ResultDish"));
-			Wire(result, "m_EffectBGCtrl", Field<GachaSpaceBackgroundController>(effect, "m_EffectBGCtrl"));
-			Wire(result, "m_Capsule", CellPrefab("SubCapsule", typeof(GachaCapsuleLiteController)));
-			var description = Add<GachaResultDescriptionMastar>(result, "m_DescriptionGrp");
-			Wire(result, "m_DescriptionGrp", description);
-			var equipment = Add<GachaResultEquipmentDescription>(description, "m_EquipmentDescriptionGrp");
-			Wire(description, "m_EquipmentDescriptionGrp", equipment);
-			Wire(equipment, "m_Description", Add<GachaResultDescriptionBase>(equipment, "m_Description"));
-			Wire(equipment.m_Description, "m_GridItemPrefab", CellPrefab("GridItem", typeof(GachaGridItemController)));
-			equipment.m_Description.m_GridItemPrefab.GetComponent<GachaGridItemController>().m_IconController.AddComponent<EquipmentIconController>();
-			var rainbow = Field<GachaRainbowController>(description, "m_RainbowCtrl");
-			Wire(rainbow, "m_ShinePart", Enumerable.Range(0, 8).Select(i => Add<UITexture>(rainbow, "Shine" + i)).ToArray());
-			var furniture = Add<GachaResultFurnitureDescription>(description, "m_FurnitureDescriptionGrp");
-			Wire(description, "m_FurnitureDescriptionGrp", furniture);
-			Wire(buttons, "m_UIBloak_Prefub", CellPrefab("Block", typeof(GachaButtonUIBloakController)));
-			Wire(buttons, "m_Button_Prefub", CellPrefab("Price", typeof(GachaPriceButton)));
-			Wire(buttons, "m_ButtonDiscount_Prefub", CellPrefab("DiscountPrice", typeof(GachaPriceButton)));
-			var pager = Field<GachaItemPagerController>(type, "m_PagerController");
-			pager.gameObject.AddComponent<UIGrid>();
-			Wire(pager, "m_PagerPrefab", CellPrefab("Page", typeof(UISprite)));
-			var scroll = Field<UIScrollView>(type, "m_ScrollView");
-			Wire(type, "m_Center", scroll.gameObject.AddComponent<UICenterOnChildExt>());
-			return type;
+			AtHome();
+			Shop();
+			var shown = Find<ShopBannerController>();
+			Assert.Equal(new[] { "banner_0000" }, Field<GameObject>(shown, "m_BannerBase").GetComponentsInChildren<CouponBanner>().Select(b => b.name));
+			shown.OnBanner(); // a banner with no page to go to: its popup
+			var popup = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == "アバターセール");
+			Assert.Equal("アバターアイテムがお得！", Message(popup));
+		}
+
+		[Fact]
+		public void ShopDiamondTabListsThePacksAndThePurchaseIsRefusedByTheLimitCheckAndTheStore()
+		{
+			var data = Data(null);
+			AtHome(data);
+			int from = Printed.Length;
+			Func<string> log = () => Printed.Substring(from);
+			var shop = Shop(s => s.OnDiamondClick());
+			Until(() => Find<DiamondCellController>() != null, 10f);
+			var cell = Find<DiamondCellController>();
+			Assert.Equal("10", Field<UILabel>(cell, "_msgLabel_1").text);
+			var diamonds = Field<UILabel>(shop, "_diamondLabel");
+			Assert.Equal("10", diamonds.text);
+
+			// the store's stand-in answers unpaid: no receipt, nothing bought
+			Field<UIButton>(cell, "_buyButton").SendMessage("OnClick");
+			Until(() => log().Contains("[ERR:r]ShopInvalidReceipt"), 10f);
+			Until(() => !shop.IsPopup, 5f);
+			Assert.Equal(10, ProfileModel.Instance.CurrentPlayer.BasicInfo.TotalDiamond);
+
+			// over the month's limit for the player's age group: the server's check stops it before the store
+			File.WriteAllText(Path.Combine(data, "api", "market", "check.json"), "{\"error_code\": 0, \"result\": {\"ok\": 0}}");
+			Field<UIButton>(cell, "_buyButton").SendMessage("OnClick");
+			Until(() => log().Contains("[ERR:r]ShopReachPurchaseLimit"), 10f);
+			Until(() => !shop.IsPopup, 5f);
+			Assert.Equal("10", diamonds.text);
+		}
+
+		[Fact]
+		public void ShopDiamondTabAsksTheBirthMonthFirstThenListsThePacks()
+		{
+			var data = Data(null);
+			var list = Path.Combine(data, "api", "market", "list_info.json");
+			var signed = File.ReadAllText(list);
+			File.WriteAllText(list, signed.Replace("\"is_popup\": 0", "\"is_popup\": 1")); // no birth date given yet
+			AtHome(data);
+			Shop(s => s.OnDiamondClick());
+			var age = Popup<ZendeTra.NewShopAgeConfirmPopup>();
+			Assert.DoesNotContain(Object.FindObjectsOfType<DiamondCellController>(), c => Field<UILabel>(c, "_msgLabel_1").text == "10"); // no packs yet
+			Field<UIButton>(age, "_monthBtn").SendMessage("OnClick");
+			Func<YearMonthCellController> april = () => Object.FindObjectsOfType<YearMonthCellController>().FirstOrDefault(c => Field<UILabel>(c, "_numberLabel").text == "4");
+			Until(() => april() != null, 5f);
+			Run(0.1f);
+			Field<UISprite>(april(), "_bgSprite").SendMessage("OnClick");
+			Until(() => Find<ZendeTra.YearMonthListPopup>() == null, 5f);
+			Assert.Equal("4", Field<UILabel>(age, "_monthLabel").text);
+
+			File.WriteAllText(list, signed); // the server has the birth date once it is signed
+			age.OnFinsihClick();
+			var confirm = Popup<ZendeTra.YearMonthConfirmPopup>();
+			Assert.Equal(Solnelix.SR.ShopPopupAgeInputConfirmMsg(1990, 4), Field<UILabel>(confirm, "m_Content").text);
+			confirm.OnYesTap();
+			Until(() => Object.FindObjectsOfType<DiamondCellController>().Any(c => Field<UILabel>(c, "_msgLabel_1").text == "10"), 10f);
+			Assert.False(ShopModel.Instance.NeedEnterBirthDate);
+		}
+
+		[Fact]
+		public void ShopCoinTabExchangesADiamondForCoinsThroughTheConfirmAndSuccessPopups()
+		{
+			AtHome();
+			var shop = Shop(s => s.OnCoinClick());
+			Until(() => Find<CoinCellController>() != null, 10f);
+			var cell = Find<CoinCellController>();
+			Assert.Equal("1000", Field<UILabel>(cell, "_msgLabel_1").text);
+			Assert.Equal("1", Field<UILabel>(cell, "_moneyNumberLabel").text); // for one diamond
+
+			Field<UIButton>(cell, "_buyButton").SendMessage("OnClick");
+			var confirm = Popup<ZendeTra.ShopChangePopupController>();
+			Assert.Equal(Solnelix.SR.ShopPopupChangeMsg("1000コイン", "ダイヤ"), Field<UILabel>(confirm, "m_Content").text);
+			confirm.OnYesTap();
+			var done = Popup<ZendeTra.ShopChangeSuccessPopupController>();
+			Assert.Equal(Solnelix.SR.ShopPopupChangeCoinFinishMsg(1000), Field<UILabel>(done, "m_Content").text);
+			Assert.Equal("2000", Field<UILabel>(shop, "_coinLabel").text); // the server's answer
+			Assert.Equal("9", Field<UILabel>(shop, "_diamondLabel").text);
+		}
+
+		[Fact]
+		public void ShopItemTabExchangesDiamondsForClosetSpaceWithTheLimitPopupThenRefusesForWantOfDiamonds()
+		{
+			AtHome();
+			var shop = Shop(s => s.OnItemClick());
+			Func<string, ChangeItemCellController> cell = name => Object.FindObjectsOfType<ChangeItemCellController>().SingleOrDefault(c => Field<UILabel>(c, "_msgLabel_0").text == name);
+			Until(() => cell("アバター所持枠+5") != null && cell("スタミナかいふく") != null, 10f);
+			Assert.Equal("10", Field<UILabel>(cell("アバター所持枠+5"), "_moneyNumberLabel").text);
+
+			Field<UIButton>(cell("アバター所持枠+5"), "_buyButton").SendMessage("OnClick"); // all ten diamonds
+			Popup<ZendeTra.ShopChangePopupController>().OnYesTap();
+			var limit = Popup<ZendeTra.ShopChangeLimitPopupController>();
+			Assert.Equal(Solnelix.SR.ShopPopupChangeFinishMsg("アバター所持枠+5", 5) + "\n" + Solnelix.SR.ShopPopupChangeFinishHaveItemLimit + " 55", Field<UILabel>(limit, "m_Content").text);
+			Assert.Equal(55, ProfileModel.Instance.CurrentPlayer.BasicInfo.EquipmentCapacity);
+			limit.OnYesTap();
+			Until(() => !shop.IsPopup && Find<ZendeTra.ShopChangeLimitPopupController>() == null, 5f);
+
+			Field<UIButton>(cell("スタミナかいふく"), "_buyButton").SendMessage("OnClick"); // 5 diamonds, none left
+			var refused = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupDiamondNotEnoughTitle);
+			Assert.Null(Find<ZendeTra.ShopChangePopupController>());
+			refused.OnClickButton1(); // to the diamond tab
+			Until(() => Object.FindObjectsOfType<DiamondTableViewController>().Any(d => d.gameObject.activeInHierarchy), 5f);
+		}
+
+		[Fact]
+		public void ShopSetItemTabExchangesASetAndThenHoldsItToTheDaysLimit()
+		{
+			AtHome(Data(m => Row(m, "set_item", 1)["total_limit"] = 0)); // one a day, no lifetime limit
+			var shop = Shop(s => s.OnItemSetClick());
+			Func<ChangeSetItemCellController> cell = () => Object.FindObjectsOfType<ChangeSetItemCellController>().FirstOrDefault(c => c.gameObject.activeInHierarchy && Field<UILabel>(c, "_msgLabel_0").text == "スターターセット");
+			Until(() => cell() != null, 10f);
+			Assert.Equal("1日 0/1個まで", Field<UILabel>(cell(), "_DayCountLabel").text);
+
+			Field<UIButton>(cell(), "_buyButton").SendMessage("OnClick"); // 10 diamonds of 10
+			Popup<ZendeTra.ShopChangePopupController>().OnYesTap();
+			var done = Popup<ZendeTra.ShopChangeSuccessPopupController>();
+			Assert.Equal(Solnelix.SR.ShopPopupChangeFinishMsg("スターターセット", 1), Field<UILabel>(done, "m_Content").text);
+			Assert.Equal("0", Field<UILabel>(shop, "_diamondLabel").text);
+			done.OnYesTap();
+			Until(() => Field<UILabel>(cell(), "_DayCountLabel").text == "1日 1/1個まで", 5f);
+			Assert.False(Field<UIButton>(cell(), "_buyButton").isEnabled); // no more today
+		}
+
+		static AvaterItemDetailController ShownItem(string price)
+		{
+			Func<AvaterItemDetailController> shown = () => Object.FindObjectsOfType<AvaterItemDetailController>().FirstOrDefault(d => d.gameObject.activeInHierarchy && Field<UILabel>(d, "_moneyNumberLabel").text == price);
+			Until(() => shown() != null, 10f);
+			return shown();
+		}
+
+		[Fact]
+		public void ShopAvatarItemTabExchangesCoinsForAnItemThroughTheConfirmAndSuccessPopups()
+		{
+			AtHome();
+			var shop = Shop(s => s.OnAvaterItemClick());
+			var detail = ShownItem("500"); // the first item, the hat, selected
+			Assert.Equal("0", Field<UILabel>(detail, "_haveCountLabel").text);
+			Field<UIButton>(detail, "_buyButton").SendMessage("OnClick");
+			var confirm = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupChangeTitle);
+			Assert.Equal(Solnelix.SR.ShopPopupChangeMsg("ぼうし", "コイン"), Message(confirm));
+			confirm.OnClickButton1();
+			var done = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupChangeFinishTitle); // after the server's OK
+			Assert.Equal(Solnelix.SR.ShopPopupChangeFinishMsg("ぼうし", 1), Message(done));
+			done.OnClickButton1();
+			Until(() => !shop.IsPopup, 5f);
+		}
+
+		[Fact]
+		public void ShopAvatarItemExchangeIsRefusedForWantOfCoinsAndForAFullClosetWhosePopupLeadsToTheCloset()
+		{
+			AtHome(Data("userinfo.json", "\"avatar_equipment_capacity\": 50", "\"avatar_equipment_capacity\": 2"));
+			var shop = Shop(s => s.OnAvaterItemClick());
+			ShownItem("500");
+			Object.FindObjectsOfType<AvaterItemCellController>().Single(c => c.avaterItemExchangeData != null && c.avaterItemExchangeData.ExchangeData.Id == 2).OnClick(); // the shirt
+			Field<UIButton>(ShownItem("5000"), "_buyButton").SendMessage("OnClick"); // 5000 coins of 1000
+			var refused = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupDiamondNotEnoughTitle);
+			Assert.Equal("コインが不足しています。\nコイン交換に移動しますか？", Message(refused));
+			refused.OnClickButton2();
+			Until(() => !shop.IsPopup, 5f);
+
+			Object.FindObjectsOfType<AvaterItemCellController>().Single(c => c.avaterItemExchangeData != null && c.avaterItemExchangeData.ExchangeData.Id == 1).OnClick(); // the hat: coins enough, no room
+			Field<UIButton>(ShownItem("500"), "_buyButton").SendMessage("OnClick");
+			var full = Popup<ShopItemMaxPopupController>();
+			Run(0.5f);
+			Assert.Equal("所持数2 / 所持枠2", Field<UILabel>(full, "_count").text);
+			full.OnSellButton();
+			Until(() => CurrentPage == typeof(ZendeTra.CharaClosetSceneController) && !NavigationHelper.Instance.IsNavigating, 10f);
+			Assert.Equal(2, ProfileModel.Instance.CurrentPlayer.Equipments.Count());
+		}
+
+		static RoomItemDetailController ShownRoomItem()
+		{
+			Func<RoomItemDetailController> shown = () => Object.FindObjectsOfType<RoomItemDetailController>().FirstOrDefault(d => d.gameObject.activeInHierarchy && Field<UILabel>(d, "_moneyNumberLabel").text == "100");
+			Until(() => shown() != null, 10f); // the table, 100 coins, selected
+			return shown();
+		}
+
+		[Fact]
+		public void ShopRoomItemTabExchangesCoinsForFurnitureThroughTheConfirmAndSuccessPopups()
+		{
+			AtHome();
+			Shop(s => s.OnRoomItemClick());
+			var detail = ShownRoomItem();
+			Assert.Equal("2", Field<UILabel>(detail, "_haveCountLabel").text); // two in the room already
+
+			Field<UIButton>(detail, "_buyButton").SendMessage("OnClick");
+			var confirm = Popup<ZendeTra.ShopChangePopupController>();
+			Assert.Equal(Solnelix.SR.ShopPopupChangeMsg("テーブル", "コイン"), Field<UILabel>(confirm, "m_Content").text);
+			confirm.OnYesTap();
+			var done = Popup<ZendeTra.ShopChangeSuccessPopupController>(); // after the server's OK
+			Assert.Equal(Solnelix.SR.ShopPopupChangeFinishHaveItemMsg("テーブル"), Field<UILabel>(done, "m_Content").text);
+		}
+
+		[Fact]
+		public void ShopRoomItemExchangeIsRefusedForAFullRoomWhosePopupLeadsToMyRoom()
+		{
+			AtHome(Data("userinfo.json", "\"room_item_capacity\": 50", "\"room_item_capacity\": 2")); // the two tables fill it
+			Shop(s => s.OnRoomItemClick());
+			Field<UIButton>(ShownRoomItem(), "_buyButton").SendMessage("OnClick"); // coins enough, no room
+			var full = Popup<ShopItemMaxPopupController>();
+			Until(() => Field<UILabel>(full, "_count").text != "", 5f);
+			Assert.Equal("[e90b0b]ルームアイテム所持枠がいっぱいです。[-]", Field<UILabel>(full, "_content").text);
+			Assert.Equal("所持数2 / 所持枠2", Field<UILabel>(full, "_count").text);
+			Assert.Null(Find<ZendeTra.ShopChangePopupController>());
+			full.OnSellButton(); // to the room, to sell
+			Until(() => CurrentPage == typeof(MyRoomSceneController), 10f);
 		}
 
 		// a copy of the shipped data where the player holds the given free diamonds
 		string GachaData(int freeDiamonds, Action<JObject> master = null)
 		{
-			var data = Data(master);
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"free_diamond\": 10", "\"free_diamond\": " + freeDiamonds));
-			return data;
+			return Data("userinfo.json", "\"free_diamond\": 10", "\"free_diamond\": " + freeDiamonds, master);
 		}
 
 		static GachaPriceButton PriceButton(string name)
 		{
-			Until(() => Object.FindObjectsOfType<GachaPriceButton>().Any(b => b.gameObject.activeInHierarchy && Field<UILabel>(b, "m_Name").text == name), 10f);
-			return Object.FindObjectsOfType<GachaPriceButton>().First(b => b.gameObject.activeInHierarchy && Field<UILabel>(b, "m_Name").text == name);
+			Func<GachaPriceButton> find = () => Object.FindObjectsOfType<GachaPriceButton>().FirstOrDefault(b => b.gameObject.activeInHierarchy && Field<UILabel>(b, "m_Name").text == name);
+			Until(() => find() != null, 10f);
+			return find();
 		}
 
 		[Fact]
 		public void GachaPageListsTheChassisGachasAndDrawsOnceThroughTheCapsuleToTheItem()
 		{
-			AtHome(GachaData(10)); // a new player's 10 diamonds: one draw
-			GachaScene();
-			Go(typeof(ZendeTra.GachaSceneController), null);
+			AtHome(); // a new player's 10 diamonds: one draw
+			var type = Gacha();
 			var one = PriceButton("1回ガチャ");
 			Assert.Equal("10", Field<UILabel>(one, "m_Price").text);
 			Assert.Equal("10", Field<UILabel>(PriceButton("10連ガチャ"), "m_Price").text);
-			var type = Object.FindObjectOfType<GachaTypeController>();
 			Assert.Equal("ノーマルガチャ", Field<UILabel>(type, "m_Title").text);
 
 			one.OnClick();
-			Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == "ノーマルガチャ").OnClickButton1();
+			var confirm = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == "ノーマルガチャ"); // the confirm, titled with the chassis
+			Assert.Equal("1回ガチャを回しますか？", Message(confirm));
+			confirm.OnClickButton1();
 			var result = Field<GachaResultController>(type, "m_ResultCtrl");
 			var description = Field<GachaResultDescriptionMastar>(result, "m_DescriptionGrp");
 			var item = Field<GachaResultEquipmentDescription>(description, "m_EquipmentDescriptionGrp");
@@ -658,12 +812,14 @@ namespace Game.Tests
 			draw["result"]["user_avatar_equipment"] = new JArray(ids.Select(id => new JObject { ["id"] = id, ["avatar_equipment_id"] = id == 3 ? 1 : 101, ["lv"] = 1, ["exp"] = 0, ["is_protected"] = 0 }));
 			File.WriteAllText(Path.Combine(data, "api", "gacha", "draw.json"), draw.ToString());
 			AtHome(data);
-			GachaScene();
-			Go(typeof(ZendeTra.GachaSceneController), null);
+			GlobalUIController.Instance.OnShortcutButtonTap(); // the header's shortcut popup, its gacha button
+			Until(() => Find<GlobalUIShortcutPopupController>().IsActive, 5f);
+			Find<GlobalUIShortcutPopupController>().OnGachaTap();
+			Opened<ZendeTra.GachaSceneController>();
 			PriceButton("10連ガチャ").OnClick();
 			Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == "ノーマルガチャ").OnClickButton1();
 
-			var type = Object.FindObjectOfType<GachaTypeController>();
+			var type = Find<GachaTypeController>();
 			var gate = Field<GachaGateEffectController>(Field<GachaEffectController>(type, "m_EffectCtrl"), "m_GateCtrl");
 			Until(() => gate.gameObject.activeSelf, 10f); // the high-rare capsule passes a gate
 			var chain = Field<GachaChainEffectController>(Field<GachaEffectController>(type, "m_EffectCtrl"), "m_ChainCtrl");
@@ -689,11 +845,9 @@ namespace Game.Tests
 		[Fact]
 		public void GachaRatePopupListsTheServersRatesForTheChassis()
 		{
-			AtHome(GachaData(10));
-			GachaScene();
-			Go(typeof(ZendeTra.GachaSceneController), null);
+			AtHome();
+			var type = Gacha();
 			PriceButton("1回ガチャ");
-			var type = Object.FindObjectOfType<GachaTypeController>();
 			Assert.True(Field<GameObject>(type, "m_PercentBtn").activeSelf); // a diamond gacha shows its rates
 			type.OnPercentBtnTap();
 			var popup = Popup<ZendeTra.PercentPopupController>();
@@ -701,16 +855,14 @@ namespace Game.Tests
 			Assert.Equal("★ ぼうし 100%", Field<UILabel>(popup, "m_List").text);
 			Assert.Equal("1回ガチャ", Field<UILabel>(popup, "m_Title").text);
 			popup.OnCloseTap();
-			Until(() => Object.FindObjectOfType<ZendeTra.PercentPopupController>() == null, 5f);
+			Until(() => Find<ZendeTra.PercentPopupController>() == null, 5f);
 		}
 
 		[Fact]
 		public void GachaDrawIsRefusedForWantOfDiamondsAndOffersTheDiamondShop()
 		{
 			AtHome(GachaData(5)); // half a draw
-			GachaScene();
-			ShopScene();
-			Go(typeof(ZendeTra.GachaSceneController), null);
+			Gacha();
 			PriceButton("1回ガチャ").OnClick();
 			var shortage = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupDiamondNotEnoughTitle);
 			shortage.OnClickButton1();
@@ -720,494 +872,41 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void GachaDiscountDrawTakesOnlyPaidDiamonds()
+		{
+			var data = Data("gacha/is_discount.json", "\"status\": 0", "\"status\": 1", m => { Row(m, "gacha", 1)["count_oneday"] = 1; Row(m, "gacha", 1)["cost_oneday"] = 5; });
+			var left = Path.Combine(data, "api", "gacha", "is_discount.json"); // one discounted draw left today
+			File.WriteAllText(left, File.ReadAllText(left).Replace("\"count_one_day\": 0", "\"count_one_day\": 1"));
+			AtHome(data);
+			Gacha();
+			var discount = PriceButton("1回ガチャ");
+			Assert.Equal("5", Field<UILabel>(discount, "m_Price").text);
+			discount.OnClick(); // 5 of the 10 diamonds, but none of them paid
+			Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupDiamondNotEnoughTitle);
+			Assert.DoesNotContain(Object.FindObjectsOfType<NewCommonPopupController>(), p => Field<UILabel>(p, "m_Title").text == "ノーマルガチャ"); // no confirm
+			Assert.Equal(10, ProfileModel.Instance.CurrentPlayer.BasicInfo.TotalDiamond);
+		}
+
+		[Fact]
 		public void GachaDrawIsRefusedForAFullClosetWhosePopupLeadsToTheClosetToSell()
 		{
-			var data = GachaData(10);
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"avatar_equipment_capacity\": 50", "\"avatar_equipment_capacity\": 2")); // the shirt and the shoes fill it
-			AtHome(data);
-			GachaScene();
-			ClosetScene();
-			Go(typeof(ZendeTra.GachaSceneController), null);
+			AtHome(Data("userinfo.json", "\"avatar_equipment_capacity\": 50", "\"avatar_equipment_capacity\": 2")); // the shirt and the shoes fill it
+			Gacha();
 			PriceButton("1回ガチャ").OnClick();
 			var full = Popup<ShopItemMaxPopupController>();
 			Run(0.5f);
 			Assert.Equal("[e90b0b]アバター所持枠がいっぱいです。[-]", Field<UILabel>(full, "_content").text);
 			Assert.Equal("所持数2 / 所持枠2", Field<UILabel>(full, "_count").text);
-			Assert.Null(Object.FindObjectOfType<NewCommonPopupController>()); // no confirm: nothing drawn
+			Assert.Null(Find<NewCommonPopupController>()); // no confirm: nothing drawn
 			full.OnSellButton();
 			Until(() => CurrentPage == typeof(ZendeTra.CharaClosetSceneController) && !NavigationHelper.Instance.IsNavigating, 10f);
 			Assert.Equal(10, ProfileModel.Instance.CurrentPlayer.BasicInfo.TotalDiamond);
 		}
 
 		[Fact]
-		public void ShopCoinTabExchangesADiamondForCoinsThroughTheConfirmAndSuccessPopups()
-		{
-			AtHome();
-			ShopScene();
-			ShopTab<CoinTableViewController>("_coinNavGameObject", typeof(CoinCellController));
-			Go(typeof(ZendeTra.ShopPage), ZendeTra.ShopPage.ShopType.ShopCoin.ToString());
-			Until(() => Object.FindObjectOfType<CoinCellController>() != null, 10f);
-			var cell = Object.FindObjectOfType<CoinCellController>();
-			Assert.Equal("1000", Field<UILabel>(cell, "_msgLabel_1").text);
-			Assert.Equal("1", Field<UILabel>(cell, "_moneyNumberLabel").text); // for one diamond
-
-			Field<UIButton>(cell, "_buyButton").SendMessage("OnClick");
-			var confirm = Popup<ZendeTra.ShopChangePopupController>();
-			Assert.Equal(Solnelix.SR.ShopPopupChangeMsg("1000コイン", "ダイヤ"), Field<UILabel>(confirm, "m_Content").text);
-			confirm.OnYesTap();
-			var done = Popup<ZendeTra.ShopChangeSuccessPopupController>();
-			Assert.Equal(Solnelix.SR.ShopPopupChangeCoinFinishMsg(1000), Field<UILabel>(done, "m_Content").text);
-			var page = Object.FindObjectOfType<ZendeTra.ShopPage>();
-			Assert.Equal("2000", Field<UILabel>(page, "_coinLabel").text); // the server's answer
-			Assert.Equal("9", Field<UILabel>(page, "_diamondLabel").text);
-		}
-
-		[Fact]
-		public void ShopItemTabExchangesDiamondsForClosetSpaceWithTheLimitPopupThenRefusesForWantOfDiamonds()
-		{
-			AtHome();
-			ShopScene();
-			ShopTab<ChangeItemTableViewController>("_itemNavGameObject", typeof(ChangeItemCellController));
-			Go(typeof(ZendeTra.ShopPage), ZendeTra.ShopPage.ShopType.ShopItemChange.ToString());
-			Func<string, ChangeItemCellController> cell = name => Object.FindObjectsOfType<ChangeItemCellController>().SingleOrDefault(c => Field<UILabel>(c, "_msgLabel_0").text == name);
-			Until(() => cell("アバター所持枠+5") != null && cell("スタミナかいふく") != null, 10f);
-			Assert.Equal("10", Field<UILabel>(cell("アバター所持枠+5"), "_moneyNumberLabel").text);
-
-			Field<UIButton>(cell("アバター所持枠+5"), "_buyButton").SendMessage("OnClick"); // all ten diamonds
-			Popup<ZendeTra.ShopChangePopupController>().OnYesTap();
-			var limit = Popup<ZendeTra.ShopChangeLimitPopupController>();
-			Assert.Equal(Solnelix.SR.ShopPopupChangeFinishMsg("アバター所持枠+5", 5) + "\n" + Solnelix.SR.ShopPopupChangeFinishHaveItemLimit + " 55", Field<UILabel>(limit, "m_Content").text);
-			Assert.Equal(55, ProfileModel.Instance.CurrentPlayer.BasicInfo.EquipmentCapacity);
-			limit.OnYesTap();
-			Until(() => !ZendeTra.ShopPage.Instance.IsPopup && Object.FindObjectOfType<ZendeTra.ShopChangeLimitPopupController>() == null, 5f);
-
-			Field<UIButton>(cell("スタミナかいふく"), "_buyButton").SendMessage("OnClick"); // 5 diamonds, none left
-			var refused = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupDiamondNotEnoughTitle);
-			Assert.Null(Object.FindObjectOfType<ZendeTra.ShopChangePopupController>());
-			refused.OnClickButton1(); // to the diamond tab
-			Until(() => Object.FindObjectsOfType<DiamondTableViewController>().Any(d => d.gameObject.activeInHierarchy), 5f);
-		}
-
-		// the avatar-item tab as the scene holds it: pages of item cells and the detail with its item card and buy button
-		static void AvatarItemTab()
-		{
-			var tab = Field<GameObject>(Prefab<ZendeTra.ShopPage>(), "_avaterItemNavGameObject").AddComponent<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView.AvaterItemTableViewController>();
-			Wire(tab, "m_ItemPrefab", CellPrefab("Item", typeof(TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView.AvaterItemCellController)));
-			Wire(tab, "m_PagePrefab", CellPrefab("Page", typeof(UIGrid)));
-			var detail = Field<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView.AvaterItemDetailController>(tab, "_roomItemDetailController");
-			Wire(detail, "closetItemDisplayController", Add<ClosetItemDisplayController>(detail, "closetItemDisplayController"));
-		}
-
-		static string Message(NewCommonPopupController popup)
-		{
-			return Field<UILabel>(Field<NewCommonPopupTable>(popup, "m_Table"), "m_Message").text;
-		}
-
-		static TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView.AvaterItemDetailController ShownItem(string price)
-		{
-			Func<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView.AvaterItemDetailController> shown = () => Object.FindObjectsOfType<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView.AvaterItemDetailController>().FirstOrDefault(d => d.gameObject.activeInHierarchy && Field<UILabel>(d, "_moneyNumberLabel").text == price);
-			Until(() => shown() != null, 10f);
-			return shown();
-		}
-
-		[Fact]
-		public void ShopAvatarItemTabExchangesCoinsForAnItemThroughTheConfirmAndSuccessPopups()
-		{
-			AtHome();
-			ShopScene();
-			AvatarItemTab();
-			Go(typeof(ZendeTra.ShopPage), ZendeTra.ShopPage.ShopType.ShopAvaterItemChange.ToString());
-			var detail = ShownItem("500"); // the first item, the hat, selected
-			Assert.Equal("0", Field<UILabel>(detail, "_haveCountLabel").text);
-			Field<UIButton>(detail, "_buyButton").SendMessage("OnClick");
-			var confirm = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupChangeTitle);
-			Assert.Equal(Solnelix.SR.ShopPopupChangeMsg("ぼうし", "コイン"), Message(confirm));
-			confirm.OnClickButton1();
-			var done = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupChangeFinishTitle); // after the server's OK
-			Assert.Equal(Solnelix.SR.ShopPopupChangeFinishMsg("ぼうし", 1), Message(done));
-			done.OnClickButton1();
-			Until(() => !ZendeTra.ShopPage.Instance.IsPopup, 5f);
-		}
-
-		[Fact]
-		public void ShopAvatarItemExchangeIsRefusedForWantOfCoinsAndForAFullClosetWhosePopupLeadsToTheCloset()
-		{
-			var data = Data(null);
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"avatar_equipment_capacity\": 50", "\"avatar_equipment_capacity\": 2"));
-			AtHome(data);
-			ShopScene();
-			AvatarItemTab();
-			ClosetScene();
-			Go(typeof(ZendeTra.ShopPage), ZendeTra.ShopPage.ShopType.ShopAvaterItemChange.ToString());
-			ShownItem("500");
-			Object.FindObjectsOfType<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView.AvaterItemCellController>().Single(c => c.avaterItemExchangeData != null && c.avaterItemExchangeData.ExchangeData.Id == 2).OnClick(); // the shirt
-			Field<UIButton>(ShownItem("5000"), "_buyButton").SendMessage("OnClick"); // 5000 coins of 1000
-			var refused = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupDiamondNotEnoughTitle);
-			Assert.Equal("コインが不足しています。\nコイン交換に移動しますか？", Message(refused));
-			refused.OnClickButton2();
-			Until(() => !ZendeTra.ShopPage.Instance.IsPopup, 5f);
-
-			Object.FindObjectsOfType<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView.AvaterItemCellController>().Single(c => c.avaterItemExchangeData != null && c.avaterItemExchangeData.ExchangeData.Id == 1).OnClick(); // the hat: coins enough, no room
-			Field<UIButton>(ShownItem("500"), "_buyButton").SendMessage("OnClick");
-			var full = Popup<ShopItemMaxPopupController>();
-			Run(0.5f);
-			Assert.Equal("所持数2 / 所持枠2", Field<UILabel>(full, "_count").text);
-			full.OnSellButton();
-			Until(() => CurrentPage == typeof(ZendeTra.CharaClosetSceneController) && !NavigationHelper.Instance.IsNavigating, 10f);
-			Assert.Equal(2, ProfileModel.Instance.CurrentPlayer.Equipments.Count());
-		}
-
-		[Fact]
-		public void GachaPageVideoButtonOffersTheRewardAndPlaysTheAdThenHides()
-		{
-			var data = GachaData(10);
-			var info = Path.Combine(data, "api", "app_info.json");
-			File.WriteAllText(info, File.ReadAllText(info).Replace("\"is_enable_unity_ad_movie_android\": 0", "\"is_enable_unity_ad_movie_android\": 1"));
-			AtHome(data);
-			GachaScene();
-			Add<CMVideoButton>(Prefab<ZendeTra.GachaSceneController>(), "CMVideoButton"); // as the gacha scene places it
-			UnityEngine.Advertisements.Advertisement.ShowResultForTest = UnityEngine.Advertisements.ShowResult.Finished; // an ad to watch
-			Go(typeof(ZendeTra.GachaSceneController), null);
-			var button = Object.FindObjectOfType<CMVideoButton>();
-			Until(() => Field<GameObject>(button, "m_Base").activeSelf, 5f); // not yet watched today: offered
-			Assert.Equal("icon_dia", Field<UISprite>(button, "m_IconType").spriteName);
-
-			button.OnClick();
-			var offer = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ADSTitle);
-			Assert.Equal(string.Format(Solnelix.SR.ADSMsg, "ダイヤ"), Message(offer));
-			offer.OnClickButton1(); // watch: registered with the server, then the ad plays to its end
-			Until(() => !Field<GameObject>(button, "m_Base").activeSelf, 5f);
-		}
-
-		[Fact]
-		public void ShopDiamondTabAsksTheBirthMonthFirstThenListsThePacks()
-		{
-			var data = Data(null);
-			var list = Path.Combine(data, "api", "market", "list_info.json");
-			var signed = File.ReadAllText(list);
-			File.WriteAllText(list, signed.Replace("\"is_popup\": 0", "\"is_popup\": 1")); // no birth date given yet
-			AtHome(data);
-			ShopScene();
-			var cells = Field<YearMonthTableView>(Prefab<ZendeTra.YearMonthListPopup>(), "_yearMonthViewController"); // the month list's cells
-			Field<GameObject>(cells, "_prefabTableViewCell").AddComponent<UITableViewCell>();
-			Field<GameObject>(cells, "_prefabTableViewCell").AddComponent<YearMonthCellController>();
-			Go(typeof(ZendeTra.ShopPage), ZendeTra.ShopPage.ShopType.ShopDiamond.ToString());
-
-			var age = Popup<ZendeTra.NewShopAgeConfirmPopup>();
-			Assert.DoesNotContain(Object.FindObjectsOfType<DiamondCellController>(), c => Field<UILabel>(c, "_msgLabel_1").text == "10"); // no packs yet
-			Field<UIButton>(age, "_monthBtn").SendMessage("OnClick");
-			Func<YearMonthCellController> april = () => Object.FindObjectsOfType<YearMonthCellController>().FirstOrDefault(c => Field<UILabel>(c, "_numberLabel").text == "4");
-			Until(() => april() != null, 5f);
-			Run(0.1f);
-			Field<UISprite>(april(), "_bgSprite").SendMessage("OnClick");
-			Until(() => Object.FindObjectOfType<ZendeTra.YearMonthListPopup>() == null, 5f);
-			Assert.Equal("4", Field<UILabel>(age, "_monthLabel").text);
-
-			File.WriteAllText(list, signed); // the server has the birth date once it is signed
-			age.OnFinsihClick();
-			var confirm = Popup<ZendeTra.YearMonthConfirmPopup>();
-			Assert.Equal(Solnelix.SR.ShopPopupAgeInputConfirmMsg(1990, 4), Field<UILabel>(confirm, "m_Content").text);
-			confirm.OnYesTap();
-			Until(() => Object.FindObjectsOfType<DiamondCellController>().Any(c => Field<UILabel>(c, "_msgLabel_1").text == "10"), 10f);
-			Assert.False(ShopModel.Instance.NeedEnterBirthDate);
-		}
-
-		[Fact]
-		public void PremiumPrivilegePopupShowsTheMembersMonthAndThisAndNextMonthsGifts()
-		{
-			AtHome();
-			var prefab = Prefab<PremiumPrivilegePopupController>(); // its table is the privilege panel
-			var panel = Add<PremiumPrivilegePopupTable>(prefab, "m_Table");
-			Wire(prefab, "m_Table", panel);
-			foreach (var icons in new[] { "m_NowIcons", "m_NextIcons" }) // their item icon prefab (the third: game items)
-				Wire(Field<Teldanor.UIPrefabReference>(Field<PremiumNavItemIcons>(panel, icons), "m_Prefabs"), "m_Prefabs", new GameObject[] { null, null, CellPrefab("GameItem", typeof(GameItemIconController)) });
-			int closed = -1;
-			PopUp.CreatePremiumPrivilegePopup(null, i => closed = i); // as the premium login opens it once signed in
-			var popup = Popup<PremiumPrivilegePopupController>();
-			var table = Field<NewCommonPopupTable>(popup, "m_Table");
-			Until(() => Field<UILabel>(table, "m_Message").text != "", 5f); // the gifts from the server
-			Assert.Equal(string.Format(Solnelix.SR.YPremiumRunningDays, 3), Field<UILabel>(table, "m_Message").text);
-			Assert.Equal(1, Field<GameObject>(Field<PremiumNavItemIcons>(table, "m_NowIcons"), "m_Parent").transform.childCount);
-			Assert.Equal(2, Field<GameObject>(Field<PremiumNavItemIcons>(table, "m_NextIcons"), "m_Parent").transform.childCount);
-			Run(1f);
-			popup.OnBackTap(); // its close button
-			Until(() => closed == 0, 5f);
-		}
-
-		[Fact]
-		public void MyCharaWantedItemPopupSetsThePieceTheCharacterWants()
-		{
-			AtHome();
-			MyCharaSceneData();
-			var wanted = Prefab<ZendeTra.WantedItemPopup>(); // the popup's pieces, each tap choosing it
-			wanted.EnteranceType = BasicGiftData.EnteranceType.FromWantedItem;
-			PieceTable(wanted, "_pieceTableViewController");
-			GlobalUIController.Instance.GetAtlas(GlobalUIController.Atlas.GameItem).name = "GameItemAtlas";
-			Go(typeof(ZendeTra.MyCharaScene), null);
-			Object.FindObjectOfType<ZendeTra.MyCharaScene>().OnWantItemTap();
-			Popup<ZendeTra.WantedItemPopup>();
-			Func<PieceController> second = () => Object.FindObjectsOfType<PieceController>().FirstOrDefault(c => Field<PieceData>(c, "_pieceData")?.PieceInfo.Name == "ひまわり 2");
-			Until(() => second() != null, 5f);
-			second().SendMessage("OnClick");
-			var display = Field<AvatarInforDisplayController>(Object.FindObjectOfType<ZendeTra.MyCharaScene>(), "m_DisplayController");
-			Until(() => Field<UILabel>(display, "m_WantItem").text == "ひまわり 2", 5f);
-			Until(() => Object.FindObjectOfType<ZendeTra.WantedItemPopup>() == null, 5f);
-			Assert.Equal(2, ProfileModel.Instance.CurrentPlayer.PlayerWishList.item_id);
-		}
-
-		[Fact]
-		public void ProfileEditFromMyCharaChangesTheAppealMarkThroughItsPopup()
-		{
-			var data = Data(null);
-			var mypage = Path.Combine(data, "api", "mypage.json");
-			File.WriteAllText(mypage, File.ReadAllText(mypage).Replace("\"appeal_mark_list\": []", "\"appeal_mark_list\": [{\"appeal_mark_id\": 1, \"is_new\": 0, \"story_id\": 0}, {\"appeal_mark_id\": 2, \"is_new\": 0, \"story_id\": 0}]")); // both marks earned
-			AtHome(data);
-			MyCharaSceneData();
-			DisplayData(Field<AvatarInforDisplayController>(Prefab<ZendeTra.ProfileEditSceneController>(), "m_DisplayController"));
-			var cell = Field<GameObject>(Field<MarksTableView>(Prefab<ZendeTra.AppearanceMarkPopup>(), "_marksTableViewController"), "_prefabTableViewCell"); // a row of four marks
-			cell.AddComponent<UITableViewCell>();
-			var grid = Field<UIGrid>(cell.AddComponent<MarksCellController>(), "_marksGrid");
-			for (int i = 0; i < 4; i++) Add<MarkController>(grid, "Mark" + i);
-			Go(typeof(ZendeTra.MyCharaScene), null);
-			Object.FindObjectOfType<ZendeTra.MyCharaScene>().OnEditButtonTap();
-			Until(() => CurrentPage == typeof(ZendeTra.ProfileEditSceneController) && !NavigationHelper.Instance.IsNavigating, 10f);
-			var page = Object.FindObjectOfType<ZendeTra.ProfileEditSceneController>();
-			Assert.Equal("プレイヤー", Field<UILabel>(Field<AvatarInforDisplayController>(page, "m_DisplayController"), "m_AvatarName").text);
-
-			page.OnMarkTap();
-			var popup = Popup<ZendeTra.AppearanceMarkPopup>();
-			Func<MarkController> second = () => Object.FindObjectsOfType<MarkController>().FirstOrDefault(m => Field<MarkData>(m, "_mData")?.MarkID == 2);
-			Until(() => second() != null, 5f);
-			second().SendMessage("OnClick");
-			Assert.Equal(2, popup.MarkInfoController.GetMarkID());
-			popup.OnNoTap(); // closing keeps the choice
-			Until(() => ProfileModel.Instance.CurrentPlayer.BasicInfo.AppeaMarkID == 2, 5f);
-			Assert.Equal("appeal_2", Field<UISprite>(page, "m_Appeal").spriteName);
-		}
-
-		[Fact]
-		public void BaseSelectSortPopupOrdersTheItemsByTheChosenKeyAndDirection()
-		{
-			var data = Data(null);
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [{\"id\": 4, \"avatar_equipment_id\": 101, \"lv\": 5, \"exp\": 0, \"is_protected\": 0}, {\"id\": 5, \"avatar_equipment_id\": 201, \"lv\": 2, \"exp\": 0, \"is_protected\": 0},"));
-			AtHome(data);
-			ClosetScene(Prefab<BaseSelectSceneController>());
-			var sort = Field<AlertSortController>(Prefab<AlertSortPopupController>(), "m_SortController"); // its toggles: nine keys, then up and down
-			Wire(sort, "_sortToggles", Enumerable.Range(0, 9).Select(i => Add<UIToggle>(sort, "Key" + i)).ToList());
-			Wire(sort, "_aseDesSortToggles", Enumerable.Range(0, 2).Select(i => Add<UIToggle>(sort, "Direction" + i)).ToList());
-			Go(typeof(BaseSelectSceneController), typeof(ZendeTra.PowerUpSceneController));
-			var page = Object.FindObjectOfType<BaseSelectSceneController>();
-			var tab = Field<ClosetTabController>(page, "m_ClosetTabController");
-			Field<BaseTabHeaderController[]>(tab, "m_TabHeaders")[3].SendMessage("OnClick"); // all
-			Run(0.5f);
-			Func<int[]> shown = () => Field<GameObject>(tab.CurrentList, "m_ScrollView").GetComponentsInChildren<ClosetItemController>().Where(c => c.IsVisible).Select(c => c.EquipItem.Id).ToArray();
-			Assert.Equal(new[] { 1, 2, 4, 5 }, shown()); // by rarity, all alike: in the order got
-
-			page.OnSortButtonTap();
-			var popup = Popup<AlertSortPopupController>();
-			var chooser = Field<AlertSortController>(popup, "m_SortController");
-			Run(0.5f);
-			var keys = Field<System.Collections.Generic.List<UIToggle>>(chooser, "_sortToggles");
-			foreach (var key in keys) key.value = key == keys[(int)EquipmentSortOptions2.Level];
-			chooser.SortOrderChanged();
-			var directions = Field<System.Collections.Generic.List<UIToggle>>(chooser, "_aseDesSortToggles");
-			directions[0].value = false;
-			directions[1].value = true; // descending
-			chooser.AseDesOrderChanged();
-			chooser.ConfirmButtonClicked();
-			Until(() => Object.FindObjectOfType<AlertSortPopupController>() == null, 5f);
-			Run(0.5f);
-			Assert.Equal(new[] { 4, 5, 1, 2 }, shown()); // level 5, 2, then the level-1 pair in the order got
-			Assert.Equal(12, PlayerPrefs.GetInt(SortController.USER_DEFAULT_SORT_KEY)); // kept for next time
-		}
-
-		[Fact]
-		public void MyCharaAvatarIsDrawnFromThePlayersFaceHairAndWornItems()
-		{
-			var data = Data(m => Row(m, "avatar_equipment", 1)["hair"] = (int)HairVisibility.FrontHairVisible); // a cap over the fringe
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo)
-				.Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [{\"id\": 3, \"avatar_equipment_id\": 1, \"lv\": 1, \"exp\": 0, \"is_protected\": 0},")
-				.Replace("\"head_user_avatar_equipment_id\": 0", "\"head_user_avatar_equipment_id\": 3")); // worn with the shirt and shoes
-			AtHome(data);
-			MyCharaSceneData();
-			Go(typeof(ZendeTra.MyCharaScene), null);
-			var doll = Field<AvatarController>(Field<AvatarInforDisplayController>(Object.FindObjectOfType<ZendeTra.MyCharaScene>(), "m_DisplayController"), "m_AvatarController");
-			Func<string, UISprite> part = name => Field<UISprite>(doll, name);
-			Until(() => part("m_Hat").spriteName != "", 5f);
-			Assert.Equal("f_2_s", part("m_Face").spriteName); // face 2, hair 1
-			Assert.Equal("fronthair_1_s", part("m_HairFront").spriteName);
-			Assert.Equal("upperbody_101_s", part("m_BodyTop").spriteName);
-			Assert.Equal("arm_101_s", part("m_ArmLeft").spriteName);
-			Assert.Equal("leg_201_s", part("m_LegLeft").spriteName);
-			Assert.Equal("frontcap_1_s", part("m_Hat").spriteName);
-			Assert.True(part("m_HairFront").gameObject.activeSelf);
-			Assert.False(part("m_HairBehide").gameObject.activeSelf); // the cap hides the back hair
-		}
-
-		[Fact]
-		public void ShopRootShowsTheServersBannerAndATapOpensItsPopup()
-		{
-			AtHome();
-			ShopScene();
-			var root = Field<UINavigationItem>(Prefab<ZendeTra.ShopPage>(), "_rootNavgationItem").gameObject.AddComponent<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.ShopRootNavigation>();
-			var banners = Field<ShopBannerController>(root, "_bannerController"); // the carousel: a texture a banner, a light a page
-			Wire(banners, "m_BannerPrefab", CellPrefab("Banner", typeof(UITexture), typeof(CouponBanner)));
-			Wire(banners, "m_PagePrefab", CellPrefab("Light", typeof(UISprite)));
-			Field<GameObject>(banners, "m_BannerBase").AddComponent<UIGrid>();
-			Field<GameObject>(banners, "m_BannerBase").AddComponent<UICenterOnChild>();
-			Field<GameObject>(banners, "m_Page").AddComponent<UIGrid>();
-			Go(typeof(ZendeTra.ShopPage), null);
-			var shown = Object.FindObjectOfType<ShopBannerController>();
-			Until(() => shown.IsLoaded, 10f);
-			Assert.Equal(new[] { "banner_0000" }, Field<GameObject>(shown, "m_BannerBase").GetComponentsInChildren<CouponBanner>().Select(b => b.name));
-
-			shown.OnBanner(); // a banner with no page to go to: its popup
-			var popup = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == "アバターセール");
-			Assert.Equal("アバターアイテムがお得！", Message(popup));
-		}
-
-		[Fact]
-		public void ShopRoomItemTabExchangesCoinsForFurnitureThroughTheConfirmAndSuccessPopups()
-		{
-			AtHome();
-			ShopScene();
-			var tab = Field<GameObject>(Prefab<ZendeTra.ShopPage>(), "_roomItemNavGameObject").AddComponent<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView.RoomItemTableViewController>();
-			Wire(tab, "m_ItemPrefab", CellPrefab("Item", typeof(TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView.RoomItemCellController)));
-			Wire(tab, "m_PagePrefab", CellPrefab("Page", typeof(UIGrid)));
-			var card = Field<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView.RoomItemCellController>(Prefab<ZendeTra.ShopChangePopupController>(), "_roomItemCellController"); // the confirm's furniture card
-			Wire(card, "_icon", Add<MyRoomFurnitureIcon>(card, "_icon"));
-			Go(typeof(ZendeTra.ShopPage), ZendeTra.ShopPage.ShopType.ShopRoomItemChange.ToString());
-			Func<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView.RoomItemDetailController> detail = () => Object.FindObjectsOfType<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView.RoomItemDetailController>().FirstOrDefault(d => d.gameObject.activeInHierarchy && Field<UILabel>(d, "_moneyNumberLabel").text == "100");
-			Until(() => detail() != null, 10f); // the table, 100 coins, selected
-			Assert.Equal("2", Field<UILabel>(detail(), "_haveCountLabel").text); // two in the room already
-
-			Field<UIButton>(detail(), "_buyButton").SendMessage("OnClick");
-			var confirm = Popup<ZendeTra.ShopChangePopupController>();
-			Assert.Equal(Solnelix.SR.ShopPopupChangeMsg("テーブル", "コイン"), Field<UILabel>(confirm, "m_Content").text);
-			confirm.OnYesTap();
-			var done = Popup<ZendeTra.ShopChangeSuccessPopupController>(); // after the server's OK
-			Assert.Equal(Solnelix.SR.ShopPopupChangeFinishHaveItemMsg("テーブル"), Field<UILabel>(done, "m_Content").text);
-		}
-
-		[Fact]
-		public void EquipmentDetailPopupOpensFromAGiftsItemIcon()
-		{
-			var data = Data(null);
-			var gifts = Path.Combine(data, "api", "premium", "get.json");
-			var answer = JObject.Parse(File.ReadAllText(gifts));
-			answer["result"]["items"][0]["list"][0] = new JObject { ["item_id"] = 1, ["item_amount"] = 1, ["item_type"] = 1, ["item_para"] = 0 }; // this month: the hat
-			File.WriteAllText(gifts, answer.ToString());
-			AtHome(data);
-			var prefab = Prefab<PremiumPrivilegePopupController>();
-			var panel = Add<PremiumPrivilegePopupTable>(prefab, "m_Table");
-			Wire(prefab, "m_Table", panel);
-			foreach (var row in new[] { "m_NowIcons", "m_NextIcons" }) // an equipment icon is a button
-				Wire(Field<Teldanor.UIPrefabReference>(Field<PremiumNavItemIcons>(panel, row), "m_Prefabs"), "m_Prefabs", new GameObject[] { CellPrefab("EquipmentIcon", typeof(EquipmentIconController), typeof(UIButton)), null, CellPrefab("GameItem", typeof(GameItemIconController)) });
-			var card = Prefab<ZendeTra.EquipmentDetailPopup>(); // the detail's item card
-			Wire(card, "_displayController", Add<ClosetItemDisplayController>(card, "_displayController"));
-			PopUp.CreatePremiumPrivilegePopup(null, null); // as the premium login opens it
-			var popup = Popup<PremiumPrivilegePopupController>();
-			var icons = Field<PremiumNavItemIcons>(Field<NewCommonPopupTable>(popup, "m_Table"), "m_NowIcons");
-			Until(() => Field<GameObject>(icons, "m_Parent").transform.childCount == 1, 5f);
-			Run(1f);
-			Field<GameObject>(icons, "m_Parent").transform.GetChild(0).GetComponent<UIButton>().SendMessage("OnClick");
-			var detail = Popup<ZendeTra.EquipmentDetailPopup>();
-			Assert.Equal("ぼうし", Field<UILabel>(Field<ClosetItemDisplayController>(detail, "_displayController"), "m_ItemName").text);
-			detail.OnYesTap();
-			Until(() => Object.FindObjectOfType<ZendeTra.EquipmentDetailPopup>() == null, 5f);
-			Assert.NotNull(Object.FindObjectOfType<PremiumPrivilegePopupController>()); // back to the gifts
-		}
-
-		[Fact]
-		public void ShopSetItemTabExchangesASetAndThenHoldsItToTheDaysLimit()
-		{
-			AtHome(Data(m => Row(m, "set_item", 1)["total_limit"] = 0)); // one a day, no lifetime limit
-			ShopScene();
-			var tab = ShopTab<ChangeSetItemTableViewController>("_itemSetNavGameObject", typeof(ChangeSetItemCellController));
-			tab.gameObject.AddComponent<UITable>();
-			Go(typeof(ZendeTra.ShopPage), ZendeTra.ShopPage.ShopType.ShopSetItemChange.ToString());
-			Func<ChangeSetItemCellController> cell = () => Object.FindObjectsOfType<ChangeSetItemCellController>().FirstOrDefault(c => c.gameObject.activeInHierarchy && Field<UILabel>(c, "_msgLabel_0").text == "スターターセット");
-			Until(() => cell() != null, 10f);
-			Assert.Equal("1日 0/1個まで", Field<UILabel>(cell(), "_DayCountLabel").text);
-
-			Field<UIButton>(cell(), "_buyButton").SendMessage("OnClick"); // 10 diamonds of 10
-			Popup<ZendeTra.ShopChangePopupController>().OnYesTap();
-			var done = Popup<ZendeTra.ShopChangeSuccessPopupController>();
-			Assert.Equal(Solnelix.SR.ShopPopupChangeFinishMsg("スターターセット", 1), Field<UILabel>(done, "m_Content").text);
-			Assert.Equal("0", Field<UILabel>(Object.FindObjectOfType<ZendeTra.ShopPage>(), "_diamondLabel").text);
-			done.OnYesTap();
-			Until(() => Field<UILabel>(cell(), "_DayCountLabel").text == "1日 1/1個まで", 5f);
-			Assert.False(Field<UIButton>(cell(), "_buyButton").isEnabled); // no more today
-		}
-
-		[Fact]
-		public void MyPiecesTabOpensTheDetailOfAHeldPiece()
-		{
-			var data = Data(null);
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_paint_piece\": []", "\"user_paint_piece\": [{\"id\": 1, \"user_id\": 1, \"paint_piece_id\": 2, \"having_amount\": 3, \"is_set\": 0}]")); // three of the second sunflower piece
-			AtHome(data);
-			var scene = Prefab<ZendeTra.MyItemAndPiecePage>();
-			scene.EnteranceType = BasicGiftData.EnteranceType.FromMyItem;
-			Wire(scene, "_myItemTableViewController", Add<ViewMyItemTableViewController>(scene, "_myItemTableViewController"));
-			var cellPrefab = Field<GameObject>(Field<ViewMyItemTableViewController>(scene, "_myItemTableViewController"), "_prefabTableViewCell");
-			cellPrefab.AddComponent<UITableViewCell>();
-			var gift = Field<GameObject>(cellPrefab.AddComponent<ViewMyItemCellController>(), "_prefabGift");
-			gift.AddComponent<MyItemController>();
-			gift.AddComponent<BoxCollider>();
-			PieceTable(scene, "_pieceTableViewController");
-			GlobalUIController.Instance.GetAtlas(GlobalUIController.Atlas.GameItem).name = "GameItemAtlas";
-			Go(typeof(ZendeTra.MyItemAndPiecePage), null);
-			var page = Object.FindObjectOfType<ZendeTra.MyItemAndPiecePage>();
-			Field<UIToggle>(page, "_pieceButton").SendMessage("OnClick");
-			Func<string, PieceController> piece = name => Object.FindObjectsOfType<PieceController>().FirstOrDefault(c => Field<PieceData>(c, "_pieceData")?.PieceInfo.Name == name);
-			Until(() => piece("ひまわり 2") != null, 5f);
-			piece("ひまわり 1").SendMessage("OnClick"); // none held: no detail
-			Run(0.5f);
-			Assert.Null(Object.FindObjectOfType<ZendeTra.PieceDetailPopup>());
-			piece("ひまわり 2").SendMessage("OnClick");
-			var detail = Popup<ZendeTra.PieceDetailPopup>();
-			Assert.Equal("ひまわり 2", Field<UILabel>(detail, "_pieceNameLabel").text);
-			Assert.Equal("ひまわり", Field<UILabel>(detail, "_paintNameLabel").text);
-			Assert.Equal("3", Field<UILabel>(detail, "_haveNumberLabel").text);
-		}
-
-		[Fact]
-		public void ClosetEquipsASpareShirtAndProtectsIt()
-		{
-			var data = Data(null);
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"user_avatar_equipment\": [", "\"user_avatar_equipment\": [{\"id\": 4, \"avatar_equipment_id\": 101, \"lv\": 3, \"exp\": 0, \"is_protected\": 0},"));
-			var equip = Path.Combine(data, "api", "closet", "equip.json"); // the server's answer: the set now wears shirt 4
-			File.WriteAllText(equip, File.ReadAllText(equip).Replace("\"body_user_avatar_equipment_id\": 1", "\"body_user_avatar_equipment_id\": 4"));
-			AtHome(data);
-			ClosetScene();
-			Go(typeof(ZendeTra.CharaClosetSceneController), null);
-			var tab = Field<ClosetTabController>(Object.FindObjectOfType<ZendeTra.CharaClosetSceneController>(), "m_ClosetTabController");
-			Field<BaseTabHeaderController[]>(tab, "m_TabHeaders")[1].SendMessage("OnClick"); // tops
-			Run(0.5f);
-			Object.FindObjectsOfType<ClosetItemController>().Single(c => c.IsVisible && c.EquipItem.Id == 4).OnClick();
-			var detail = ClosetItemDetailController.Instance;
-			Until(() => detail.IsShow, 5f);
-			detail.OnEquipTap();
-			Until(() => ProfileModel.Instance.CurrentPlayer.Avatar.CurrentEquipmentSet.BodyEquipment.Id == 4, 5f);
-			Assert.Equal(4, Field<ClosetItemDisplayController[]>(detail, "m_ItemCard")[1].CurrentEquipment.Id); // the worn-top card
-
-			Object.FindObjectsOfType<ClosetItemController>().Single(c => c.IsVisible && c.EquipItem.Id == 4).OnClick();
-			Until(() => detail.IsShow, 5f);
-			Field<UIToggle>(detail, "m_ProtectedToggle").SendMessage("OnClick"); // protect it
-			Until(() => ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Id == 4).IsProtected, 5f);
-			Assert.True(Field<UIToggle>(detail, "m_ProtectedToggle").value);
-		}
-
-		[Fact]
 		public void GachaPageTurnsToTheNextChassisWithItsOwnTitleAndGachas()
 		{
-			AtHome(GachaData(10, m => // a second chassis: a friend-point gacha
+			AtHome(Data(m => // a second chassis: a friend-point gacha
 			{
 				var group = (JObject)Row(m, "gacha_group", 1).DeepClone();
 				group["id"] = 2; group["sort_num"] = 2; group["caption"] = "フレンドポイントで回せる";
@@ -1219,10 +918,8 @@ namespace Game.Tests
 				gacha["id"] = 3; gacha["name"] = "フレンド1回"; gacha["gacha_group_id"] = 2; gacha["gacha_id"] = 2; gacha["cost_item_type"] = 5; gacha["cost_amount"] = 200;
 				((JArray)m["gacha"]).Add(gacha);
 			}));
-			GachaScene();
-			Go(typeof(ZendeTra.GachaSceneController), null);
+			var type = Gacha();
 			PriceButton("1回ガチャ");
-			var type = Object.FindObjectOfType<GachaTypeController>();
 			Assert.Equal("ノーマルガチャ", Field<UILabel>(type, "m_Title").text);
 			Assert.True(Field<GameObject>(type, "m_RightArrowBtn").activeSelf); // another chassis to the right
 
@@ -1232,30 +929,6 @@ namespace Game.Tests
 			Assert.Equal("フレンドポイントで回せる", Field<UILabel>(type, "m_Text").text);
 			Assert.False(Field<GameObject>(type, "m_PercentBtn").activeSelf); // rates only for diamond gachas
 			Assert.True(Field<GameObject>(type, "m_LeftArrowBtn").activeSelf);
-		}
-
-		[Fact]
-		public void ShopRoomItemExchangeIsRefusedForAFullRoomWhosePopupLeadsToMyRoom()
-		{
-			var data = Data(null);
-			var userinfo = Path.Combine(data, "api", "userinfo.json");
-			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"room_item_capacity\": 50", "\"room_item_capacity\": 2")); // the two tables fill it
-			AtHome(data);
-			ShopScene();
-			var tab = Field<GameObject>(Prefab<ZendeTra.ShopPage>(), "_roomItemNavGameObject").AddComponent<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView.RoomItemTableViewController>();
-			Wire(tab, "m_ItemPrefab", CellPrefab("Item", typeof(TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView.RoomItemCellController)));
-			Wire(tab, "m_PagePrefab", CellPrefab("Page", typeof(UIGrid)));
-			Go(typeof(ZendeTra.ShopPage), ZendeTra.ShopPage.ShopType.ShopRoomItemChange.ToString());
-			Func<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView.RoomItemDetailController> detail = () => Object.FindObjectsOfType<TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView.RoomItemDetailController>().FirstOrDefault(d => d.gameObject.activeInHierarchy && Field<UILabel>(d, "_haveCountLabel").text == "2");
-			Until(() => detail() != null, 10f);
-			Field<UIButton>(detail(), "_buyButton").SendMessage("OnClick"); // coins enough, no room
-			var full = Popup<ShopItemMaxPopupController>();
-			Until(() => Field<UILabel>(full, "_count").text != "", 5f);
-			Assert.Equal("[e90b0b]ルームアイテム所持枠がいっぱいです。[-]", Field<UILabel>(full, "_content").text);
-			Assert.Equal("所持数2 / 所持枠2", Field<UILabel>(full, "_count").text);
-			Assert.Null(Object.FindObjectOfType<ZendeTra.ShopChangePopupController>());
-			full.OnSellButton(); // to the room, to sell
-			Until(() => CurrentPage == typeof(MyRoomSceneController), 10f);
 		}
 
 		[Fact]
@@ -1273,18 +946,30 @@ namespace Game.Tests
 				gacha["id"] = 3; gacha["name"] = "はじめての1回"; gacha["gacha_group_id"] = 700000000; gacha["gacha_id"] = 2; gacha["cost_amount"] = 0;
 				((JArray)m["gacha"]).Add(gacha);
 			};
-			var data = GachaData(10, tutorial);
-			var rookie = Path.Combine(data, "api", "is_rookie.json");
-			File.WriteAllText(rookie, File.ReadAllText(rookie).Replace("\"status\": 0", "\"status\": 1")); // the server: still in the tutorial
-			AtHome(data);
-			GachaScene();
-			Go(typeof(ZendeTra.GachaSceneController), null);
+			AtHome(Data("is_rookie.json", "\"status\": 0", "\"status\": 1", tutorial)); // the server: still in the tutorial
+			var type = Gacha();
 			Assert.Equal("0", Field<UILabel>(PriceButton("はじめての1回"), "m_Price").text); // free
-			var type = Object.FindObjectOfType<GachaTypeController>();
 			Assert.Equal("はじめてのガチャ", Field<UILabel>(type, "m_Title").text);
 			Assert.DoesNotContain(Object.FindObjectsOfType<GachaPriceButton>(), b => Field<UILabel>(b, "m_Name").text == "1回ガチャ"); // no other chassis
 			Assert.False(Field<GameObject>(type, "m_RightArrowBtn").activeSelf);
 			Assert.False(Field<GameObject>(type, "m_UI").activeSelf); // nor the page's other controls
+		}
+
+		[Fact]
+		public void GachaPageVideoButtonOffersTheRewardAndPlaysTheAdThenHides()
+		{
+			AtHome(Data("app_info.json", "\"is_enable_unity_ad_movie_android\": 0", "\"is_enable_unity_ad_movie_android\": 1"));
+			UnityEngine.Advertisements.Advertisement.ShowResultForTest = UnityEngine.Advertisements.ShowResult.Finished; // an ad to watch
+			Gacha();
+			var button = Find<CMVideoButton>();
+			Until(() => Field<GameObject>(button, "m_Base").activeSelf, 5f); // not yet watched today: offered
+			Assert.Equal("icon_dia", Field<UISprite>(button, "m_IconType").spriteName);
+
+			button.OnClick();
+			var offer = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ADSTitle);
+			Assert.Equal(string.Format(Solnelix.SR.ADSMsg, "ダイヤ"), Message(offer));
+			offer.OnClickButton1(); // watch: registered with the server, then the ad plays to its end
+			Until(() => !Field<GameObject>(button, "m_Base").activeSelf, 5f);
 		}
 	}
 }

@@ -196,7 +196,6 @@ namespace ZendeTra
 		/// </summary>
 		protected override void Update()
 		{
-			base.Update();
 			switch (this.m_Phase)
 			{
 				case 0:

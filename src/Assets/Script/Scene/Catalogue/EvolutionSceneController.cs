@@ -98,9 +98,8 @@ namespace ZendeTra
             m_Phase = 1;
         }
 
-        protected override void Update()
+        void Update()
         {
-            base.Update();
             switch (m_Phase)
             {
                 case 0:     // Wait

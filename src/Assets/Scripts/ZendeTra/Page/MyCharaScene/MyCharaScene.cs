@@ -55,7 +55,6 @@ namespace ZendeTra
 
 		protected override void Update()
 		{
-			base.Update();
 			switch (m_Phase)
 			{
 				case 0:
