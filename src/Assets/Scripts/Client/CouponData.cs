@@ -11,7 +11,10 @@ public class CouponData
     {
         Display = 0,
         Acquire = 1,
-        Get = Display, Lineup = Display, Coupon = Display, Campaign = Display,   // 新しい呼び出し側の名前：ラインナップ
+        Get = Display,          // CouponList：ラインナップのクーポンはポイントが足りないと交換できない
+        Lineup = Display,       // CampaignData：ラインナップの応募状態
+        Coupon = Display,       // CouponCell：ラインナップのクーポンは「交換」、交換済みは選べない
+        Campaign = Display,     // CampaignList：ラインナップのキャンペーンはコード入力とポイントで応募
     }
 
 	public enum CouponState
@@ -202,7 +205,7 @@ public class CouponData
 				break;
 		}
 
-		if (nowTime > Span)
+		if (DateTime.Now > Span)
 		{
 			Expire = true;
 		}

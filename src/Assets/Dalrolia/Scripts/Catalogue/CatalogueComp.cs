@@ -9,8 +9,8 @@ public class CatalogueComp : MonoBehaviour
 	{
 		TUTORIAL_NONE,
 		TUTORIAL_RUNNING,
-		NO_TUTORIAL = TUTORIAL_NONE,	// 新しい呼び出し側の名前：チュートリアル終了
-		SUCCEEDED = TUTORIAL_NONE,
+		NO_TUTORIAL = TUTORIAL_NONE,	// GlobalUIController：チュートリアル終了後は戻るボタンとコイン＋を出す
+		SUCCEEDED = TUTORIAL_NONE,		// LoginBonusSceneController：チュートリアル終了後はお知らせとキャンペーン結果
 	}
 	
 	/// <summary>

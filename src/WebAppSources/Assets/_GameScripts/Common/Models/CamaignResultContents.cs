@@ -3,19 +3,20 @@ using Newtonsoft.Json;
 
 namespace Solnelix.Models
 {
-	[JsonObject(MemberSerialization.OptIn)]
-	public class CamaignResultContents
-	{
-		[JsonProperty("id")]
-		public int id;
+    /// 当選したキャンペーン
+    [JsonObject(MemberSerialization.OptIn)]
+    public class CamaignResultContents
+    {
+        [JsonProperty("id")]
+        public int id;
 
-		[JsonProperty("detail")]
-		public CampaignLineupContent detail;
+        [JsonProperty("detail")]
+        public CampaignLineupContent detail;
 
-		[JsonProperty("regist_at")]
-		public long regist_at;
+        [JsonProperty("regist_at")]
+        public long regist_at;
 
-		[JsonProperty("is_send_info")]
-		public int is_send_info;
-	}
+        [JsonProperty("is_send_info")]
+        public int is_send_info;
+    }
 }

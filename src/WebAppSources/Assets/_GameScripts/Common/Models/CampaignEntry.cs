@@ -3,10 +3,11 @@ using Newtonsoft.Json;
 
 namespace Solnelix.Models
 {
-	[JsonObject(MemberSerialization.OptIn)]
-	public class CampaignEntry
-	{
-		[JsonProperty("status")]
-		public int status;
-	}
+    /// キャンペーン応募の結果
+    [JsonObject(MemberSerialization.OptIn)]
+    public class CampaignEntry
+    {
+        [JsonProperty("status")]
+        public int status;
+    }
 }

@@ -3,10 +3,11 @@ using Newtonsoft.Json;
 
 namespace Solnelix.Models
 {
-	[JsonObject(MemberSerialization.OptIn)]
-	public class CampaignGetPrizeResult
-	{
-		[JsonProperty("prize")]
-		public List<CamaignResultContents> prize;
-	}
+    /// 当選した賞品の受け取り結果
+    [JsonObject(MemberSerialization.OptIn)]
+    public class CampaignGetPrizeResult
+    {
+        [JsonProperty("prize")]
+        public List<CamaignResultContents> prize;
+    }
 }

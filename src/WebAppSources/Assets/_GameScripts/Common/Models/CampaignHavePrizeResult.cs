@@ -3,10 +3,11 @@ using Newtonsoft.Json;
 
 namespace Solnelix.Models
 {
-	[JsonObject(MemberSerialization.OptIn)]
-	public class CampaignHavePrizeResult
-	{
-		[JsonProperty("have")]
-		public int have;
-	}
+    /// 受け取っていない賞品があるか
+    [JsonObject(MemberSerialization.OptIn)]
+    public class CampaignHavePrizeResult
+    {
+        [JsonProperty("have")]
+        public int have;
+    }
 }

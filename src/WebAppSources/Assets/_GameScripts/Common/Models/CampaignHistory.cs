@@ -3,16 +3,17 @@ using Newtonsoft.Json;
 
 namespace Solnelix.Models
 {
-	[JsonObject(MemberSerialization.OptIn)]
-	public class CampaignHistory
-	{
-		[JsonProperty("id")]
-		public int id;
+    /// キャンペーン応募履歴
+    [JsonObject(MemberSerialization.OptIn)]
+    public class CampaignHistory
+    {
+        [JsonProperty("id")]
+        public int id;
 
-		[JsonProperty("detail")]
-		public CampaignLineupContent detail;
+        [JsonProperty("detail")]
+        public CampaignLineupContent detail;
 
-		[JsonProperty("entry_at")]
-		public long entry_at;
-	}
+        [JsonProperty("entry_at")]
+        public long entry_at;
+    }
 }

@@ -3,10 +3,11 @@ using Newtonsoft.Json;
 
 namespace Solnelix.Models
 {
-	[JsonObject(MemberSerialization.OptIn)]
-	public class CampaignHistoryList
-	{
-		[JsonProperty("list")]
-		public List<CampaignHistory> list;
-	}
+    /// キャンペーン応募履歴一覧
+    [JsonObject(MemberSerialization.OptIn)]
+    public class CampaignHistoryList
+    {
+        [JsonProperty("list")]
+        public List<CampaignHistory> list;
+    }
 }

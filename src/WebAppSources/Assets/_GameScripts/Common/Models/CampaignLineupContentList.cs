@@ -3,13 +3,14 @@ using Newtonsoft.Json;
 
 namespace Solnelix.Models
 {
-	[JsonObject(MemberSerialization.OptIn)]
-	public class CampaignLineupContentList
-	{
-		[JsonProperty("lineup")]
-		public List<CampaignLineupContent> lineup;
+    /// キャンペーンのラインナップ一覧
+    [JsonObject(MemberSerialization.OptIn)]
+    public class CampaignLineupContentList
+    {
+        [JsonProperty("lineup")]
+        public List<CampaignLineupContent> lineup;
 
-		[JsonProperty("twitter_flg")]
-		public int twitterFlg;
-	}
+        [JsonProperty("twitter_flg")]
+        public int twitterFlg;
+    }
 }

@@ -3,16 +3,17 @@ using Newtonsoft.Json;
 
 namespace Solnelix.Models
 {
-	[JsonObject(MemberSerialization.OptIn)]
-	public class CampaignResultList
-	{
-		[JsonProperty("win")]
-		public List<CamaignResultContents> win;
+    /// キャンペーンの抽選結果
+    [JsonObject(MemberSerialization.OptIn)]
+    public class CampaignResultList
+    {
+        [JsonProperty("win")]
+        public List<CamaignResultContents> win;
 
-		[JsonProperty("lose")]
-		public List<CampaignLineupContent> lose = new List<CampaignLineupContent>();
+        [JsonProperty("lose")]
+        public List<CampaignLineupContent> lose = new List<CampaignLineupContent>();
 
-		[JsonProperty("not_show_finish")]
-		public List<CampaignLineupContent> notShowFinish = new List<CampaignLineupContent>();
-	}
+        [JsonProperty("not_show_finish")]
+        public List<CampaignLineupContent> notShowFinish = new List<CampaignLineupContent>();
+    }
 }

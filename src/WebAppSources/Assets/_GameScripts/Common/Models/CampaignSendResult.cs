@@ -3,10 +3,11 @@ using Newtonsoft.Json;
 
 namespace Solnelix.Models
 {
-	[JsonObject(MemberSerialization.OptIn)]
-	public class CampaignSendResult
-	{
-		[JsonProperty("status")]
-		public int status;
-	}
+    /// 当選者情報送信の結果
+    [JsonObject(MemberSerialization.OptIn)]
+    public class CampaignSendResult
+    {
+        [JsonProperty("status")]
+        public int status;
+    }
 }
