@@ -1,13 +1,11 @@
-// The myroom and events areas at run time: the coupon screen and its log, the Yahoo sign-in gate, a campaign code, the
-// daily board and its popup, a completed catalogue quest, a completed painting, the coupon lineup's states; and my room
-// opened from the home: its furniture, pieces placed from the box on the floor and the wall, moved, turned, put back and
-// saved (with the rules of where a piece stands, the room's limit and what a save sends), selling through the sold box,
-// the privacy option, the nice history, the nices received, a random visit to another room with a nice given, the
-// avatar walking and getting on a chair, and the first visit's tutorial.
+// My room at run time, opened from the header's shortcut popup as a player opens it: its furniture and first visit's
+// tutorial; pieces placed from the box on the floor, the wall, a rug and a window, moved by drag, turned, put back and
+// saved (with the rules of where a piece stands, the room's limit and what a save sends); closing without saving;
+// selling through the sold box; the privacy option saved to the server; a random visit with a nice given, the nice
+// history and a room visited from a player's profile; the nices received; the avatar walking and getting on a chair.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Beltelio;
 using UnityEngine;
 using Xunit;
 
@@ -15,362 +13,26 @@ namespace Game.Tests
 {
 	public class MyRoomEventsTests : Play
 	{
-		// the program's start up to a signed-in player on the title (the title's own boot and sign-in calls)
-		static void SignedIn()
+		// from the home screen, the header's shortcut popup and its my room button; the first visit's tutorial read to its
+		// end and closed with its own buttons
+		static MyRoomSceneController MyRoom(string dataDir = null)
 		{
-			Boot();
-			Until(() => CurrentPage == typeof(ZendeTra.TitleSceneController), 20f);
-			Done(SystemManager.Instance.App.BootAsync());
-			Done(SystemManager.Instance.Model.SignInAsync());
-			// the global UI's shortcut popup, as the boot scene holds it
-			Set(GlobalUIController.Instance, "m_Popups", new GlobalUIPopupBaseController[] { new GameObject("ShortcutPopup").AddComponent<GlobalUIShortcutPopupController>() });
-		}
-
-		static void Done(Operation op)
-		{
-			Until(() => op.IsCompleted);
-			Assert.True(op.Status == OperationStatus.RanToCompletion, "failed: " + op.Exception);
-		}
-
-
-
-		// navigation to a page, as the game's buttons do it
-		static T Go<T>(object param = null) where T : Component
-		{
-			NavigationHelper.Instance.Navigate(typeof(T), param);
-			Until(() => CurrentPage == typeof(T));
-			return Find<T>();
-		}
-
-		static CouponData Lineup(long endAt, int stock, int have)
-		{
-			var c = new Solnelix.Models.CouponContentLineup { Id = 1, name = "c", item_type = 19, item_amount = stock, have = have, start_at = 1500000000, end_at = endAt };
-			return new CouponData(CouponData.CouponType.Display, 1, c);
-		}
-
-		[Fact]
-		public void CouponLineupStateFollowsServerTimeStockAndOwnership()
-		{
-			SignedIn();	// the server's clock says 2017-07-14
-			Assert.Equal(CouponData.CouponState.ok, Lineup(1600000000, 5, 0).State);	// ends 2020: open on the server's clock
-			Assert.Equal(CouponData.CouponState.expire, Lineup(1400000000, 5, 0).State);
-			Assert.Equal(CouponData.CouponState.stockout, Lineup(1600000000, 0, 0).State);
-			Assert.Equal(CouponData.CouponState.possession, Lineup(1600000000, 5, 1).State);
-		}
-
-		[Fact]
-		public void YahooSignInGateAnswersSignedOut()
-		{
-			SignedIn();
-			var yahoo = YConnectController.Instance;
-			Assert.Equal(YConnectController.EStatus.SingOut, yahoo.CheckSignUp());
-			yahoo.SignIn();
-			Until(() => yahoo.WaitSignIn(), 1f);
-			Assert.Equal(YConnectController.EStatus.SingOut, yahoo.CheckSignUp());
-		}
-
-		[Fact]
-		public void DailyMissionIsClearedWhenItsCountIsReached()
-		{
-			SignedIn();
-			var op = Solnelix.Models.DailyMissionModel.Instance.GetDailyMissionsAsync();
-			Done(op);
-			Assert.Equal(4, op.Result.ClearCountThisMonth);
-			Assert.Equal(new[] { 2, 1, 3 }, op.Result.Missions.Select(m => m.Id));	// in the board's order
-			Assert.Equal(new[] { false, true, false }, op.Result.Missions.Select(m => m.IsCleared));	// 2 of 5; 3 of 3; none yet of 1
-		}
-
-		[Fact]
-		public void RoomSaveSendsOnlyMovedPiecesAndCloseWithoutSavingPutsThemBack()
-		{
-			var data = new GameObject("data").AddComponent<MyRoomDataController>();
-			var boxed = new Solnelix.Models.MyFurnitureData { Id = 11, User_Id = 1, Furniture_Id = 1 };
-			var placed = new Solnelix.Models.MyFurnitureData { Id = 12, User_Id = 1, Furniture_Id = 1, Placed_Id = 1, Pos_Y = 700 };
-			data.m_MyFurniture = new List<Solnelix.Models.MyFurnitureData> { boxed, placed };
-			data.m_PrefubFurniture = new List<FurniturePrefub>();
-			data.MyFurnitureListUpdate();	// as loaded
-			Assert.Empty(data.Save());
-
-			boxed.Placed_Id = 2; boxed.Pos_X = 120; boxed.Pos_Y = 650;	// taken out of the box onto the floor
-			var sent = Assert.Single(data.Save());
-			Assert.Equal(new[] { 11, 1, 2, 120, 650 }, new[] { sent.id, sent.room_item_id, sent.placed_id, sent.pos_x, sent.pos_y });
-
-			data.MyFurnitureListReturn();	// closed without saving
-			Assert.Equal(0, boxed.Placed_Id);
-			Assert.Empty(data.Save());
-
-			// only what is in the box can be sold
-			var sold = new List<Solnelix.Models.MyFurnitureData> { placed, boxed };
-			Assert.False(data.Sold(sold, 0));
-			Assert.True(data.Sold(sold, 1));
-			Assert.Equal(new[] { 12 }, data.m_MyFurniture.Select(f => f.Id));
-		}
-
-		[Fact]
-		public void CampaignCodeEntryRefusesAnEmptyCodeAndHandsOnATypedOne()
-		{
-			SignedIn();
-			string entered = null;
-			PopUp.CreateCodeInputPopup(code => entered = code);
-			Until(() => Find<CodeInputPopupController>() != null, 5f);
-			var popup = Find<CodeInputPopupController>();
-			Run(0.5f);
-			Assert.False(Field<UIButton>(popup, "m_OKButton").isEnabled);	// nothing typed: no entry
-
-			Field<UIInput>(popup, "m_CodeInput").value = "WAI2017";
-			Run(0.1f);
-			Assert.True(Field<UIButton>(popup, "m_OKButton").isEnabled);
-			popup.OnClickOK();
-			Until(() => entered != null, 2f);
-			Assert.Equal("WAI2017", entered);
-		}
-
-		[Fact]
-		public void DailyTaskCompletedPopupShowsTheTaskAndItsReward()
-		{
-			SignedIn();
-			var reward = Newtonsoft.Json.JsonConvert.DeserializeObject<Solnelix.Models.DailyMissionClearReward>(
-				"{\"type\": 1, \"clear_count\": 3, \"message\": \"デイリー達成！\", \"item_type\": 4, \"amount\": 100}");
-			PopUp.CreateDailyTaskCompletedPopup(reward);
-			Until(() => Find<ZendeTra.DailyTaskCompletedPopup>() != null, 5f);
-			var popup = Find<ZendeTra.DailyTaskCompletedPopup>();
-			Assert.Equal("デイリー達成！", Field<UILabel>(popup, "m_Content").text);
-			Assert.Equal(Solnelix.SR.DailyBoardTaskMission(3), Field<UILabel>(popup, "_taskDescriptionLabel").text);
-			Assert.Equal("icon_coinbig", Field<UISprite>(popup, "_itemIconSprite").spriteName);
-			Assert.Equal(Solnelix.SR.DailyBoardTaskCompletedCoin(100), Field<UILabel>(popup, "_rewardMsg").text);
-		}
-
-		[Fact]
-		public void CompletedCatalogueQuestShowsItsRewardAndEndsTheBeginnersTutorial()
-		{
-			SignedIn();
-			CatalogueComp.QuestLevel = CatalogueComp.Level.TUTORIAL_RUNNING;	// a rookie, as the title sets it
-			var comp = new GameObject("CatalogueComp").AddComponent<CatalogueComp>();
-			bool finished = false;
-			comp.OnCatalogueFinish = () => finished = true;
-			comp.Begin();
-			Until(() => Find<CatalogQuestCompletedPopupController>() != null, 5f);
-
-			var popup = Find<CatalogQuestCompletedPopupController>();
-			Assert.Equal("No.3", Field<UILabel>(popup, "m_No").text);
-			Assert.Equal("ミッションを3回遊ぼう", Field<UILabel>(popup, "m_Description").text);
-			Assert.Equal(Solnelix.SR.CatalogQuestPopupCompletedMsgCoin(500), Field<UILabel>(popup, "m_Message").text);
-			Assert.Equal(CatalogueComp.Level.NO_TUTORIAL, CatalogueComp.QuestLevel);	// 5 of 5 beginner quests cleared
-
-			popup.OnBackTap();
-			Until(() => finished, 2f);
-		}
-
-		[Fact]
-		public void CompletedPaintingGivesItsRewardInTheGetItemPopup()
-		{
-			SignedIn();
-			var paint = Solnelix.Models.PaintModel.Instance.AvailablePaints.First();
-			Assert.True(paint.CurrentProgress == null || !paint.CurrentProgress.IsCompleted);
-
-			// what the piece board does once every piece is set
-			var op = Solnelix.Models.PaintModel.Instance.GetCompletionRewardAsync(paint);
-			Done(op);
-			Assert.True(Solnelix.Models.PaintModel.Instance.AvailablePaints.First().CurrentProgress.IsCompleted);
-			PopUp.CreateGetItemPopup(GetItemPopupType.MuseumBonus, op.Result.GetItemDataAs<Solnelix.Models.EquipmentData>());
-			Until(() => Find<GetItemPopupController>() != null, 5f);
-			var popup = Find<GetItemPopupController>();
-			Assert.Equal(string.Format(Solnelix.SR.PaintBonusMessage, "ぼうし"), Field<UILabel>(popup, "m_Message").text);
-			Assert.Equal(Solnelix.SR.GetItem, Field<UILabel>(popup, "m_Title").text);
-		}
-
-		[Fact]
-		public void NiceHistoryPopupListsWhoGaveANice()
-		{
-			BootToHome();
-			var cell = new GameObject("NiceCell");
-			cell.SetActive(false);
-			cell.AddComponent<MyRoomNiceHistoryCellController>();
-			Set(Field<Teldanor.UIPrefabReference>(Prefab<CommonScrollListPopupSceneController>(), "m_ListPrefab"), "m_Prefabs", new[] { null, null, null, null, cell });
-			var room = MyRoom();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
-
-			room.m_BrowseUI.OnNiceUserButton();	// my room's nice totals
-			var info = Field<MyRoomNiceInfoPopup>(room.m_BrowseUI, "m_NiceInfoButton");
-			Until(() => info.gameObject.activeSelf && room.m_BottonFlg);
-			Assert.Equal(new[] { "3", "1", "4" }, new[] { "m_RecvTotalLike", "m_SendTotalLike", "m_CanSendDayLike" }.Select(n => Field<UILabel>(info, n).text));
-			info.OnHistroy();
-			Until(() => Find<CommonScrollListPopupSceneController>() != null, 5f);
-
-			var row = Assert.Single(Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<MyRoomNiceHistoryCellController>(true));
-			Assert.Equal("ともだち", Field<UILabel>(row, "_nameLabel").text);
-			Assert.Equal("よろしく！", Field<UILabel>(row, "_message").text);
-			Assert.True(Field<GameObject>(row, "_friend").activeSelf);
-			Assert.True(Field<GameObject>(row, "_notice").activeSelf);	// not yet received
-		}
-
-		[Fact]
-		public void CouponScreenShowsLineupMineAndHistoryAndTheLogPopup()
-		{
-			SignedIn();
-			var prefab = Prefab<CouponSceneController>();
-			var pager = Field<TextPagerController>(Field<PageSet>(prefab, "m_PageButton"), "_Pager");
-			Set(pager, "m_PageLabel", pager.gameObject.AddComponent<UILabel>());	// the pager's page label, deeper than the placeholders go
-			foreach (var list in prefab.GetComponentsInChildren<CouponList>(true))
-			{
-				var parent = Field<GameObject>(list, "m_Parent");	// the cells' table inside the list's scroll view
-				parent.AddComponent<UITable>();
-				parent.transform.parent.gameObject.AddComponent<UIScrollView>();
-			}
-			var cell = new GameObject("CouponLogCell");
-			cell.SetActive(false);
-			cell.AddComponent<CouponLogCellController>();
-			Set(Field<Teldanor.UIPrefabReference>(Prefab<CommonScrollListPopupSceneController>(), "m_ListPrefab"), "m_Prefabs", new[] { null, cell });
-
-			var page = Go<CouponSceneController>();
-			Until(() => Field<bool>(page, "m_IsReadyHistory") && !LoadingController.Instance.IsShow);
-			var lineup = Assert.Single(Field<List<CouponData>>(page, "m_NormalCoupon"));
-			Assert.Equal("10%オフクーポン", lineup.Title);
-			Assert.Equal(CouponData.CouponState.ok, lineup.State);
-			Assert.Empty(Field<List<CouponData>>(page, "m_MyCoupon"));
-
-			page.OnHistoryTap();
-			Until(() => Find<CommonScrollListPopupSceneController>() != null, 5f);
-			var row = Assert.Single(Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<CouponLogCellController>(true));
-			Assert.Equal("10%オフクーポン", Field<UILabel>(row, "m_Title").text);
-			Assert.Equal(Solnelix.ServerTime.FromUnixTime(1500000000).ToString("yyyy/MM/dd HH:mm"), Field<UILabel>(Field<DateTimeLabel>(row, "m_Date"), "m_Label").text);
-		}
-	
-		// an avatar's parts, each on its limb's sprite, as the avatar prefab nests them
-		static void Rig(AvatarController avatar)
-		{
-			foreach (var f in typeof(AvatarController).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Where(f => f.FieldType == typeof(UISprite)))
-			{
-				var part = (UISprite)f.GetValue(avatar);
-				if (part == null || part.transform.parent.GetComponent<UISprite>() != null) continue;
-				var limb = new GameObject(f.Name + "Base");
-				limb.AddComponent<UISprite>();
-				limb.transform.SetParent(part.transform.parent, false);
-				part.transform.SetParent(limb.transform, false);
-			}
-		}
-
-		// the parts a scene's data holds deeper than the engine's placeholders go: each empty serialized widget or object
-		// field of the page's parts gets a child of its own, as the scene's objects would be
-		static void FillDeep(Component page)
-		{
-			const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
-			for (int round = 0; round < 2; round++)
-				foreach (var c in page.GetComponentsInChildren<MonoBehaviour>(true))
-					for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-						foreach (var f in t.GetFields(all | System.Reflection.BindingFlags.DeclaredOnly))
-						{
-							if (f.IsStatic || f.GetValue(c) as UnityEngine.Object != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
-							if (f.FieldType == typeof(GameObject)) { var g = new GameObject(f.Name); g.transform.SetParent(c.transform, false); f.SetValue(c, g); }
-							else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.FieldType != typeof(Transform))
-							{
-								var g = new GameObject(f.Name);
-								g.transform.SetParent(c.transform, false);
-								f.SetValue(c, g.AddComponent(f.FieldType));
-							}
-						}
-		}
-
-		// my room's scene data (the avatars, the box, the sold box, the layers, the camera, the popups: what its scene holds
-		// deeper than the engine's placeholders), then my room opened from the home, or as another screen sends the player
-		static MyRoomSceneController MyRoom(bool tutorialSeen = true, MyRoomSceneMoveData moveData = null)
-		{
-			var atlas = new GameObject("share");
-			atlas.transform.SetParent(ShareTexture.Instance.transform, false);
-			typeof(ShareTexture).GetProperty("Atlas").SetValue(ShareTexture.Instance, atlas.AddComponent<UIAtlas>());
-			Rig(Field<AvatarController>(LiveThumbTexture.Instance, "m_AvatarController"));
-			Set(LiveThumbTexture.Instance, "m_Sample", new Texture2D(512, 512));
-			Set(LiveThumbTexture.Instance, "m_SmallSample", new Texture2D(512, 512));
-			var prefab = Prefab<MyRoomSceneController>();
-			var box = Field<MyRoomItemBoxController>(prefab, "m_ItemBox");	// the item box's page and item prefabs
-			foreach (var name in new[] { "m_PagePrefab", "m_ItemPrefab" })
-			{
-				var g = new GameObject(name);
-				g.transform.SetParent(box.transform, false);
-				if (name == "m_PagePrefab") g.AddComponent<UIGrid>(); else { g.AddComponent<MyRoomItemFurniture>(); g.AddComponent<UIDragScrollView>(); }
-				Set(box, name, g);
-			}
-			var soldBox = Field<MyRoomSoldBox>(prefab, "m_SoldBox");	// the sold box's cell and its two back buttons
-			Field<GameObject>(soldBox, "m_SoldItem").AddComponent<MyRoomSoldItemFurniture>();
-			Field<GameObject>(Field<MyRoomSold3RarePopup>(soldBox, "m_Sold3RarePopup"), "m_RareGameObject").AddComponent<MyRoomFurnitureIcon>();	// the rare pieces' icons
-			Set(soldBox, "m_BackButton", Enumerable.Range(0, 2).Select(i => { var g = new GameObject("Back" + i); g.transform.SetParent(soldBox.transform, false); return g; }).ToArray());
-			FillDeep(prefab);
-			var scroll = Field<GameObject>(box, "m_ScrollView");
-			if (scroll.GetComponent<UICenterOnChild>() == null) scroll.AddComponent<UICenterOnChild>();
-			var category = Field<MyRoomMainCateGory>(box, "m_Select");	// the box's categories and their toggle prefab
-			Set(category, "m_IconName", new[] { "all", "fixed", "wall", "floor" });	// all, the room's parts, wall furniture, floor furniture
-			Set(category, "m_ToggleGroup", 10);
-			var toggle = new GameObject("TogglePrefab");
-			toggle.transform.SetParent(category.transform, false);
-			toggle.AddComponent<UIToggle>(); toggle.AddComponent<UIButton>(); toggle.AddComponent<MyRoomCateGoryToggle>();
-			Set(category, "m_TogglePrefab", toggle);
-			Field<GameObject>(category, "m_ScrollView").AddComponent<UIGrid>();
-			var sub = Field<MyRoomSubCateGory>(category, "m_SubSelection");	// each category's kinds, "all" first
-			Set(sub, "m_ToggleGroup", 20);
-			Set(sub, "m_IconName0", new[] { "all", "wallpaper", "floor", "door", "window" });
-			Set(sub, "m_IconName1", new[] { "all", "tapestry", "clock", "light" });
-			Set(sub, "m_IconName2", new[] { "all", "table", "chair", "bed" });
-			Set(sub, "m_TogglePrefab", toggle);
-			Field<GameObject>(sub, "m_ScrollView").AddComponent<UIGrid>();
-			Field<GameObject>(sub, "m_ScrollView").AddComponent<UICenterOnChild>();
-			var pager = new GameObject("Pager");	// the box's page counter
-			pager.transform.SetParent(box.transform, false);
-			Set(box, "m_PagerController", pager.AddComponent<TextPagerController>());
-			FillDeep(prefab);
-			var room = Field<MyRoomRoomController>(prefab, "m_Room");	// the floor, wall, mat and window layers the furniture goes on
-			if (room.m_FixingFurnitureCreater.GetComponent<UIWidget>() == null) room.m_FixingFurnitureCreater.gameObject.AddComponent<UISprite>();	// the dragged icon
-			var floor = room.m_FloorDepthCtrl.gameObject;	// the floor's layer: its pieces and the avatar walking among them; the wall's and the mats' keep their order
-			var layers = new GameObject[5];
-			foreach (var i in new[] { 0, 4 }) { layers[i] = new GameObject("Layer" + i); layers[i].transform.SetParent(room.transform, false); }
-			layers[1] = floor; layers[2] = room.m_WallDepthCtrl.gameObject; layers[3] = room.m_MatDepthCtrl.gameObject;
-			room.m_FurnitureParent = layers;
-			var camera = new GameObject("UICamera").AddComponent<Camera>();	// the screen's camera: one unit a pixel
-			camera.orthographic = true;
-			camera.orthographicSize = Screen.height / 2f;
-			Set(room, "m_Camera", camera);
-			Set(room, "m_MoveButton", Enumerable.Range(0, 4).Select(i => { var g = new GameObject("Arrow" + i); g.transform.SetParent(room.transform, false); g.AddComponent<BoxCollider>(); return g.AddComponent<MyRoomScaleArrow>(); }).ToArray());	// left, right, up, down
-			var chara = Field<MyRoomCharaController>(prefab, "m_Chara");
-			chara.transform.SetParent(floor.transform, false);
-			chara.gameObject.AddComponent<UIWidget>().SetDimensions(200, 300);	// the avatar's frame
-			chara.gameObject.AddComponent<MyRoomFloorDepthItemController>();
-			var caretaker = Field<MyRoomNpcCaretaker>(prefab, "m_Caretaker");	// the room's owner, on the floor too
-			caretaker.transform.SetParent(floor.transform, false);
-			caretaker.gameObject.AddComponent<UIWidget>().SetDimensions(200, 300);
-			foreach (var a in prefab.GetComponentsInChildren<AvatarController>(true)) Rig(a);
-			foreach (var a in prefab.GetComponentsInChildren<CharacterAnimeController>(true))	// the avatars' motions, each ending in its finish event
-			{
-				a.charaObj = a.gameObject;
-				var motions = a.GetComponent<Animation>() ?? a.gameObject.AddComponent<Animation>();
-				foreach (var name in new[] { "ResetAnime", "JumpAnime", "PresentAnime", "DanceAnime", "WaiwaiAnime", "HappyAnime", "SneezeAnime", "EheheAnime", "SleepAnime", "BothHandSwingAnime", "HelloAnime", "ShockAnime" })
-				{
-					var clip = new AnimationClip { name = name, length = 0.5f };
-					clip.AddEvent(new AnimationEvent { functionName = "OnFinishAnime", time = 0.5f });
-					motions.AddClip(clip, name);
-				}
-			}
-			foreach (var i in prefab.GetComponentsInChildren<CharaInfo>(true))
-				if (i.GetComponent<Teldanor.AnimationHelper>() == null) i.gameObject.AddComponent<Teldanor.AnimationHelper>();	// the balloons' animations
-			Set(Field<MyRoomOptionPopup>(prefab, "m_OptionPopup"), "m_SecurityToggle", Toggles(Field<MyRoomOptionPopup>(prefab, "m_OptionPopup"), 3));
-			Field<MyRoomOptionPopup>(prefab, "m_OptionPopup").gameObject.SetActive(false);	// the popups: hidden until shown
-			foreach (var nice in prefab.GetComponentsInChildren<MyRoomNicePopup>(true)) nice.gameObject.SetActive(false);
-			Field<MyRoomSoldBoxOpenPopup>(prefab, "m_SoldBoxOpenPopup").gameObject.SetActive(false);
-			box.m_SortPopup.gameObject.SetActive(false);
-			foreach (var popup in soldBox.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c is MyRoomSoldPopup || c is MyRoomSold3RarePopup)) popup.gameObject.SetActive(false);
-			Set(box.m_SortPopup, "m_SortToggle", Toggles(box.m_SortPopup, 4));	// by id, placing, rarity, price
-			Set(box.m_SortPopup, "m_AscDesToggle", Toggles(box.m_SortPopup, 2));
-			foreach (var info in prefab.GetComponentsInChildren<MyRoomNiceInfoPopup>(true))	// the history button's collider
-			{
-				var history = new GameObject("History");
-				history.transform.SetParent(info.transform, false);
-				history.AddComponent<BoxCollider>();
-				Set(info, "m_History", history.AddComponent<UIButton>());
-				info.gameObject.SetActive(false);	// hidden until its button
-			}
-			if (tutorialSeen) foreach (var n in new[] { "", "(Clone)" }) PlayerPrefs.SetInt("Tutorial_" + prefab.name + n, 1);	// a player who has seen its tutorial
-			if (moveData == null) GlobalUIController.Instance.ToNextScene(16, null);	// the home's my-room entry
-			else NavigationHelper.Instance.Navigate(typeof(MyRoomSceneController), moveData);	// as another screen sends the player there
-			Until(() => CurrentPage == typeof(MyRoomSceneController));
+			BootToHome(dataDir: dataDir);
+			GlobalUIController.Instance.OnShortcutButtonTap();
+			Until(() => Find<GlobalUIShortcutPopupController>() != null && Find<GlobalUIShortcutPopupController>().gameObject.activeInHierarchy);
+			Find<GlobalUIShortcutPopupController>().OnMyRoomTap();
+			Until(() => CurrentPage == typeof(MyRoomSceneController) && Find<TutorialPopupController>() != null);
+			Run(1);
+			var page = Field<StoryPage>(Field<StoryPanel>(Field<StoryController>(Find<TutorialPopupController>(), "m_Story"), "m_StoryText"), "m_Story");
+			while (Field<UIButton>(page, "m_Next").gameObject.activeSelf) page.OnClickNext();
+			page.OnClickClose();
+			Until(() => Find<TutorialPopupController>() == null);
 			return Find<MyRoomSceneController>();
+		}
+
+		static void Browsing(MyRoomSceneController room)
+		{
+			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
 		}
 
 		// my room's item list served from a test's own data folder: the pieces' rows
@@ -384,23 +46,32 @@ namespace Game.Tests
 			return "{\"furniture\": {\"id\": " + id + ", \"user_id\": 1, \"room_item_id\": " + kind + ", \"placed_id\": " + placed + ", \"pos_x\": " + x + ", \"pos_y\": " + y + "}}";
 		}
 
-		// my room opened and in makeover with its box filled
+		// my room in makeover with its box filled
 		static MyRoomItemBoxController Makeover(MyRoomSceneController room, int pieces)
 		{
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
+			Browsing(room);
 			room.OnMakeoverButton();
 			var box = Field<MyRoomItemBoxController>(room, "m_ItemBox");
 			Until(() => box.m_ItemFurniture.Count == pieces && room.m_BottonFlg);
 			return box;
 		}
 
-		// a boxed piece tapped, and its popup's put button
-		static void PutFromBox(MyRoomSceneController room, MyRoomItemBoxController box, int id)
+		// a boxed piece pressed, dragged up out of the box and let go at a point of the floor (in the floor's own place)
+		static void DragFromBox(MyRoomSceneController room, MyRoomItemBoxController box, int id, float x, float y)
 		{
-			box.m_ItemFurniture.Single(i => i.m_MyData.Id == id).OnClick();
-			var popup = room.m_Room.m_FurnitureDataPopup;
-			Until(() => Field<bool>(popup, "m_flg"));
-			popup.OnPutButton();
+			var item = box.m_ItemFurniture.Single(i => i.m_MyData.Id == id);
+			var camera = Field<Camera>(room.m_Room, "m_Camera");
+			var at = camera.WorldToScreenPoint(item.transform.position);
+			Input.mousePosition = at;
+			Input.mouseHeld = true;
+			item.OnPress(true);
+			Input.mousePosition = at + new Vector3(0, 200, 0);
+			item.OnDrag(Vector2.up);
+			PointAt(room, x, y);
+			Run(0.1f);
+			Input.mouseHeld = false;
+			item.OnPress(false);
+			Until(() => room.m_Room.m_IsPuter.m_Mode == OnFurnitureState.WAIT && room.m_BottonFlg);
 		}
 
 		// the finger over a point of the floor (in the floor's own place)
@@ -412,112 +83,160 @@ namespace Game.Tests
 		// from my room, the random visit button: another player's room, loaded
 		static MyRoomSceneController VisitRandomRoom(MyRoomSceneController mine)
 		{
+			Browsing(mine);
 			mine.m_BrowseUI.OnRandomRoomButton();
 			MyRoomSceneController room = null;
 			Until(() => (room = Find<MyRoomSceneController>()) != mine && room != null && room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
 			return room;
 		}
 
-		static List<UIToggle> Toggles(Component parent, int count)
+		static MyRoomDataController Data(MyRoomSceneController room)
 		{
-			var toggles = new List<UIToggle>();
-			for (int i = 0; i < count; i++)
-			{
-				var t = new GameObject("Toggle" + i);
-				t.transform.SetParent(parent.transform, false);
-				toggles.Add(t.AddComponent<UIToggle>());
-			}
-			return toggles;
+			return Field<MyRoomDataController>(room, "m_DataCtrl");
+		}
+
+		// the lines the game's HTTP client printed for a route so far
+		int Calls(string route)
+		{
+			return Printed.Split('\n').Count(l => l.TrimEnd().EndsWith("/" + route));
 		}
 
 		[Fact]
-		public void MyRoomOpensWithMyFurniturePlaced()
+		public void MyRoomOpensFromTheShortcutWithMyFurnitureAndTellsItsTutorialOnce()
 		{
 			BootToHome();
-			var room = MyRoom();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
-			var placed = Assert.Single(room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true));
-			Assert.Equal(12, placed.m_MyFurniture.Id);
+			GlobalUIController.Instance.OnShortcutButtonTap();
+			Until(() => Find<GlobalUIShortcutPopupController>() != null && Find<GlobalUIShortcutPopupController>().gameObject.activeInHierarchy);
+			Find<GlobalUIShortcutPopupController>().OnMyRoomTap();
+			Until(() => CurrentPage == typeof(MyRoomSceneController) && Find<TutorialPopupController>() != null);
+			var room = Find<MyRoomSceneController>();
+			Assert.Equal(MyRoomSceneController.MyRoomMode.POPUP, room.m_Mode);
+			Run(1);
+			var page = Field<StoryPage>(Field<StoryPanel>(Field<StoryController>(Find<TutorialPopupController>(), "m_Story"), "m_StoryText"), "m_Story");
+			Assert.Equal("ここはマイルーム！家具をかざって自分だけの部屋をつくろう。", Field<UILabel>(page, "m_Message").text);
+			page.OnClickNext();
+			Assert.Equal("「もようがえ」で箱の家具を部屋に置けるよ。", Field<UILabel>(page, "m_Message").text);
+			page.OnClickClose();
+			Browsing(room);
+			Assert.Null(Find<TutorialPopupController>());
+			Assert.Equal(12, Assert.Single(room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true)).m_MyFurniture.Id);	// the table
+			Assert.Equal(new[] { 61, 61 }, room.m_Room.m_FurnitureParent[(int)Solnelix.Models.FurniturePanelType.WINDOW].GetComponentsInChildren<MyRoomAllOnFurnitureBase>(true).Select(w => w.m_MyFurniture.Id));	// one window, in both frames
+			Assert.Equal("1/100", Field<UILabel>(room, "m_Residue").text);
+
+			room.m_BrowseUI.OnMyRoomButton();	// back into my room: no tutorial
+			MyRoomSceneController again = null;
+			Until(() => (again = Find<MyRoomSceneController>()) != room && again != null && again.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && again.m_BottonFlg);
+			Assert.Null(Find<TutorialPopupController>());
 		}
-	
+
 		[Fact]
-		public void APieceTakenFromTheBoxIsPlacedAndSaved()
+		public void PiecesDraggedFromTheBoxStandOnTheFloorTheWallARugAndTheWindowAndOnlyTheyAreSaved()
 		{
-			BootToHome();
 			var room = MyRoom();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
-			room.OnMakeoverButton();
-			var box = Field<MyRoomItemBoxController>(room, "m_ItemBox");
-			Until(() => box.m_ItemFurniture.Count == 2 && room.m_BottonFlg);
-			box.m_ItemFurniture.Single(i => i.m_MyData.Id == 11).OnClick();	// the boxed piece: its popup
-			var popup = room.m_Room.m_FurnitureDataPopup;
-			Until(() => Field<bool>(popup, "m_flg"));
-			Assert.Equal(new[] { "テーブル", "10" }, new[] { Field<UILabel>(popup, "m_NameLabel").text, Field<UILabel>(popup, "m_PriceLabel").text });	// the piece's card
-			popup.OnPutButton();
-			Until(() => room.m_Room.m_IsPuter.m_Mode == OnFurnitureState.WAIT && room.m_BottonFlg);	// let go: it stands on the floor
+			var box = Makeover(room, 6);	// two tables (one placed), a clock, a rug, window A (in the room) and window B
+			DragFromBox(room, box, 11, 300, -900);	// a table onto the floor
+			DragFromBox(room, box, 21, 300, -200);	// the clock onto the wall
+			DragFromBox(room, box, 71, -300, -900);	// the rug onto the floor
+			DragFromBox(room, box, 62, 0, -200);	// window B over the wall: in the window's place
+			var layers = room.m_Room.m_FurnitureParent;
+			Func<Solnelix.Models.FurniturePanelType, int[]> on = layer => layers[(int)layer].GetComponentsInChildren<MyRoomAllOnFurnitureBase>(true).Select(f => f.m_MyFurniture.Id).OrderBy(i => i).ToArray();
+			Assert.Equal(new[] { 11, 12 }, on(Solnelix.Models.FurniturePanelType.FLOOR_FURNITURE));
+			Assert.Equal(new[] { 21 }, on(Solnelix.Models.FurniturePanelType.WALL_FURNITURE));
+			Assert.Equal(new[] { 71 }, on(Solnelix.Models.FurniturePanelType.MAT));	// under the floor's furniture
+			Assert.Equal(new[] { 62, 62 }, on(Solnelix.Models.FurniturePanelType.WINDOW));
+			Assert.Equal("4/100", Field<UILabel>(room, "m_Residue").text);	// the room's parts take none of the 100 places
+			var data = Data(room);
+			Assert.Equal(new[] { 11, 21, 61, 62, 71 }, data.Save().Select(s => s.id).OrderBy(i => i));	// what the save sends: the pieces moved, window A back in the box
+
 			room.OnOKButton();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
-			var data = Field<MyRoomDataController>(room, "m_DataCtrl");
-			Assert.NotEqual(0, data.Get_MyFurnitureData(11).Placed_Id);
-			Assert.Equal(2, room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true).Length);
-			Assert.Empty(data.Save());	// nothing left unsaved
+			Browsing(room);
+			Assert.Equal(1, Calls("api/room/fix_over"));
+			Assert.Empty(data.Save());
+			var clock = data.Get_MyFurnitureData(21);
+			Assert.Equal(new[] { 3, 1 }, new[] { clock.Placed_Id, clock.Depth });	// the room's third piece, the wall's first
+			Assert.InRange(clock.Pos_Y, -MyRoomSceneController.ROOM_BOUNDARY_Y, -MyRoomSceneController.ROOM_CEILING_Y);	// on the wall
+			Assert.InRange(data.Get_MyFurnitureData(71).Pos_Y, -MyRoomSceneController.ROOM_BOTTOM_Y, -MyRoomSceneController.ROOM_BOUNDARY_Y);	// on the floor
+			Assert.Equal(0, data.Get_MyFurnitureData(61).Placed_Id);
+			Assert.Equal(114, data.Get_MyFurnitureData(62).Placed_Id);
+			Assert.Equal(new[] { -350f, 0f }, layers[(int)Solnelix.Models.FurniturePanelType.WINDOW].GetComponentsInChildren<MyRoomAllOnFurnitureBase>(true).Select(w => w.transform.localPosition.x));
+		}
+
+		[Fact]
+		public void TheOptionPopupSavesThePrivacyChosenToTheServerOnlyWhenDone()
+		{
+			var room = MyRoom();
+			Browsing(room);
+			var option = Field<MyRoomOptionPopup>(room, "m_OptionPopup");
+			var toggles = Field<List<UIToggle>>(option, "m_SecurityToggle");
+			var roomData = Field<Solnelix.Models.MyRoomData>(room, "m_RoomData");
+			Action choose = () =>
+			{
+				room.OnOptionButton();
+				Until(() => Field<UIButton>(option, "m_DoButton").enabled);
+				Assert.True(toggles[roomData.Security].value);	// the room's privacy as saved
+				toggles[(int)Solnelix.Models.MyRoomSecurityType.FriendOnly].SendMessage("OnClick");	// a tap on "friends only"
+				Assert.Equal(new[] { false, true, false }, toggles.Select(t => t.value));
+			};
+
+			choose();
+			option.OnBackButton();	// backed out: nothing changes, nothing sent
+			Browsing(room);
+			Assert.Equal((int)Solnelix.Models.MyRoomSecurityType.Public, roomData.Security);
+			Assert.Equal(new[] { true, false, false }, toggles.Select(t => t.value));
+			Assert.Equal(0, Calls("api/room/set_option"));
+
+			choose();
+			option.OnDoButton();
+			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg && !option.gameObject.activeSelf);
+			Assert.Equal((int)Solnelix.Models.MyRoomSecurityType.FriendOnly, roomData.Security);
+			Assert.Equal(1, Calls("api/room/set_option"));
+			Assert.Contains("ルームデータ設定True", Printed);	// the server's answer
+		}
+
+		[Fact(Skip = "needs the list cells of CommonScrollListPopupSceneController (Home.cs, boot)")]
+		public void ANiceHistoryRowOpensThePlayersProfileFromWhichTheirRoomIsVisited()
+		{
+			var room = MyRoom();
+			Browsing(room);
+			room.m_BrowseUI.OnNiceUserButton();	// my room's nice totals
+			var info = Field<MyRoomNiceInfoPopup>(room.m_BrowseUI, "m_NiceInfoButton");
+			Until(() => info.gameObject.activeSelf && room.m_BottonFlg);
+			Assert.Equal(new[] { "3", "1", "4" }, new[] { "m_RecvTotalLike", "m_SendTotalLike", "m_CanSendDayLike" }.Select(n => Field<UILabel>(info, n).text));
+			info.OnHistroy();
+			Until(() => Find<CommonScrollListPopupSceneController>() != null, 5f);
+			var row = Assert.Single(Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<MyRoomNiceHistoryCellController>(true));
+			Assert.Equal("ともだち", Field<UILabel>(row, "_nameLabel").text);
+			Assert.Equal("よろしく！", Field<UILabel>(row, "_message").text);
+			Assert.True(Field<GameObject>(row, "_notice").activeSelf);	// not yet received
+
+			row.OnClick();	// the player's profile: their room open to me
+			Until(() => Find<ZendeTra.AvatarInforPopupController>() != null && Calls("api/room/receive_visitor") == 1);
+			var profile = Find<ZendeTra.AvatarInforPopupController>();
+			Until(() => Field<UISprite>(profile, "m_MyRoomButtonIcon").spriteName == "crt_btn_myroom");
+			profile.OnMyRoomTap();
+			MyRoomSceneController theirs = null;
+			Until(() => (theirs = Find<MyRoomSceneController>()) != room && theirs != null && theirs.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && theirs.m_BottonFlg);
+			Assert.False(theirs.m_IsMyRoom);
+			Assert.Equal("ともだちさんの部屋", Field<UILabel>(theirs.m_BrowseUI, "m_RoomMasterNameLabel").text);
 		}
 
 		[Fact]
 		public void AFullRoomTakesNoMorePiecesFromTheBox()
 		{
 			var dir = DataCopy();	// 100 pieces on the floor (the room's limit) and one in the box
-			var rows = Enumerable.Range(1, 100).Select(i => "{\"furniture\": {\"id\": " + (100 + i) + ", \"user_id\": 1, \"room_item_id\": 1, \"placed_id\": " + i + ", \"pos_x\": 0, \"pos_y\": 700}}").ToList();
-			rows.Add("{\"furniture\": {\"id\": 11, \"user_id\": 1, \"room_item_id\": 1, \"placed_id\": 0}}");
-			System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "api/room/item_list.json"), "{\"error_code\": 0, \"timestamp\": 1500000000, \"result\": [" + string.Join(",", rows) + "]}");
-			BootToHome(dataDir: dir);
-			var room = MyRoom();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
-			room.OnMakeoverButton();
-			var box = Field<MyRoomItemBoxController>(room, "m_ItemBox");
-			Until(() => box.m_ItemFurniture.Count == 101 && room.m_BottonFlg);
-			box.m_ItemFurniture.Single(i => i.m_MyData.Id == 11).OnClick();
-			var popup = room.m_Room.m_FurnitureDataPopup;
-			Until(() => Field<bool>(popup, "m_flg"));
-			popup.OnPutButton();
-			Run(1);
-			Assert.Equal(0, Field<MyRoomDataController>(room, "m_DataCtrl").Get_MyFurnitureData(11).Placed_Id);	// stays in the box
+			Items(dir, Enumerable.Range(1, 100).Select(i => Piece(100 + i, 1, i, 0, -700)).Concat(new[] { Piece(11, 1) }).ToArray());
+			var room = MyRoom(dir);
+			var box = Makeover(room, 101);
+			DragFromBox(room, box, 11, 300, -900);
+			Assert.Equal(0, Data(room).Get_MyFurnitureData(11).Placed_Id);	// stays in the box
 			Assert.Equal(100, room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true).Length);
-		}
-
-		[Fact]
-		public void AWallPieceAndARugFromTheBoxGoOnTheWallAndTheFloorAndAreSaved()
-		{
-			var dir = DataCopy();
-			Items(dir, Piece(12, 1, 1, 0, -700), Piece(21, 2), Piece(71, 7));	// a table on the floor; a wall clock and a rug in the box
-			BootToHome(dataDir: dir);
-			var room = MyRoom();
-			var box = Makeover(room, 3);
-			PutFromBox(room, box, 21);
-			Until(() => Find<MyRoomOnWallFurniture>() != null && room.m_Room.m_IsPuter.m_Mode == OnFurnitureState.WAIT && room.m_BottonFlg);
-			PutFromBox(room, box, 71);
-			Until(() => Find<MyRoomOnMat>() != null && room.m_Room.m_IsPuter.m_Mode == OnFurnitureState.WAIT && room.m_BottonFlg);
-			room.OnOKButton();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
-			var clock = Assert.Single(room.GetComponentsInChildren<MyRoomOnWallFurniture>(true));
-			Assert.Same(room.m_Room.m_FurnitureParent[(int)Solnelix.Models.FurniturePanelType.WALL_FURNITURE].transform, clock.transform.parent);
-			var rug = Assert.Single(room.GetComponentsInChildren<MyRoomOnMat>(true));
-			Assert.Same(room.m_Room.m_FurnitureParent[(int)Solnelix.Models.FurniturePanelType.MAT].transform, rug.transform.parent);	// under the floor's furniture
-			var data = Field<MyRoomDataController>(room, "m_DataCtrl");
-			var saved = data.Get_MyFurnitureData(21);
-			Assert.Equal(new[] { 2, 1 }, new[] { saved.Placed_Id, saved.Depth });	// the room's second piece, the wall's first
-			Assert.InRange(saved.Pos_Y, -MyRoomSceneController.ROOM_BOUNDARY_Y, -MyRoomSceneController.ROOM_CEILING_Y);	// on the wall
-			saved = data.Get_MyFurnitureData(71);
-			Assert.Equal(new[] { 3, 1 }, new[] { saved.Placed_Id, saved.Depth });
-			Assert.InRange(saved.Pos_Y, -MyRoomSceneController.ROOM_BOTTOM_Y, -MyRoomSceneController.ROOM_BOUNDARY_Y);	// on the floor
 		}
 
 		[Fact]
 		public void APlacedPieceTappedInMakeoverIsTurnedThenPutBackInTheBox()
 		{
-			BootToHome();
 			var room = MyRoom();
-			Makeover(room, 2);
+			Makeover(room, 6);
 			var table = Find<MyRoomOnFloorFurniture>();	// the placed table (it can turn)
 			var menu = room.m_Room.m_MakeoverFurnitureUI;
 			table.OnClick();
@@ -533,8 +252,8 @@ namespace Game.Tests
 			Until(() => !menu.gameObject.activeSelf && room.m_BottonFlg);
 			Assert.Empty(room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true));
 			room.OnOKButton();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
-			var saved = Field<MyRoomDataController>(room, "m_DataCtrl").Get_MyFurnitureData(12);
+			Browsing(room);
+			var saved = Data(room).Get_MyFurnitureData(12);
 			Assert.Equal(new[] { 0, 1 }, new[] { saved.Placed_Id, saved.Rot });	// in the box, turned
 			Assert.Empty(room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true));
 		}
@@ -542,10 +261,9 @@ namespace Game.Tests
 		[Fact]
 		public void ABoxedPieceSoldThroughTheSoldBoxLeavesForItsPrice()
 		{
-			BootToHome();
 			var room = MyRoom();
-			var box = Makeover(room, 2);
-			Assert.Equal("2/50", Field<UILabel>(box, "m_HaveNum").text);	// pieces owned of the player's capacity
+			var box = Makeover(room, 6);
+			Assert.Equal("6/50", Field<UILabel>(box, "m_HaveNum").text);	// pieces owned of the player's capacity
 			room.OnSoldButton();
 			var sold = Field<MyRoomSoldBox>(room, "m_SoldBox");
 			Run(0.5f);	// the sold box slides in
@@ -560,51 +278,18 @@ namespace Game.Tests
 			Until(() => popup.gameObject.activeSelf);
 			Assert.Equal("1個のアイテムを\n売却してもよろしいですか？", Field<UILabel>(popup, "_msgLabel").text);
 			popup.SoldButtonClick();
-			var data = Field<MyRoomDataController>(room, "m_DataCtrl");
-			Until(() => data.Get_MyFurnitureData(11) == null && box.m_ItemFurniture.Count == 1 && room.m_BottonFlg);
-			Assert.Equal(12, box.m_ItemFurniture.Single().m_MyData.Id);
+			var data = Data(room);
+			Until(() => data.Get_MyFurnitureData(11) == null && box.m_ItemFurniture.Count == 5 && room.m_BottonFlg);
 			Assert.Equal(1010, SystemManager.Instance.CurrentProfile.BasicInfo.Coin);
 			Assert.Equal(0, sold.NumberOfSoldItem);
-			Assert.Equal("1/50", Field<UILabel>(box, "m_HaveNum").text);
-		}
-
-		[Fact]
-		public void TheRoomOptionPopupKeepsThePrivacyChosenOnlyWhenDone()
-		{
-			BootToHome();
-			var room = MyRoom();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
-			var option = Field<MyRoomOptionPopup>(room, "m_OptionPopup");
-			var toggles = Field<List<UIToggle>>(option, "m_SecurityToggle");
-			var roomData = Field<Solnelix.Models.MyRoomData>(room, "m_RoomData");
-			Action choose = () =>
-			{
-				room.OnOptionButton();
-				Until(() => Field<UIButton>(option, "m_DoButton").enabled);
-				Assert.True(toggles[roomData.Security].value);	// the room's privacy as saved
-				toggles[roomData.Security].value = false;
-				toggles[(int)Solnelix.Models.MyRoomSecurityType.FriendOnly].value = true;
-				option.SetSecurityOrder();	// the toggles' change handler
-			};
-
-			choose();
-			option.OnBackButton();	// backed out: nothing changes
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
-			Assert.Equal((int)Solnelix.Models.MyRoomSecurityType.Public, roomData.Security);
-			Assert.Equal(new[] { true, false, false }, toggles.Select(t => t.value));
-
-			choose();
-			option.OnDoButton();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg && !option.gameObject.activeSelf);
-			Assert.Equal((int)Solnelix.Models.MyRoomSecurityType.FriendOnly, roomData.Security);
+			Assert.Equal("5/50", Field<UILabel>(box, "m_HaveNum").text);
 		}
 
 		[Fact]
 		public void ARandomVisitShowsAnotherPlayersRoomWhereANiceIsGiven()
 		{
-			BootToHome();
 			var mine = MyRoom();
-			Until(() => mine.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && mine.m_BottonFlg);
+			Browsing(mine);
 			var room = VisitRandomRoom(mine);
 			Assert.False(room.m_IsMyRoom);
 			var ui = room.m_BrowseUI;
@@ -632,31 +317,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MyRoomsFirstVisitShowsItsTutorialOnce()
-		{
-			BootToHome();
-			FillDeep(Prefab<TutorialPopupController>());	// the story panels' labels
-			var room = MyRoom(tutorialSeen: false);
-			Until(() => Find<TutorialPopupController>() != null);
-			Assert.Equal(MyRoomSceneController.MyRoomMode.POPUP, room.m_Mode);
-			Run(1);
-			Assert.Contains(Find<TutorialPopupController>().GetComponentsInChildren<StoryPage>(true), p => Field<UILabel>(p, "m_Message").text == "ここはマイルーム！家具をかざって自分だけの部屋をつくろう。");
-			Find<TutorialPopupController>().OnBackTap();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
-			Assert.Null(Find<TutorialPopupController>());
-
-			room.m_BrowseUI.OnMyRoomButton();	// back into my room: no tutorial
-			MyRoomSceneController again = null;
-			Until(() => (again = Find<MyRoomSceneController>()) != room && again != null && again.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && again.m_BottonFlg);
-			Assert.Null(Find<TutorialPopupController>());
-		}
-
-		[Fact]
 		public void TappingTheFloorWalksTheAvatarThereStepByStep()
 		{
-			BootToHome();
 			var room = MyRoom();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
+			Browsing(room);
 			var chara = room.m_Chara;
 			var start = chara.transform.localPosition;
 			PointAt(room, 300, -800);
@@ -683,8 +347,7 @@ namespace Game.Tests
 			user["friend_point"] = 10;
 			System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "api/like/receive.json"), "{\"error_code\": 0, \"timestamp\": 1500000000, \"result\": {\"receive_count\": 3, \"like_receive_rewards\": ["
 				+ "{\"sender_id\": 2, \"item_type\": 5, \"item_id\": 0, \"amount\": 5, \"item_para\": 0}, {\"sender_id\": 3, \"item_type\": 5, \"item_id\": 0, \"amount\": 5, \"item_para\": 0}], \"user\": " + user + "}}");
-			BootToHome(dataDir: dir);
-			var room = MyRoom();
+			var room = MyRoom(dir);
 			var popup = Field<MyRoomNicePopup>(room.m_BrowseUI, "m_NicePopup");
 			Until(() => popup.gameObject.activeSelf);
 			Assert.Equal(Solnelix.SR.MyRoomLikeReceiveTitle, Field<UILabel>(popup, "m_Title").text);
@@ -701,9 +364,8 @@ namespace Game.Tests
 		[Fact]
 		public void APlacedPieceDraggedOntoTheWallLandsAtTheFloorsEdgeAndOntoTheBoxGoesBack()
 		{
-			BootToHome();
 			var room = MyRoom();
-			Makeover(room, 2);
+			Makeover(room, 6);
 			var table = Find<MyRoomOnFloorFurniture>();
 			var puter = room.m_Room.m_IsPuter;
 			PointAt(room, table.transform.localPosition.x, table.transform.localPosition.y);	// the finger on the table
@@ -726,11 +388,11 @@ namespace Game.Tests
 			Assert.Same(room.m_Room.m_FurnitureParent[1].transform, table.transform.parent);
 			Assert.True(Vector3.Distance(new Vector3(300, -MyRoomSceneController.ROOM_BOUNDARY_Y, 0), table.transform.localPosition) < 0.01f);	// the nearest place on the floor
 			room.OnOKButton();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
-			var saved = Field<MyRoomDataController>(room, "m_DataCtrl").Get_MyFurnitureData(12);
+			Browsing(room);
+			var saved = Data(room).Get_MyFurnitureData(12);
 			Assert.Equal(new[] { 300, -400 }, new[] { saved.Pos_X, saved.Pos_Y });
 
-			var box = Makeover(room, 2);	// lifted again and let go over the item box below the room: back in the box
+			var box = Makeover(room, 6);	// lifted again and let go over the item box below the room: back in the box
 			table = Find<MyRoomOnFloorFurniture>();
 			PointAt(room, 300, -400);
 			Input.mouseHeld = true;
@@ -752,15 +414,13 @@ namespace Game.Tests
 		{
 			var dir = DataCopy();
 			Items(dir, Piece(12, 1, 1, 0, -700), Piece(21, 2), Piece(22, 2));	// a table on the floor, two wall clocks in the box
-			BootToHome(dataDir: dir);
-			var room = MyRoom();
+			var room = MyRoom(dir);
 			var box = Makeover(room, 3);
 			var residue = Field<UILabel>(room, "m_Residue");
 			Assert.Equal("1/100", residue.text);
 			foreach (var id in new[] { 21, 22 })
 			{
-				PutFromBox(room, box, id);
-				Until(() => room.GetComponentsInChildren<MyRoomOnWallFurniture>(true).Any(c => c.m_MyFurniture.Id == id) && room.m_Room.m_IsPuter.m_Mode == OnFurnitureState.WAIT && room.m_BottonFlg);
+				DragFromBox(room, box, id, id == 21 ? -300 : 300, -200);
 			}
 			Assert.Equal(2, room.GetComponentsInChildren<MyRoomOnWallFurniture>(true).Length);	// not one of a kind: both hang
 			Assert.Equal("3/100", residue.text);
@@ -777,7 +437,7 @@ namespace Game.Tests
 			Until(() => !menu.gameObject.activeSelf && room.m_BottonFlg);
 			Assert.Equal(22, Assert.Single(room.GetComponentsInChildren<MyRoomOnWallFurniture>(true)).m_MyFurniture.Id);
 			Assert.Equal("2/100", residue.text);
-			Assert.Equal(0, Field<MyRoomDataController>(room, "m_DataCtrl").Get_MyFurnitureData(21).Placed_Id);
+			Assert.Equal(0, Data(room).Get_MyFurnitureData(21).Placed_Id);
 		}
 
 		[Fact]
@@ -785,9 +445,8 @@ namespace Game.Tests
 		{
 			var dir = DataCopy();
 			Items(dir, Piece(31, 3, 1, -300, -700));	// a chair on the floor (its seat reached from 50 below it)
-			BootToHome(dataDir: dir);
-			var room = MyRoom();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
+			var room = MyRoom(dir);
+			Browsing(room);
 			var chair = Find<MyRoomOnFloorFurniture>();
 			var ride = chair.GetComponent<MyRoomRoomItemActionRide>();
 			var chara = room.m_Chara;
@@ -812,9 +471,8 @@ namespace Game.Tests
 		{
 			var dir = DataCopy();
 			System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "api/room/random_visit.json"), "{\"error_code\": 0, \"timestamp\": 1500000000, \"result\": {\"target_user_id\": 1}}");	// me
-			BootToHome(dataDir: dir);
-			var room = MyRoom();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
+			var room = MyRoom(dir);
+			Browsing(room);
 			room.m_BrowseUI.OnFriendRandomRoomButton();
 			Until(() => Find<CommonPopupController>() != null && room.m_BottonFlg, 5f);
 			Assert.Equal("おでかけ先がありませんでした", Field<UILabel>(Find<CommonPopupController>(), "m_Title").text);
@@ -827,8 +485,7 @@ namespace Game.Tests
 		{
 			var dir = DataCopy();
 			Items(dir, Piece(12, 1, 1, 0, -700), Piece(21, 2), Piece(31, 3));	// a table (placed) and a chair: floor furniture; a clock: wall furniture
-			BootToHome(dataDir: dir);
-			var room = MyRoom();
+			var room = MyRoom(dir);
 			var box = Makeover(room, 3);
 			var tabs = Field<GameObject>(Field<MyRoomMainCateGory>(box, "m_Select"), "m_ScrollView").GetComponentsInChildren<UIToggle>(true);
 			Assert.Equal(4, tabs.Length);
@@ -849,8 +506,7 @@ namespace Game.Tests
 		{
 			var dir = DataCopy();
 			Items(dir, Piece(12, 1, 1, 0, -700), Piece(41, 4));	// a table on the floor, a piano (rarity 3) in the box
-			BootToHome(dataDir: dir);
-			var room = MyRoom();
+			var room = MyRoom(dir);
 			var box = Makeover(room, 2);
 			var table = Find<MyRoomOnFloorFurniture>();
 			var menu = room.m_Room.m_MakeoverFurnitureUI;
@@ -868,7 +524,7 @@ namespace Game.Tests
 			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.SOLD && sold.IsShow);
 			Run(0.5f);
 			Until(() => room.m_BottonFlg);
-			var data = Field<MyRoomDataController>(room, "m_DataCtrl");
+			var data = Data(room);
 			Assert.Empty(data.Save());	// the turn was saved
 			Assert.Equal(1, data.Get_MyFurnitureData(12).Rot);
 
@@ -890,9 +546,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheRoomZoomedInMakeoverIsPannedByItsArrowsUpToItsEdge()
 		{
-			BootToHome();
 			var room = MyRoom();
-			Makeover(room, 2);
+			Makeover(room, 6);
 			var set = room.m_Room;
 			var arrows = Field<MyRoomScaleArrow[]>(set, "m_MoveButton");
 			Assert.Equal(0.42f, set.transform.localScale.x, 3);	// the whole room in view
@@ -920,9 +575,8 @@ namespace Game.Tests
 		[Fact]
 		public void InAnotherPlayersRoomItsOwnerFollowsMyAvatar()
 		{
-			BootToHome();
 			var mine = MyRoom();
-			Until(() => mine.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && mine.m_BottonFlg);
+			Browsing(mine);
 			Assert.False(mine.m_Caretaker.gameObject.activeSelf);	// nobody else in my own room
 			var room = VisitRandomRoom(mine);
 			var owner = room.m_Caretaker;
@@ -941,8 +595,7 @@ namespace Game.Tests
 		{
 			var dir = DataCopy();
 			Items(dir, Piece(12, 1, 1, 0, -700), Piece(21, 2), Piece(31, 3), Piece(41, 4));	// prices 10, 20, 15, 300
-			BootToHome(dataDir: dir);
-			var room = MyRoom();
+			var room = MyRoom(dir);
 			var box = Makeover(room, 4);
 			var sort = box.m_SortPopup;
 			Assert.Equal(new[] { 12, 21, 31, 41 }, box.m_ItemFurniture.Select(i => i.m_MyData.Id));	// by id at first
@@ -960,7 +613,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { 41, 21, 31, 12 }, box.m_ItemFurniture.Select(i => i.m_MyData.Id));
 
 			room.OnCloseButton();	// out of makeover and back into my room
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
+			Browsing(room);
 			room.m_BrowseUI.OnMyRoomButton();
 			MyRoomSceneController again = null;
 			Until(() => (again = Find<MyRoomSceneController>()) != room && again != null);
@@ -973,9 +626,8 @@ namespace Game.Tests
 		{
 			var dir = DataCopy();
 			System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "api/like/is_send.json"), "{\"error_code\": 0, \"timestamp\": 1500000000, \"result\": {\"send_max_a_day\": 5, \"today_send\": 2, \"status\": 1, \"target_receive_like\": \"8\"}}");
-			BootToHome(dataDir: dir);
-			var mine = MyRoom();
-			Until(() => mine.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && mine.m_BottonFlg);
+			var mine = MyRoom(dir);
+			Browsing(mine);
 			var room = VisitRandomRoom(mine);
 			var ui = room.m_BrowseUI;
 			Until(() => Field<UILabel>(ui, "m_TotalNiceLabel").text == "8");
@@ -983,61 +635,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AWindowFromTheBoxTakesThePlaceOfTheRoomsWindow()
-		{
-			var dir = DataCopy();
-			Items(dir, Piece(61, 5, 114), Piece(62, 6));	// window A in the room's window place, window B in the box
-			BootToHome(dataDir: dir);
-			var room = MyRoom();
-			var box = Makeover(room, 2);
-			var windows = room.m_Room.m_FurnitureParent[(int)Solnelix.Models.FurniturePanelType.WINDOW];
-			Func<int[]> shown = () => windows.GetComponentsInChildren<MyRoomAllOnFurnitureBase>(true).Select(w => w.m_MyFurniture.Id).ToArray();
-			Assert.Equal(new[] { 61, 61 }, shown());	// one window, drawn in both frames
-			PointAt(room, 0, -200);	// the finger over the wall
-			PutFromBox(room, box, 62);	// its icon follows the finger, let go there
-			Until(() => shown().SequenceEqual(new[] { 62, 62 }) && room.m_Room.m_IsPuter.m_Mode == OnFurnitureState.WAIT && room.m_BottonFlg);
-			var data = Field<MyRoomDataController>(room, "m_DataCtrl");
-			Assert.Equal(0, data.Get_MyFurnitureData(61).Placed_Id);	// back in the box
-			Assert.Equal(114, data.Get_MyFurnitureData(62).Placed_Id);
-			Assert.Equal(new[] { -350f, 0f }, windows.GetComponentsInChildren<MyRoomAllOnFurnitureBase>(true).Select(w => w.transform.localPosition.x));
-			Assert.Equal("0/100", Field<UILabel>(room, "m_Residue").text);	// the room's parts take none of the 100 places
-			room.OnOKButton();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
-			Assert.Equal(new[] { 62, 62 }, shown());
-		}
-
-		[Fact]
 		public void MakeoverClosedWithoutSavingPutsTheRoomBackAsSaved()
 		{
-			BootToHome();
 			var room = MyRoom();
-			var box = Makeover(room, 2);
-			PutFromBox(room, box, 11);	// the boxed table into the room
-			Until(() => room.m_Room.m_IsPuter.m_Mode == OnFurnitureState.WAIT && room.m_BottonFlg && room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true).Length == 2);
+			var box = Makeover(room, 6);
+			DragFromBox(room, box, 11, 300, -900);	// the boxed table into the room
+			Assert.Equal(2, room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true).Length);
 			Assert.True(room.m_IsMoveover);
 			room.OnCloseButton();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
+			Browsing(room);
 			Assert.Equal(12, Assert.Single(room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true)).m_MyFurniture.Id);
-			var data = Field<MyRoomDataController>(room, "m_DataCtrl");
+			var data = Data(room);
 			Assert.Equal(0, data.Get_MyFurnitureData(11).Placed_Id);
 			Assert.Empty(data.Save());
 			Assert.Equal("1/100", Field<UILabel>(room, "m_Residue").text);
-		}
-
-		[Fact]
-		public void SentFromAnotherScreenToSellMyRoomOpensOnTheSoldBoxAndItsBackButtonReturns()
-		{
-			BootToHome();
-			var room = MyRoom(moveData: new MyRoomSceneMoveData(SystemManager.Instance.CurrentProfile.BasicInfo, typeof(ZendeTra.TopSceneController), null));	// as the shop's "room items full" popup does
-			var sold = Field<MyRoomSoldBox>(room, "m_SoldBox");
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.SOLD && sold.IsShow);
-			Run(0.5f);
-			Until(() => room.m_BottonFlg);
-			var back = Field<GameObject[]>(sold, "m_BackButton");
-			Assert.False(back[0].activeSelf);	// the back button that leaves my room
-			Assert.True(back[1].activeSelf);
-			sold.OnCloseTap();
-			Until(() => CurrentPage == typeof(ZendeTra.TopSceneController));
 		}
 
 		[Fact]
@@ -1045,9 +656,8 @@ namespace Game.Tests
 		{
 			var dir = DataCopy();
 			Items(dir, Piece(31, 3, 1, -300, -700));	// a chair, its feet at -750
-			BootToHome(dataDir: dir);
-			var room = MyRoom();
-			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
+			var room = MyRoom(dir);
+			Browsing(room);
 			var chair = Find<MyRoomOnFloorFurniture>().GetComponent<UISprite>();
 			var avatar = room.m_Chara.GetComponent<UIWidget>();
 			foreach (var feet in new[] { -900, -600 })

@@ -1,4 +1,8 @@
-// Scene data of the my room and events area. See SceneData.cs.
+// Scene data of the my room and events area: my room's scene, the coupon, campaign, museum and catalogue quest screens,
+// the tutorial, announce and monthly bonus popups. See SceneData.cs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Player
@@ -7,6 +11,262 @@ namespace Player
 	{
 		static void MyRoomEvents()
 		{
+			MyRoomScene();
+			CouponScene();
+			CampaignScene();
+			MuseumScene();
+			CatalogueScene();
+			// the monthly board popup's table of the day's missions: its cell
+			Replace(Field<TaskTableView>(Page<ZendeTra.MonthlyBonusPopupController>(), "_taskTableViewController"), "_prefabTableViewCell", Prefab("TaskCell", typeof(TaskCellController)));
+			// the campaign announce popup: its table with the message and two lists of prize cells
+			var table = Field<CampaignAnnouncePopupTable>(Page<CampaignAnnouncePopupController>(), "m_Table");
+			Fill(table.gameObject, 2);
+			var prize = Shelved("AnnounceCell", typeof(AnnounceCell));
+			Fill(prize, 1);
+			foreach (var name in new[] { "m_List1", "m_List2" })
+			{
+				var list = Field<CampaignAnnouncePopupList>(table, name);
+				list.gameObject.AddComponent<UIGrid>();
+				Cells(list, prize);
+			}
+			// the campaign tweet popup: the typed tweet shows in its memo label
+			var tweet = Page<TweetPopupController>();
+			InputOn(Field<UIInput>(tweet, "m_Input"), Field<UILabel>(tweet, "m_MemoLabel"));
+			// the campaign code popup's OK button (it takes no tap while the code is empty)
+			var code = Page<CodeInputPopupController>();
+			Field<UIButton>(code, "m_OKButton").onClick.Add(new EventDelegate(code, "OnClickOK"));
+			// the tutorial popup's story: the text and picture panels, each with its page and the page's pager
+			Fill(Page<TutorialPopupController>().gameObject, 5);
+		}
+
+		// the coupon screen: the pager's page label, each list's table in its scroll view and its coupon cell
+		static void CouponScene()
+		{
+			var prefab = Page<CouponSceneController>();
+			Fill(prefab.gameObject, 4);
+			var cell = Shelved("CouponCell", typeof(CouponCell));	// its detail's text with its scroll bar
+			var text = Field<UIScrollView>(Field<CouponCellDetail>(cell.GetComponent<CouponCell>(), "m_Detail"), "m_TextScroll");
+			text.verticalScrollBar = NewPart<UIScrollBar>(text, "ScrollBar");
+			Fill(cell, 4);
+			foreach (var list in prefab.GetComponentsInChildren<CouponList>(true))
+			{
+				ListIn(list, "m_Parent");
+				Cells(list, cell);
+			}
+			Tabs(41, prefab, "m_EventToggle", "m_EventList", "m_NormalToggle", "m_NormalList", "m_MyToggle", "m_MyList");
+			Field<UIButton>(prefab, "m_deleteBtn").gameObject.AddComponent<UISprite>();	// the delete button's face
+		}
+
+		// the campaign screen: each list's table in its scroll view and its campaign cell (its colours open and entered,
+		// its detail's text with its scroll bar)
+		static void CampaignScene()
+		{
+			var prefab = Page<CampaignSceneController>();
+			var cell = Shelved("CampaignCell", typeof(CampaignCell));
+			var row = cell.GetComponent<CampaignCell>();
+			Set(row, "m_StateColor", new[] { Color.white, Color.gray });
+			var text = Field<UIScrollView>(Field<CampaignCellDetail>(row, "m_Detail"), "m_TextScroll");
+			text.verticalScrollBar = NewPart<UIScrollBar>(text, "ScrollBar");
+			Fill(cell, 4);
+			Fill(prefab.gameObject, 4);
+			foreach (var list in prefab.GetComponentsInChildren<CampaignList>(true))
+			{
+				ListIn(list, "m_Parent");
+				Cells(list, cell);
+			}
+			NewPart<UIToggle>(prefab, "EventTab");	// the line-up's and the results' tabs
+			NewPart<UIToggle>(prefab, "MyTab");
+			Tabs(42, prefab, "EventTab", "m_EventList", "MyTab", "m_MyList");
+		}
+
+		// the museum: the picture list (its sliding view, the picture prefab with its piece sprites), the piece board with its
+		// piece prefab
+		static void MuseumScene()
+		{
+			var prefab = Page<ZendeTra.MuseumSceneController>();
+			var view = Field<MuseumPictureViewController>(prefab, "m_PictureView");
+			var picture = Shelved("Picture", typeof(MuseumPictureItemController));
+			Field<GameObject>(picture.GetComponent<MuseumPictureItemController>(), "m_PiecePrefab").AddComponent<UISprite>();
+			Replace(view, "m_PicturePrefab", picture);
+			var zoom = Field<GameObject>(view, "m_PictureZoom");	// the large view (its picture and name), until opened
+			zoom.SetActive(false);
+			Field<UISprite>(view, "m_PictureZoomSprite").transform.SetParent(zoom.transform, false);
+			Field<UILabel>(view, "m_PictureZoomName").transform.SetParent(zoom.transform, false);
+			var list = Field<FocusListController>(view, "m_View");
+			list.gameObject.AddComponent<SpringPanelExt>();
+			list.gameObject.AddComponent<UIPanel>();
+			var board = Field<MuseumPieceBoardController>(view, "m_BoardCtrl");
+			Set(board, "m_PictureView", view);
+			var piece = Shelved("BoardPiece", typeof(MuseumPieceBoardItemController));
+			Fill(piece, 1);
+			Replace(board, "m_BoardPiecePrefab", piece);
+			Fill(prefab.gameObject, 4);
+		}
+
+		// the catalogue quest screen: a list and a tab for each quest kind (beginners', regular, event), each list with its
+		// cell prefabs (quest, empty)
+		static void CatalogueScene()
+		{
+			var prefab = Page<CatalogQuestSceneController>();
+			var cell = Shelved("QuestCell", typeof(CatalogQuestCellController));
+			Fill(cell, 1);
+			var empty = Shelved("EmptyCell");
+			var lists = new List<CatalogQuestList>();
+			var tabs = new List<UIToggle>();
+			for (int i = 0; i < 3; i++)
+			{
+				var list = NewPart<CatalogQuestList>(prefab, "List" + i);
+				Fill(list.gameObject, 1);
+				Cells(list, cell, empty);
+				lists.Add(list);
+				var tab = NewPart<UIToggle>(prefab, "Tab" + i);
+				tab.group = 43;
+				tabs.Add(tab);
+			}
+			Set(prefab, "m_List", lists);
+			Set(prefab, "m_Tabs", tabs);
+		}
+
+		// tabs (the page's toggle, the list it shows; by field name or child name), the first on
+		static void Tabs(int group, Component page, params string[] tabsAndLists)
+		{
+			Func<string, GameObject> part = name => { var f = page.GetType().GetField(name, Instance); return f != null ? ((Component)f.GetValue(page)).gameObject : page.transform.Find(name).gameObject; };
+			for (int i = 0; i < tabsAndLists.Length; i += 2)
+			{
+				var tab = part(tabsAndLists[i]).GetComponent<UIToggle>();
+				var list = part(tabsAndLists[i + 1]);
+				tab.group = group;
+				tab.startsActive = i == 0;
+				tab.gameObject.AddComponent<UIToggledObjects>().activate.Add(list);
+				list.SetActive(i == 0);
+			}
+		}
+
+		// a list's numbered cell prefabs (the blank placeholders gone)
+		static void Cells(Component list, params GameObject[] cells)
+		{
+			var prefabs = Field<Teldanor.UIPrefabReference>(list, "m_Prefabs");
+			foreach (Transform blank in prefabs.transform.Cast<Transform>().ToList()) UnityEngine.Object.DestroyImmediate(blank.gameObject);
+			Set(prefabs, "m_Prefabs", cells);
+		}
+
+		// a list's cells laid out by a table inside a scroll view
+		static void ListIn(Component list, string parent)
+		{
+			var table = Field<GameObject>(list, parent);
+			table.AddComponent<UITable>();
+			table.transform.parent.gameObject.AddComponent<UIScrollView>();
+		}
+
+		// my room: the item box (its page, item and category prefabs, its pager), the sold box (its cell and two back
+		// buttons), the room's layers (floor, wall, mat and window), its camera and arrows, the avatars and their motions,
+		// the popups hidden until shown
+		static void MyRoomScene()
+		{
+			var prefab = Page<MyRoomSceneController>();
+			var box = Field<MyRoomItemBoxController>(prefab, "m_ItemBox");
+			box.transform.localPosition = new Vector3(0, -400, 0);	// below the room
+			Replace(box, "m_PagePrefab", Shelved("BoxPage", typeof(UIGrid)));
+			Replace(box, "m_ItemPrefab", Shelved("BoxItem", typeof(MyRoomItemFurniture), typeof(UIDragScrollView)));
+			var soldBox = Field<MyRoomSoldBox>(prefab, "m_SoldBox");
+			Replace(soldBox, "m_SoldItem", Shelved("SoldItem", typeof(MyRoomSoldItemFurniture)));
+			var rare = Field<MyRoomSold3RarePopup>(soldBox, "m_Sold3RarePopup");
+			Replace(rare, "m_RareGameObject", Shelved("RareIcon", typeof(MyRoomFurnitureIcon)));	// the rare pieces' icons
+			Set(soldBox, "m_BackButton", new[] { NewPart<Transform>(soldBox, "Back0").gameObject, NewPart<Transform>(soldBox, "Back1").gameObject });	// leaving my room, back to the sender
+			var room = Field<MyRoomRoomController>(prefab, "m_Room");
+			room.m_FurnitureParent = new[] { NewPart<Transform>(room, "Layer0").gameObject, room.m_FloorDepthCtrl.gameObject, room.m_WallDepthCtrl.gameObject, room.m_MatDepthCtrl.gameObject, NewPart<Transform>(room, "Windows").gameObject };	// by panel type (1 on): the floor's (its pieces and the avatars walking among them), the wall's, the mats', the windows'
+			Set(room, "m_MoveButton", Enumerable.Range(0, 4).Select(i => { var a = NewPart<MyRoomScaleArrow>(room, "Arrow" + i); a.gameObject.AddComponent<BoxCollider>(); return a; }).ToArray());	// left, right, up, down
+			Fill(prefab.gameObject, 4);
+
+			var scroll = Field<GameObject>(box, "m_ScrollView");	// the box's pages, one in the middle
+			scroll.AddComponent<UIScrollView>();
+			scroll.AddComponent<UICenterOnChild>();
+			var category = Field<MyRoomMainCateGory>(box, "m_Select");	// the box's categories and their toggle prefab
+			Set(category, "m_IconName", new[] { "all", "fixed", "wall", "floor" });	// all, the room's parts, wall furniture, floor furniture
+			Set(category, "m_ToggleGroup", 10);
+			var toggle = Shelved("CategoryToggle", typeof(UIToggle), typeof(UIButton), typeof(MyRoomCateGoryToggle));
+			Fill(toggle, 1);
+			Replace(category, "m_TogglePrefab", toggle);
+			Field<GameObject>(category, "m_ScrollView").AddComponent<UIGrid>();
+			var sub = Field<MyRoomSubCateGory>(category, "m_SubSelection");	// each category's kinds, "all" first
+			Set(sub, "m_ToggleGroup", 20);
+			Set(sub, "m_IconName0", new[] { "all", "wallpaper", "floor", "door", "window" });
+			Set(sub, "m_IconName1", new[] { "all", "tapestry", "clock", "light" });
+			Set(sub, "m_IconName2", new[] { "all", "table", "chair", "bed" });
+			Replace(sub, "m_TogglePrefab", toggle);
+			Field<GameObject>(sub, "m_ScrollView").AddComponent<UIGrid>();
+			Field<GameObject>(sub, "m_ScrollView").AddComponent<UICenterOnChild>();
+			var pager = NewPart<TextPagerController>(box, "Pager");	// the box's page counter
+			Fill(pager.gameObject, 1);
+			Set(box, "m_PagerController", pager);
+
+			if (room.m_FixingFurnitureCreater.GetComponent<UIWidget>() == null) room.m_FixingFurnitureCreater.gameObject.AddComponent<UISprite>();	// the dragged icon
+			var floor = room.m_FloorDepthCtrl.gameObject;
+			var camera = new GameObject("UICamera").AddComponent<Camera>();	// the scene's UI camera: one unit a pixel
+			camera.transform.SetParent(scene.transform, false);
+			camera.orthographic = true;
+			camera.orthographicSize = Screen.height / 2f;
+			Replace(room, "m_Camera", camera);
+			foreach (var avatar in new Component[] { prefab.m_Chara, prefab.m_Caretaker })	// the avatar and the room's owner, on the floor, in their frames
+			{
+				avatar.transform.SetParent(floor.transform, false);
+				avatar.gameObject.AddComponent<UIWidget>().SetDimensions(200, 300);
+			}
+			prefab.m_Chara.gameObject.AddComponent<MyRoomFloorDepthItemController>();
+			foreach (var a in prefab.GetComponentsInChildren<AvatarController>(true)) Rig(a);
+			foreach (var a in prefab.GetComponentsInChildren<CharacterAnimeController>(true))	// the avatars' motions, each ending in its finish event
+			{
+				a.charaObj = a.gameObject;
+				var motions = a.GetComponent<Animation>() ?? a.gameObject.AddComponent<Animation>();
+				foreach (var name in new[] { "ResetAnime", "JumpAnime", "PresentAnime", "DanceAnime", "WaiwaiAnime", "HappyAnime", "SneezeAnime", "EheheAnime", "SleepAnime", "BothHandSwingAnime", "HelloAnime", "ShockAnime" })
+				{
+					var clip = new AnimationClip { name = name, length = 0.5f };
+					clip.AddEvent(new AnimationEvent { functionName = "OnFinishAnime", time = 0.5f });
+					motions.AddClip(clip, name);
+				}
+			}
+			foreach (var i in prefab.GetComponentsInChildren<CharaInfo>(true))
+				if (i.GetComponent<Teldanor.AnimationHelper>() == null) i.gameObject.AddComponent<Teldanor.AnimationHelper>();	// the balloons' animations
+			var option = Field<MyRoomOptionPopup>(prefab, "m_OptionPopup");
+			Set(option, "m_SecurityToggle", Toggles(option, 3, 31, "SetSecurityOrder"));	// public, friends only, closed
+			Set(box.m_SortPopup, "m_SortToggle", Toggles(box.m_SortPopup, 4, 32, "SetSortOrder"));	// by id, placing, rarity, price
+			Set(box.m_SortPopup, "m_AscDesToggle", Toggles(box.m_SortPopup, 2, 33, "SetAscDesOrder"));
+			foreach (var info in prefab.GetComponentsInChildren<MyRoomNiceInfoPopup>(true))	// the history button's collider
+			{
+				var history = NewPart<UIButton>(info, "History");
+				history.gameObject.AddComponent<BoxCollider>();
+				Set(info, "m_History", history);
+			}
+			// the popups: hidden until shown
+			foreach (var popup in prefab.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c is MyRoomOptionPopup || c is MyRoomNicePopup || c is MyRoomNiceInfoPopup || c is MyRoomSoldBoxOpenPopup || c is MyRoomItemBoxSortPopup || c is MyRoomSoldPopup || c is MyRoomSold3RarePopup).ToList())
+				popup.gameObject.SetActive(false);
+		}
+
+		// a field set to a prefab of the scene's, the engine's blank placeholder for it gone
+		static void Replace(Component owner, string field, UnityEngine.Object value)
+		{
+			var blank = Field<UnityEngine.Object>(owner, field);
+			var go = blank is Component ? ((Component)blank).gameObject : blank as GameObject;
+			if (go != null && go.transform.parent == owner.transform) UnityEngine.Object.DestroyImmediate(go);
+			Set(owner, field, value);
+		}
+
+		// a row of toggles, one on at a time, each change handled by the parent's handler
+		static List<UIToggle> Toggles(MonoBehaviour parent, int count, int group, string onChange)
+		{
+			return Enumerable.Range(0, count).Select(i =>
+			{
+				var toggle = NewPart<UIToggle>(parent, "Toggle" + i);
+				toggle.group = group;
+				toggle.onChange.Add(new EventDelegate(parent, onChange));
+				return toggle;
+			}).ToList();
+		}
+
+		// a new child of the owner's carrying T (a Transform: a plain child)
+		static T NewPart<T>(Component owner, string name) where T : Component
+		{
+			return (T)NewPart(owner, name, typeof(T));
 		}
 	}
 }

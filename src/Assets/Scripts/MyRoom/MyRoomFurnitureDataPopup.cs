@@ -3,7 +3,7 @@ using Holoville.HOTween;
 using Solnelix.Models;
 
 /// <summary>
-/// 模様替え中に箱の家具をタップした時の家具情報ポップアップ（置くボタンで部屋に置く）
+/// 模様替え中に箱の家具をタップした時の家具情報ポップアップ
 /// </summary>
 public class MyRoomFurnitureDataPopup : MonoBehaviour
 {
@@ -73,27 +73,5 @@ public class MyRoomFurnitureDataPopup : MonoBehaviour
 		if (!m_flg) return;
 		if (SoundManager.Instance != null) SoundManager.Instance.PlaySE("Sound/SE/se_btn_cancel");
 		Hide();
-	}
-
-	/// <summary>
-	/// 置くボタン：まだ置いていない家具を部屋に置く
-	/// </summary>
-	public void OnPutButton()
-	{
-		if (!m_flg || !m_Room.m_Scene.m_BottonFlg) return;
-		if (m_MyFurniture.Placed_Id != 0 || m_Room.m_IsPuter.m_Mode != OnFurnitureState.WAIT)
-		{
-			if (SoundManager.Instance != null) SoundManager.Instance.PlaySE("Sound/SE/se_btn_cancel");
-			return;
-		}
-		Hide();
-		if (m_MyFurniture.IsFreePut())
-		{
-			m_Room.CreateOnFuniture_ByItemBox(m_MyFurniture);
-		}
-		else
-		{
-			m_Room.m_FixingFurnitureCreater.Set(m_MyFurniture);
-		}
 	}
 }
