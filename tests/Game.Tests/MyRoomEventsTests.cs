@@ -120,7 +120,6 @@ namespace Game.Tests
 			Browsing(room);
 			Assert.Null(Find<TutorialPopupController>());
 			Assert.Equal(12, Assert.Single(room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true)).m_MyFurniture.Id);	// the table
-			Assert.Equal(new[] { 61, 61 }, room.m_Room.m_FurnitureParent[(int)Solnelix.Models.FurniturePanelType.WINDOW].GetComponentsInChildren<MyRoomAllOnFurnitureBase>(true).Select(w => w.m_MyFurniture.Id));	// one window, in both frames
 			Assert.Equal("1/100", Field<UILabel>(room, "m_Residue").text);
 
 			room.m_BrowseUI.OnMyRoomButton();	// back into my room: no tutorial
@@ -132,8 +131,11 @@ namespace Game.Tests
 		[Fact]
 		public void PiecesDraggedFromTheBoxStandOnTheFloorTheWallARugAndTheWindowAndOnlyTheyAreSaved()
 		{
-			var room = MyRoom();
-			var box = Makeover(room, 6);	// two tables (one placed), a clock, a rug, window A (in the room) and window B
+			var dir = DataCopy();	// two tables (one placed), a clock, a rug, window A (in the window's place) and window B
+			Items(dir, Piece(11, 1), Piece(12, 1, 1, 0, -700), Piece(21, 2), Piece(71, 7), Piece(61, 5, 114), Piece(62, 6));
+			var room = MyRoom(dir);
+			Assert.Equal(new[] { 61, 61 }, room.m_Room.m_FurnitureParent[(int)Solnelix.Models.FurniturePanelType.WINDOW].GetComponentsInChildren<MyRoomAllOnFurnitureBase>(true).Select(w => w.m_MyFurniture.Id));	// one window, in both frames
+			var box = Makeover(room, 6);
 			DragFromBox(room, box, 11, 300, -900);	// a table onto the floor
 			DragFromBox(room, box, 21, 300, -200);	// the clock onto the wall
 			DragFromBox(room, box, 71, -300, -900);	// the rug onto the floor
@@ -236,7 +238,7 @@ namespace Game.Tests
 		public void APlacedPieceTappedInMakeoverIsTurnedThenPutBackInTheBox()
 		{
 			var room = MyRoom();
-			Makeover(room, 6);
+			Makeover(room, 2);
 			var table = Find<MyRoomOnFloorFurniture>();	// the placed table (it can turn)
 			var menu = room.m_Room.m_MakeoverFurnitureUI;
 			table.OnClick();
@@ -262,8 +264,8 @@ namespace Game.Tests
 		public void ABoxedPieceSoldThroughTheSoldBoxLeavesForItsPrice()
 		{
 			var room = MyRoom();
-			var box = Makeover(room, 6);
-			Assert.Equal("6/50", Field<UILabel>(box, "m_HaveNum").text);	// pieces owned of the player's capacity
+			var box = Makeover(room, 2);
+			Assert.Equal("2/50", Field<UILabel>(box, "m_HaveNum").text);	// pieces owned of the player's capacity
 			room.OnSoldButton();
 			var sold = Field<MyRoomSoldBox>(room, "m_SoldBox");
 			Run(0.5f);	// the sold box slides in
@@ -279,10 +281,11 @@ namespace Game.Tests
 			Assert.Equal("1個のアイテムを\n売却してもよろしいですか？", Field<UILabel>(popup, "_msgLabel").text);
 			popup.SoldButtonClick();
 			var data = Data(room);
-			Until(() => data.Get_MyFurnitureData(11) == null && box.m_ItemFurniture.Count == 5 && room.m_BottonFlg);
+			Until(() => data.Get_MyFurnitureData(11) == null && box.m_ItemFurniture.Count == 1 && room.m_BottonFlg);
+			Assert.Equal(12, box.m_ItemFurniture.Single().m_MyData.Id);
 			Assert.Equal(1010, SystemManager.Instance.CurrentProfile.BasicInfo.Coin);
 			Assert.Equal(0, sold.NumberOfSoldItem);
-			Assert.Equal("5/50", Field<UILabel>(box, "m_HaveNum").text);
+			Assert.Equal("1/50", Field<UILabel>(box, "m_HaveNum").text);
 		}
 
 		[Fact]
@@ -365,7 +368,7 @@ namespace Game.Tests
 		public void APlacedPieceDraggedOntoTheWallLandsAtTheFloorsEdgeAndOntoTheBoxGoesBack()
 		{
 			var room = MyRoom();
-			Makeover(room, 6);
+			Makeover(room, 2);
 			var table = Find<MyRoomOnFloorFurniture>();
 			var puter = room.m_Room.m_IsPuter;
 			PointAt(room, table.transform.localPosition.x, table.transform.localPosition.y);	// the finger on the table
@@ -392,7 +395,7 @@ namespace Game.Tests
 			var saved = Data(room).Get_MyFurnitureData(12);
 			Assert.Equal(new[] { 300, -400 }, new[] { saved.Pos_X, saved.Pos_Y });
 
-			var box = Makeover(room, 6);	// lifted again and let go over the item box below the room: back in the box
+			var box = Makeover(room, 2);	// lifted again and let go over the item box below the room: back in the box
 			table = Find<MyRoomOnFloorFurniture>();
 			PointAt(room, 300, -400);
 			Input.mouseHeld = true;
@@ -547,7 +550,7 @@ namespace Game.Tests
 		public void TheRoomZoomedInMakeoverIsPannedByItsArrowsUpToItsEdge()
 		{
 			var room = MyRoom();
-			Makeover(room, 6);
+			Makeover(room, 2);
 			var set = room.m_Room;
 			var arrows = Field<MyRoomScaleArrow[]>(set, "m_MoveButton");
 			Assert.Equal(0.42f, set.transform.localScale.x, 3);	// the whole room in view
@@ -638,7 +641,7 @@ namespace Game.Tests
 		public void MakeoverClosedWithoutSavingPutsTheRoomBackAsSaved()
 		{
 			var room = MyRoom();
-			var box = Makeover(room, 6);
+			var box = Makeover(room, 2);
 			DragFromBox(room, box, 11, 300, -900);	// the boxed table into the room
 			Assert.Equal(2, room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true).Length);
 			Assert.True(room.m_IsMoveover);
