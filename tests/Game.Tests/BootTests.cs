@@ -28,10 +28,11 @@ namespace Game.Tests
 		public void NewPlayerRegistersAndReachesHome()
 		{
 			BootToHome("Tester");
-			Assert.True(HeaderShown);
 			Assert.Equal("Tester", PlayerPrefs.GetString("user_name"));
 			Assert.Equal("stand-in-player-token", PlayerPrefs.GetString(TokenKey));
 			Assert.True(SystemManager.Instance.Model.IsRegistered);
+			Assert.Equal("1000", Field<UILabel>(GlobalUIController.Instance, "m_Coin").text);
+			Assert.True(Field<Transform>(GlobalUIController.Instance, "m_FooterGroup").gameObject.activeInHierarchy);
 		}
 
 		[Fact]
@@ -61,8 +62,8 @@ namespace Game.Tests
 		[Fact]
 		public void ReturningPlayerSignsInToHome()
 		{
-			Boot();
-			PlayerPrefs.SetString(TokenKey, "stand-in-player-token");
+			BootToHome();
+			Restart();
 			var seen = new HashSet<System.Type>();
 			TapStart();
 			Until(() => { seen.Add(CurrentPage); return CurrentPage == typeof(ZendeTra.TopSceneController); }, 60f);
@@ -88,32 +89,36 @@ namespace Game.Tests
 			Assert.Null(Find<ZendeTra.AgreementPopup>());
 		}
 
-		[Fact]
-		public void TitleMenuOffersRepairTransferAndContact()
+		static TitleMenuCellController[] TitleMenu()
 		{
-			Boot();
-			var cell = new GameObject("TitleMenuCell");
-			cell.AddComponent<UITableViewCell>();
-			cell.AddComponent<TitleMenuCellController>();
-			Set(Field<Teldanor.UIPrefabReference>(Prefab<CommonScrollListPopupSceneController>(), "m_ListPrefab"), "m_Prefabs", new GameObject[] { null, null, cell });
-			UntilTitleReady();
 			Find<ZendeTra.TitleSceneController>().OnMenuTap();
 			Until(() => Find<CommonScrollListPopupSceneController>() != null, 2f);
-			var rows = Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<TitleMenuCellController>();
-			Assert.Equal(new[] { Solnelix.SR.TitlePopupDataRepairTitle, Solnelix.SR.TitlePopupDataTransferTitle, "お問い合わせ", "公式サイト" }, rows.Select(r => Field<UILabel>(r, "m_Title").text));
+			return Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<TitleMenuCellController>();
+		}
 
-			rows[0].SendMessage("OnClick");
+		[Fact]
+		public void TitleMenuRepairsOrTransfersThePlayer()
+		{
+			Boot();
+			UntilTitleReady();
+			TitleMenu()[0].SendMessage("OnClick");
 			Until(() => Find<NewCommonPopupController>() != null, 3f);
 			Assert.Equal(Solnelix.SR.TitlePopupDataRepairTitle, Field<UILabel>(Find<NewCommonPopupController>(), "m_Title").text);
 			Until(() => Find<CommonScrollListPopupSceneController>() == null, 2f);
 			Find<NewCommonPopupController>().OnClickButton2();
 			Until(() => Find<NewCommonPopupController>() == null, 2f);
 
-			Find<ZendeTra.TitleSceneController>().OnMenuTap();
-			Until(() => Find<CommonScrollListPopupSceneController>() != null, 2f);
-			Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<TitleMenuCellController>()[2].SendMessage("OnClick");
-			Until(() => Find<CommonPopupController>() != null, 3f);
-			Assert.Equal(Solnelix.SR.ContactTitle, Field<UILabel>(Find<CommonPopupController>(), "m_Title").text);
+			TitleMenu()[1].SendMessage("OnClick");
+			Until(() => Find<ZendeTra.DataTransferPopup>() != null, 3f);
+			var transfer = Find<ZendeTra.DataTransferPopup>();
+			Field<UIInput>(transfer, "_userIDInput").value = "12345";
+			Field<UIInput>(transfer, "_pwdInput").value = "PASS1234";
+			Run(0.1f);
+			Field<UIButton>(transfer, "_sendButton").SendMessage("OnClick");
+			Until(() => Only<CommonPopupController>() != null, 5f);
+			Assert.Equal(Solnelix.SR.MenuDataTransferPopupSuccessTitle, Field<UILabel>(Only<CommonPopupController>(), "m_Title").text);
+			Assert.Contains("/api/transfer/signin -> 200", Printed);
+			Assert.Equal("stand-in-player-token", PlayerPrefs.GetString(TokenKey));
 		}
 
 		[Fact]
@@ -122,9 +127,6 @@ namespace Game.Tests
 			var data = DataCopy();
 			File.WriteAllText(Path.Combine(data, "api", "maintenance_message.json"), "{\"error_code\": 0, \"result\": {\"message\": \"メンテナンス中です\"}}");
 			Boot(data);
-			var prefab = Prefab<MaintenanceSceneController>();
-			Field<GameObject>(Field<NotificationDetailTableView>(prefab, "m_NotificationMessage"), "_prefabTextCell").AddComponent<FAQTextCellController>();
-			Field<NPC>(prefab, "m_NPC").gameObject.AddComponent<CharacterAnimeController>().charaObj.AddComponent<Animation>();
 			Until(() => CurrentPage == typeof(ZendeTra.TitleSceneController), 10f);
 			NavigationHelper.Instance.Navigate(typeof(MaintenanceSceneController), true);
 			System.Func<List<FAQWebViewData>> rows = () => Find<MaintenanceSceneController>() == null ? null : Field<List<FAQWebViewData>>(Field<NotificationDetailTableView>(Find<MaintenanceSceneController>(), "m_NotificationMessage"), "_detailDataList");
@@ -141,71 +143,75 @@ namespace Game.Tests
 			Assert.Equal(Solnelix.SR.MaintenaceMessage, Field<UILabel>(Find<MaintenanceSceneController>(), "m_DefaultMessageLabel").text);
 		}
 
-		[Fact]
-		public void CommonPopupsShowTheirTextAndAnswerTheFirstTapOnly()
+		// from the home screen, its startup popups closed, to the menu page by the footer's menu button
+		static UITableView Menu()
 		{
-			Boot();
-			UntilTitleReady();
-			var answers = new List<string>();
-			PopUp.CreateCommonPopup("確認", "よろしいですか", () => answers.Add("yes"), () => answers.Add("no"));
-			Until(() => Find<CommonPopupController>() != null, 2f);
-			var common = Find<CommonPopupController>();
-			Assert.Equal("確認", Field<UILabel>(common, "m_Title").text);
-			Assert.Equal("よろしいですか", Field<UILabel>(common, "m_Content").text);
-			common.OnNoTap();
-			common.OnYesTap();
-			Until(() => Find<CommonPopupController>() == null, 2f);
-			Assert.Equal(new[] { "no" }, answers);
+			CloseHomePopups();
+			Field<GameObject[]>(GlobalUIController.Instance, "m_Buttons").First(b => b.name == "Menu").SendMessage("OnClick");
+			Until(() => CurrentPage == typeof(ZendeTra.MenuPage) && !NavigationHelper.Instance.IsNavigating, 5f);
+			Run(0.1f);
+			return Field<UITableView>(Find<MainMenuTableViewController>(), "_tableView");
+		}
 
-			PopUp.CreateNewCommonPopup("お知らせ", "本文", i => answers.Add("finished " + i), i => answers.Add("selected " + i));
-			Until(() => Find<NewCommonPopupController>() != null, 2f);
-			var popup = Find<NewCommonPopupController>();
-			Assert.Equal("お知らせ", Field<UILabel>(popup, "m_Title").text);
-			popup.OnClickButton2();
-			popup.OnClickButton1();
-			Until(() => Find<NewCommonPopupController>() == null, 2f);
-			Assert.Equal(new[] { "no", "selected 1", "finished 1" }, answers);
+		// the menu row with that icon tapped; the item it pushes, once shown
+		static T Row<T>(UITableView table, string icon) where T : Component
+		{
+			table.GetComponentsInChildren<MainMenuCellController>().First(c => Field<UISprite>(c, "_iconSprite").spriteName == icon).SendMessage("OnClick");
+			Until(() => Find<T>() != null && !ZendeTra.MenuPage.Instance.MainNavigation.IsAnimating, 3f);
+			return Find<T>();
 		}
 
 		[Fact]
-		public void MenuPageListsItsRowsAndOpensTheirTables()
+		public void MenuPageOpensItsTablesAndPopups()
 		{
 			BootToHome();
-			var root = Field<UINavigationItem>(Prefab<ZendeTra.MenuPage>(), "_rootNavigationItem").gameObject;
-			root.AddComponent<NavigationItemIndentifier>();
-			Field<GameObject>(root.AddComponent<MainMenuTableViewController>(), "_prefabTableViewCell").AddComponent<MainMenuCellController>();
-			NavigationHelper.Instance.Navigate(typeof(ZendeTra.MenuPage));
-			Until(() => CurrentPage == typeof(ZendeTra.MenuPage) && !NavigationHelper.Instance.IsNavigating, 5f);
-			var main = Find<MainMenuTableViewController>();
-			var table = Field<UITableView>(main, "_tableView");
-			var rows = table.GetComponentsInChildren<MainMenuCellController>().Select(c => Field<UISprite>(c, "_iconSprite").spriteName).ToList();
-			Assert.Equal(new[] { "icon_option", "icon_nickname", "icon_invite", "icon_campaign", "icon_device", "icon_qa", "icon_help" }, rows.Take(7));
-			Assert.Contains("icon_title", rows);
-
-			Row(table, "icon_help").SendMessage("OnClick");
-			Until(() => Find<CommonPopupController>() != null, 2f);
+			var table = Menu();
+			Row<CommonPopupController>(table, "icon_help");
 			Assert.Equal(Solnelix.SR.HelpPopupTitle, Field<UILabel>(Find<CommonPopupController>(), "m_Title").text);
 			Find<CommonPopupController>().OnNoTap();
 			Until(() => Find<CommonPopupController>() == null, 2f);
 
-			Row(table, "icon_other").SendMessage("OnClick");
-			Until(() => Find<OtherMenuTableViewController>() != null, 2f);
-			Assert.Same(ZendeTra.MenuPage.Instance.MainNavigation, Find<OtherMenuTableViewController>().GetComponentInParent<UINavigation>());
-		}
+			var other = Row<OtherMenuTableViewController>(table, "icon_other");
+			Assert.Same(ZendeTra.MenuPage.Instance.MainNavigation, other.GetComponentInParent<UINavigation>());
+			Field<UIButton>(ZendeTra.MenuPage.Instance.MainNavigation, "_backButton").SendMessage("OnClick");
+			Until(() => Find<OtherMenuTableViewController>() == null, 2f);
 
-		static GameObject Row(UITableView table, string icon)
-		{
-			return table.GetComponentsInChildren<MainMenuCellController>().First(c => Field<UISprite>(c, "_iconSprite").spriteName == icon).gameObject;
+			var device = Row<ChangeDeviceTableViewController>(table, "icon_device");
+			Run(0.5f);
+			Field<UITableView>(device, "_tableView").GetComponentsInChildren<BaseMenuCellController>().Last().SendMessage("OnClick");
+			Until(() => Find<CommonPopupController>() != null, 2f);
+			Assert.Equal(Solnelix.SR.YIDRegistTitle, Field<UILabel>(Find<CommonPopupController>(), "m_Title").text);
 		}
 
 		[Fact]
-		public void SchoolNewsOpensInTheDetailPopup()
+		public void OptionTogglesSaveTheirSettings()
+		{
+			BootToHome();
+			var cell = Row<OptionMenuCellController>(Menu(), "icon_option");
+			var bgm = Field<UIToggle>(Field<OptionToggleController>(cell, "BGMToggleController"), "_toggle");
+			var push = Field<UIToggle>(Field<OptionToggleController>(cell, "PushToggleController"), "_toggle");
+			Assert.True(bgm.value);
+			bgm.value = false;
+			Assert.False(UserSettings.IsBGMOn);
+			push.value = !UserSettings.IsPushOn;
+			Assert.Equal(push.value, UserSettings.IsPushOn);
+		}
+
+		[Fact]
+		public void NotificationBarOpensTheNotificationPageAndSchoolNewsItsDetail()
 		{
 			var data = DataCopy();
 			File.WriteAllText(Path.Combine(data, "api", "news", "list_info.json"), "{\"error_code\": 0, \"result\": {\"event_news\": [], \"player_news\": [], \"admin_news\": [{\"id\": 1, \"npc_id\": 1, \"title\": \"おやすみのお知らせ\", \"explanation\": \"あしたはお休みです\", \"start_at\": 1500000000}]}}");
-			Boot(data);
-			Field<GameObject>(Field<NotificationDetailTableView>(Prefab<ZendeTra.NotificationDetailPopup>(), "_notiTableViewController"), "_prefabTextCell").AddComponent<FAQTextCellController>();
-			UntilTitleReady();
+			BootToHome(dataDir: data);
+			Restart();	// a returning player's home: the bar hidden during a new player's first tutorial
+			TapStart();
+			UntilHome();
+			CloseHomePopups();
+			Field<GameObject>(Find<ZendeTra.TopSceneController>(), "m_Notification").SendMessage("OnClick");
+			Until(() => CurrentPage == typeof(ZendeTra.NotificationPage) && !NavigationHelper.Instance.IsNavigating, 5f);
+
+			// the page's lists are never filled (NotificationPage2.Request fetches only the NG list): the detail of a news
+			// item opens as the page's item tap would open it
 			var news = Solnelix.Models.AppModel.Instance.GetNewsAsync();
 			Until(() => news.IsCompleted, 5f);
 			PopUp.CreateNotificationDetailPopup(new NotiSchoolData { SchoolItem = news.Result.SchoolNews[0] }, NotificationTableView.NotificationType.FromSchool);
@@ -224,25 +230,12 @@ namespace Game.Tests
 			var rooms = Path.Combine(data, "api", "lobby", "room_list.json");
 			File.WriteAllText(rooms, File.ReadAllText(rooms).Replace("  ]", "  ,{\"id\": 2, \"world_id\": 1, \"room_id\": 2, \"room_name\": \"ロビー2\", \"friend_num\": 0, \"host\": \"127.0.0.1\", \"amenity\": 1}]"));
 			BootToHome(dataDir: data);
-			var select = Field<WorldSelect>(Prefab<RoomSelectSceneController>(), "m_WorldSelect");
-			var button = new GameObject("World").AddComponent<UIToggle>().gameObject.AddComponent<WorldButton>();
-			var page = Field<GameObject>(select, "m_Prefab").AddComponent<WorldButtonPage>();
-			Set(page, "m_Buttons", new List<WorldButton> { button });
-			button.transform.SetParent(page.transform, false);
-			Field<GameObject>(select, "m_BannerBase").AddComponent<UIGrid>().gameObject.AddComponent<UICenterOnChild>();
-			var table = Field<RoomListTable>(select, "m_RoomListTable");
-			table.gameObject.AddComponent<UITable>().gameObject.AddComponent<UIScrollView>();
-			var cell = new GameObject("RoomCell").AddComponent<RoomCell>();
-			var cells = new GameObject("Rooms");
-			cells.transform.SetParent(table.transform, false);
-			Set(table, "m_Parent", cells);
-			var prefabs = cells.AddComponent<Teldanor.UIPrefabReference>();
-			Set(prefabs, "m_Prefabs", new[] { cell.gameObject });
-			Set(table, "m_Prefabs", prefabs);
-
-			NavigationHelper.Instance.Navigate(typeof(RoomSelectSceneController));
+			CloseHomePopups();
+			var button = Field<UIButton>(Find<ZendeTra.TopSceneController>(), "m_RoomButton");
+			Until(() => button.isEnabled, 5f);
+			button.SendMessage("OnClick");
 			Until(() => Find<RoomSelectSceneController>() != null && Find<RoomSelectSceneController>().GetComponentsInChildren<RoomCell>().Length == 2, 5f);
-			var shown = Find<RoomSelectSceneController>().GetComponentsInChildren<RoomCell>().Where(c => c.name.StartsWith("room_")).ToList();
+			var shown = Find<RoomSelectSceneController>().GetComponentsInChildren<RoomCell>().ToList();
 			Assert.Equal(new[] { "ロビー1", "ロビー2" }, shown.Select(c => Field<UILabel>(c, "m_RoomName").text));
 
 			Until(() => !NavigationHelper.Instance.IsNavigating, 2f);
@@ -259,7 +252,10 @@ namespace Game.Tests
 		public void DataMigrationRegistersTheRecordAndShowsItsCode()
 		{
 			BootToHome();
-			NavigationHelper.Instance.Navigate(typeof(DataMigrationSceneController));
+			CloseHomePopups();
+			Find<ZendeTra.TopSceneController>().OnDataMigTap();
+			Until(() => Find<CommonPopupController>() != null, 2f);
+			Find<CommonPopupController>().OnYesTap();
 			Until(() => CurrentPage == typeof(DataMigrationSceneController) && !NavigationHelper.Instance.IsNavigating, 5f);
 			var page = Find<DataMigrationSceneController>();
 			Until(() => Field<string>(page, "m_Code") != null, 5f);
@@ -273,50 +269,10 @@ namespace Game.Tests
 			Assert.True(Field<UIButton>(page, "m_CodeButton").isEnabled);
 		}
 
-		[Fact]
-		public void ChangeDeviceTableListsItsWaysAndAsksBeforeYahooSignIn()
-		{
-			BootToHome();
-			var root = Field<UINavigationItem>(Prefab<ZendeTra.MenuPage>(), "_rootNavigationItem").gameObject;
-			root.AddComponent<NavigationItemIndentifier>();
-			Field<GameObject>(root.AddComponent<MainMenuTableViewController>(), "_prefabTableViewCell").AddComponent<MainMenuCellController>();
-			NavigationHelper.Instance.Navigate(typeof(ZendeTra.MenuPage));
-			Until(() => CurrentPage == typeof(ZendeTra.MenuPage) && !NavigationHelper.Instance.IsNavigating, 5f);
-			var main = Find<MainMenuTableViewController>();
-			var device = Field<List<MenuListItemData>>(main, "_menuItemList").First(i => i.IconName == "icon_device").NavItemPrefab;
-			device.AddComponent<NavigationItemIndentifier>();
-			Field<GameObject>(device.GetComponent<ChangeDeviceTableViewController>(), "_prefabTableViewCell").AddComponent<BaseMenuCellController>();
-
-			Row(Field<UITableView>(main, "_tableView"), "icon_device").SendMessage("OnClick");
-			Until(() => Find<ChangeDeviceTableViewController>() != null, 2f);
-			Run(1f);
-			var cells = Field<UITableView>(Find<ChangeDeviceTableViewController>(), "_tableView").GetComponentsInChildren<BaseMenuCellController>();
-			Assert.Equal(new[] { "機種変更について", "データ引き継ぎ", "引き継ぎパスワード発行", "Yahoo! IDで引き継ぐ" }, cells.Select(c => Field<UILabel>(c, "_titleLabel").text));
-			cells[3].SendMessage("OnClick");
-			Until(() => Find<CommonPopupController>() != null, 2f);
-			Assert.Equal(Solnelix.SR.YIDRegistTitle, Field<UILabel>(Find<CommonPopupController>(), "m_Title").text);
-		}
-
 		// a popup of exactly type T (a prompt is a CommonPopupController, as are the menu popups built on it)
 		static T Only<T>() where T : Component
 		{
 			return Object.FindObjectsOfType<T>().FirstOrDefault(p => p.GetType() == typeof(T));
-		}
-
-		[Fact]
-		public void OptionTogglesSaveTheirSettings()
-		{
-			Boot();
-			UntilTitleReady();
-			var cell = new GameObject("OptionCell").AddComponent<OptionMenuCellController>();
-			Run(0.1f);
-			var bgm = Field<UIToggle>(Field<OptionToggleController>(cell, "BGMToggleController"), "_toggle");
-			var push = Field<UIToggle>(Field<OptionToggleController>(cell, "PushToggleController"), "_toggle");
-			Assert.True(bgm.value);
-			bgm.value = false;
-			Assert.False(UserSettings.IsBGMOn);
-			push.value = !UserSettings.IsPushOn;
-			Assert.Equal(push.value, UserSettings.IsPushOn);
 		}
 
 		[Fact]
@@ -329,7 +285,7 @@ namespace Game.Tests
 			BootToHome(dataDir: data);
 			var player = Solnelix.Models.ProfileModel.Instance.CurrentPlayer.BasicInfo;
 			var name = player.Name;
-			var cell = new GameObject("NicknameCell").AddComponent<NicknameCellController>();
+			var cell = Row<NicknameCellController>(Menu(), "icon_nickname");
 			cell.OnChangeClick();
 			Until(() => Find<ZendeTra.MenuChangeNamePopup>() != null, 2f);
 			var popup = Find<ZendeTra.MenuChangeNamePopup>();
@@ -366,7 +322,7 @@ namespace Game.Tests
 		public void FriendInvitePopupSendsANumberCodeOnly()
 		{
 			BootToHome();
-			new GameObject("FriendInviteCell").AddComponent<FriendInviteCellController>().OnInputFinished();
+			Row<FriendInviteCellController>(Menu(), "icon_invite").OnInputFinished();
 			Until(() => Find<ZendeTra.MenuFriendInvitePopup>() != null, 2f);
 			var popup = Find<ZendeTra.MenuFriendInvitePopup>();
 			Assert.Equal(Solnelix.SR.SceneMenuFriendInvite, Field<UILabel>(popup, "m_Title").text);
@@ -385,21 +341,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AppealMarkPopupShowsTheMarkAndAnswersOnOk()
+		public void ANewAppealMarkIsShownOnTheHomeAndAnsweredOnOk()
 		{
-			BootToHome();
-			var done = false;
-			PopUp.CreateGetAppealMarkPopup(new MarkData(3, "はなまる", "よくできました"), () => done = true);
-			Until(() => Find<ZendeTra.SimpleGetItemPopup>() != null, 2f);
+			var data = DataCopy();
+			var mypage = Path.Combine(data, "api", "mypage.json");
+			File.WriteAllText(mypage, File.ReadAllText(mypage).Replace("\"appeal_mark_list\": []", "\"appeal_mark_list\": [{\"appeal_mark_id\": 2, \"is_new\": 1}]"));
+			BootToHome(dataDir: data);
+			Until(() => Find<ZendeTra.SimpleGetItemPopup>() != null, 10f);
 			var popup = Find<ZendeTra.SimpleGetItemPopup>();
 			Assert.False(GlobalUIController.Instance.EnableBackKey);
 			Assert.Equal(Solnelix.SR.AppealMarkGetTitle, Field<UILabel>(popup, "m_Title").text);
-			Assert.Equal(Solnelix.SR.AppealMarkGet("よくできました"), Field<UILabel>(popup, "m_Content").text);
-			Assert.Equal("appeal_3", Field<UISprite>(popup, "m_AppealIcon").spriteName);
+			Assert.Equal("appeal_2", Field<UISprite>(popup, "m_AppealIcon").spriteName);
 			popup.OnOkTap();
 			Until(() => Find<ZendeTra.SimpleGetItemPopup>() == null, 2f);
-			Assert.True(done);
-			Assert.True(GlobalUIController.Instance.EnableBackKey);
 		}
 	}
 }

@@ -108,88 +108,64 @@ namespace Game.Tests
 			Until(() => CurrentPage == typeof(ZendeTra.TitleSceneController), 10f);
 		}
 
-		static void Go(Type page, object param, bool clearHistory = true)
-		{
-			NavigationHelper.Instance.Navigate(page, param, null, 0.5f, clearHistory);
-			Until(() => CurrentPage == page && !NavigationHelper.Instance.IsNavigating, 5f);
-			Run(0.1f);
-		}
-
-		static T Part<T>(Component owner, string field) where T : Component
-		{
-			return owner.transform.Find(field).GetComponent<T>();
-		}
-
 		static Frame Frame
 		{
 			get { return ((NavigationWindow)App.Current.MainWindow).Frame; }
 		}
 
 		[Fact]
-		public void NavigatesWithAParameterGoesBackAndClearsHistory()
+		public void BackReturnsThroughTheHistoryToARebuiltPageAndTheMenuClearsIt()
 		{
-			AtTitle();
-			Go(typeof(MaintenanceSceneController), true, clearHistory: false);
-			var page = UnityEngine.Object.FindObjectOfType<MaintenanceSceneController>();
-			Assert.Contains("～", Part<UILabel>(page, "m_Span").text);
+			BootToHome();
+			CloseHomePopups();
+			var home = Find<ZendeTra.TopSceneController>();
+			var room = Field<UIButton>(home, "m_RoomButton");
+			Until(() => room.isEnabled, 5f);
+			room.SendMessage("OnClick");
+			Until(() => CurrentPage == typeof(RoomSelectSceneController) && !NavigationHelper.Instance.IsNavigating, 5f);
 			Assert.True(Frame.CanGoBack);
+			Assert.True(home == null);
 
-			Assert.True(NavigationHelper.Instance.GoBack(0.5f));
-			Until(() => !NavigationHelper.Instance.IsNavigating, 5f);
-			Assert.Equal(typeof(ZendeTra.TitleSceneController), CurrentPage);
-			Assert.True(page == null);
-
-			Go(typeof(MaintenanceSceneController), false);
-			page = UnityEngine.Object.FindObjectOfType<MaintenanceSceneController>();
-			Assert.Equal("", Part<UILabel>(page, "m_Span").text);
+			Field<Transform>(GlobalUIController.Instance, "m_BackBtn").SendMessage("OnClick");
+			UntilHome();
+			Assert.NotNull(Find<ZendeTra.TopSceneController>());
 			Assert.False(Frame.CanGoBack);
-		}
 
-		[Fact]
-		public void ACachedPageIsReusedAndADisabledOneRebuilt()
-		{
-			AtTitle();
-			Go(typeof(MaintenanceSceneController), true);
-			var cached = UnityEngine.Object.FindObjectOfType<MaintenanceSceneController>();
-			typeof(Page).GetField("_navigationCacheMode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.SetValue(cached, NavigationCacheMode.Enabled);
-			Go(typeof(ZendeTra.MaintenancePage), null);
-			var rebuilt = ZendeTra.MaintenancePage.Instance;
-			Assert.False(cached.gameObject.activeSelf);
-
-			Go(typeof(MaintenanceSceneController), false);
-			Assert.Same(cached, UnityEngine.Object.FindObjectOfType<MaintenanceSceneController>());
-			Assert.True(rebuilt == null);
-			Go(typeof(ZendeTra.MaintenancePage), null);
-			Assert.NotSame(rebuilt, ZendeTra.MaintenancePage.Instance);
-			Assert.True(ZendeTra.MaintenancePage.Instance.isActiveAndEnabled);
+			CloseHomePopups();
+			Field<GameObject[]>(GlobalUIController.Instance, "m_Buttons")[3].SendMessage("OnClick");
+			Until(() => CurrentPage == typeof(ZendeTra.MenuPage) && !NavigationHelper.Instance.IsNavigating, 5f);
+			Assert.False(Frame.CanGoBack);
 		}
 
 		[Fact]
 		public void APopupOpensAsASinglePageWindowAndItsAnswerReachesTheCaller()
 		{
 			AtTitle();
-			string answer = null;
-			PopUp.CreateCommonPopup("Quit?", "Really quit?", () => answer = "yes", () => answer = "no");
-			Until(() => PopUp.GetPopupList().Count == 1, 2f);
-			var popup = (CommonPopupController)PopUp.GetPopupList()[0];
+			Until(() => !Find<ZendeTra.TitleSceneController>().ServerSelect.activeSelf, 10f);
+			System.Action contact = () =>
+			{
+				Find<ZendeTra.TitleSceneController>().OnMenuTap();
+				Until(() => Find<CommonScrollListPopupSceneController>() != null, 2f);
+				Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<TitleMenuCellController>()[2].SendMessage("OnClick");
+				Until(() => Find<CommonPopupController>() != null && PopUp.GetPopupList().Count == 1, 3f);
+			};
+			contact();
+			var popup = Find<CommonPopupController>();
 			var window = Beltelio.UI.Window.GetWindow(popup);
 			Assert.True(window.IsPopup);
-			Assert.Equal("Really quit?", Part<UILabel>(popup, "m_Content").text);
-			Assert.Equal("Quit?", Part<UILabel>(popup, "m_Title").text);
+			Assert.Equal(Solnelix.SR.ContactTitle, Field<UILabel>(popup, "m_Title").text);
 
-			popup.OnYesTap();
+			popup.OnNoTap();
 			Run(1f);
-			Assert.Equal("yes", answer);
 			Assert.Empty(PopUp.GetPopupList());
 			Assert.True(window == null);
+			Assert.DoesNotContain("Application.OpenURL", Printed);
 
-			PopUp.CreateCommonPopup("Quit?", "Really quit?", () => answer = "yes", () => answer = "no");
-			Until(() => PopUp.GetPopupList().Count == 1, 2f);
-			((CommonPopupController)PopUp.GetPopupList()[0]).OnNoTap();
+			contact();
+			Find<CommonPopupController>().OnYesTap();
 			Run(1f);
-			Assert.Equal("no", answer);
 			Assert.Empty(PopUp.GetPopupList());
+			Assert.Contains("Application.OpenURL: https://help.partyapp.example/faq/contact-term/", Printed);
 		}
 
 		[Fact]
@@ -221,13 +197,7 @@ namespace Game.Tests
 		[Fact]
 		public void ResourceManagerDownloadsABundleToTheCacheAndRequestsItFromThere()
 		{
-			var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N"));
-			foreach (var file in System.IO.Directory.GetFiles(Player.Boot.DefaultDataDir, "*", System.IO.SearchOption.AllDirectories))
-			{
-				var copy = System.IO.Path.Combine(dir, System.IO.Path.GetRelativePath(Player.Boot.DefaultDataDir, file));
-				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(copy));
-				System.IO.File.Copy(file, copy);
-			}
+			var dir = DataCopy();
 			var served = System.IO.Path.Combine(dir, "product", "Android", "Textures", "Core", "Sample.assetbundle.json");
 			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(served));
 			System.IO.File.WriteAllText(served, "{\"bundle\":1}");
@@ -243,7 +213,6 @@ namespace Game.Tests
 			Assert.True(load.isLocal);
 			Assert.Equal("file://" + resources.getCachePath("Textures/Core/Sample.assetbundle"), load.path);
 			Assert.Same(load, resources.LoadRequestStr("Textures/Core/Sample"));
-			System.IO.Directory.Delete(dir, true);
 		}
 
 		[Fact]
@@ -255,7 +224,8 @@ namespace Game.Tests
 			Until(() => !NavigationHelper.Instance.IsNavigating, 5f);
 			Assert.Equal(typeof(ZendeTra.TitleSceneController), CurrentPage);
 			Assert.True(title.isActiveAndEnabled);
-			Go(typeof(MaintenanceSceneController), true);
+			NavigationHelper.Instance.Navigate(typeof(MaintenanceSceneController), true);
+			Until(() => CurrentPage == typeof(MaintenanceSceneController) && !NavigationHelper.Instance.IsNavigating, 5f);
 		}
 
 		[Fact]

@@ -1,5 +1,6 @@
 // The tests' one helper: a fresh engine for each test (the engine is one static world, so tests run one at a time).
 using System;
+using System.Linq;
 using UnityStandIn;
 using Xunit;
 
@@ -149,6 +150,25 @@ namespace Game.Tests
 			page.OnOkTap();
 			page.OnRegTap();
 			UntilHome();
+		}
+
+		// the app closed and started again on the same device (PlayerPrefs kept), as the Player's restart: at the title
+		protected static void Restart()
+		{
+			Player.Boot.Start(Player.Boot.DataDir, true);
+			Until(() => CurrentPage == typeof(ZendeTra.TitleSceneController), 10f);
+		}
+
+		// the popups the home opens as it starts (a quest's reward, the review request), each closed by its last button
+		protected static void CloseHomePopups()
+		{
+			Run(1f);
+			for (int i = 0; i < 5 && PopUp.IsAnyPopup(); i++)
+			{
+				var popup = (UnityEngine.Component)PopUp.GetPopupList()[PopUp.GetPopupList().Count - 1];
+				popup.GetComponentsInChildren<UIButton>().Last().SendMessage("OnClick");
+				Run(1f);
+			}
 		}
 
 		public virtual void Dispose()

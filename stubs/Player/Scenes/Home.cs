@@ -20,31 +20,6 @@ namespace Player
 			ok.AddComponent<UIButton>();
 			ok.AddComponent<UISprite>();
 
-			// the global UI's popups (shortcut, community)
-			var global = SceneObject<GlobalUIController>();
-			Set(global, "m_Popups", new GlobalUIPopupBaseController[] { NewChild<GlobalUIShortcutPopupController>(global), NewChild<GlobalUICommuPopupController>(global) });
-			// its groups inside the UI group: the header (title, marquee, home button), the back button and coins, the footer
-			var ui = Field<GameObject>(global, "m_UIGroup").transform;
-			foreach (var group in new[] { "m_TopGroup", "m_LeftGroup", "m_BottomGroup" }) Field<Transform>(global, group).SetParent(ui, false);
-			var top = Field<Transform>(global, "m_TopGroup");
-			Field<Transform>(global, "m_TitleObj").SetParent(top, false);
-			Field<UISprite>(global, "m_TitleSprite").transform.SetParent(Field<Transform>(global, "m_TitleObj"), false);
-			Field<UILabel>(global, "m_TitleLabel").transform.SetParent(Field<Transform>(global, "m_TitleObj"), false);
-			Field<GameObject>(global, "m_MarqueeObj").transform.SetParent(top, false);
-			Field<UILabel>(global, "m_Marquee").transform.SetParent(Field<GameObject>(global, "m_MarqueeObj").transform, false);
-			Tap(Field<GameObject>(global, "m_HomeBtn"), global, "OnHomeBtnTap").transform.SetParent(top, false);
-			var left = Field<Transform>(global, "m_LeftGroup");
-			Tap(Field<Transform>(global, "m_BackBtn").gameObject, global, "OnBackBtnTap").transform.SetParent(left, false);
-			var coins = Field<Transform>(global, "m_CoinBanner");
-			coins.SetParent(left, false);
-			Field<UILabel>(global, "m_Coin").transform.SetParent(coins, false);
-			var plus = Field<UIButton>(global, "m_CoinPlus");
-			plus.transform.SetParent(coins, false);
-			Tap(plus.gameObject, plus.gameObject.AddComponent<ShopPlusBtnController>(), "OnGoToShopCoinPage");
-			var footer = Field<Transform>(global, "m_FooterGroup");
-			footer.SetParent(Field<Transform>(global, "m_BottomGroup"), false);
-			Set(global, "m_Buttons", new[] { "MyChara", "Shortcut", "Comu", "Menu" }.Select(n => Tap(NewChild(footer, n), global, "On" + n + "ButtonTap")).ToArray());
-
 			// the common popups' buttons: yes and no (their labels on them) of CommonPopupController's, the rows of one, two
 			// (side by side or stacked) buttons of NewCommonPopupController's, on each popup built on them (one OK button where
 			// the popup sets its own content)
@@ -69,6 +44,105 @@ namespace Player
 					return buttons.gameObject;
 				}).ToArray());
 			}
+
+			// the title menu's list, and the one cell prefab list of every common scroll list, by CellType: the partners, coupon
+			// log, title menu, circle news, my room's nice history and gacha machine rows, each with its cell controller
+			var list = Page<CommonScrollListPopupSceneController>();
+			Field<GameObject>(list, "m_Parent").AddComponent<UITable>();
+			Set(Field<Teldanor.UIPrefabReference>(list, "m_ListPrefab"), "m_Prefabs", new[] {
+				Shelved("PartnerCell", typeof(PartnerCellController)), Shelved("CouponLogCell", typeof(CouponLogCellController)),
+				Shelved("TitleMenuCell", typeof(UITableViewCell), typeof(TitleMenuCellController)), Shelved("CircleNewsCell", typeof(CircleNewsCellController)),
+				Shelved("MyRoomNiceCell", typeof(MyRoomNiceHistoryCellController)), Shelved("GachaChasissCell", typeof(GachaChasissListBannerController)) });
+			// the menu popups' buttons: the name change's and the friend invitation's yes sends, the campaign code's send
+			foreach (var popup in new PopupBase[] { Page<ZendeTra.MenuChangeNamePopup>(), Page<ZendeTra.MenuFriendInvitePopup>() })
+			{
+				var yes = Field<GameObject>(popup, "m_YesButton").GetComponent<UIButton>();
+				yes.onClick.Clear();
+				Tap(yes.gameObject, popup, popup is ZendeTra.MenuChangeNamePopup ? "OnChangeClick" : "OnSendClick");
+			}
+			var code = Page<ZendeTra.MenuBeforeLoginPopup>();
+			Tap(Field<UIButton>(code, "_sendButton").gameObject, code, "OnSendClick");
+			// the agreement popup's buttons (agree, the terms, the privacy policy)
+			var agreement = Page<ZendeTra.AgreementPopup>();
+			foreach (var b in new[] { "agree:OnAgreeClick", "text:OnTextClick", "privacy:OnPrivacyClick" }) Tap(Field<UIButton>(agreement, "_" + b.Split(':')[0] + "Button").gameObject, agreement, b.Split(':')[1]);
+			// the data transfer popup's send button
+			var transfer = Page<ZendeTra.DataTransferPopup>();
+			Tap(Field<UIButton>(transfer, "_sendButton").gameObject, transfer, "OnSendClick").AddComponent<UISprite>();
+
+			// the menu page: its root item, the main menu table, and the items its rows push (by their Resources path), each
+			// a navigation item carrying its table or cell, the tables' cell prefabs
+			var root = Field<UINavigationItem>(Page<ZendeTra.MenuPage>(), "_rootNavigationItem").gameObject;
+			root.AddComponent<NavigationItemIndentifier>();
+			CellPrefab(root.AddComponent<MainMenuTableViewController>(), typeof(MainMenuCellController));
+			NavItem("Menu/OptionNavItem", typeof(OptionMenuCellController));
+			NavItem("Menu/NicknameNavItem", typeof(NicknameCellController));
+			NavItem("Menu/FriendInviteNavItem", typeof(FriendInviteCellController));
+			CellPrefab(NavItem("Menu/CampaignCpdeTableViewController").GetComponent<BaseMenuTableViewController>(), typeof(CampaignCodeCellController));
+			CellPrefab(NavItem("Menu/ChangeDeviceTableViewController").GetComponent<BaseMenuTableViewController>(), typeof(BaseMenuCellController));
+			NavItem("Menu/LongTextNavItemController");
+			NavItem("Menu/DataMigrationNavItem", typeof(DataMigrationCellController));
+			NavItem("Menu/PasswordSendNavItem", typeof(PasswordSendCellController));
+			var help = NavItem("Menu/HelpMenuTableViewController").GetComponent<HelpMenuTableViewController>();
+			CellPrefab(help, typeof(HelpCellController), "_prefabHelpTitleCell");
+			var faq = NavItem(null, typeof(FAQNavItem));
+			Swap(help, "_prefabFAQWebViewNavItem", faq);
+			var faqTable = Field<FAQMenuTableViewController>(faq.GetComponent<FAQNavItem>(), "_tableView");
+			faqTable.gameObject.AddComponent<NavigationItemIndentifier>();
+			CellPrefab(faqTable, typeof(BaseMenuCellController));
+			var answer = NavItem(null, typeof(FAQWebViewNavItem)).GetComponent<FAQWebViewNavItem>();
+			Swap(faqTable, "_prefabFAQWebViewNavItem", answer.gameObject);
+			CellPrefab(answer, typeof(FAQTextCellController), "_prefabTextCell");
+			CellPrefab(answer, typeof(FAQImageCellController), "_prefabImageCell");
+			CellPrefab(answer, typeof(FAQLinkCellController), "_prefabLinkCell");
+			CellPrefab(NavItem("Menu/OtherMenuTableViewController").GetComponent<BaseMenuTableViewController>(), typeof(BaseMenuCellController));
+			NavItem("Menu/RichTextNavItem", typeof(RichTextNavItem));
+
+			// the notification detail tables' cells (text, image, button, game item): the maintenance screen's message, the
+			// notification detail popup's; the maintenance screen's NPC and its animation
+			var maintenance = Page<MaintenanceSceneController>();
+			foreach (var detail in new[] { Field<NotificationDetailTableView>(maintenance, "m_NotificationMessage"), Field<NotificationDetailTableView>(Page<ZendeTra.NotificationDetailPopup>(), "_notiTableViewController") })
+			{
+				CellPrefab(detail, typeof(FAQTextCellController), "_prefabTextCell");
+				CellPrefab(detail, typeof(NotiImgCellController), "_prefabImageCell");
+				CellPrefab(detail, typeof(NotiButtonCellController), "_prefabButtonCell");
+				CellPrefab(detail, typeof(NotiGameItemCellController), "_prefabItemCell");
+			}
+			Field<NPC>(maintenance, "m_NPC").gameObject.AddComponent<CharacterAnimeController>().charaObj.AddComponent<Animation>();
+
+			// room select: the world banners' grid and its page prefab of world buttons, the room list table and its room cell
+			var world = Field<WorldSelect>(Page<RoomSelectSceneController>(), "m_WorldSelect");
+			var worlds = Shelved("WorldButtonPage", typeof(WorldButtonPage));
+			Set(worlds.GetComponent<WorldButtonPage>(), "m_Buttons", new System.Collections.Generic.List<WorldButton> { NewChild(worlds.transform, "World").AddComponent<UIToggle>().gameObject.AddComponent<WorldButton>() });
+			Swap(world, "m_Prefab", worlds);
+			Field<GameObject>(world, "m_BannerBase").AddComponent<UIGrid>().gameObject.AddComponent<UICenterOnChild>();
+			var rooms = Field<RoomListTable>(world, "m_RoomListTable");
+			rooms.gameObject.AddComponent<UITable>().gameObject.AddComponent<UIScrollView>();
+			Set(Child<Teldanor.UIPrefabReference>(rooms, "m_Prefabs"), "m_Prefabs", new[] { Shelved("RoomCell", typeof(RoomCell)) });
+
+			// the global UI's popups (shortcut, community)
+			var global = SceneObject<GlobalUIController>();
+			Set(global, "m_Popups", new GlobalUIPopupBaseController[] { NewChild<GlobalUIShortcutPopupController>(global), NewChild<GlobalUICommuPopupController>(global) });
+			// its groups inside the UI group: the header (title, marquee, home button), the back button and coins, the footer
+			var ui = Field<GameObject>(global, "m_UIGroup").transform;
+			foreach (var group in new[] { "m_TopGroup", "m_LeftGroup", "m_BottomGroup" }) Field<Transform>(global, group).SetParent(ui, false);
+			var top = Field<Transform>(global, "m_TopGroup");
+			Field<Transform>(global, "m_TitleObj").SetParent(top, false);
+			Field<UISprite>(global, "m_TitleSprite").transform.SetParent(Field<Transform>(global, "m_TitleObj"), false);
+			Field<UILabel>(global, "m_TitleLabel").transform.SetParent(Field<Transform>(global, "m_TitleObj"), false);
+			Field<GameObject>(global, "m_MarqueeObj").transform.SetParent(top, false);
+			Field<UILabel>(global, "m_Marquee").transform.SetParent(Field<GameObject>(global, "m_MarqueeObj").transform, false);
+			Tap(Field<GameObject>(global, "m_HomeBtn"), global, "OnHomeBtnTap").transform.SetParent(top, false);
+			var left = Field<Transform>(global, "m_LeftGroup");
+			Tap(Field<Transform>(global, "m_BackBtn").gameObject, global, "OnBackBtnTap").transform.SetParent(left, false);
+			var coins = Field<Transform>(global, "m_CoinBanner");
+			coins.SetParent(left, false);
+			Field<UILabel>(global, "m_Coin").transform.SetParent(coins, false);
+			var plus = Field<UIButton>(global, "m_CoinPlus");
+			plus.transform.SetParent(coins, false);
+			Tap(plus.gameObject, plus.gameObject.AddComponent<ShopPlusBtnController>(), "OnGoToShopCoinPage");
+			var footer = Field<Transform>(global, "m_FooterGroup");
+			footer.SetParent(Field<Transform>(global, "m_BottomGroup"), false);
+			Set(global, "m_Buttons", new[] { "MyChara", "Shortcut", "Comu", "Menu" }.Select(n => Tap(NewChild(footer, n), global, "On" + n + "ButtonTap")).ToArray());
 
 			// the home: its daily bonus square, its characters' animations, the player's avatar, the NPCs and their name tags
 			var home = Page<ZendeTra.TopSceneController>();
@@ -118,6 +192,29 @@ namespace Player
 			var obj = new GameObject(name);
 			obj.transform.SetParent(parent, false);
 			return obj;
+		}
+
+		// a menu navigation item: the prefab at a Resources path (or a new one) carrying its item, identifier and parts
+		static GameObject NavItem(string path, params System.Type[] parts)
+		{
+			var item = path != null ? Resources.Load<GameObject>(path) : Prefab(parts[0].Name);
+			foreach (var part in new[] { typeof(UINavigationItem), typeof(NavigationItemIndentifier) }.Concat(parts))
+				if (item.GetComponent(part) == null) item.AddComponent(part);
+			return item;
+		}
+
+		// a table's cell prefab, carrying the cell's controller
+		static void CellPrefab(Component table, System.Type cell, string field = "_prefabTableViewCell")
+		{
+			Swap(table, field, Shelved(cell.Name, cell));
+		}
+
+		// a prefab field set to a prefab of the scene's (the placeholder child there goes)
+		static void Swap(Component owner, string field, GameObject prefab)
+		{
+			var blank = Field<GameObject>(owner, field);
+			if (blank != null && blank.transform.parent == owner.transform) Object.DestroyImmediate(blank);
+			Set(owner, field, prefab);
 		}
 
 		// a button whose tap calls a handler of the scene's (its UIButton's On Click list)
