@@ -7,9 +7,9 @@ using Yahoo.Games.Core;
 
 public class YConnectController
 {
-	// The values CheckSignUp returns.
-	public static class EStatus { public const int SingOut = 0, SingUp = 1, Checking = 2; }
-	public static class SigninState { public const int SignedOut = EStatus.SingOut, SignedIn = EStatus.SingUp, Checking = EStatus.Checking; }
+	// The values CheckSignUp returns, and the one its callers wait on while a sign-in runs.
+	public static class EStatus { public const int SingOut = 0, SingUp = 1; }
+	public static class SigninState { public const int Checking = 2; }
 
 	public bool _isInitialize;
 
@@ -194,9 +194,6 @@ public class YConnectController
 
 	public int CheckSignUp()
 	{
-		if(!_isDone){
-			return EStatus.Checking;
-		}
 		SetRCKey();
 		if(!GetTokenLocal()){
 			return 0;

@@ -447,7 +447,6 @@ namespace Beltelio.Assets
                     }
                 }
 
-                targetAsset = assetBundle.LoadAsset<TAsset>(assetName);
                 if(ReferenceEquals(null, targetAsset))
                 {
                     assetBundle.Unload(true);

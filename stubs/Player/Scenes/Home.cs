@@ -53,12 +53,13 @@ namespace Player
 				Shelved("PartnerCell", typeof(PartnerCellController)), Shelved("CouponLogCell", typeof(CouponLogCellController)),
 				Shelved("TitleMenuCell", typeof(UITableViewCell), typeof(TitleMenuCellController)), Shelved("CircleNewsCell", typeof(CircleNewsCellController)),
 				Shelved("MyRoomNiceCell", typeof(MyRoomNiceHistoryCellController)), Shelved("GachaChasissCell", typeof(GachaChasissListBannerController)) });
-			// the menu popups' buttons: the name change's and the friend invitation's yes sends, the campaign code's send
-			foreach (var popup in new PopupBase[] { Page<ZendeTra.MenuChangeNamePopup>(), Page<ZendeTra.MenuFriendInvitePopup>() })
+			// the yes buttons that act: the name change's and the friend invitation's send, the forced update's store link;
+			// the campaign code's send button
+			foreach (var popup in new PopupBase[] { Page<ZendeTra.MenuChangeNamePopup>(), Page<ZendeTra.MenuFriendInvitePopup>(), Page<ZendeTra.ForceUpdatePopup>() })
 			{
 				var yes = Field<GameObject>(popup, "m_YesButton").GetComponent<UIButton>();
 				yes.onClick.Clear();
-				Tap(yes.gameObject, popup, popup is ZendeTra.MenuChangeNamePopup ? "OnChangeClick" : "OnSendClick");
+				Tap(yes.gameObject, popup, popup is ZendeTra.MenuChangeNamePopup ? "OnChangeClick" : popup is ZendeTra.ForceUpdatePopup ? "OnUpdateTap" : "OnSendClick");
 			}
 			var code = Page<ZendeTra.MenuBeforeLoginPopup>();
 			Tap(Field<UIButton>(code, "_sendButton").gameObject, code, "OnSendClick");

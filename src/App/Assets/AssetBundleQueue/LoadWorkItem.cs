@@ -267,7 +267,7 @@ namespace Beltelio.Assets
 				}
 			}
 
-			Object asset = (!abOnly && assetBundle != null) ? assetBundle.LoadAsset(AssetName, AssetType) : null;
+			Object asset = null;
 
 			if (unload)
 			{

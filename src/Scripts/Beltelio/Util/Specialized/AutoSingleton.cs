@@ -5,7 +5,6 @@ namespace Beltelio.Util.Specialized
 	public class AutoSingleton<T> where T : class, new()
 	{
 		readonly WeakReference _ref = new WeakReference(null);
-		T _strong;	// keeps the instance (and its caches) alive
 
 		public AutoSingleton()
 		{
@@ -18,7 +17,7 @@ namespace Beltelio.Util.Specialized
 				T result = _ref.Target as T;
 
 				if (result == null) {
-					_ref.Target = _strong = result = new T();
+					_ref.Target = result = new T();
 				}
 
 				return result;
