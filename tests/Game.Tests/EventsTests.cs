@@ -11,16 +11,11 @@ namespace Game.Tests
 {
 	public class EventsTests : Play
 	{
-		// the home screen of a new player, the popups it opens with closed as the player closes them (the completed
-		// beginners' quest, the review request)
+		// the home screen of a new player, the popups it opens with closed (the completed beginners' quest, the review request)
 		static ZendeTra.TopSceneController Home(string dataDir = null)
 		{
 			BootToHome("Tester", dataDir);
-			Until(() => Find<CatalogQuestCompletedPopupController>() != null, 10f);
-			Find<CatalogQuestCompletedPopupController>().OnBackTap();
-			Until(() => Find<NewCommonPopupController>() != null && Find<CatalogQuestCompletedPopupController>() == null, 10f);
-			Find<NewCommonPopupController>().OnClickButton2();	// a review: later
-			Until(() => !PopUp.IsAnyPopup(), 10f);
+			CloseHomePopups();
 			return Find<ZendeTra.TopSceneController>();
 		}
 
@@ -67,7 +62,7 @@ namespace Game.Tests
 			return Printed.Split('\n').Count(l => l.TrimEnd().EndsWith("/" + route));
 		}
 
-		[Fact(Skip = "needs the list cells of CommonScrollListPopupSceneController (Home.cs, boot)")]
+		[Fact]
 		public void TheCouponScreenFromTheHomeShowsTheLineupMineAndTheHistoryLog()
 		{
 			var page = Coupons(Home());
@@ -163,7 +158,7 @@ namespace Game.Tests
 			return list.GetComponentsInChildren<CampaignCell>().Select(c => Field<UILabel>(c, "m_Title").text).ToArray();
 		}
 
-		[Fact(Skip = "needs the list cells of CommonScrollListPopupSceneController (Home.cs, boot)")]
+		[Fact]
 		public void CampaignScreenListsTheLineupAndAWonPrizeIsClaimedAndLogged()
 		{
 			var page = Campaign(Home());
@@ -306,8 +301,8 @@ namespace Game.Tests
 			var dir = DataCopy();
 			var result = System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "api", "campaign", "result.json"));
 			System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "api", "campaign", "notice.json"), result);	// the won prize not yet told
-			Boot(dir);
-			PlayerPrefs.SetString("SolnelixSessionContext_PlayerToken", "stand-in-player-token");	// signed up before
+			BootToHome("Tester", dir);
+			Restart();	// signed up before, the app started again
 			TapStart();
 			Until(() => Find<CampaignAnnouncePopupController>() != null, 60f);
 			var popup = Find<CampaignAnnouncePopupController>();

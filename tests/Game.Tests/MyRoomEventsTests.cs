@@ -195,7 +195,7 @@ namespace Game.Tests
 			Assert.Contains("ルームデータ設定True", Printed);	// the server's answer
 		}
 
-		[Fact(Skip = "needs the list cells of CommonScrollListPopupSceneController (Home.cs, boot)")]
+		[Fact]
 		public void ANiceHistoryRowOpensThePlayersProfileFromWhichTheirRoomIsVisited()
 		{
 			var room = MyRoom();
