@@ -138,6 +138,7 @@ namespace Player
 		{
 			if (t.IsEnum) return Enum.Parse(t, text);
 			if (t == typeof(string) || t == typeof(object)) return text;
+			if (t == typeof(Vector2)) { var v = text.Split(','); return new Vector2(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture)); }	// X,Y (a drag's delta)
 			return System.Convert.ChangeType(text, t, CultureInfo.InvariantCulture);
 		}
 
