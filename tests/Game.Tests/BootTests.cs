@@ -89,6 +89,67 @@ namespace Game.Tests
 			Assert.Null(Find<ZendeTra.AgreementPopup>());
 		}
 
+		// a tap on a scene part; until that page is shown
+		static void TapTo(Component part, System.Type page)
+		{
+			part.SendMessage("OnClick");
+			Until(() => CurrentPage == page && !NavigationHelper.Instance.IsNavigating, 10f);
+		}
+
+		// the header's home button; until the home is shown and its startup popups closed
+		static void Home()
+		{
+			TapTo(Field<GameObject>(GlobalUIController.Instance, "m_HomeBtn").transform, typeof(ZendeTra.TopSceneController));
+			UntilHome();
+			CloseHomePopups();
+		}
+
+		// a spot on the home's background (a hub button)
+		static Transform Spot(string name)
+		{
+			return Field<GameObject[]>(Field<TopSceneBackgroundController>(Find<ZendeTra.TopSceneController>(), "m_BackgroundCtrl"), "m_Buttons").First(b => b.name == name).transform;
+		}
+
+		[Fact]
+		public void HomeButtonsOpenTheirScreens()
+		{
+			BootToHome();
+			Restart();	// a returning player's home: its spots are hidden during a new player's first tutorial
+			TapStart();
+			UntilHome();
+			CloseHomePopups();
+			var screens = new Dictionary<string, System.Type> { { "Museum", typeof(ZendeTra.MuseumSceneController) }, { "Coupon", typeof(CouponSceneController) }, { "Gacha", typeof(ZendeTra.GachaSceneController) } };
+			foreach (var spot in screens)
+			{
+				TapTo(Spot(spot.Key), spot.Value);
+				Home();
+			}
+			TapTo(Find<MenuButtonController>(), typeof(CatalogQuestSceneController));
+			Home();
+			TapTo(Find<FooterMenuController>().transform.Find("Comu"), typeof(ZendeTra.ComuSceneController));
+			Home();
+			TapTo(Spot("Team"), typeof(CircleSceneController));
+		}
+
+		[Fact]
+		public void HeaderAndFooterOpenTheShortcutAndCommunicationPopupsAndTheirScreens()
+		{
+			BootToHome();
+			CloseHomePopups();
+			var footer = Field<GameObject[]>(GlobalUIController.Instance, "m_Buttons");
+			footer.First(b => b.name == "Shortcut").SendMessage("OnClick");
+			Until(() => Find<GlobalUIShortcutPopupController>() != null, 2f);
+			TapTo(Find<GlobalUIShortcutPopupController>().transform.Find("Museum"), typeof(ZendeTra.MuseumSceneController));
+			Home();
+			footer.First(b => b.name == "Comu").SendMessage("OnClick");
+			Until(() => Find<GlobalUICommuPopupController>() != null, 2f);
+			TapTo(Find<GlobalUICommuPopupController>().transform.Find("Friend"), typeof(ZendeTra.FriendListPage));
+			Home();
+			TapTo(footer.First(b => b.name == "MyChara").transform, typeof(ZendeTra.MyCharaScene));
+			Home();
+			TapTo(Field<UIButton>(GlobalUIController.Instance, "m_CoinPlus"), typeof(ZendeTra.ShopPage));
+		}
+
 		static TitleMenuCellController[] TitleMenu()
 		{
 			Find<ZendeTra.TitleSceneController>().OnMenuTap();

@@ -17,8 +17,11 @@ namespace Player
 			var name = Field<UILabel>(registration, "m_NameInputLabel");
 			InputOn(name.gameObject.AddComponent<UIInput>(), name);
 			var ok = Field<GameObject>(registration, "m_OKButton");
-			ok.AddComponent<UIButton>();
+			Tap(ok, registration, "OnOkTap");
 			ok.AddComponent<UISprite>();
+			// the avatar and random-name buttons by the input; the confirm step's register and reset buttons
+			foreach (var b in new[] { "m_InputContainer:Avatar", "m_InputContainer:Random", "m_ResultContainer:Reg", "m_ResultContainer:Reset" })
+				Tap(NewChild(Field<GameObject>(registration, b.Split(':')[0]).transform, b.Split(':')[1]), registration, "On" + b.Split(':')[1] + "Tap");
 
 			// the common popups' buttons: yes and no (their labels on them) of CommonPopupController's, the rows of one, two
 			// (side by side or stacked) buttons of NewCommonPopupController's, on each popup built on them (one OK button where
@@ -122,7 +125,14 @@ namespace Player
 
 			// the global UI's popups (shortcut, community)
 			var global = SceneObject<GlobalUIController>();
-			Set(global, "m_Popups", new GlobalUIPopupBaseController[] { NewChild<GlobalUIShortcutPopupController>(global), NewChild<GlobalUICommuPopupController>(global) });
+			var shortcut = NewChild<GlobalUIShortcutPopupController>(global);
+			var commu = NewChild<GlobalUICommuPopupController>(global);
+			Set(global, "m_Popups", new GlobalUIPopupBaseController[] { shortcut, commu });
+			// their buttons (named as the global UI enables them), the shield behind them that closes them
+			Set(shortcut, "m_Buttons", new[] { "Mission", "Gacha", "Shop", "Museum", "Coupon", "MyRoom", "Circle", "Friend", "Catalogue", "Menu:OnMenuButtonTap", "GBBoard:OnGBTap" }
+				.Select(b => Tap(NewChild(shortcut.transform, b.Split(':')[0]), shortcut, b.Contains(":") ? b.Split(':')[1] : "On" + b + "Tap").GetComponent<UIButton>()).ToArray());
+			Set(commu, "m_Buttons", new[] { "Friend", "Talk" }.Select(b => Tap(NewChild(commu.transform, b), commu, "On" + b + "Tap").GetComponent<UIButton>()).ToArray());
+			Tap(Field<GameObject>(global, "m_PopupShield"), global, "OnPopupShieldTap");
 			// its groups inside the UI group: the header (title, marquee, home button), the back button and coins, the footer
 			var ui = Field<GameObject>(global, "m_UIGroup").transform;
 			foreach (var group in new[] { "m_TopGroup", "m_LeftGroup", "m_BottomGroup" }) Field<Transform>(global, group).SetParent(ui, false);
