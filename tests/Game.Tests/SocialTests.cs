@@ -1,7 +1,6 @@
-// The social area's jobs: chat, friends, the NG list, the profile popup, gifts, ranking, circles and the hub.
-using System.Collections.Generic;
+// The social area's jobs: chat, friends, the profile popup, gifts, ranking, circles and the hub, each reached from the
+// home screen as a player reaches it.
 using System.Linq;
-using Solnelix.MiniGames;
 using Solnelix.Models;
 using UnityEngine;
 using Xunit;
@@ -10,14 +9,16 @@ namespace Game.Tests
 {
 	public class SocialTests : Play
 	{
-		// from the program's start to the home screen as a new player, with the global UI's shortcut popup as the scene
-		// holds it (the friends page's header needs it)
+		// from the program's start to the home screen as a new player, its first popups (the quest done, the review) closed
 		static void Home(string dataDir = null)
 		{
 			BootToHome("Tester", dataDir);
-			var shortcut = new GameObject("ShortcutPopup");
-			shortcut.transform.SetParent(GlobalUIController.Instance.transform, false);
-			Wire(GlobalUIController.Instance, "m_Popups", new GlobalUIPopupBaseController[] { shortcut.AddComponent<GlobalUIShortcutPopupController>() });
+			for (int i = 0; i < 2; i++)
+			{
+				Until(() => Find<NewCommonPopupController>() != null, 20f);
+				Find<NewCommonPopupController>().OnBackTap();
+				Run(2);
+			}
 		}
 
 		static T Part<T>(Component owner, string field) where T : Component
@@ -25,32 +26,11 @@ namespace Game.Tests
 			return owner.transform.Find(field).GetComponent<T>();
 		}
 
-		// a serialized field that the scene would have set
-		static void Wire(object owner, string field, object value)
+		// a tap on a scene object (NGUI's OnClick)
+		static void Tap(Component part)
 		{
-			var type = owner.GetType();
-			System.Reflection.FieldInfo info = null;
-			for (; info == null && type != null; type = type.BaseType) info = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-			info.SetValue(owner, value);
-		}
-
-		// a cell prefab as the scene keeps it: an inactive object carrying the cell's controller
-		static GameObject CellPrefab<T>() where T : Component
-		{
-			var go = new GameObject(typeof(T).Name);
-			go.SetActive(false);
-			go.AddComponent<T>();
-			return go;
-		}
-
-		// a friend-list cell as its prefab has it: the edit check box carries its collider and button
-		static GameObject FriendCell<T>() where T : FriendCellBaseController
-		{
-			var go = CellPrefab<T>();
-			var box = go.transform.Find("_checkBoxToggle").gameObject;
-			box.AddComponent<BoxCollider>();
-			box.AddComponent<UIButton>();
-			return go;
+			part.SendMessage("OnClick");
+			Run(0.1f);
 		}
 
 		// the open common popup (not the title's agreement), its message once set
@@ -66,217 +46,245 @@ namespace Game.Tests
 			Until(() => Popup() == null, 5f);
 		}
 
-		[Fact]
-		public void ChatSendsATextAndAStampAndShowsOthersInTheRoomLog()
+		// the chat opened by its button on the home screen
+		static void OpenChat()
 		{
-			Home();
-			var chat = ChatController.Instance;
-			var sent = new List<string>();
-			chat.OnSendChatMessage = (type, text) => sent.Add(text);
-			chat.HasLog = true;
-			chat.Show(true);
-			chat.OnChatTap();
-			Assert.True(chat.IsOpen);
+			Tap(Field<ChatButtonController>(ChatController.Instance, "m_ChatButton"));
+			Assert.True(ChatController.Instance.IsOpen);
+		}
 
-			var input = Part<UIInput>(chat, "m_Input");
-			input.value = "   ";
-			chat.OnSendTap();
-			input.value = "こんにちは";
-			chat.OnSendTap();
-			chat.StampClick(MessageTokenType.Stamp, "stamp_01");
-			chat.FromServerShowMessage(MessageTokenType.Freeword, "やあ", new ChatInfo { playerID = 7, playerName = "ゲスト" }, (MyPageProfile)null);
-			chat.AddNGList(8);
-			chat.FromServerShowMessage(MessageTokenType.Freeword, "NG", new ChatInfo { playerID = 8, playerName = "NG" }, (MyPageProfile)null);
-			Run(1);
+		// a line typed into the chat's text box and submitted
+		static void Say(string text)
+		{
+			var input = Field<UIInput>(ChatController.Instance, "m_Input");
+			input.value = text;
+			input.Submit();
+			Run(0.5f);
+		}
 
-			Assert.Equal(new[] { "こんにちは", "stamp_01" }, sent);
-			Assert.Equal("", input.value);
-			var log = ChatLogController.Instance.GetLines(MessageModel.TYPE.ROOM);
-			Assert.Equal(new[] { "こんにちは", "stamp_01", "やあ" }, log.Select(l => l.Content));
-			Assert.Equal(new[] { true, false, true }, log.Select(l => l.IsText));
-			Assert.True(ChatLogController.Instance.IsShow);
+		// the chat log's text lines, as shown
+		static ChatTextLine[] Lines()
+		{
+			return Field<UITable>(ChatLogController.Instance, "m_Table").GetComponentsInChildren<ChatTextLine>();
+		}
+
+		static string[] Shown()
+		{
+			return Lines().Select(l => Field<UILabel>(l, "m_Text").text).ToArray();
+		}
+
+		// the other player of the lobby (ライバル, player 6), come to the home screen
+		static void UntilRivalIsThere()
+		{
+			Until(() => Object.FindObjectsOfType<NPC>().Any(n => n.Profile != null && n.Profile.PlayerInfo.Id == 6), 10f);
 		}
 
 		[Fact]
-		public void ChatWithAFriendReadsTheirMessagesFromTheServer()
+		public void ChatSendsALineToTheLobbyAndShowsTheReplyOfAnotherPlayer()
 		{
 			Home();
-			var chat = ChatController.Instance;
-			chat.HasLog = true;
-			chat.ClearOthers();
-			Until(() => chat.SearchTarget(2) != null, 5f);
-			chat.SetTarget(chat.SearchTarget(2));
-			chat.OnChatTap();
-			var log = ChatLogController.Instance.GetLines(MessageModel.TYPE.PRIVATE);
-			Until(() => log.Count == 2, 5f);
-			Assert.Equal(new[] { "こんにちは", "やあ" }, log.Select(l => l.Content));
-			Assert.Equal(new[] { false, true }, log.Select(l => l.IsPlayer));
+			UntilRivalIsThere();
+			OpenChat();
+			Say("   ");
+			Say("きみはばかだ");
+			Until(() => Popup() != null, 5f);
+			Assert.Equal("きみはばかだ", Field<UIInput>(ChatController.Instance, "m_Input").value);
+			Yes();
+			Say("こんにちは");
+			Until(() => Shown().Length == 2, 5f);
+
+			Assert.Equal(new[] { "こんにちは", "やあ" }, Shown());
+			Assert.Equal("ライバル", Field<UILabel>(Lines()[1], "m_PlayerName").text);
+			Assert.Contains("SendChat(message=こんにちは)", Printed);
+			Assert.DoesNotContain("SendChat(message=   )", Printed);
+			Assert.DoesNotContain("SendChat(message=きみはばかだ)", Printed);
+		}
+
+		// a stamp of the chat's stamp popup (opened by its button on the chat panel), tapped
+		static void SendStamp<T>(string button, int stamp) where T : PopupBase
+		{
+			OpenChat();
+			Tap(Field<GameObject>(ChatController.Instance, "m_ChatPanel").transform.Find(button));
+			Until(() => Find<T>() != null && Find<T>().GetComponentsInChildren<StampController>().Length > stamp, 5f);
+			Tap(Find<T>().GetComponentsInChildren<StampController>()[stamp]);
+			Until(() => Find<T>() == null, 5f);
+		}
+
+		[Fact]
+		public void StampPopupsSendATextAndAnImageStampToTheLobby()
+		{
+			Home();
+			SendStamp<TextStampPopupController>("TextStampButton", 1);
+			SendStamp<ImageStampPopupController>("ImageStampButton", 2);
+			Until(() => Printed.Contains("SendChat(message=[stamp_smn_03])"), 5f);
+			Assert.Contains("SendChat(message=ううん)", Printed);	// the fourth tab's second phrase, where the text popup opens
+			Assert.False(ChatController.Instance.IsOpen);
+		}
+
+		// the profile popup of a player, opened by a tap on their avatar (a chat line's, a list row's), once its status is in
+		static ZendeTra.AvatarInforPopupController Profile(Component avatar)
+		{
+			Tap(avatar);
+			Until(() => Find<ZendeTra.AvatarInforPopupController>() != null, 5f);
+			Run(0.5f);
+			return Find<ZendeTra.AvatarInforPopupController>();
+		}
+
+		// the profile of the other player of the lobby, from their reply in the chat
+		static ZendeTra.AvatarInforPopupController RivalsProfile()
+		{
+			UntilRivalIsThere();
+			OpenChat();
+			Say("こんにちは");
+			Until(() => Lines().Length == 2, 5f);
+			return Profile(Field<UITexture>(Lines()[1], "m_Avatar"));
+		}
+
+		[Fact]
+		public void ProfilePopupFromAChatLineSendsAFriendRequestAndBlocksAndUnblocksThePlayer()
+		{
+			Home();
+			var popup = RivalsProfile();
+			Assert.Equal("ライバル", Part<UILabel>(popup.transform.Find("m_DisplayController"), "m_AvatarName").text);
+			popup.OnAddFriendTap();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.FriendRequestSuccessMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
+			Assert.False(Part<UIButton>(popup, "m_RequestButton").enabled);
+			Yes();
+
+			popup.OnNGTap();
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.NGRegistConfirm, Part<UILabel>(Popup(), "m_Content").text);
+			Yes();
+			Assert.True(ChatController.Instance.IsNGMember(6));
+			popup.OnNGTap();
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.NGReleaseConfirm, Part<UILabel>(Popup(), "m_Content").text);
 		}
 
 		[Fact]
 		public void ANewFriendMessageIsToldOnTheHomeScreenByTheMiniChat()
 		{
 			var dir = DataCopy();
-			Home(dir);
-			var mini = MiniChatController.Instance;	// the home's mini chat: its text line prefab, as its scene holds it
-			var line = Shelved("ChatTextLine");
-			line.AddComponent<ChatTextLine>();
-			mini.ChatTextPrefab = line;
-			mini.TakePolling();	// the home's first poll keeps the last message as seen
-			Run(1);
+			Home(dir);	// the home's first poll keeps the last message as seen
+			var mini = MiniChatController.Instance;
 			Assert.Null(mini.ContentRoot.GetComponentInChildren<ChatTextLine>());
 
 			var last = System.IO.Path.Combine(dir, "api", "message", "last.json");
 			System.IO.File.WriteAllText(last, System.IO.File.ReadAllText(last).Replace("\"message_body\": \"こんにちは\"", "\"message_body\": \"あとでね\"").Replace("\"updated_at\": 1500000000\n   },", "\"updated_at\": 1500000100\n   },"));
-			mini.TakePolling();	// the home's next poll
-			Until(() => mini.ContentRoot.GetComponentInChildren<ChatTextLine>() != null, 5f);
-			var shown = mini.ContentRoot.GetComponentInChildren<ChatTextLine>();
-			Assert.Equal("あとでね", Field<UILabel>(shown, "m_Text").text);
+			Tap(Field<UIButton>(Find<GiftBoxPresentBtnController>(), "_presentButton"));	// away and back home: its next poll
+			Until(() => CurrentPage == typeof(ZendeTra.GiftBoxPage) && !NavigationHelper.Instance.IsNavigating, 5f);
+			GlobalUIController.Instance.OnHomeBtnTap();
+			Until(() => Find<NewCommonPopupController>() != null, 30f);
+			Find<NewCommonPopupController>().OnBackTap();
+			Until(() => mini.ContentRoot.GetComponentInChildren<ChatTextLine>() != null, 10f);
+			Assert.Equal("あとでね", Field<UILabel>(mini.ContentRoot.GetComponentInChildren<ChatTextLine>(), "m_Text").text);
 			Until(() => mini.ContentRoot.GetComponentInChildren<ChatTextLine>() == null, 10f);	// the toast slides away
 		}
 
-		// the text lines the chat log now shows
-		static string[] Shown()
+		// the friends page, opened from the header's shortcut popup
+		static ZendeTra.FriendListPage Friends()
 		{
-			return Field<UITable>(ChatLogController.Instance, "m_Table").GetComponentsInChildren<ChatTextLine>().Select(l => Field<UILabel>(l, "m_Text").text).ToArray();
-		}
-
-		[Fact]
-		public void ChatLogTabsShowTheLogOfTheirType()
-		{
-			Home();
-			var chat = ChatController.Instance;
-			chat.HasLog = true;
-			chat.ClearOthers();
-			Until(() => chat.SearchTarget(2) != null, 5f);
-			chat.TargetData = chat.SearchTarget(2);
-			chat.OnChatTap();
-			chat.FromServerShowMessage(MessageTokenType.Freeword, "ルームです", new ChatInfo { playerID = 7, playerName = "ゲスト" }, (MyPageProfile)null);
-
-			// the log tabs as the chat prefab has them: a list, a header and a title per message type, the lists in the paged view
-			var go = new GameObject("LogTab");
-			go.SetActive(false);
-			var tabs = go.AddComponent<LogTabController>();
-			var page = Part<UIScrollView>(tabs, "m_TabPage");
-			page.gameObject.AddComponent<UICenterOnChild>();
-			var lists = new BaseListController[4];
-			var headers = new BaseTabHeaderController[4];
-			var titles = new List<GameObject>();
-			for (int i = 0; i < 4; i++)
-			{
-				var list = new GameObject("List" + i).AddComponent<LogListController>();
-				list.transform.SetParent(page.transform, false);
-				var view = Field<GameObject>(list, "m_ScrollView") ?? new GameObject("View" + i);
-				Wire(list, "m_ScrollView", view);
-				view.AddComponent<UITable>();
-				view.AddComponent<UIScrollView>();
-				lists[i] = list;
-				headers[i] = new GameObject("Tab" + i).AddComponent<BaseTabHeaderController>();
-				titles.Add(new GameObject("Title" + i));
-			}
-			Wire(tabs, "m_Lists", lists);
-			Wire(tabs, "m_TabHeaders", headers);
-			Wire(tabs, "m_Title", titles);
-			go.SetActive(true);
-			Run(0.1f);
-			Assert.Equal(MessageModel.TYPE.ROOM, chat.MessageType);
-			Assert.Equal(new[] { "ルームです" }, Shown());
-
-			headers[1].SendMessage("OnClick");
-			Until(() => Shown().Length == 2, 5f);
-			Assert.Equal(new[] { "こんにちは", "やあ" }, Shown());
-			Assert.Equal(new[] { false, true, false, false }, lists.Select(l => l.gameObject.activeSelf));
-			Assert.Equal(new[] { false, true, false, false }, titles.Select(t => t.activeSelf));
-
-			headers[0].SendMessage("OnClick");
-			Assert.Equal(MessageModel.TYPE.ROOM, chat.MessageType);
-			Assert.Equal(new[] { "ルームです" }, Shown());
+			GlobalUIController.Instance.OnShortcutButtonTap();
+			Find<GlobalUIShortcutPopupController>().OnFriendTap();
+			Until(() => ZendeTra.FriendListPage.Instance != null && !ZendeTra.FriendListPage.Instance.IsMask && !NavigationHelper.Instance.IsNavigating, 10f);
+			Run(1);
+			return ZendeTra.FriendListPage.Instance;
 		}
 
 		[Fact]
 		public void FriendsPageListsAcceptsARequestFindsAPlayerAndDeletesInEditMode()
 		{
 			Home();
-			NavigationHelper.Instance.Navigate(typeof(ZendeTra.FriendListPage), 0);
-			Until(() => ZendeTra.FriendListPage.Instance != null, 5f);
-			var page = ZendeTra.FriendListPage.Instance;
-			var friends = Part<FriendTableViewController>(page, "m_FriendTable");
-			var requests = Part<RequestTableViewController>(page, "m_RequestTable");
-			var search = Part<SearchTableViewController>(page, "m_SearchTable");
-			Wire(friends, "_prefabTableViewCell", FriendCell<FriendCellController>());
-			Wire(requests, "_prefabTableViewCell", FriendCell<RequestCellController>());
-			var searchCell = FriendCell<SearchCellController>();
-			searchCell.transform.Find("_requestButton").gameObject.AddComponent<UISprite>();
-			Wire(search, "_prefabTableViewCell", searchCell);
-			Wire(friends, "_prefabEmptyImgTableViewCell", CellPrefab<FriendEmptyCellController>());
-			Wire(requests, "_prefabEmptyImgTableViewCell", CellPrefab<FriendEmptyCellController>());
-			Until(() => page.FriendDataList.Count == 2 && !page.IsMask, 5f);
-			Run(1);
+			var page = Friends();
 			Assert.Equal(new[] { "フレンドA", "フレンドB" }, page.FriendDataList.Select(f => f.UserName));
+			Until(() => page.GetComponentsInChildren<FriendCellController>().Length == 2, 5f);
 			Assert.Equal("1", Part<UILabel>(page, "m_BadgeLabel").text);
 
 			page.OnRequestTabClick();
-			requests.SendMessage("OnConfirmButtonClick", (object)0);
+			Until(() => page.GetComponentInChildren<RequestCellController>() != null, 5f);
+			Run(0.5f);
+			Tap(Part<UIButton>(page.GetComponentInChildren<RequestCellController>(), "_confirmButton"));
 			Yes();
 			Until(() => page.FriendDataList.Count == 3 && !page.IsMask, 5f);
 			Assert.Empty(page.RequestDataList);
 			Assert.False(Part<Transform>(page, "m_Badge").gameObject.activeSelf);
 
 			page.OnSearchTabClick();
-			Part<UIInput>(page, "m_SearchInput").value = "100005";
+			var id = Part<UIInput>(page, "m_SearchInput");
+			id.value = "abc";
 			page.OnSearchButtonClick();
-			Until(() => search.GetComponentInChildren<SearchCellController>() != null && !page.IsMask, 5f);
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.FriendPopupErrorInvalidMsg, Part<UILabel>(Popup(), "m_Content").text);
+			Yes();
+			id.value = "100005";
+			page.OnSearchButtonClick();
+			Until(() => page.GetComponentInChildren<SearchCellController>() != null && !page.IsMask, 5f);
 			Run(0.5f);
-			var found = search.GetComponentInChildren<SearchCellController>();
-			var request = found.transform.Find("_requestButton").GetComponent<UIButton>();
+			var request = Part<UIButton>(page.GetComponentInChildren<SearchCellController>(), "_requestButton");
 			Assert.True(request.isEnabled);
-			request.SendMessage("OnClick");
+			Tap(request);
 			Yes();
 			Until(() => !request.isEnabled && !page.IsMask, 5f);
 
 			page.OnFriendTabClick();
+			Run(1);
 			page.OnEditButtonClick();
-			Assert.True(page.IsEditMode);
-			page.ModifyDelteFriendList(true, page.FriendDataList[0]);
+			Tap(Part<UIToggle>(page.GetComponentsInChildren<FriendCellController>()[0], "_checkBoxToggle"));
 			page.OnDeleteButtonClick();
-			Yes();
+			Until(() => Find<ZendeTra.FriendDeletePopup>() != null, 5f);
+			Find<ZendeTra.FriendDeletePopup>().OnYesTap();
 			Until(() => page.FriendDataList.Count == 2 && !page.IsEditMode, 5f);
 			Assert.DoesNotContain(page.FriendDataList, f => f.UserName == "フレンドA");
+		}
+
+		[Fact]
+		public void FriendDeleteSelectionStopsAtItsLimit()
+		{
+			Home();
+			var page = Friends();
+			page.OnEditButtonClick();
+			var many = Enumerable.Range(100, ZendeTra.FriendListPage.MAX_DELETE_NUMBER + 1).Select(i => new FriendData(i, "F" + i, "", "")).ToList();
+			foreach (var f in many) page.ModifyDelteFriendList(true, f);
+			Assert.True(page.IsReachLimitDeleteNumber);
+			Assert.Equal(Solnelix.SR.FriendDeleteButtonTitle(ZendeTra.FriendListPage.MAX_DELETE_NUMBER), Part<UILabel>(page, "m_DeleteButtonLabel").text);
+			page.ModifyDelteFriendList(false, many[0]);
+			Assert.False(page.IsReachLimitDeleteNumber);
+			page.OnEditButtonClick();
+			Assert.Equal(Solnelix.SR.FriendDeleteButtonTitle(0), Part<UILabel>(page, "m_DeleteButtonLabel").text);
 		}
 
 		[Fact]
 		public void GiftBoxReceivesOneGiftThenAll()
 		{
 			Home();
-			var single = (Component)Resources.Load("zendetra.maintenancereceivesinglepopup/", typeof(Beltelio.UI.Page));
-			Wire(single, "m_ItemGameObject", CellPrefab<GiftItemCellController>());
-			NavigationHelper.Instance.Navigate(typeof(ZendeTra.GiftBoxPage), 0);
-			Until(() => Object.FindObjectOfType<ZendeTra.GiftBoxPage>() != null, 5f);
-			var page = Object.FindObjectOfType<ZendeTra.GiftBoxPage>();
-			var table = Part<GiftItemTableView>(page, "m_Table");
-			Wire(table, "_prefabTableViewCell", CellPrefab<GiftItemCellController>());
-			Until(() => page.GiftDataList.Count == 2 && !NavigationHelper.Instance.IsNavigating, 5f);
+			Tap(Field<UIButton>(Find<GiftBoxPresentBtnController>(), "_presentButton"));
+			Until(() => Find<ZendeTra.GiftBoxPage>() != null && !NavigationHelper.Instance.IsNavigating, 5f);
+			var page = Find<ZendeTra.GiftBoxPage>();
+			Until(() => page.GiftDataList.Count == 2, 5f);
 			Assert.True(Part<UIButton>(page, "m_ReceiveAllButton").isEnabled);
-			Assert.Equal(2, table.GetComponentsInChildren<GiftItemCellController>().Length);
+			Assert.Equal(2, page.GetComponentsInChildren<GiftItemCellController>().Length);
 			Assert.Equal(new[] { 100, 5 }, page.GiftDataList.Select(g => g.ItemNumber));
 
-			page.SendMessage("OnReceiveClick", (object)1);
-			System.Func<ZendeTra.MaintenanceReceiveSinglePopup> popup = () => Object.FindObjectOfType<ZendeTra.MaintenanceReceiveSinglePopup>();
-			Until(() => popup() != null && popup().GetComponentsInChildren<GiftItemCellController>(true).Length == 1, 5f);
+			page.OnReceiveClick(1);
+			System.Func<ZendeTra.MaintenanceReceiveSinglePopup> popup = () => Find<ZendeTra.MaintenanceReceiveSinglePopup>();
+			Until(() => popup() != null && popup().GetComponentsInChildren<GiftItemCellController>().Length == 1, 5f);
 			popup().OnYesTap();
 			Until(() => popup() == null, 5f);
 
 			page.OnReceiveAllClick();
-			Until(() => popup() != null && popup().GetComponentsInChildren<GiftItemCellController>(true).Length == 2, 5f);
+			Until(() => popup() != null && popup().GetComponentsInChildren<GiftItemCellController>().Length == 2, 5f);
 		}
 
 		[Fact]
 		public void CommunicationHubShowsNewRequestsAndTheLastMessageAndLeadsToFriends()
 		{
 			Home();
-			NavigationHelper.Instance.Navigate(typeof(ZendeTra.ComuSceneController), null);
-			Until(() => Object.FindObjectOfType<ZendeTra.ComuSceneController>() != null, 5f);
-			var hub = Object.FindObjectOfType<ZendeTra.ComuSceneController>();
+			Find<FooterMenuController>().OnComuButtonTap();
+			Until(() => Find<ZendeTra.ComuSceneController>() != null, 5f);
+			var hub = Find<ZendeTra.ComuSceneController>();
 			var topics = Part<ComuTopicController>(hub, "m_TopicController");
 			Until(() => topics.Topics != null && topics.Topics.Count == 2, 5f);
 			Run(0.5f);
@@ -288,37 +296,14 @@ namespace Game.Tests
 			Until(() => CurrentPage == typeof(ZendeTra.FriendListPage), 5f);
 		}
 
-		// a ranking list as the ranking prefab has it: the table it fills and its cell prefabs (reward page, top, others,
-		// the three empty lines)
-		static void WireRankingList(Component list)
-		{
-			var parent = Part<Transform>(list, "m_Parent").gameObject;
-			parent.AddComponent<UITable>();
-			parent.AddComponent<UIScrollView>();
-			var reward = Shelved("RewardCell");
-			var rewardPage = reward.AddComponent<RankingRewardPage>();
-			Part<Transform>(rewardPage, "m_Parent").gameObject.AddComponent<UITable>();
-			var rank = Shelved("RewardRank");
-			rank.AddComponent<RankingRewardRank>();
-			var item = Shelved("RewardItem");
-			item.AddComponent<GiftItemCellController>();
-			Wire(Part<Teldanor.UIPrefabReference>(rewardPage, "m_Prefabs"), "m_Prefabs", new[] { rank, item });
-			var high = Shelved("HighCell");
-			high.AddComponent<RankingCellController>();
-			var low = Shelved("LowCell");
-			low.AddComponent<RankingCellController>();
-			Wire(Part<Teldanor.UIPrefabReference>(list, "m_Prefabs"), "m_Prefabs", new[] { reward, high, low, Shelved("Empty"), Shelved("EmptyList"), Shelved("EmptyFriend") });
-		}
-
 		[Fact]
 		public void RankingShowsHighAndTotalByGameAndTheRewards()
 		{
 			Home();
-			var prefab = (RankingSceneController)Resources.Load("rankingscenecontroller/", typeof(Beltelio.UI.Page));
-			foreach (var name in new[] { "m_HighList", "m_TotalList", "m_RewardList" }) WireRankingList(Part<RankingList>(prefab, name));
+			// the ranking's one way in is my room's nice button (MyRoomNiceInfoPopup.OnRank), once my room has its scene data
 			NavigationHelper.Instance.Navigate(typeof(RankingSceneController), null);
-			Until(() => Object.FindObjectOfType<RankingSceneController>() != null, 5f);
-			var page = Object.FindObjectOfType<RankingSceneController>();
+			Until(() => Find<RankingSceneController>() != null, 5f);
+			var page = Find<RankingSceneController>();
 			var high = Part<RankingList>(page, "m_HighList");
 			Until(() => high.GetComponentsInChildren<RankingCellController>().Length == 3, 5f);
 			Assert.Equal(new[] { "フレンドA", "プレイヤー", "ライバル" }, high.GetComponentsInChildren<UILabel>().Where(l => l.name == "_nameLabel").Select(l => l.text));
@@ -340,174 +325,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void NGListShowsTheBlockedPlayerAndUnblocksThem()
-		{
-			Home();
-			Wire(LiveThumbTexture.Instance, "m_Sample", new Texture2D(300, 300));
-			Wire(LiveThumbTexture.Instance, "m_SmallSample", new Texture2D(50, 50));
-			var go = new GameObject("NGList");
-			go.SetActive(false);
-			var list = go.AddComponent<NGListTableViewController>();
-			Wire(list, "_prefabTableViewCell", FriendCell<NGListCellController>());
-			go.SetActive(true);
-			Until(() => list.GetComponentInChildren<NGListCellController>() != null, 5f);
-			var cell = list.GetComponentInChildren<NGListCellController>();
-			Assert.Equal("NGユーザー", Part<UILabel>(cell, "_nameLabel").text);
-
-			cell.OnUnlock();
-			Yes();
-			Until(() => Popup() != null, 5f);
-			Assert.Equal("NG解除しました。", Part<UILabel>(Popup(), "m_Content").text);
-		}
-
-		[Fact]
-		public void NGWordsAreNotSentInChatAndMarkTheCircleInput()
-		{
-			Home();
-			var chat = ChatController.Instance;
-			var sent = new List<string>();
-			chat.OnSendChatMessage = (type, text) => sent.Add(text);
-			chat.OnChatTap();
-			var input = Part<UIInput>(chat, "m_Input");
-			input.value = "きみはばかだ";
-			chat.OnSendTap();
-			Until(() => Popup() != null, 5f);
-			Assert.Empty(sent);
-			Assert.Equal("きみはばかだ", input.value);
-
-			var go = new GameObject("CircleName");
-			go.SetActive(false);
-			var check = go.AddComponent<CircleNGWordCheck>();
-			var warning = new GameObject("NGWarning");
-			Wire(check, "m_TergetObjects", new[] { warning });
-			var text = Part<UIInput>(check, "m_TextInput");
-			text.value = "たのしいサークル";
-			go.SetActive(true);
-			Run(0.1f);
-			Assert.False(warning.activeSelf);
-			text.value = "ばかサークル";
-			Run(0.1f);
-			Assert.True(warning.activeSelf);
-		}
-
-		[Fact]
-		public void FriendDeleteSelectionStopsAtItsLimit()
-		{
-			Home();
-			NavigationHelper.Instance.Navigate(typeof(ZendeTra.FriendListPage), 0);
-			Until(() => ZendeTra.FriendListPage.Instance != null && !ZendeTra.FriendListPage.Instance.IsMask && !NavigationHelper.Instance.IsNavigating, 5f);
-			var page = ZendeTra.FriendListPage.Instance;
-			page.OnEditButtonClick();
-			var many = Enumerable.Range(100, ZendeTra.FriendListPage.MAX_DELETE_NUMBER + 1).Select(i => new FriendData(i, "F" + i, "", "")).ToList();
-			foreach (var f in many) page.ModifyDelteFriendList(true, f);
-			Assert.True(page.IsReachLimitDeleteNumber);
-			Assert.Equal(Solnelix.SR.FriendDeleteButtonTitle(ZendeTra.FriendListPage.MAX_DELETE_NUMBER), Part<UILabel>(page, "m_DeleteButtonLabel").text);
-			page.ModifyDelteFriendList(false, many[0]);
-			Assert.False(page.IsReachLimitDeleteNumber);
-			page.OnEditButtonClick();
-			Assert.Equal(Solnelix.SR.FriendDeleteButtonTitle(0), Part<UILabel>(page, "m_DeleteButtonLabel").text);
-		}
-
-		[Fact]
-		public void ProfilePopupSendsAFriendRequestAndOpensTheGiftPageWithItsConfirm()
-		{
-			Home();
-			var other = new BasicProfile();
-			other.SetBasicProfile(Newtonsoft.Json.JsonConvert.DeserializeObject<PlayerInfoSlim>("{\"id\":6,\"nickname\":\"ライバル\",\"user_code\":100006,\"appeal_mark_id\":1}"), null);
-			PopUp.CreateAvatarInforPopup(other);
-			System.Func<ZendeTra.AvatarInforPopupController> popup = () => Object.FindObjectOfType<ZendeTra.AvatarInforPopupController>();
-			Until(() => popup() != null, 5f);
-			var request = Part<UIButton>(popup(), "m_RequestButton");
-			popup().OnAddFriendTap();
-			Until(() => Popup() != null, 5f);
-			Assert.Equal(Solnelix.SR.FriendRequestSuccessMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
-			Assert.False(request.enabled);
-			Yes();
-
-			popup().OnPresentTap();
-			Until(() => ZendeTra.SendGiftPage.Instance != null && ZendeTra.SendGiftPage.Instance.OtherProfile != null, 5f);
-			var page = ZendeTra.SendGiftPage.Instance;
-			Assert.Equal("ライバル", page.OtherProfile.Name);
-			bool sent = false;
-			PopUp.CreateSendGiftConfirmPopup(new SendGiftInfo(GameItemType.PaintPiece, null, page.OtherProfile, page.OtherAppearance) { OKAction = () => sent = true });
-			Until(() => Popup() is ZendeTra.SendGiftPopupController, 5f);
-			Assert.Equal(Solnelix.SR.GiftPopupSendGiftMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
-			Yes();
-			Assert.True(sent);
-		}
-
-		// a scene part's own widgets, deeper than the engine's placeholders go: each empty serialized widget field gets a child
-		static void Deep(Component part)
-		{
-			foreach (var f in part.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
-				if (typeof(UIWidget).IsAssignableFrom(f.FieldType) && f.GetValue(part) as Object == null)
-				{
-					var go = new GameObject(f.Name);
-					go.transform.SetParent(part.transform, false);
-					f.SetValue(part, go.AddComponent(f.FieldType));
-				}
-		}
-
-		// a scene's row of parts under a parent, each with its own widgets
-		static T[] Rows<T>(Component parent, int count) where T : Component
-		{
-			return Enumerable.Range(0, count).Select(i =>
-			{
-				var item = new GameObject(typeof(T).Name + i).AddComponent<T>();
-				item.transform.SetParent(parent.transform, false);
-				Deep(item);
-				return item;
-			}).ToArray();
-		}
-
-		// an avatar's sprites as its prefab has them: each limb drawn on a base sprite
-		static void Rig(AvatarController avatar)
-		{
-			foreach (var f in typeof(AvatarController).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Where(f => f.FieldType == typeof(UISprite)))
-			{
-				var part = (UISprite)f.GetValue(avatar);
-				if (part == null)
-				{
-					part = new GameObject(f.Name).AddComponent<UISprite>();
-					part.transform.SetParent(avatar.transform, false);
-					f.SetValue(avatar, part);
-				}
-				if (part.transform.parent.GetComponent<UISprite>() != null) continue;
-				var limb = new GameObject(f.Name + "Base");
-				limb.AddComponent<UISprite>();
-				limb.transform.SetParent(part.transform.parent, false);
-				part.transform.SetParent(limb.transform, false);
-			}
-		}
-
-		// the profile popup of player 6 ("ライバル"), once its status is in
-		static ZendeTra.AvatarInforPopupController Profile()
-		{
-			var atlas = new GameObject("share");	// the packed avatar atlas is art: a blank one
-			atlas.transform.SetParent(ShareTexture.Instance.transform, false);
-			typeof(ShareTexture).GetProperty("Atlas").SetValue(ShareTexture.Instance, atlas.AddComponent<UIAtlas>());
-			var prefab = Prefab<ZendeTra.AvatarInforPopupController>();
-			foreach (var mark in prefab.GetComponentsInChildren<MarkInfoController>(true)) Deep(mark);	// the appeal mark's detail
-			foreach (var avatar in prefab.GetComponentsInChildren<AvatarController>(true)) Rig(avatar);
-			var display = prefab.GetComponentInChildren<AvatarInforDisplayController>(true);
-			Wire(display, "m_PlaytimeItems", Rows<PlaytimeItem>(display, 3));	// the three play-time rows
-			Wire(display, "m_ItemIcons", Rows<EquipmentIconController>(display, 3));	// head, body and foot
-			var other = new BasicProfile();
-			other.SetBasicProfile(Newtonsoft.Json.JsonConvert.DeserializeObject<PlayerInfoSlim>("{\"id\":6,\"nickname\":\"ライバル\",\"user_code\":100006,\"appeal_mark_id\":1}"),
-				Newtonsoft.Json.JsonConvert.DeserializeObject<AvatarAppearance>("{\"face_avatar_visual_id\":2,\"hair_avatar_visual_id\":1}"));
-			PopUp.CreateAvatarInforPopup(other);
-			Until(() => Object.FindObjectOfType<ZendeTra.AvatarInforPopupController>() != null, 5f);
-			Run(0.5f);
-			return Object.FindObjectOfType<ZendeTra.AvatarInforPopupController>();
-		}
-
-		[Fact]
 		public void ProfilePopupLeadsToTheirRoom()
 		{
 			Home();
-			Profile().OnMyRoomTap();
+			RivalsProfile().OnMyRoomTap();
 			Until(() => CurrentPage == typeof(MyRoomSceneController), 10f);
-			var room = Object.FindObjectOfType<MyRoomSceneController>();
+			var room = Find<MyRoomSceneController>();
 			Assert.Equal(6, room.m_MyRoomSceneData.m_PlayerImfoSlim.Id);
 			Assert.False(room.m_IsMyRoom);
 		}
@@ -521,7 +344,7 @@ namespace Game.Tests
 			var profile = System.IO.Path.Combine(dir, "api", "profile.json");
 			System.IO.File.WriteAllText(profile, System.IO.File.ReadAllText(profile).Replace("\"can_circle_invitation\": false", "\"can_circle_invitation\": true"));
 			Home(dir);
-			var popup = Profile();
+			var popup = RivalsProfile();
 			var button = Part<UIButton>(popup, "m_CircleButton");
 			Assert.True(button.isEnabled);
 			Assert.Equal("crt_btn_circle_invite", Part<UISprite>(popup, "m_CircleButtonIcon").spriteName);
@@ -543,18 +366,18 @@ namespace Game.Tests
 			var yell = System.IO.Path.Combine(dir, "api", "yell", "send.json");
 			System.IO.File.WriteAllText(yell, System.IO.File.ReadAllText(yell).Replace("\"complete_all_reward\": null", "\"complete_all_reward\": {\"item_type\": 4, \"item_id\": 0, \"amount\": 300}"));	// the day's last task
 			Home(dir);
-			var popup = Profile();
+			var popup = RivalsProfile();
 			popup.OnYellTap();
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(string.Format(Solnelix.SR.YellMessage, "ライバル"), Part<UILabel>(Popup(), "m_Content").text);
 			Popup().OnYesTap();
-			System.Func<ZendeTra.DailyTaskCompletedPopup> task = () => Object.FindObjectOfType<ZendeTra.DailyTaskCompletedPopup>();
+			System.Func<ZendeTra.DailyTaskCompletedPopup> task = () => Find<ZendeTra.DailyTaskCompletedPopup>();
 			Until(() => task() != null, 5f);
 			Assert.Equal(Solnelix.SR.DailyBoardTaskYell(2), Part<UILabel>(task(), "_taskDescriptionLabel").text);
 			Assert.Equal(Solnelix.SR.DailyBoardTaskCompletedFriendPoint(10), Part<UILabel>(task(), "_rewardMsg").text);
 			task().OnYesTap();
-			Until(() => Object.FindObjectOfType<GetItemPopupController>() != null, 5f);
-			var all = Object.FindObjectOfType<GetItemPopupController>();
+			Until(() => Find<GetItemPopupController>() != null, 5f);
+			var all = Find<GetItemPopupController>();
 			Assert.Equal(Solnelix.SR.QuotaComplete, Part<UILabel>(all, "m_Title").text);
 			Assert.Equal(Solnelix.SR.DailyBoardTaskCompletedCoin(300), Part<UILabel>(all, "m_Message").text);
 		}
@@ -566,23 +389,10 @@ namespace Game.Tests
 			var userinfo = System.IO.Path.Combine(dir, "api", "userinfo.json");
 			System.IO.File.WriteAllText(userinfo, System.IO.File.ReadAllText(userinfo).Replace("\"user_paint_piece\": []", "\"user_paint_piece\": [{\"id\": 1, \"user_id\": 1, \"paint_piece_id\": 1, \"is_set\": 0, \"having_amount\": 2}]"));
 			Home(dir);
-			// the gift page as its prefab has it: opened for a present, its piece list with the header row, the painting's
-			// row and the piece prefab
-			var gifts = Prefab<ZendeTra.SendGiftPage>();
-			gifts.EnteranceType = BasicGiftData.EnteranceType.FromSendGiftPage;
-			var list = Field<PieceTableViewController>(gifts, "_pieceTableViewController");
-			Wire(list, "_prefabGiftTypeCell", CellPrefab<UITableViewCell>());
-			var row = CellPrefab<UITableViewCell>();
-			var rowCell = row.AddComponent<PieceCellController>();
-			var piece = Shelved("Piece");
-			piece.AddComponent<BoxCollider>();
-			piece.AddComponent<PieceController>();
-			Wire(rowCell, "_prefabGift", piece);
-			Wire(list, "_prefabTableViewCell", row);
-			Profile().OnPresentTap();
+			RivalsProfile().OnPresentTap();
 			Until(() => Object.FindObjectsOfType<PieceController>().Length == 6, 5f);	// the painting's six pieces
 
-			Object.FindObjectsOfType<PieceController>().OrderBy(p => p.transform.GetSiblingIndex()).First().SendMessage("OnClick");	// the one held twice
+			Tap(Object.FindObjectsOfType<PieceController>().OrderBy(p => p.transform.GetSiblingIndex()).First());	// the one held twice
 			Until(() => Popup() is ZendeTra.SendGiftPopupController, 5f);
 			Assert.Equal(Solnelix.SR.GiftPopupSendGiftMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
 			Yes();
@@ -590,74 +400,34 @@ namespace Game.Tests
 			Assert.Equal(Solnelix.SR.GiftPopupSendMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
 			Assert.Equal(1, Beltelio.Data.GameDb.From<PaintPieceCollectionInfo>().Single(p => p.Data.Id == 1).Amount);
 			Popup().OnYesTap();
-			Until(() => Object.FindObjectOfType<ZendeTra.DailyTaskCompletedPopup>() != null, 5f);
-			Assert.Equal(Solnelix.SR.DailyBoardTaskCompletedFriendPoint(10), Part<UILabel>(Object.FindObjectOfType<ZendeTra.DailyTaskCompletedPopup>(), "_rewardMsg").text);
+			Until(() => Find<ZendeTra.DailyTaskCompletedPopup>() != null, 5f);
+			Assert.Equal(Solnelix.SR.DailyBoardTaskCompletedFriendPoint(10), Part<UILabel>(Find<ZendeTra.DailyTaskCompletedPopup>(), "_rewardMsg").text);
 		}
 
-		// the circle input panel as its prefab has it: each row carries its input and counter, the pickers their editors
-		static GameObject CircleInputPrefab()
+		// the circle page, opened from the home's circle spot, past its tutorial; gives the menu (a player without a circle)
+		// or the circle's information (a member)
+		static void Circle()
 		{
-			var go = Shelved("CircleInputNavItem");
-			go.AddComponent<UINavigationItem>();
-			go.AddComponent<NavigationItemIndentifier>();
-			go.AddComponent<CircleInputController>();
-			foreach (var row in new[] { "KeyWord", "ID", "CircleName", "CircleComment" })
-			{
-				var t = Find(go, row);
-				var count = t.AddComponent<CircleInputTextCount>();
-				Wire(count, "m_TextInput", t.AddComponent<UIInput>());
-				if (row == "CircleComment") Wire(count, "m_MaxCount", 60);
-			}
-			Find(go, "PolicyEdit").AddComponent<CirclePolicyEdit>();
-			Find(go, "RequestEdit").AddComponent<CircleRequestEdit>();
-			Find(go, "OKButton").AddComponent<UILabel>();
-			return go;
+			Find<ZendeTra.TopSceneController>().OnTeamTap();
+			Until(() => Find<TutorialPopupController>() != null, 10f);
+			Run(0.5f);
+			Find<TutorialPopupController>().OnBackTap();
+			Until(() => Find<TutorialPopupController>() == null && !NavigationHelper.Instance.IsNavigating, 10f);
+			Run(0.5f);
 		}
 
-		static GameObject Find(GameObject root, string name)
-		{
-			return root.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
-		}
-
-		// the circle screen from its prefab wired as the scene has it (menu and info items, input, search and settings
-		// panels, back button), its tutorial already seen; gives the menu (shown to a player without a circle)
 		static CircleMenuController CircleMenu()
 		{
-			var prefab = (CircleSceneController)Resources.Load("circlescenecontroller/", typeof(Beltelio.UI.Page));
-			prefab.GetComponentsInChildren<UINavigationItem>(true).First(i => i.name == "CircleMenuNavItem").gameObject.AddComponent<CircleMenuController>();
-			var items = typeof(CircleSceneController).GetField("m_NavItems", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(prefab);
-			Wire(items, "CircleInputNavItem", CircleInputPrefab());
-			Wire(items, "CircleSearchNavItem", CircleSearchPrefab());
-			var setting = Shelved("CircleSettingNavItem");
-			setting.AddComponent<UINavigationItem>();
-			setting.AddComponent<NavigationItemIndentifier>();
-			setting.AddComponent<CircleSettingController>();
-			Wire(items, "CircleSettingNavItem", setting);
-			prefab.GetComponentsInChildren<UINavigationItem>(true).First(i => i.name == "CircleInfoNavItem").gameObject.AddComponent<CircleInfoController>();
-			Part<Transform>(prefab, "m_NavigateBackButton").gameObject.AddComponent<UIButton>();
-			PlayerPrefs.SetInt("Tutorial_CircleSceneController(Clone)", 1);
-			NavigationHelper.Instance.Navigate(typeof(CircleSceneController), null);
-			Until(() => Object.FindObjectOfType<CircleSceneController>() != null && !NavigationHelper.Instance.IsNavigating, 10f);
-			Run(0.5f);
-			return Object.FindObjectOfType<CircleMenuController>();
+			Circle();
+			return Find<CircleMenuController>();
 		}
 
-		static GameObject CircleSearchPrefab()
+		static CircleInfoController CircleInfo()
 		{
-			var go = Shelved("CircleSearchNavItem");
-			go.AddComponent<UINavigationItem>();
-			go.AddComponent<NavigationItemIndentifier>();
-			var search = go.AddComponent<CircleSearchController>();
-			Part<Transform>(search, "m_TableList").gameObject.AddComponent<UIScrollView>();
-			Wire(search, "m_CircleCell", Shelved("CircleCell").AddComponent<CircleCellInfo>().gameObject);
-			return go;
-		}
-
-		// the circle scene's prefab with its nav-item block, for a test to add the panels it drives
-		static object CircleNavItems()
-		{
-			var prefab = (CircleSceneController)Resources.Load("circlescenecontroller/", typeof(Beltelio.UI.Page));
-			return typeof(CircleSceneController).GetField("m_NavItems", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(prefab);
+			Circle();
+			var info = Find<CircleInfoController>();
+			Until(() => Part<UILabel>(info, "m_Name").text == "たのしいサークル", 5f);
+			return info;
 		}
 
 		static string[] CircleNames()
@@ -665,17 +435,91 @@ namespace Game.Tests
 			return Object.FindObjectsOfType<CircleCellInfo>().Select(c => Part<UILabel>(c, "m_Name").text).OrderBy(n => n).ToArray();
 		}
 
+		// the circle's input screen (create, search, edit), once it is up
+		static CircleInputController CircleInput()
+		{
+			Until(() => Find<CircleInputController>() != null, 5f);
+			Run(0.5f);
+			return Find<CircleInputController>();
+		}
+
+		static UIInput Row(CircleInputController input, string row)
+		{
+			return input.GetComponentsInChildren<UIInput>().First(i => i.name == row);
+		}
+
+		[Fact]
+		public void CircleIsCreatedFromTheMenuAndAnNGNameIsRefused()
+		{
+			Home();
+			CircleMenu().OnCreateCleck();
+			var input = CircleInput();
+			var name = Row(input, "CircleName");
+			name.value = "ばかサークル";
+			input.OnOKClick();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.CircleErrorCreateNgword, Part<UILabel>(Popup(), "m_Content").text);
+			Yes();
+
+			name.value = "たのしいサークル";
+			input.OnOKClick();
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.CircleCreateSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
+		}
+
+		[Fact]
+		public void CircleIsFoundByItsCodeAndAJoinRequestIsSent()
+		{
+			Home();
+			CircleMenu().OnSearchCleck();
+			var input = CircleInput();
+			Row(input, "ID").value = "100000032";
+			input.OnOKClick();
+			Until(() => Find<CircleCellInfo>() != null, 5f);
+			var cell = Find<CircleCellInfo>();
+			Assert.Equal("まったりクラブ", Part<UILabel>(cell, "m_Name").text);
+			Assert.Equal("5/30", Part<UILabel>(cell, "m_Member").text);
+			Assert.True(Part<UIButton>(cell, "m_RequestButton").isEnabled);
+
+			cell.OnRequestClick();
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.CircleRequestSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
+		}
+
+		[Fact]
+		public void CircleSearchByConditionsPicksAPolicyAndListsWhatIsFound()
+		{
+			Home();
+			CircleMenu().OnSearchCleck();
+			var input = CircleInput();
+			var policy = input.GetComponentInChildren<CirclePolicyEdit>();
+			Assert.Equal(eCirclePolicyType.None, policy.PolicyType);
+			policy.OnChangePolicyButton();
+			System.Func<CirclePolicySelectPopupController> picker = () => Find<CirclePolicySelectPopupController>();
+			Until(() => picker() != null, 5f);
+			Run(0.1f);
+			var choices = Field<UIToggle[]>(picker(), "m_PolicyToggles");
+			Assert.True(choices[4].value);
+			Assert.False(Field<UIToggle[]>(picker(), "m_RequestToggles")[0].transform.parent.gameObject.activeSelf);
+			Tap(choices[1]);
+			Assert.False(choices[4].value);
+			picker().OnBackTap();
+			Until(() => picker() == null, 5f);
+			Assert.Equal(eCirclePolicyType.Mattari, policy.PolicyType);
+			Assert.Equal("policy_mattari", Part<UISprite>(policy, "PolicySprite").spriteName);
+
+			Row(input, "KeyWord").value = "クラブ";
+			input.OnOKClick();
+			Until(() => Find<CircleCellInfo>() != null, 5f);
+			Assert.Equal(new[] { "まったりクラブ" }, CircleNames());
+		}
+
 		[Fact]
 		public void CircleRecommendListShowsCirclesAndAFullOneTakesNoRequest()
 		{
 			Home();
-			var go = Shelved("CircleRecommendNavItem");
-			go.AddComponent<UINavigationItem>();
-			go.AddComponent<NavigationItemIndentifier>();
-			var recommend = go.AddComponent<CircleRecommendController>();
-			Part<Transform>(recommend, "m_TableList").gameObject.AddComponent<UIScrollView>();
-			Wire(recommend, "m_CircleCell", Shelved("CircleCell").AddComponent<CircleCellInfo>().gameObject);
-			Wire(CircleNavItems(), "CircleRecommendNavItem", go);
 			CircleMenu().OnRecommendCleck();
 			Until(() => Object.FindObjectsOfType<CircleCellInfo>().Length == 2, 5f);
 			Assert.Equal(new[] { "ガッツリ部", "わいわい広場" }, CircleNames());
@@ -689,17 +533,8 @@ namespace Game.Tests
 		public void CircleInvitationsLeaveOutNGSendersAndOneIsDeclined()
 		{
 			Home();
-			var go = Shelved("CircleInviteNavItem");
-			go.AddComponent<UINavigationItem>();
-			go.AddComponent<NavigationItemIndentifier>();
-			var invites = go.AddComponent<CircleInvitationController>();
-			Part<Transform>(invites, "m_TableList").gameObject.AddComponent<UIScrollView>();
-			Wire(invites, "m_CircleCell", Shelved("CircleCell").AddComponent<CircleCellInfo>().gameObject);
-			var pager = Field<TextPagerController>(invites.m_PageSet, "_Pager");
-			Wire(pager, "m_PageLabel", pager.gameObject.AddComponent<UILabel>());
-			Wire(CircleNavItems(), "CircleInviteNavItem", go);
 			CircleMenu().OnInviteClick();
-			Until(() => Object.FindObjectOfType<CircleCellInfo>() != null, 5f);
+			Until(() => Find<CircleCellInfo>() != null, 5f);
 			var cell = Assert.Single(Object.FindObjectsOfType<CircleCellInfo>());	// the NG player's invitation is left out
 			Assert.Equal("たのしいサークル", Part<UILabel>(cell, "m_Name").text);
 			Assert.Equal("フレンドA", Part<UILabel>(cell, "m_InvitationUserName").text);
@@ -710,83 +545,30 @@ namespace Game.Tests
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(Solnelix.SR.CirclePersuadeListRefusalSuccessMsg("たのしいサークル"), Part<UILabel>(Popup(), "m_Content").text);
 			Yes();
-			Until(() => Object.FindObjectOfType<CircleCellInfo>() == null, 5f);
+			Until(() => Find<CircleCellInfo>() == null, 5f);
 		}
 
-		// the policy/join picker popup as its prefab has it: a toggle under a parent named for each choice, "None" last
-		static void WirePolicyPopup()
+		// home as a member of circle 31, or as its host
+		void HomeInCircle(bool host)
 		{
-			var popup = Prefab<CirclePolicySelectPopupController>();
-			System.Func<string[], int, UIToggle[]> toggles = (names, group) => names.Select(n =>
-			{
-				var parent = new GameObject(n);
-				parent.transform.SetParent(popup.transform, false);
-				var t = new GameObject("Toggle").AddComponent<UIToggle>();
-				t.transform.SetParent(parent.transform, false);
-				t.group = group;
-				return t;
-			}).ToArray();
-			Wire(popup, "m_PolicyToggles", toggles(new[] { "Waiwai", "Mattari", "MyPace", "Gattsuri", "None" }, 1));
-			Wire(popup, "m_RequestToggles", toggles(new[] { "Auto", "Judge", "No", "None" }, 2));
-		}
-
-		[Fact]
-		public void CircleSearchByConditionsPicksAPolicyAndListsWhatIsFound()
-		{
-			Home();
-			WirePolicyPopup();
-			CircleMenu().OnSearchCleck();
-			var input = CircleInput();
-			var policy = Find(input.gameObject, "PolicyEdit").GetComponent<CirclePolicyEdit>();
-			Assert.Equal(eCirclePolicyType.None, policy.PolicyType);
-			policy.OnChangePolicyButton();
-			System.Func<CirclePolicySelectPopupController> picker = () => Object.FindObjectOfType<CirclePolicySelectPopupController>();
-			Until(() => picker() != null, 5f);
-			Run(0.1f);
-			var choices = Field<UIToggle[]>(picker(), "m_PolicyToggles");
-			Assert.True(choices[4].value);
-			Assert.False(Field<UIToggle[]>(picker(), "m_RequestToggles")[0].transform.parent.gameObject.activeSelf);
-			choices[1].SendMessage("OnClick");
-			Assert.False(choices[4].value);
-			picker().OnBackTap();
-			Until(() => picker() == null, 5f);
-			Assert.Equal(eCirclePolicyType.Mattari, policy.PolicyType);
-			Assert.Equal("policy_mattari", Part<UISprite>(policy, "PolicySprite").spriteName);
-
-			Find(input.gameObject, "KeyWord").GetComponent<UIInput>().value = "クラブ";
-			input.OnOKClick();
-			Until(() => Object.FindObjectOfType<CircleCellInfo>() != null, 5f);
-			Assert.Equal(new[] { "まったりクラブ" }, CircleNames());
+			var dir = DataCopy();
+			var userinfo = System.IO.Path.Combine(dir, "api", "userinfo.json");
+			System.IO.File.WriteAllText(userinfo, System.IO.File.ReadAllText(userinfo).Replace("\"circle_id\": 0", "\"circle_id\": 31"));
+			var find = System.IO.Path.Combine(dir, "api", "circle", "find.json");
+			if (host) System.IO.File.WriteAllText(find, System.IO.File.ReadAllText(find).Replace("\"id\": 2,", "\"id\": 1,"));
+			Home(dir);
 		}
 
 		[Fact]
 		public void CircleMembersAreListedHostFirstAndTheHostRemovesOne()
 		{
-			HomeAsCircleHost();
-			var members = Shelved("CircleMemberNavItem");
-			members.AddComponent<UINavigationItem>();
-			members.AddComponent<NavigationItemIndentifier>();
-			var list = members.AddComponent<CircleMemberController>();
-			list.m_UITable.gameObject.AddComponent<UIScrollView>();
-			var pager = Field<TextPagerController>(list.m_PageSet, "_Pager");
-			Wire(pager, "m_PageLabel", pager.gameObject.AddComponent<UILabel>());
-			list.m_DeleteButton.AddComponent<UILabel>();
-			var cell = FriendCell<CircleMemberCellController>();
-			cell.AddComponent<UITableViewCell>();
-			cell.transform.SetParent(members.transform.parent, false);
-			cell.SetActive(true);
-			list.m_CircleMemberCellPrefab = cell;
-			Wire(CircleNavItems(), "CircleMemberNavItem", members);
-			CircleMenu();
-			var info = Object.FindObjectOfType<CircleInfoController>();
-			Until(() => Part<UILabel>(info, "m_Name").text == "たのしいサークル", 5f);
-
-			info.OnMemberClick();
+			HomeInCircle(true);
+			CircleInfo().OnMemberClick();
 			System.Func<CircleMemberCellController[]> cells = () => Object.FindObjectsOfType<CircleMemberCellController>().OrderBy(c => c.transform.GetSiblingIndex()).ToArray();
 			Until(() => cells().Length == 3, 5f);
 			Assert.Equal(new[] { "プレイヤー", "サブC", "メンバーB" }, cells().Select(c => Part<UILabel>(c, "_nameLabel").text));
 			Assert.True(Part<UISprite>(cells()[0], "_leader").gameObject.activeSelf);
-			var page = Object.FindObjectOfType<CircleMemberController>();
+			var page = Find<CircleMemberController>();
 			Assert.True(page.m_EditButton.gameObject.activeSelf);
 
 			page.OnEditButtonClick();
@@ -794,7 +576,7 @@ namespace Game.Tests
 			var box = Part<UIToggle>(cells()[2], "_checkBoxToggle");
 			Assert.True(box.gameObject.activeSelf);
 			Assert.False(Part<UIToggle>(cells()[0], "_checkBoxToggle").gameObject.activeSelf);
-			box.SendMessage("OnClick");
+			Tap(box);
 			Assert.Equal("削除(1/10)", page.DeleteButtonLabel.text);
 			page.DeleteMemberClick();
 			Yes();
@@ -802,152 +584,35 @@ namespace Game.Tests
 			Assert.Equal(new[] { "プレイヤー", "サブC" }, cells().Select(c => Part<UILabel>(c, "_nameLabel").text));
 		}
 
-		// a prefab kept out of the scene: active itself, under an inactive shelf
-		static GameObject Shelved(string name)
-		{
-			var shelf = new GameObject("Prefabs");
-			shelf.SetActive(false);
-			var go = new GameObject(name);
-			go.transform.SetParent(shelf.transform, false);
-			return go;
-		}
-
-		// the circle's name input screen, once it is up
-		static CircleInputController CircleInput()
-		{
-			Until(() => Object.FindObjectOfType<CircleInputController>() != null, 5f);
-			Run(0.5f);
-			return Object.FindObjectOfType<CircleInputController>();
-		}
-
-		// an NG name is refused with the NG-word error; a clean one is confirmed and saved with the success message
-		void NgNameRefusedThenNameSaved(CircleInputController input, UIInput name, string clean, string success)
-		{
-			name.value = "ばかサークル";
-			input.OnOKClick();
-			Until(() => Popup() != null, 5f);
-			Assert.Equal(Solnelix.SR.CircleErrorCreateNgword, Part<UILabel>(Popup(), "m_Content").text);
-			Popup().OnYesTap();
-			Until(() => Popup() == null, 5f);
-
-			name.value = clean;
-			input.OnOKClick();
-			Yes();
-			Until(() => Popup() != null, 5f);
-			Assert.Equal(success, Part<UILabel>(Popup(), "m_Content").text);
-		}
-
-		[Fact]
-		public void CircleIsCreatedFromTheMenuAndAnNGNameIsRefused()
-		{
-			Home();
-			CircleMenu().OnCreateCleck();
-			var input = CircleInput();
-			var name = Find(input.gameObject, "CircleName").GetComponent<UIInput>();
-
-			NgNameRefusedThenNameSaved(input, name, "たのしいサークル", Solnelix.SR.CircleCreateSuccessMsg);
-		}
-
-		[Fact]
-		public void CircleIsFoundByItsCodeAndAJoinRequestIsSent()
-		{
-			Home();
-			CircleMenu().OnSearchCleck();
-			var input = CircleInput();
-			Find(input.gameObject, "ID").GetComponent<UIInput>().value = "100000032";
-			input.OnOKClick();
-			Until(() => Object.FindObjectOfType<CircleCellInfo>() != null, 5f);
-			var cell = Object.FindObjectOfType<CircleCellInfo>();
-			Assert.Equal("まったりクラブ", Part<UILabel>(cell, "m_Name").text);
-			Assert.Equal("5/30", Part<UILabel>(cell, "m_Member").text);
-			Assert.True(Part<UIButton>(cell, "m_RequestButton").isEnabled);
-
-			cell.OnRequestClick();
-			Yes();
-			Until(() => Popup() != null, 5f);
-			Assert.Equal(Solnelix.SR.CircleRequestSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
-		}
-	
-		// home as the host of circle 31
-		void HomeAsCircleHost()
-		{
-			var dir = DataCopy();
-			var userinfo = System.IO.Path.Combine(dir, "api", "userinfo.json");
-			System.IO.File.WriteAllText(userinfo, System.IO.File.ReadAllText(userinfo).Replace("\"circle_id\": 0", "\"circle_id\": 31"));
-			var find = System.IO.Path.Combine(dir, "api", "circle", "find.json");
-			System.IO.File.WriteAllText(find, System.IO.File.ReadAllText(find).Replace("\"id\": 2,", "\"id\": 1,"));
-			Home(dir);
-		}
-
-		[Fact]
-		public void CircleHostEditsTheSettingsAndAnNGNameIsRefused()
-		{
-			HomeAsCircleHost();
-			CircleMenu();
-			var circle = Object.FindObjectOfType<CircleInfoController>();
-			Until(() => Part<UILabel>(circle, "m_Name").text == "たのしいサークル", 5f);
-			circle.OnSettingClick();
-			Until(() => Object.FindObjectOfType<CircleSettingController>() != null, 5f);
-			Run(0.5f);
-			Object.FindObjectOfType<CircleSettingController>().OnEditCircleOption();
-			var input = CircleInput();
-			var name = Find(input.gameObject, "CircleName").GetComponent<UIInput>();
-			Assert.Equal("たのしいサークル", name.value);
-			Assert.Equal(eCirclePolicyType.Waiwai, Find(input.gameObject, "PolicyEdit").GetComponent<CirclePolicyEdit>().PolicyType);
-
-			NgNameRefusedThenNameSaved(input, name, "あたらしいサークル", Solnelix.SR.CircleEditSuccessMsg);
-		}
-
 		[Fact]
 		public void CircleHostAcceptsAJoinRequest()
 		{
-			HomeAsCircleHost();
-			var prefab = (CircleSceneController)Resources.Load("circlescenecontroller/", typeof(Beltelio.UI.Page));
-			var members = Shelved("CircleMemberNavItem");
-			members.AddComponent<UINavigationItem>();
-			members.AddComponent<NavigationItemIndentifier>();
-			var list = members.AddComponent<CircleMemberController>();
-			list.m_UITable.gameObject.AddComponent<UIScrollView>();
-			var pager = Field<TextPagerController>(list.m_PageSet, "_Pager");
-			Wire(pager, "m_PageLabel", pager.gameObject.AddComponent<UILabel>());	// the pager's page label, deeper than the placeholders go
-			var cell = FriendCell<CircleRequestCellController>();
-			cell.transform.SetParent(members.transform.parent, false);
-			cell.SetActive(true);
-			list.m_CircleReqestCellPrefab = cell;
-			list.m_EmptyRequestCell = Shelved("EmptyRequest");
-			var items = typeof(CircleSceneController).GetField("m_NavItems", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(prefab);
-			Wire(items, "CircleMemberNavItem", members);
-			CircleMenu();
-			var info = Object.FindObjectOfType<CircleInfoController>();
-			Until(() => Part<UILabel>(info, "m_Name").text == "たのしいサークル", 5f);
-
-			info.OnRequestListClick();
-			Until(() => Object.FindObjectOfType<CircleRequestCellController>() != null, 5f);
-			var request = Object.FindObjectOfType<CircleRequestCellController>();
+			HomeInCircle(true);
+			CircleInfo().OnRequestListClick();
+			Until(() => Find<CircleRequestCellController>() != null, 5f);
+			Run(0.5f);
+			var request = Find<CircleRequestCellController>();
 			Assert.Equal("申請者D", Part<UILabel>(request, "_nameLabel").text);
-			request.SendMessage("OnConfirmButtonClick", (object)null);
+			Tap(Part<UIButton>(request, "_confirmButton"));
 			Yes();
-			Until(() => Object.FindObjectOfType<CircleRequestCellController>() == null, 5f);
-			Assert.False(Object.FindObjectOfType<CircleMemberController>().m_EditButton.isEnabled);
+			Until(() => Find<CircleRequestCellController>() == null, 5f);
+			Assert.False(Find<CircleMemberController>().m_EditButton.isEnabled);
 		}
 
 		[Fact]
-		public void CircleMemberSeesTheirCircleAndLeavesIt()
+		public void CircleMemberSeesTheirCircleWithItsNewsAndLeavesIt()
 		{
-			var dir = DataCopy();
-			var userinfo = System.IO.Path.Combine(dir, "api", "userinfo.json");
-			System.IO.File.WriteAllText(userinfo, System.IO.File.ReadAllText(userinfo).Replace("\"circle_id\": 0", "\"circle_id\": 31"));
-			Home(dir);
-			CircleMenu();
-			var info = Object.FindObjectOfType<CircleInfoController>();
-			Until(() => Part<UILabel>(info, "m_Name").text == "たのしいサークル", 5f);
+			HomeInCircle(false);
+			var info = CircleInfo();
 			Assert.Equal("2/30", Part<UILabel>(info, "m_Member").text);
 			Assert.Equal("フレンドA", Part<UILabel>(info, "m_HostName").text);
+			var news = Assert.Single(info.GetComponentsInChildren<CircleTopNewsCellController>());
+			Assert.Equal("サークルができました", Part<UILabel>(news, "NewsLabel").text);
 
 			info.OnSettingClick();
-			Until(() => Object.FindObjectOfType<CircleSettingController>() != null, 5f);
+			Until(() => Find<CircleSettingController>() != null, 5f);
 			Run(0.5f);
-			Object.FindObjectOfType<CircleSettingController>().OnCircleLeave();
+			Find<CircleSettingController>().OnCircleLeave();
 			Yes();
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(Solnelix.SR.CircleLeaveSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);

@@ -127,15 +127,6 @@ public class CircleCellInfo : MonoBehaviour
 		});
 	}
 
-	public void OnHostClick()
-	{
-		var user = Data.IsInvitation ? Data.InvitationUserData : Data.HostUserData;
-		if (user != null)
-		{
-			PopUp.CreateAvatarInforPopup(user);
-		}
-	}
-
 	private void OnNg(int invitationId)
 	{
 		if (invitationId == -1 && m_SearchScene != null)

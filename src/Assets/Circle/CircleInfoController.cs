@@ -119,11 +119,4 @@ public class CircleInfoController : NaviItemBase
 		SoundManager.Instance.PlaySE("Sound/SE/se_select");
 		CircleSceneController.Instance.NavigatePage(CircleSceneController.eNavItem.Setting, null);
 	}
-
-	/// <summary>サークルチャットを開く (ホームのチャットで)</summary>
-	public void OnChatClick()
-	{
-		SoundManager.Instance.PlaySE("Sound/SE/se_select");
-		NavigationHelper.Instance.Navigate(typeof(ZendeTra.TopSceneController), "Circle", null, 0.5f, true);
-	}
 }

@@ -40,7 +40,7 @@ public class ChatLogController : MonoBehaviour
         }
     }
 
-    public List<ChatLineData> GetLines(MessageModel.TYPE type)
+    private List<ChatLineData> GetLines(MessageModel.TYPE type)
     {
         List<ChatLineData> lines;
         if (!m_Lines.TryGetValue(type, out lines))

@@ -33,7 +33,6 @@ public class RequestCellController : FriendCellBaseController
         if (ConfirmEvent != null)
         {
             int index = base.gameObject.GetComponent<UITableViewCell>().Index;
-            index -= 1;
             ConfirmEvent(index);
         }
     }

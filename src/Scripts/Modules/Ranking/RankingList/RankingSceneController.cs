@@ -89,7 +89,7 @@ public class RankingSceneController : TorlaNorPage
 	}
 
 	/// <summary>ゲームを選び直し、3つの一覧を作り直す</summary>
-	public void SelectGame(int game)
+	private void SelectGame(int game)
 	{
 		Game = game;
 		var high = (RANKING_TYPE)game;
@@ -118,11 +118,6 @@ public class RankingSceneController : TorlaNorPage
 			var list = type == RankType.HIGH ? m_HighList : m_TotalList;
 			list.SetPage(0);
 		}
-	}
-
-	public void OnHighTabClick()
-	{
-		OnTabSelect(RankType.HIGH);
 	}
 
 	public void OnTotalTabClick()

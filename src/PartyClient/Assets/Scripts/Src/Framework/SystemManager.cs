@@ -82,5 +82,9 @@ public class SystemManager
 		{
 			_talkController.StampClick(tokenType, content);
 		}
+		else
+		{
+			ChatController.Instance.StampClick(tokenType, content);
+		}
 	}
 }

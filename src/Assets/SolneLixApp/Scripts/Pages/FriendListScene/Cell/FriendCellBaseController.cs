@@ -189,7 +189,7 @@ public class FriendCellBaseController:MonoBehaviour
 	protected void OnCheckBoxClick (GameObject go)		
 	{
 		if (CheckBoxEvent != null) {
-			CheckBoxEvent (gameObject.GetComponent<UITableViewCell> ().Index-1, _checkBoxToggle.value);
+			CheckBoxEvent (gameObject.GetComponent<UITableViewCell> ().Index, _checkBoxToggle.value);
 		}
 	}
 
