@@ -241,6 +241,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PrivateChatWithAFriendPickedFromTheirProfileShowsTheirMessages()
+		{
+			Home();
+			var page = Friends();
+			Until(() => page.GetComponentsInChildren<FriendCellController>().Length == 2, 5f);
+			var popup = Profile(Part<AvatarIconController>(page.GetComponentsInChildren<FriendCellController>()[0], "_userIcon"));
+			Assert.Equal("フレンドA", Part<UILabel>(popup.transform.Find("m_DisplayController"), "m_AvatarName").text);
+			popup.OnChatTap();	// (the chat tab's own way, its partner popup, waits for that popup's cells)
+			Until(() => CurrentPage == typeof(ZendeTra.TopSceneController) && Find<NewCommonPopupController>() != null, 30f);
+			Find<NewCommonPopupController>().OnBackTap();
+			Until(() => ChatController.Instance.IsOpen && Shown().Length == 2, 10f);
+			Assert.Equal(MessageModel.TYPE.PRIVATE, ChatController.Instance.MessageType);
+			Assert.Equal(new[] { "こんにちは", "やあ" }, Shown());
+			Assert.Equal(new[] { "フレンドA", "プレイヤー" }, Lines().Select(l => Field<UILabel>(l, "m_PlayerName").text));
+		}
+
+		[Fact]
 		public void FriendDeleteSelectionStopsAtItsLimit()
 		{
 			Home();

@@ -58,7 +58,9 @@ namespace Player
 			Set(tabs, "m_TabHeaders", headers);
 			StampTabs(Field<ChatTabController>(Page<TextStampPopupController>(), "m_ChatTab"), true);
 			StampTabs(Field<ChatTabController>(Page<ImageStampPopupController>(), "m_ChatTab"), false);
-			SceneObject<MiniChatController>().ChatTextPrefab = Shelved("ChatTextLine", typeof(ChatTextLine));
+			var mini = SceneObject<MiniChatController>();
+			Put(mini, "ChatTextPrefab", Shelved("ChatTextLine", typeof(ChatTextLine)));
+			Put(mini, "ChatImagePrefab", Shelved("ChatImageLine", typeof(ChatImageLine)));
 			// the home's NPC prefab, which another player in the lobby takes: its animations (the home's own data: Home.cs)
 			var npc = Field<GameObject>(Field<NPCManager>(Page<ZendeTra.TopSceneController>(), "m_NPCManager"), "m_NPCPrefab");
 			npc.AddComponent<CharacterAnimeController>().charaObj.AddComponent<Animation>();
@@ -141,7 +143,8 @@ namespace Player
 			return go;
 		}
 
-		// the gift page a profile opens for a present: its piece list with the header row, the painting's row and the piece;
+		// the gift page a profile opens for a present: its piece list with the header row, the painting's row and the piece,
+		// its item list's row and item;
 		// the gift box's table and the receive popups' item cells
 		static void Gifts()
 		{
@@ -152,6 +155,9 @@ namespace Player
 			var row = Prefab("PieceRow", typeof(UITableViewCell), typeof(PieceCellController));
 			Put(row.GetComponent<PieceCellController>(), "_prefabGift", Shelved("Piece", typeof(BoxCollider), typeof(PieceController)));
 			Put(pieces, "_prefabTableViewCell", row);
+			var items = Prefab("ItemRow", typeof(UITableViewCell), typeof(MyItemCellController));
+			Put(items.GetComponent<MyItemCellController>(), "_prefabGift", Shelved("Item", typeof(BoxCollider), typeof(MyItemController)));
+			Put(Field<ViewMyItemTableViewController>(send, "_myItemTableViewController"), "_prefabTableViewCell", items);
 			var cell = Shelved("GiftItemCell", typeof(GiftItemCellController));
 			Put(Field<GiftItemTableView>(Page<ZendeTra.GiftBoxPage>(), "m_Table"), "_prefabTableViewCell", cell);
 			Put(Page<ZendeTra.MaintenanceReceiveSinglePopup>(), "m_ItemGameObject", cell);
@@ -188,7 +194,7 @@ namespace Player
 			Field<UINavigationItem>(page, "CircleMenuNavItem").gameObject.AddComponent<CircleMenuController>();
 			var info = Field<UINavigationItem>(page, "CircleInfoNavItem").gameObject.AddComponent<CircleInfoController>();
 			Put(info, "m_NewsCellPrefab", Shelved("CircleNewsCell", typeof(CircleTopNewsCellController)));
-			Field<GameObject>(page, "m_NavigateBackButton").AddComponent<UIButton>();
+			Tap(Field<GameObject>(page, "m_NavigateBackButton"), page, "NavigatePageBack");
 			var items = Field<object>(page, "m_NavItems");
 
 			var input = NavItem("CircleInputNavItem", typeof(CircleInputController));
