@@ -197,7 +197,7 @@ namespace Player
 			Tap(Field<GameObject>(page, "m_NavigateBackButton"), page, "NavigatePageBack");
 			var items = Field<object>(page, "m_NavItems");
 
-			var input = NavItem("CircleInputNavItem", typeof(CircleInputController));
+			var input = CirclePanel("CircleInputNavItem", typeof(CircleInputController));
 			foreach (var row in new[] { "KeyWord", "ID", "CircleName", "CircleComment" })
 			{
 				var t = Find(input, row);
@@ -213,7 +213,7 @@ namespace Player
 			foreach (var list in new[] { "CircleRecommendNavItem", "CircleSearchNavItem", "CircleInviteNavItem" })
 			{
 				var type = list == "CircleRecommendNavItem" ? typeof(CircleRecommendController) : list == "CircleSearchNavItem" ? typeof(CircleSearchController) : typeof(CircleInvitationController);
-				var go = NavItem(list, type);
+				var go = CirclePanel(list, type);
 				var panel = go.GetComponent(type);
 				Field<Component>(panel, "m_TableList").gameObject.AddComponent<UIScrollView>();
 				Put(panel, "m_CircleCell", Shelved("CircleCell", typeof(CircleCellInfo)));
@@ -221,7 +221,7 @@ namespace Player
 				Put(items, list, go);
 			}
 
-			var members = NavItem("CircleMemberNavItem", typeof(CircleMemberController));
+			var members = CirclePanel("CircleMemberNavItem", typeof(CircleMemberController));
 			var memberList = members.GetComponent<CircleMemberController>();
 			memberList.m_UITable.gameObject.AddComponent<UIScrollView>();
 			PageLabel(memberList.m_PageSet);
@@ -231,8 +231,8 @@ namespace Player
 			Put(memberList, "m_CircleReqestCellPrefab", FriendCell<CircleRequestCellController>());
 			Put(memberList, "m_EmptyRequestCell", Shelved("EmptyRequest"));
 			Put(items, "CircleMemberNavItem", members);
-			Put(items, "CircleSettingNavItem", NavItem("CircleSettingNavItem", typeof(CircleSettingController)));
-			Put(items, "CircleMenuNavItem", NavItem("CircleMenuNavItem", typeof(CircleMenuController)));
+			Put(items, "CircleSettingNavItem", CirclePanel("CircleSettingNavItem", typeof(CircleSettingController)));
+			Put(items, "CircleMenuNavItem", CirclePanel("CircleMenuNavItem", typeof(CircleMenuController)));
 
 			// the policy/join picker popup: a toggle under a parent named for each choice, "None" last
 			var picker = Page<CirclePolicySelectPopupController>();
@@ -243,7 +243,7 @@ namespace Player
 		}
 
 		// a circle panel's prefab: a navigation item carrying its controller
-		static GameObject NavItem(string name, System.Type panel)
+		static GameObject CirclePanel(string name, System.Type panel)
 		{
 			return Shelved(name, typeof(UINavigationItem), typeof(NavigationItemIndentifier), panel);
 		}
