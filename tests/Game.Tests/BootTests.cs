@@ -77,7 +77,7 @@ namespace Game.Tests
 		{
 			var data = DataCopy();
 			var file = Path.Combine(data, "api", "android", "required_version.json");
-			File.WriteAllText(file, File.ReadAllText(file).Replace("\"required_version\": 1.000006", "\"required_version\": 1.000007").Replace("\"lastest_version\": 1.000006", "\"lastest_version\": 1.000007"));
+			File.WriteAllText(file, File.ReadAllText(file).Replace("\"required_version\": 1.000006", "\"required_version\": 1.001000").Replace("\"lastest_version\": 1.000006", "\"lastest_version\": 1.001000"));
 			Boot(data);
 			Until(() => CurrentPage == typeof(ZendeTra.TitleSceneController), 10f);
 			Find<ZendeTra.TitleSceneController>().onClickButton();

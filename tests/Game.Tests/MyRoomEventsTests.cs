@@ -307,7 +307,7 @@ namespace Game.Tests
 			var popup = Field<MyRoomNicePopup>(ui, "m_NicePopup");
 			Until(() => popup.gameObject.activeSelf && room.m_BottonFlg);
 			Assert.Equal(Solnelix.SR.MyRoomLikeSendTitle, Field<UILabel>(popup, "m_Title").text);
-			Assert.Equal(Solnelix.SR.MyRoomLikeSendMsg("検索D", 10, 4, 3), Field<UILabel>(popup, "m_Messeage").text);	// 10 friend points; 3 more today
+			Assert.Equal(Solnelix.SR.MyRoomLikeSendMsg("検索D", 10, 5, 3), Field<UILabel>(popup, "m_Messeage").text);	// 10 friend points; 3 more today
 			Assert.Equal("8", Field<UILabel>(ui, "m_TotalNiceLabel").text);
 			popup.Hide();
 			Until(() => !popup.gameObject.activeSelf && room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE);
@@ -354,7 +354,7 @@ namespace Game.Tests
 			var popup = Field<MyRoomNicePopup>(room.m_BrowseUI, "m_NicePopup");
 			Until(() => popup.gameObject.activeSelf);
 			Assert.Equal(Solnelix.SR.MyRoomLikeReceiveTitle, Field<UILabel>(popup, "m_Title").text);
-			Assert.Equal(Solnelix.SR.MyRoomLikeReceiveMsg(2, 10, 4, 4), Field<UILabel>(popup, "m_Messeage").text);	// 2 nices gave 10 friend points; 4 to give today
+			Assert.Equal(Solnelix.SR.MyRoomLikeReceiveMsg(2, 10, 5, 4), Field<UILabel>(popup, "m_Messeage").text);	// 2 nices gave 10 friend points; 4 to give today
 			Assert.True(Field<UISprite>(popup, "m_Icon").gameObject.activeSelf);
 			Assert.Equal(10, SystemManager.Instance.CurrentProfile.BasicInfo.FriendPoint);
 
