@@ -95,8 +95,8 @@ public class CircleMissionController : MonoBehaviour
         _isLockPrevNextButton = false;
         _isDrag = false;
         var size = this.gameObject.transform.childCount;
-        _minPageIndex = Mathf.FloorToInt((size - 1) / 2.0f) * -1 + 1;
-        _maxPageIndex = Mathf.CeilToInt((size - 1) / 2.0f) + 1;
+        _minPageIndex = -1;
+        _maxPageIndex = size - 2;
         _currPageIndex = 0;
         SetMinigameEnable(true);
         MakeAllMissionDark(_currPageIndex - _minPageIndex);
@@ -283,7 +283,7 @@ public class CircleMissionController : MonoBehaviour
     {
         for (int i = 0; i < ClassDataNum; i++)
         {
-            var go = GetMissionObjectByPageIndex(i);
+            var go = GetMissionObjectByPageIndex(i + _minPageIndex);
             var boxCollider = go.GetComponent<BoxCollider>();
             if (boxCollider != null)
             {

@@ -8,6 +8,8 @@
 // In the file, "${host}" stands for this server's own address (e.g. http://127.0.0.1:5123), as the host-data
 // answer must name it, and "${mln_port}" the port of its realtime (MLN) side (Realtime/). A route with no file is answered as the game's server answers an error: status 200 and the
 // JSON {"error_code":404,"error_message":"Not found: PATH"}, which the client hands to its error context.
+// A request that posts a value with an answer of its own, DATA/<path>/<value>.json, is answered by that file instead
+// (POST /api/mission/start with mission_id=2101 -> DATA/api/mission/start/2101.json, else DATA/api/mission/start.json).
 using System;
 using System.IO;
 using System.Net;
@@ -90,9 +92,15 @@ namespace GameServer
 			try
 			{
 				var path = context.Request.Url.AbsolutePath;
-				using (var drain = new StreamReader(context.Request.InputStream)) drain.ReadToEnd();
+				string form;
+				using (var drain = new StreamReader(context.Request.InputStream)) form = drain.ReadToEnd();
 
 				var file = FileFor(path);
+				foreach (var pair in form.Split('&'))
+				{
+					var own = FileFor(path + "/" + Uri.UnescapeDataString(pair.Substring(pair.IndexOf('=') + 1)));
+					if (own != null && File.Exists(own)) { file = own; break; }
+				}
 				string json;
 				if (file != null && File.Exists(file))
 				{

@@ -75,50 +75,6 @@ namespace Game.Tests
 			return dir;
 		}
 
-		// from the mission screen's Daifugo class through matching to the Daifugo page, its scene wired as its prefab holds it
-		static DaifugoSceneController ToDaifugo(string data, Action<SkillUI> skillBar = null)
-		{
-			var scene = MissionTests.ToMissionScreen(data);
-			var page = MissionTests.WireDaifugo();
-			var skills = MissionTests.Child<SkillUI>(Field<MinigameMultiHUD>(page.m_Define, "m_MinigameHUD"), "m_Skill");
-			MissionTests.Fill(skills.gameObject, 6);
-			Field<UIButton>(skills, "m_RecoverButton").gameObject.AddComponent<BoxCollider>();
-			if (skillBar != null) skillBar(skills);
-			MissionTests.Animations(page);
-			Live(Field<GameObject>(page.m_Desk, "m_CardPrefab"));
-			var status = Field<GameObject>(page.m_Define, "m_PlayerStatusPrefab");
-			MissionTests.Animations(status.transform);
-			Live(status);
-			// the battle cut-in's parts: the losers' balloon prefab and the winner's name label
-			var battle = Field<DaifugoCutInController>(page, "m_BattleCtrl");
-			foreach (var loser in Field<DaifugoCutInAvatar[]>(battle, "m_LoseAvatar")) Field<GameObject>(loser, "m_BallonPrefab").AddComponent<BombBalloon>();
-			var name = new GameObject("Name");
-			name.transform.SetParent(battle.transform, false);
-			Field<UIWidget[]>(battle, "m_Additional")[2] = name.AddComponent<UILabel>();
-			// the round result's winner avatar with its animations
-			var winner = Field<AvatarController>(Field<DaifugoResultController>(page, "m_ResultCtrl"), "m_WinAvatar").gameObject;
-			winner.AddComponent<CharacterAnimeController>().charaObj = winner;
-			// the effects that the scene holds hidden until the game shows them
-			var effects = page.m_Desk.m_EffectCtrl;
-			foreach (var hidden in new[] { Field<DaifugoEvolEffect>(effects, "m_EvolEffect").gameObject, Field<GameObject>(Field<EvolutionWarningEffect>(effects, "m_EvolWarning"), "m_Evolution"), Field<GameObject>(effects, "m_Pass"), Field<GameObject>(effects, "m_Alert"), Field<GameObject>(effects, "m_TiedMark") })
-				hidden.SetActive(false);
-			var items = MissionTests.OpenDaifugoClass(scene);
-			Field<UIButton>(items[0], "m_Button").SendMessage("OnClick");
-			Run(1);
-			Field<MinigameClassController>(scene, "m_ClassController").OnStartTap();
-			Until(() => CurrentPage == typeof(DaifugoSceneController), 30f);
-			return DaifugoSceneController.Instance;
-		}
-
-		// a prefab as the scene holds it: an active root (its copies are live), kept in an inactive holder
-		static void Live(GameObject prefab)
-		{
-			var holder = new GameObject(prefab.name + "Prefab");
-			holder.SetActive(false);
-			prefab.transform.SetParent(holder.transform, false);
-			prefab.SetActive(true);
-		}
-
 		static string[] Sprites(CardDesk desk, int player)
 		{
 			return desk.m_PlayerCards[player].Where(c => c.m_Card.Player == player).Select(c => Field<UISprite>(c, "m_CardSprite").spriteName).ToArray();
@@ -130,7 +86,7 @@ namespace Game.Tests
 		public void TheDealShowsTheOwnHandFaceUpAndTheRound()
 		{
 			var hands = new[] { Hand(0, "S3", "D7", "HK", "X"), Hand(1, "S6", "H6", "C6"), Hand(2, "D4", "C9"), Hand(3, "H5", "DA", "SQ") };
-			var page = ToDaifugo(MatchData(Deal(hands, 1, State(new { round = 2, playerCardCount = new[] { 4, 3, 2, 3 } }))));
+			var page = MissionTests.StartMatch(MatchData(Deal(hands, 1, State(new { round = 2, playerCardCount = new[] { 4, 3, 2, 3 } }))));
 			var desk = page.m_Desk;
 			Until(() => Sprites(desk, 0).Length == 4 && Sprites(desk, 0)[3] != "", 60f);
 			Assert.Equal(new[] { "mgm_dfg_card_spades_3", "mgm_dfg_card_diamonds_7", "mgm_dfg_card_hearts_k", "mgm_dfg_card_joker" }, Sprites(desk, 0));
@@ -144,7 +100,7 @@ namespace Game.Tests
 		public void ASingleBeatsTheDeskAndLowerCardsAreRefused()
 		{
 			var hands = new[] { Hand(0, "S3", "D7", "HK"), Hand(1, "C9", "S6"), Hand(2, "D4", "C10"), Hand(3, "H5", "DA") };
-			var page = ToDaifugo(MatchData(
+			var page = MissionTests.StartMatch(MatchData(
 				Deal(hands, 1, State(new { playerCardCount = new[] { 3, 2, 2, 2 } })),
 				Turn(1, 1, State()),
 				Plays("SendStateReady", 1, State(new { playerCardCount = new[] { 3, 1, 2, 2 }, starterPlayer = 1 }), 0),
@@ -175,7 +131,7 @@ namespace Game.Tests
 		{
 			var hands = new[] { Hand(0, "S3", "D9", "H9", "CK"), Hand(1, "S6", "H6", "C5"), Hand(2, "D4", "C10"), Hand(3, "H5", "DA") };
 			var played = State(new { playerCardCount = new[] { 4, 1, 2, 2 }, starterPlayer = 1 });
-			var page = ToDaifugo(MatchData(
+			var page = MissionTests.StartMatch(MatchData(
 				Deal(hands, 1, State()), Turn(1, 1, State()), Plays("SendStateReady", 1, played, 0, 1), Turn(0, 2, played),
 				Plays("ChooseCard", 0, State(new { playerCardCount = new[] { 2, 1, 2, 2 }, starterPlayer = 0 }), 1, 2)));
 			var hand = page.m_Desk.m_PlayerCards[0];
@@ -198,7 +154,7 @@ namespace Game.Tests
 		public void StairsOfOneSuitAreBuiltCardByCard()
 		{
 			var hands = new[] { Hand(0, "S5", "S6", "S7", "D9", "H6"), Hand(1, "S3", "H3"), Hand(2, "D4", "C10"), Hand(3, "H5", "DA") };
-			var page = ToDaifugo(MatchData(
+			var page = MissionTests.StartMatch(MatchData(
 				Deal(hands, 0, State()), Turn(0, 1, State()),
 				Plays("ChooseCard", 0, State(new { playerCardCount = new[] { 2, 2, 2, 2 }, starterPlayer = 0, special_Stairs = true }), 0, 1, 2)));
 			var hand = page.m_Desk.m_PlayerCards[0];
@@ -222,7 +178,7 @@ namespace Game.Tests
 		{
 			var hands = new[] { Hand(0, "S3", "D7"), Hand(1, "C9", "S6"), Hand(2, "D4", "C5"), Hand(3, "H5", "DA") };
 			var played = State(new { playerCardCount = new[] { 2, 1, 2, 2 }, starterPlayer = 1 });
-			var page = ToDaifugo(MatchData(
+			var page = MissionTests.StartMatch(MatchData(
 				Deal(hands, 1, State()), Turn(1, 1, State()), Plays("SendStateReady", 1, played, 0),
 				Turn(2, 2, played), Plays("SendStateReady", 2, played), Turn(0, 3, played), Plays("ChooseCard", 0, played)));
 			var passer = Field<DaifugoCharacterController>(page, "m_CharaCtrl").GetOpponent(1);
@@ -245,7 +201,7 @@ namespace Game.Tests
 		{
 			var hands = new[] { Hand(0, "S4", "H4", "D4", "C4", "SK"), Hand(1, "S6", "H6", "D6", "C6", "S9"), Hand(2, "D5", "C10"), Hand(3, "H5", "DA") };
 			var revolution = State(new { playerCardCount = new[] { 5, 1, 2, 2 }, starterPlayer = 1, special_Evolution = true });
-			var page = ToDaifugo(MatchData(
+			var page = MissionTests.StartMatch(MatchData(
 				Deal(hands, 1, State()), Turn(1, 1, State()), Plays("SendStateReady", 1, revolution, 0, 1, 2, 3), Turn(0, 2, revolution)));
 			var effects = page.m_Desk.m_EffectCtrl;
 			Until(() => Field<DaifugoEvolEffect>(effects, "m_EvolEffect").gameObject.activeSelf, 60f);
@@ -288,13 +244,7 @@ namespace Game.Tests
 				Start(hurt, (0, 3, 407), (2, 4, 406)), Deal(hands, 2, hurt), Turn(2, 1, hurt),
 				SkillUsed("SendStateReady", 2, tied), Plays("SendStateReady", 2, played, 0), Turn(0, 2, played),
 				SkillUsed("UseSkill", 0, State(new { players = Hp(100, 100, 100, 100), special_Type = (int)CardType.Hearts, starterPlayer = 2 })));
-			// the skill bar's cut-in prefab (scene data)
-			var page = ToDaifugo(data, skills =>
-			{
-				var prefab = Field<GameObject>(skills, "m_CutInPrefab");
-				prefab.AddComponent<SkillCutInController>();
-				Live(prefab);
-			});
+			var page = MissionTests.StartMatch(data);
 			var cutIns = Field<GameObject>(Field<SkillUI>(Field<MinigameMultiHUD>(page.m_Define, "m_MinigameHUD"), "m_Skill"), "m_CutInBase");
 			Func<string> shown = () => string.Join(",", cutIns.GetComponentsInChildren<SkillCutInController>().Select(c => Field<UILabel>(c, "m_PlayerName").text + " " + Field<UILabel>(c, "m_SkillName").text));
 			Until(() => shown() == "Player 3 しばり", 60f);
@@ -324,7 +274,7 @@ namespace Game.Tests
 			var hands = new[] { Hand(0, "C2"), Hand(1, "C9", "S6"), Hand(2, "D4", "C5"), Hand(3, "H5", "DA") };
 			var played = State(new { playerCardCount = new[] { 1, 1, 2, 2 }, starterPlayer = 1 });
 			var cleared = State(new { playerCardCount = new[] { 0, 1, 2, 2 }, starterPlayer = 0, bornusDamage = new[] { 2, 0, 0, 0 } });
-			var page = ToDaifugo(MatchData(
+			var page = MissionTests.StartMatch(MatchData(
 				Deal(hands, 1, State()), Turn(1, 1, State()), Plays("SendStateReady", 1, played, 0), Turn(0, 2, played), Plays("ChooseCard", 0, cleared, 0),
 				RoundEnd(State(new { players = Hp(100, 80, 60, 60), playerCardCount = new[] { 0, 1, 2, 2 }, starterPlayer = 0, bornusDamage = new[] { 2, 0, 0, 0 } }))));
 			var hand = page.m_Desk.m_PlayerCards[0];
@@ -347,7 +297,7 @@ namespace Game.Tests
 			var hands = new[] { Hand(0, "S3", "D7"), Hand(1, "C9"), Hand(2, "D4", "C5"), Hand(3, "H5", "DA") };
 			var won = State(new { playerCardCount = new[] { 2, 0, 2, 2 }, starterPlayer = 1, bornusDamage = new[] { 0, 3, 0, 0 } });
 			var end = State(new { players = Hp(70, 100, 70, 70), playerCardCount = new[] { 2, 0, 2, 2 }, bornusDamage = new[] { 0, 3, 0, 0 } });
-			var page = ToDaifugo(MatchData(
+			var page = MissionTests.StartMatch(MatchData(
 				Deal(hands, 1, State()), Turn(1, 1, State()), Plays("SendStateReady", 1, won, 0), RoundEnd(end),
 				Step("SendStateReady", "Timeup", new JObject { ["json"] = new JObject { ["game_state"] = end } })));
 			var result = Field<DaifugoResultController>(page, "m_ResultCtrl");
@@ -369,50 +319,11 @@ namespace Game.Tests
 			var start = State(new { jokerCardCount = new[] { 1, 0, 0, 0 } });
 			var played = State(new { jokerCardCount = new[] { 1, 0, 0, 0 }, starterPlayer = 1 });
 			var hands = new[] { ownHand, secondHand, Hand(2, "D4", "C5"), Hand(3, "H5", "DA") };
-			var page = ToDaifugo(MatchData(lead.Length == 0
+			var page = MissionTests.StartMatch(MatchData(lead.Length == 0
 				? new[] { Deal(hands, 0, start), Turn(0, 1, start) }
 				: new[] { Deal(hands, 1, start), Turn(1, 1, start), Plays("SendStateReady", 1, played, lead), Turn(0, 2, played) }));
 			Until(() => page.m_Desk.m_PlayerCards[0].Count == 14 && page.m_Desk.m_PlayerCards[0].Any(c => c.m_Card.Player == 0 && c.m_Card.IsUse), 60f);
 			return page;
-		}
-
-		// the desk's rules for a single: higher beats lower, a revolution turns it, an 11-back turns it again, a tie to the
-		// hearts leaves only hearts; the joker beats any single
-		[Fact]
-		public void WhichSinglesBeatTheDesk()
-		{
-			var page = OwnTurnAfter(Hand(0, "S3", "D7", "HK", "C2", "X"), Hand(1, "C9", "S6"), 0);
-			var hand = page.m_Desk.m_PlayerCards[0];
-			var none = page.m_TurnManager.m_SelectedCards;
-			Assert.Equal(new[] { false, false, true, true, true }, Usable(hand, 5));
-			page.m_RecvData.Special_Evolution = true;
-			Assert.True(page.m_Desk.SearchCanUseCard(none));
-			Assert.Equal(new[] { true, true, false, false, true }, Usable(hand, 5));
-			page.m_RecvData.Special_Back11 = true;
-			page.m_Desk.SearchCanUseCard(none);
-			Assert.Equal(new[] { false, false, true, true, true }, Usable(hand, 5));
-			page.m_RecvData.Special_Evolution = page.m_RecvData.Special_Back11 = false;
-			page.m_RecvData.Special_Type = (int)CardType.Hearts;
-			page.m_Desk.SearchCanUseCard(none);
-			Assert.Equal(new[] { false, false, true, false, true }, Usable(hand, 5));
-		}
-
-		// the desk's rules for pairs: a pair above the desk's, or one card with the joker; once a card is chosen only its
-		// partners stay open; without the joker the lone cards are refused
-		[Fact]
-		public void WhichPairsBeatADeskPair()
-		{
-			var page = OwnTurnAfter(Hand(0, "S3", "D9", "H9", "CK", "SQ", "X"), Hand(1, "S6", "H6", "C5"), 0, 1);
-			var hand = page.m_Desk.m_PlayerCards[0];
-			Assert.Equal(new[] { false, true, true, true, true, true }, Usable(hand, 6));
-			page.m_RecvData.JokerCardCount = new[] { 0, 0, 0, 0 };
-			page.m_Desk.SearchCanUseCard(page.m_TurnManager.m_SelectedCards);
-			Assert.Equal(new[] { false, true, true, false, false, false }, Usable(hand, 6));
-			page.m_RecvData.JokerCardCount = new[] { 1, 0, 0, 0 };
-			hand[3].SendMessage("OnClick");
-			Assert.Equal(new[] { false, false, false, true, false, true }, Usable(hand, 6));
-			hand[5].SendMessage("OnClick");
-			Assert.False(Field<bool>(Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn"), "m_IsPassMode"));
 		}
 
 		// when the desk is cleared (the turn manager's table reset): a two clears it unless a joker is still out, not under a

@@ -266,7 +266,6 @@ namespace Game.Tests
 		static T FromMission<T>(string data, MiniGameType game, Action<T> wire) where T : TorlaNorPage
 		{
 			var scene = MissionTests.ToMissionScreen(data);
-			MissionTests.ResultPanelData();
 			var prefab = Prefab<T>();
 			WireHud(Field<MiniGameSingleDefine>(prefab, "m_Define"));
 			wire(prefab);

@@ -1,5 +1,8 @@
-// Scene data of the mission screen and Daifugo area. See SceneData.cs.
+// Scene data of the mission screen and Daifugo area, and of the frame the mini-games share (HUD, digits, skills and
+// cut-ins, intro, retire). See SceneData.cs.
+using System.Linq;
 using UnityEngine;
+using ZendeTra;
 
 namespace Player
 {
@@ -7,6 +10,233 @@ namespace Player
 	{
 		static void Mission()
 		{
+			// the boot scene's mission model handle
+			var handle = new GameObject("MissionModelHandle");
+			handle.transform.SetParent(scene.transform, false);
+			handle.AddComponent<MissionModelHandle>();
+
+			MissionScreen(Page<MissionSceneController2>());
+			ResultPanel(Page<MissionSceneController2>());
+			Daifugo(Page<DaifugoSceneController>());
+			GameLevels(Page<GameLevelSceneController>(), Page<GameLevelPopupController>());
+		}
+
+		// the mission screen (the navigation opens MissionSceneController as its subclass MissionSceneController2)
+		static void MissionScreen(MissionSceneController screen)
+		{
+			// the class wheel: one item a class (magical word, truck, slot, daifugo, bingo, pac-pac, yokai), its scrolling panel
+			var circle = Field<CircleMissionController>(screen, "m_ListMinigameCtrl");
+			foreach (Transform child in circle.transform.Cast<Transform>().ToArray()) child.SetParent(circle.transform.parent, false);
+			for (int i = 0; i < 7; i++)
+			{
+				var item = new GameObject("Class" + i);
+				item.transform.SetParent(circle.transform, false);
+				item.AddComponent<UISprite>();
+				Field<UISprite>(item.AddComponent<MissionStateController>(), "_titleSprite").gameObject.AddComponent<TweenScale>();
+			}
+			// (the panel scrolls a screen's width a class, the second class in the middle at first; a page for each class)
+			var slider = Field<UIPanel>(circle, "_sliderPanel").gameObject;
+			slider.AddComponent<UIScrollView>();
+			slider.AddComponent<UICenterOnChild>();
+			for (int i = 0; i < 7; i++)
+			{
+				var page = new GameObject("Page" + i);
+				page.transform.SetParent(slider.transform, false);
+				page.transform.localPosition = new Vector3((i - 1) * Screen.width, 0f, 0f);
+			}
+
+			// the matching: its time counter's digits, the four player slots
+			var matching = Field<MissionMatchingController>(screen, "m_MatchingController");
+			var counter = Field<TimeDisplayController>(matching, "m_TimeCounter");
+			Child<UIGrid>(counter, "m_Grid");
+			Set(counter, "m_NumberPrefab", Digit());
+			Set(matching, "m_Slots", Enumerable.Range(0, 4).Select(i =>
+			{
+				var slot = new GameObject("Slot" + i);
+				slot.transform.SetParent(matching.transform, false);
+				var c = slot.AddComponent<MatchingSlot>();
+				Fill(slot, 4);
+				return c;
+			}).ToArray());
+
+			// the team's avatars on the screen and in the matching
+			var chara = AvatarPrefab();
+			Set(Field<MissionCharaAvatar>(screen, "m_Charas"), "m_CharaPrefab", chara);
+			Set(Field<MissionCharaAvatar>(matching, "m_Charas"), "m_CharaPrefab", chara);
+
+			// the class's mission list: its item prefab, scroll view and bar
+			var classes = Field<MinigameClassController>(screen, "m_ClassController");
+			var list = Field<MissionListController>(classes, "m_MissionList");
+			var missionItem = Shelved("MissionItem", typeof(MissonItemController));
+			Set(missionItem.GetComponent<MissonItemController>(), "m_Widget", missionItem.transform.Find("m_Widget").gameObject.AddComponent<UISprite>());
+			Set(list, "m_Prefab", missionItem);
+			Child<UIScrollView>(list, "m_ScrollView");
+			Child<UIScrollBar>(list, "m_SrollBar");
+			Set(list, "m_Class", classes);
+
+			// the classroom's platforms and its three NPC avatars
+			Set(screen, "m_PlatformPosition", Enumerable.Repeat(Vector3.zero, 7).ToList());
+			Set(screen, "m_NPCs", Enumerable.Range(0, 3).Select(i =>
+			{
+				var npc = Object.Instantiate(chara);
+				npc.name = "NPC" + i;
+				npc.transform.SetParent(screen.transform, false);
+				return npc.GetComponent<AvatarController>();
+			}).ToArray());
+		}
+
+		// the result panel that the mission screen opens after a game: the statistics with the item board, the normas with
+		// their stamp card, the team mates to befriend and thank
+		static void ResultPanel(MissionSceneController screen)
+		{
+			var panel = Prefab("ResultPanel", typeof(MissionResultController));
+			Fill(panel, 6);
+			foreach (var b in panel.GetComponentsInChildren<MissionGetItemBoardController>(true)) b.gameObject.AddComponent<UIWidget>();
+			panel.GetComponentInChildren<MissionResultStatisticsController>(true).gameObject.AddComponent<UIWidget>();
+			var addFriend = panel.GetComponentInChildren<MissionAddFriendController>(true);
+			addFriend.gameObject.AddComponent<UIWidget>();
+			foreach (var item in panel.GetComponentsInChildren<MissionAddFriendItem>(true)) Set(item, "m_MissionAddFriendController", addFriend);
+			foreach (var n in panel.GetComponentsInChildren<NumberDisplayController>(true)) Set(n, "m_NumberPrefab", Digit());
+			var quota = panel.GetComponentInChildren<MissionQuotaController>(true);
+			var quotaItem = Prefab("QuotaItem", typeof(QuotaItemController), typeof(Animation));
+			Fill(quotaItem, 6);
+			Set(quota, "m_ItemPrefab", quotaItem);
+			var card = Prefab("BonusCard", typeof(QuotaBonusCardsController), typeof(UIPanel), typeof(Animation));
+			Fill(card, 6);
+			Set(card.GetComponent<QuotaBonusCardsController>(), "m_Stamps", Enumerable.Range(0, 5).Select(i =>
+			{
+				var stamp = new GameObject("Stamp" + i);
+				stamp.transform.SetParent(card.transform, false);
+				var c = stamp.AddComponent<GoodStampController>();
+				Fill(stamp, 4);
+				return c;
+			}).ToArray());
+			Set(quota, "m_BonusCardPrefab", card);
+			var getItem = Prefab("GetItem", typeof(MissionGetItemController));
+			Fill(getItem, 6);
+			Set(panel.GetComponentInChildren<MissionGetItemBoardController>(true), "m_ItemPrefab", getItem);
+			Set(screen, "m_ResultPanelPrefab", panel);
+		}
+
+		// the Daifugo page: its define's HUD and players' states, the desk's cards, the battle cut-in, the round's result
+		static void Daifugo(DaifugoSceneController page)
+		{
+			Child<MinigameMultiHUD>(page.m_Define, "m_MinigameHUD");
+			var status = Shelved("PlayerState", typeof(WesternDaifugoPlayerState));
+			Fill(status, 6);
+			Set(page.m_Define, "m_PlayerStatusPrefab", status);
+			var card = Shelved("Card", typeof(CardBase));
+			Fill(card, 6);
+			Set(page.m_Desk, "m_CardPrefab", card);
+			// (the parts that hold one of the page's own objects: the characters, the desk's effects)
+			var effects = page.m_Desk.m_EffectCtrl;
+			Link(page.m_TurnManager, "m_CharaCtrl", Field<DaifugoCharacterController>(page, "m_CharaCtrl"));
+			Link(Child<DaifugoResultController>(page, "m_ResultCtrl"), "m_EffectCtrl", effects);
+			Link(Child<DaifugoEvolEffect>(effects, "m_EvolEffect"), "m_EvolWarning", Child<EvolutionWarningEffect>(effects, "m_EvolWarning"));
+			Fill(page.gameObject, 8);
+			GameFrame(page, page.m_Define);
+			// the battle cut-in: the losers' balloon prefab, the winner's name label
+			var battle = Field<DaifugoCutInController>(page, "m_BattleCtrl");
+			foreach (var loser in Field<DaifugoCutInAvatar[]>(battle, "m_LoseAvatar")) Field<GameObject>(loser, "m_BallonPrefab").AddComponent<BombBalloon>();
+			var name = new GameObject("Name");
+			name.transform.SetParent(battle.transform, false);
+			Field<UIWidget[]>(battle, "m_Additional")[2] = name.AddComponent<UILabel>();
+			// the round result's winner avatar with its animations
+			var winner = Field<AvatarController>(Field<DaifugoResultController>(page, "m_ResultCtrl"), "m_WinAvatar").gameObject;
+			winner.AddComponent<CharacterAnimeController>().charaObj = winner;
+			foreach (var a in page.GetComponentsInChildren<AvatarController>(true)) Rig(a);
+			foreach (var firework in page.GetComponentsInChildren<PaperFireworkAnim>(true))
+				foreach (var paper in Field<GameObject[]>(firework, "m_Children")) paper.AddComponent<UISprite>();
+			// the effects the page holds hidden until the game shows them
+			foreach (var hidden in new[] { Field<DaifugoEvolEffect>(effects, "m_EvolEffect").gameObject, Field<GameObject>(Field<EvolutionWarningEffect>(effects, "m_EvolWarning"), "m_Evolution"), Field<GameObject>(effects, "m_Pass"), Field<GameObject>(effects, "m_Alert"), Field<GameObject>(effects, "m_TiedMark") })
+				hidden.SetActive(false);
+			Animations(page.gameObject);
+			Animations(status);
+		}
+
+		// the game-level page (the classes as plants, five a banner page on its grid) and the level popup of a class with
+		// its thanks list
+		static void GameLevels(GameLevelSceneController page, GameLevelPopupController popup)
+		{
+			var level = Field<GameLevelPageController>(page, "m_GameLevel");
+			var plants = Shelved("PlantPage", typeof(GamePlantPage));
+			Set(plants.GetComponent<GamePlantPage>(), "m_Plants", Enumerable.Range(0, 5).Select(i =>
+			{
+				var plant = new GameObject("Plant" + i);
+				plant.transform.SetParent(plants.transform, false);
+				return plant.AddComponent<GamePlantSet>();
+			}).ToList());
+			Set(Field<Teldanor.UIPrefabReference>(level, "m_Prefabs"), "m_Prefabs", new[] { plants });
+			var banner = Field<GameObject>(level, "m_BannerBase");
+			banner.AddComponent<UIGrid>();
+			banner.AddComponent<UICenterOnChild>();
+			Fill(popup.gameObject, 8);
+			foreach (var a in popup.GetComponentsInChildren<AvatarController>(true)) Rig(a);
+			var cell = Prefab("ThankCell", typeof(GameLevelCellController));
+			Fill(cell, 6);
+			var check = Field<UIToggle>(cell.GetComponent<GameLevelCellController>(), "_checkBoxToggle").gameObject;
+			check.AddComponent<BoxCollider>();
+			check.AddComponent<UIButton>();
+			Set(Field<GameLevelInfoController>(popup, "m_DisplayController"), "_thankPrefab", cell);
+		}
+
+		// the frame the mini-games share, on a game's page: its define's HUD with the skill bar (its buttons, the recovery
+		// button, the skill cut-in prefab), the retire button and the load cover's animation; the guide's intro, start and
+		// time-up animations; the number displays' digits
+		static void GameFrame(Component page, MiniGameDefineBase define)
+		{
+			var hud = Field<MinigameHUDBase>(define, "m_MinigameHUD");
+			var skills = Child<SkillUI>(hud, "m_Skill");
+			if (hud is MinigameMultiHUD) Link(Child<SkillDescriptionPopup>(skills, "m_DescriptionPopup"), "m_HUDCtrl", hud);
+			Fill(skills.gameObject, 6);
+			Field<UIButton>(skills, "m_RecoverButton").gameObject.AddComponent<BoxCollider>();
+			var cutIn = Shelved("SkillCutIn", typeof(SkillCutInController));
+			Fill(cutIn, 6);
+			Animations(cutIn);
+			Set(skills, "m_CutInPrefab", cutIn);
+			Field<GameObject>(hud, "m_LoadCover").AddComponent<Animation>();
+			foreach (var guide in page.GetComponentsInChildren<MinigameGuideController>(true))
+			{
+				var intro = Prefab("MissionIntro", typeof(MissionIntroAnim));
+				Fill(intro, 6);
+				Set(guide, "m_MissionIntroPrefab", intro);
+				Field<GameObject>(guide, "m_StartAnimPrefab").AddComponent<ScaleInAnim>();
+				Field<GameObject>(guide, "m_StartAnimPrefab").AddComponent<ScaleOutAnim>();
+				Field<GameObject>(guide, "m_TimeUpPrefab").AddComponent<ScaleInAnim>();
+			}
+			foreach (var n in page.GetComponentsInChildren<NumberDisplayController>(true)) Set(n, "m_NumberPrefab", Digit());
+		}
+
+		// the legacy Animation the art gives each object under root (its clips are art: blank here); the HP gauges' effect
+		static void Animations(GameObject root)
+		{
+			foreach (var t in root.GetComponentsInChildren<Transform>(true))
+				if (t.GetComponent<Animation>() == null) t.gameObject.AddComponent<Animation>();
+			foreach (var g in root.GetComponentsInChildren<MiniGameHPGauge>(true))
+				if (Field<GameObject>(g, "m_HPGaugeEffect").GetComponent<ParticleSystem>() == null) Field<GameObject>(g, "m_HPGaugeEffect").AddComponent<ParticleSystem>();
+		}
+
+		// a field the scene sets to another object of the page: the placeholder the engine gave it goes
+		static void Link(Component owner, string field, Component value)
+		{
+			var placeholder = Field<Component>(owner, field);
+			if (placeholder != null && placeholder != value && placeholder.transform.parent == owner.transform) Object.DestroyImmediate(placeholder.gameObject);
+			Set(owner, field, value);
+		}
+
+		// the sprite-digit prefab of the scenes' number displays
+		static GameObject Digit()
+		{
+			return Prefab("Digit", typeof(UISprite));
+		}
+
+		// the scenes' avatar prefab: its sprite rig, its animations
+		static GameObject AvatarPrefab()
+		{
+			var chara = Shelved("Chara", typeof(AvatarController), typeof(Animation), typeof(CharacterAnimeController));
+			Rig(chara.GetComponent<AvatarController>());
+			chara.GetComponent<CharacterAnimeController>().charaObj = chara;
+			return chara;
 		}
 	}
 }
