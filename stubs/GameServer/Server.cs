@@ -9,7 +9,7 @@
 // answer must name it, and "${mln_port}" the port of its realtime (MLN) side (Realtime/). A route with no file is answered as the game's server answers an error: status 200 and the
 // JSON {"error_code":404,"error_message":"Not found: PATH"}, which the client hands to its error context.
 // A request that posts a value with an answer of its own, DATA/<path>/<value>.json, is answered by that file instead
-// (POST /api/mission/start with mission_id=2101 -> DATA/api/mission/start/2101.json, else DATA/api/mission/start.json).
+// (POST /api/mission/start with mission_id=20101 -> DATA/api/mission/start/20101.json, else DATA/api/mission/start.json).
 using System;
 using System.IO;
 using System.Net;

@@ -93,8 +93,19 @@ namespace Game.Tests
 			Assert.Equal("大富豪", Field<UILabel>(level, "m_GameName").text);
 			var items = OpenClass(scene, MiniGameType.DAIFUGO);
 			Assert.Equal("大富豪", Field<UILabel>(Classes(scene), "m_ClassName").text);
-			Assert.Equal(4101, items.Single().GetData().Id);
+			Assert.Equal(40101, items.Single().GetData().Id);
 			Assert.Equal("10", Field<UILabel>(items[0], "m_StaminaLabel").text);
+		}
+
+		[Fact]
+		public void TheHomesMatchingButtonShowsAClassBeingMatchedAndOpensTheMissionScreenOnIt()
+		{
+			ToHome(null);
+			var top = Find<TopSceneController>();
+			Until(() => Field<UISprite>(Field<TopSceneMatching>(top, "m_MatchingButton"), "m_Icon").spriteName == "msn_icon_daifugomsn", 20f);
+			top.OnMatchingTap();
+			Until(() => MissionSceneController.Instance != null && typeof(MissionSceneController).IsAssignableFrom(CurrentPage), 20f);
+			Until(() => Field<UILabel>(Field<MissionLevelController>(MissionSceneController.Instance, "m_MissionLevelController"), "m_GameName").text == "大富豪", 20f);
 		}
 
 		[Fact]
@@ -228,7 +239,7 @@ namespace Game.Tests
 			var mission = MissionSceneController.Instance;
 			var result = Field<MissionResultController>(mission, "m_ResultController");
 			Assert.Null(MissionModel.Instance.CurrentTeam);
-			Assert.Equal(1, Beltelio.Data.GameDb.From<MissionProgress>().Single(p => p.MissionId == 4101).ClearCount);
+			Assert.Equal(1, Beltelio.Data.GameDb.From<MissionProgress>().Single(p => p.MissionId == 40101).ClearCount);
 			// the statistics: the score's coins, the rewards on the item board
 			Until(() => Field<bool>(result, "m_WaitNext"), 30f);
 			var statistics = Field<MissionResultStatisticsController>(result, "m_Statistics");

@@ -1,15 +1,14 @@
-namespace BrimeRo
-{
-	/// <summary>
-	/// handshake インターフェースの関数種別
-	/// </summary>
-	public enum Handshake2MasterType : uint
-	{
-		QueryConnect = 0,
-		QueryConnectResult = 1,
-		QueryHealthCheck = 2,
-		QueryHealthCheckResult = 3,
-		FetchRoomInfo = 4,
-		FetchRoomInfoResult = 5,
-	}
+namespace BrimeRo {
+    /// <summary>
+    /// Function types of the handshake interface
+    /// </summary>
+    public enum Handshake2MasterType : uint
+    {
+        QueryConnect = 0,
+        QueryConnectResult = 1,
+        QueryHealthCheck = 2,
+        QueryHealthCheckResult = 3,
+        FetchRoomInfo = 4,
+        FetchRoomInfoResult = 5,
+    }
 }

@@ -7,29 +7,29 @@ using UnityEngine;
 [RequireComponent(typeof(MeshRenderer))]
 public class EMTransition : MonoBehaviour
 {
-	[SerializeField] private float m_Duration = 0.5f;
+    [SerializeField] private float m_Duration = 0.5f;
 
-	public bool IsPlaying { get; private set; }
+    public bool IsPlaying { get; private set; }
 
-	public void Play()
-	{
-		StopAllCoroutines();
-		StartCoroutine(IPlay());
-	}
+    public void Play()
+    {
+        StopAllCoroutines();
+        StartCoroutine(IPlay());
+    }
 
-	private IEnumerator IPlay()
-	{
-		IsPlaying = true;
-		Material material = GetComponent<MeshRenderer>().materials[0];
-		float time = 0f;
-		while (time < m_Duration)
-		{
-			material.SetFloat("_Progress", time / m_Duration);
-			yield return null;
-			time += Time.deltaTime;
-		}
-		material.SetFloat("_Progress", 1f);
-		IsPlaying = false;
-		SendMessage("OnTransitionComplete", SendMessageOptions.DontRequireReceiver);
-	}
+    private IEnumerator IPlay()
+    {
+        IsPlaying = true;
+        Material material = GetComponent<MeshRenderer>().materials[0];
+        float time = 0f;
+        while (time < m_Duration)
+        {
+            material.SetFloat("_Progress", time / m_Duration);
+            yield return null;
+            time += Time.deltaTime;
+        }
+        material.SetFloat("_Progress", 1f);
+        IsPlaying = false;
+        SendMessage("OnTransitionComplete", SendMessageOptions.DontRequireReceiver);
+    }
 }

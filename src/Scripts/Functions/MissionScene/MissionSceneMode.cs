@@ -3,6 +3,6 @@
 /// </summary>
 public enum MissionSceneMode
 {
-	Mission,
-	Result,
+    Mission,
+    Result,
 }
