@@ -19,6 +19,9 @@ namespace Player
 			ResultPanel(Page<MissionSceneController2>());
 			Daifugo(Page<DaifugoSceneController>());
 			GameLevels(Page<GameLevelSceneController>(), Page<GameLevelPopupController>());
+			// the frame of the other games' pages (their own parts are their areas')
+			foreach (var page in new Component[] { Page<MagicalFireSceneController>(), Page<SlotQuizController>(), Page<Bingo.BingoQuizSceneController>(), Page<TruckQuizController>(), Page<PacmanController>(), Page<YokaiSweeperController>() })
+				GameFrame(page, Field<MiniGameDefineBase>(page, "m_Define"));
 		}
 
 		// the mission screen (the navigation opens MissionSceneController as its subclass MissionSceneController2)
@@ -185,10 +188,11 @@ namespace Player
 		// time-up animations; the number displays' digits
 		static void GameFrame(Component page, MiniGameDefineBase define)
 		{
-			var hud = Field<MinigameHUDBase>(define, "m_MinigameHUD");
-			var skills = Child<SkillUI>(hud, "m_Skill");
-			if (hud is MinigameMultiHUD) Link(Child<SkillDescriptionPopup>(skills, "m_DescriptionPopup"), "m_HUDCtrl", hud);
-			Fill(skills.gameObject, 6);
+			// (a one-player game's HUD and skill bar, or those of the games played in a team)
+			var hud = define is MiniGameSingleDefine ? (MinigameHUDBase)Child<MinigameSingleHUD>(define, "m_MinigameHUD") : Child<MinigameMultiHUD>(define, "m_MinigameHUD");
+			var skills = hud is MinigameSingleHUD ? (SkillUIBase)Child<SkillNoPopupUI>(hud, "m_Skill") : Child<SkillUI>(hud, "m_Skill");
+			if (skills is SkillUI) Link(Child<SkillDescriptionPopup>(skills, "m_DescriptionPopup"), "m_HUDCtrl", hud);
+			Fill(hud.gameObject, 6);
 			Field<UIButton>(skills, "m_RecoverButton").gameObject.AddComponent<BoxCollider>();
 			var cutIn = Shelved("SkillCutIn", typeof(SkillCutInController));
 			Fill(cutIn, 6);
