@@ -76,6 +76,9 @@ namespace Player
 			Child<UIScrollView>(list, "m_ScrollView");
 			Child<UIScrollBar>(list, "m_SrollBar");
 			Set(list, "m_Class", classes);
+			// (the list's detail, which a mission's item leaves for and comes back from, is the class panel's)
+			Object.DestroyImmediate(Field<GameObject>(list, "m_DetailObject"));
+			Set(list, "m_DetailObject", Field<GameObject>(classes, "m_DetailObject"));
 
 			// the classroom's platforms and its three NPC avatars
 			Set(screen, "m_PlatformPosition", Enumerable.Repeat(Vector3.zero, 7).ToList());
