@@ -16,15 +16,15 @@ namespace Game.Tests
 	public class RealtimeGamesTests : Play
 	{
 		// the shipped data whose mission/start token names the game's match file, with a mission of that game
-		string GameData(string match, MiniGameType type, Action<JArray> steps = null)
+		string GameData(string match, MiniGameType type, Action<JObject> edit = null)
 		{
 			var dataDir = DataCopy();
-			if (steps != null)
+			if (edit != null)
 			{
-				// the test's own match: the game's match file with its steps changed
+				// the test's own match: the game's match file changed
 				var file = Path.Combine(dataDir, "realtime", match + ".json");
 				var script = JObject.Parse(File.ReadAllText(file));
-				steps((JArray)script["steps"]);
+				edit(script);
 				File.WriteAllText(file, script.ToString());
 			}
 			var master = Path.Combine(dataDir, "product", "Android", "api", "master_data_1_0_6.json");
@@ -55,9 +55,9 @@ namespace Game.Tests
 		}
 
 		// a signed-in player matched for the game's mission, handed to the game's page as TimeWarp hands it
-		T ToGame<T>(string match, MiniGameType type, Action<JArray> steps = null) where T : Beltelio.UI.Page
+		T ToGame<T>(string match, MiniGameType type, Action<JObject> edit = null) where T : Beltelio.UI.Page
 		{
-			Boot(GameData(match, type, steps));
+			Boot(GameData(match, type, edit));
 			PlayerPrefs.SetString("SolnelixSessionContext_PlayerToken", "token");
 			Until(() => CurrentPage == typeof(TitleSceneController), 10f);
 			Done(SystemManager.Instance.App.BootAsync());
@@ -97,6 +97,35 @@ namespace Game.Tests
 				}
 		}
 
+		// a letter pressed by the finger, dragged onto another (`over` checked there) and let go
+		static void Drag(FireLetterController letter, FireLetterController onto, Action over = null)
+		{
+			Vector3 from = UICamera.currentCamera.WorldToScreenPoint(letter.transform.position);
+			Vector3 to = UICamera.currentCamera.WorldToScreenPoint(onto.transform.position) + new Vector3(20f, -20f);
+			Input.mousePosition = from;
+			Input.mouseHeld = true;
+			Run(0.1f);
+			for (int i = 1; i <= 5; i++) { Input.mousePosition = Vector3.Lerp(from, to, i / 5f); Run(0.1f); }
+			if (over != null) over();
+			Input.mouseHeld = false;
+			Run(0.1f);
+		}
+
+		// the match cut after its first `count` steps, then its time up
+		static void EndAfter(JArray steps, int count)
+		{
+			var timeup = steps.Last;
+			while (steps.Count > count) steps.RemoveAt(count);
+			steps.Add(timeup);
+		}
+
+		// my skill's use answered: its broadcast, then `then` (in the state of step `stateOf`)
+		static void OnMySkill(JObject match, int stateOf, params JObject[] then)
+		{
+			var broadcast = new JObject { { "type", "BroadcastSkill" }, { "skillId", "${skillIndex}" }, { "userIndex", 0 }, { "json", null } };
+			match["each"]["UseSkill"] = Step((JArray)match["steps"], "UseSkill", stateOf, new[] { broadcast }.Concat(then).ToArray())["send"];
+		}
+
 		// a server step sending what follows the client call `after`; a message's null json is the game state of step `stateOf`
 		static JObject Step(JArray steps, string after, int stateOf, params JObject[] send)
 		{
@@ -126,7 +155,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ABingoRoundMarksTheCardsThenReachesAndBingosAndTheBattleTakesACastle()
+		public void ABingoMatchMarksTheCardsWithMyPickThenReachesAndBingosAndTheBattleTakesACastle()
 		{
 			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO);
 			// the rule screen: the mission's intro with the bingo's title and teacher
@@ -141,9 +170,11 @@ namespace Game.Tests
 			Until(() => balls.All(b => b.gameObject.activeSelf && Field<UISprite>(b, "m_MainSprite").spriteName != ""), 10f);
 			Assert.Equal(new[] { "circleblock_b", "circleblock_a", "circleblock_c" }, balls.Select(b => Field<UISprite>(b, "m_MainSprite").spriteName));
 			Assert.Equal(new[] { 4, 5, 6 }, Bingo.BingoRuleController.Instance.Boards[0][1]);
-			// my turn: a tap on the first ball (5)
+			// my turn: a tap on the first ball (5), sent with the turn and echoed by the server without it
 			Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0].SendMessage("OnClick");
 			Until(() => Bingo.BingoRuleController.Instance.ReachCount[0] == 2, 30f);
+			Assert.Contains("<- ChoseAnswer(index=10000)", Printed);
+			Assert.Contains("-> AnswerChosen index=0 userIndex=0 correct=1", Printed);
 			Assert.Equal("icon_soldier_01", Field<UISprite>(Cell(5), "m_Mark").spriteName);
 			// a number lies in row (n-1)/3 of every card, at the column that card holds it
 			Assert.Equal(new[] { 1, 1 }, Bingo.BingoRuleController.Instance.CheckCallvalue(0, 5));
@@ -169,8 +200,9 @@ namespace Game.Tests
 		[Fact]
 		public void InTheBingoBattleMoreBingosBeatFewerAndTheLastCastleStandingWins()
 		{
-			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO, steps =>
+			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO, match =>
 			{
+				var steps = (JArray)match["steps"];
 				// my two bingos against Player 2's one; the three others' castles fall
 				foreach (var gs in steps.SelectTokens("$[7:]..game_state"))
 				{
@@ -205,8 +237,9 @@ namespace Game.Tests
 		[Fact]
 		public void BingosXRaySkillUncoversTheOpponentsCards()
 		{
-			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO, steps =>
+			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO, match =>
 			{
+				var steps = (JArray)match["steps"];
 				// my x-ray on my turn (its broadcast), my turn's balls again, then my pick makes a reach and the time is up
 				steps.Insert(3, Step(steps, "UseSkill", 2, new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } }));
 				steps.Insert(4, steps[2].DeepClone());
@@ -237,8 +270,9 @@ namespace Game.Tests
 		[Fact]
 		public void BingosDefenderSkillKeepsMyCastleWholeInTheBattle()
 		{
-			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO, steps =>
+			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO, match =>
 			{
+				var steps = (JArray)match["steps"];
 				// my defender on my turn (its broadcast), my turn's balls again; then Player 2's bingo attacks the three other castles
 				steps.Insert(3, Step(steps, "UseSkill", 2, new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } }));
 				steps.Insert(4, steps[2].DeepClone());
@@ -273,112 +307,99 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MagicalFireDealsTheLettersOfTheTappedQuizTypeAndASwapAnswersIt()
+		public void MagicalFiresMatchSwapsLettersByDragWithTheChangeSkillShowsATeammatesWordAndAWordThatIsNotOne()
 		{
 			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord);
-			Until(() => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData") != null && Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData").AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			// the first quiz type's tap
-			Field<FireQuestionTypeItemController[]>(Field<FireQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_Items")[0].SendMessage("OnTap");
+			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
+			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			// my turn: the first quiz type's tap deals its letters: 2 letters, 1 change; the task names the word to change
+			var typeItems = Field<FireQuestionTypeItemController[]>(Field<FireQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_Items");
+			typeItems[0].SendMessage("OnTap");
 			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
 			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
-			// the type's level: 2 letters, 1 change; the task names the word to change
-			Assert.Equal("2", Field<UILabel>(Field<FireQuestionTypeItemController[]>(Field<FireQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_Items")[0], "m_LetterNumber").text);
+			Assert.Equal("2", Field<UILabel>(typeItems[0], "m_LetterNumber").text);
 			Until(() => Question(page.m_Define) != "", 10f);
 			Assert.Equal("1回チェンジでちがう言葉をつくろう！\nミス→?", Question(page.m_Define));
 			Assert.Equal("[ffffff]1[-]", Field<UILabel>(page, "m_ExchangeCount").text);
-			// a drag of the hand's ス onto the river's カ (the list swaps them and tells the page), then OK
-			letters.ExchangeData(1, 2);
-			letters.OnExchanged(1, 2);
-			Assert.Equal("ミカ", letters.GetHandString());
-			// sent as turn 1's swap of server positions 2 (the hand's second) and 11 (the river's first: the river counts from 10 less the hand)
-			Until(() => Printed.Contains("<- ChoseAnswer(index=10211)"), 10f);
+			Assert.Equal("カ", letters[2].Data.Text);
+			// my change skill: other letters in the river
+			var skills = Field<SkillUI>(Field<MinigameHUDBase>(page.m_Define, "m_MinigameHUD"), "m_Skill");
+			var skill = Field<SkillButton[]>(skills, "m_SkillButtons")[0];
+			Until(() => skill.IsActive, 10f);
+			skill.SendMessage("OnClick");
+			Field<SkillDescriptionPopup>(skills, "m_DescriptionPopup").OnActiveTap();
+			Until(() => Find<SkillCutInController>() != null, 10f);
+			Assert.Equal("チェンジ", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
+			Until(() => letters[2].Data.Text == "ツ" && !page.m_Define.Get_NowCommunication(), 10f);
+			Assert.Equal(0, data().CurrentPlayer.State.SkillCounts[0]);
 			Run(1);
-			page.SendMessage("OnOkTap");
-			Until(() => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData") != null && Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData").Score == 100, 30f);
-			// the right word shown, the answerer marked right
+			// ミ pressed by the finger and dragged onto ス, which lights up; let go there: the hand swapped, the change used up
+			FireLetterController mi = letters[0], su = letters[1];
+			Drag(mi, su, () => Assert.True(Field<UISprite>(su, "m_Effect").gameObject.activeSelf));
+			Assert.Equal("スミ", letters.GetHandString());
+			Assert.Equal("[ff502e]0[-]", Field<UILabel>(page, "m_ExchangeCount").text);
+			// sent as turn 1's swap of hand positions 1 and 2, echoed by the server without the turn
+			Until(() => Printed.Contains("-> AnswerChosen index=102 userIndex=0"), 10f);
+			Assert.Contains("<- ChoseAnswer(index=10102)", Printed);
+			Run(1);
+			Field<FireDecideButton>(page, "m_OKButton").SendMessage("OnClick");
+			Until(() => data().Score == 100, 30f);
 			Until(() => Field<UILabel>(Field<FireAnswerDisplayer>(page, "m_AnswerDisplay"), "m_Label").text == "ミカ", 10f);
 			var team = Field<FireTeamController>(page, "m_TeamCtrl");
-			var answerer = Field<FireCharacterController[]>(team, "m_Characters")[team.CurrentAnswerer];
-			Until(() => Field<UISprite>(Field<FireAnswerMark>(answerer, "m_AnswerMark"), "m_Mark").spriteName == "img_right", 10f);
+			Func<string> mark = () => Field<UISprite>(Field<FireAnswerMark>(Field<FireCharacterController[]>(team, "m_Characters")[team.CurrentAnswerer], "m_AnswerMark"), "m_Mark").spriteName;
+			Until(() => mark() == "img_right", 10f);
+			// Player 2's turn: the chain so far in the task, the teammate's swap and right word: the team's combo
+			Until(() => data().AnswererIndex == 1, 30f);
+			Until(() => Question(page.m_Define) == "1回チェンジでちがう言葉をつくろう！\nミス→ミカ→?", 10f);
+			Until(() => data().Score == 200 && data().TeamCombo == 2, 60f);
+			// my turn: the second type's three letters and two changes; OK at once: not a word, the answerer marked wrong
+			Until(() => data().AvailableQuizTypes != null && data().AnswererIndex == 0 && !page.m_Define.Get_NowCommunication(), 60f);
+			typeItems[1].SendMessage("OnTap");
+			Until(() => letters.GetHandString() == "カメラ" && Field<UILabel>(page, "m_ExchangeCount").text == "[ffffff]2[-]", 30f);
+			Run(1);
+			Field<FireDecideButton>(page, "m_OKButton").SendMessage("OnClick");
+			Until(() => data().LastAnswerResult == Solnelix.Net.Services.AnsweringResult.Wrong && data().TeamTotalQuestion == 3, 30f);
+			Until(() => mark() == "img_wrong", 10f);
+			Assert.Equal(200, data().Score);
 			ToResult();
 		}
 
 		[Fact]
-		public void MagicalFireLetterDraggedOntoAnotherHandLetterSwapsThem()
+		public void MagicalFireResetTakesBackTheSwap()
 		{
-			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord);
-			Until(() => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData") != null && Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData").AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(0);
-			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
-			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
-			Run(1);
-			// the scene's UI camera (NGUI's: orthographic, near plane behind the UI; the root unscaled, so a unit a pixel) and the letters' touch boxes
-			var eye = new GameObject("Camera");
-			var cam = eye.AddComponent<Camera>();
-			cam.orthographic = true; cam.orthographicSize = Screen.height / 2f; cam.nearClipPlane = -10f;
-			eye.AddComponent<UICamera>();
-			foreach (var box in letters.GetComponentsInChildren<BoxCollider>(true)) box.size = new Vector3(90f, 90f, 1f);
-			// ミ pressed and dragged by the finger onto ス, which lights up; let go there
-			FireLetterController mi = letters[0], su = letters[1];
-			mi.SendMessage("OnPress", true);
-			mi.SendMessage("OnDragStart");
-			UICamera.lastTouchPosition = cam.WorldToScreenPoint(su.transform.position + new Vector3(20f, -20f));
-			mi.SendMessage("OnDrag", Vector2.zero);
-			Assert.True(Field<UISprite>(su, "m_Effect").gameObject.activeSelf);
-			mi.SendMessage("OnDragEnd");
-			mi.SendMessage("OnPress", false);
-			Assert.Equal("スミ", letters.GetHandString());
-			// the one change used up; sent as turn 1's swap of hand positions 1 and 2
-			Assert.Equal("[ff502e]0[-]", Field<UILabel>(page, "m_ExchangeCount").text);
-			Until(() => Printed.Contains("<- ChoseAnswer(index=10102)"), 10f);
-		}
-
-		[Fact]
-		public void MagicalFireResetTakesBackTheSwapAndAWrongWordMarksTheAnswerer()
-		{
-			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, steps =>
-			{
-				// the server echoes the swap, then the reset (-2) and the submit; it finds the word wrong
-				steps.Insert(4, JObject.Parse("{'after': 'ChoseAnswer', 'send': [{'type': 'AnswerChosen', 'index': -2, 'userIndex': 0, 'correct': 0}]}"));
-				var result = steps[6]["send"][0];
-				result["correct"] = 0;
-				result["json"]["comment"] = "";
-				result["json"]["game_state"]["team_combo"] = 0;
-				result["json"]["game_state"]["score"] = 0;
-			});
+			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, match => EndAfter((JArray)match["steps"], 4));
 			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			page.SendChooseQuiz(0);
 			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
-			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
-			letters.ExchangeData(1, 2);
-			letters.OnExchanged(1, 2);
+			Until(() => letters.GetHandString() == "ミス" && Field<UILabel>(page, "m_ExchangeCount").text == "[ffffff]1[-]", 30f);
 			Run(1);
-			Assert.Equal("ミカ", letters.GetHandString());
-			// the reset button: the hand as dealt again
+			Drag(letters[0], letters[1]);
+			Assert.Equal("スミ", letters.GetHandString());
+			Assert.Equal("[ff502e]0[-]", Field<UILabel>(page, "m_ExchangeCount").text);
+			// the reset button (its -2 echoed): the hand as dealt and its change again
 			Field<FireDecideButton>(page, "m_ResetButton").SendMessage("OnClick");
 			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
+			Assert.Equal("[ffffff]1[-]", Field<UILabel>(page, "m_ExchangeCount").text);
+			Assert.Contains("-> AnswerChosen index=-2 userIndex=0", Printed);
 			Field<FireDecideButton>(page, "m_OKButton").SendMessage("OnClick");
-			Until(() => data().LastAnswerResult == Solnelix.Net.Services.AnsweringResult.Wrong && data().TeamTotalQuestion == 1, 30f);
-			var team = Field<FireTeamController>(page, "m_TeamCtrl");
-			var answerer = Field<FireCharacterController[]>(team, "m_Characters")[team.CurrentAnswerer];
-			Until(() => Field<UISprite>(Field<FireAnswerMark>(answerer, "m_AnswerMark"), "m_Mark").spriteName == "img_wrong", 10f);
-			Assert.Equal(0, data().Score);
+			Until(() => data().Score == 100, 30f);
 			ToResult();
 		}
 
 		[Fact]
 		public void MagicalFiresHelpSkillMakesTheWordForMe()
 		{
-			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, steps =>
+			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, match =>
 			{
-				// my help: its broadcast, then the helper's (99) swap and submit; the word is right
-				var swap = (JObject)steps[3]["send"][0].DeepClone();
-				var submit = (JObject)steps[4]["send"][0].DeepClone();
-				swap["userIndex"] = 99; submit["userIndex"] = 99;
-				steps[3] = Step(steps, "UseSkill", 2, new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } }, swap, submit);
-				steps.RemoveAt(4);
+				// my help: its broadcast, then the helper's (99) swap and submit; the word right after them
+				var steps = (JArray)match["steps"];
+				steps[3]["after"] = "AnswerChosenResult";
+				((JObject)steps[3]).Remove("index");
+				EndAfter(steps, 4);
 				GiveSkill(steps, 102, 1, 3);
+				OnMySkill(match, 3, new JObject { { "type", "AnswerChosen" }, { "index", 211 }, { "userIndex", 99 }, { "correct", 0 } },
+					new JObject { { "type", "AnswerChosen" }, { "index", -1 }, { "userIndex", 99 }, { "correct", 1 } });
 			});
 			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
@@ -398,42 +419,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MagicalFiresTeamRoundShowsATeammatesSwapAndFourRightWordsArePerfectWithTheCombo()
+		public void MagicalFiresFourRightWordsInARowArePerfectWithTheCombo()
 		{
-			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, steps =>
+			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, match =>
 			{
 				// my word right at once, then the three others' turns on the same quiz type, each right: the team's combo grows to 4
-				var quiz = steps[2]["send"][0];
-				var submit = steps[4];
-				var result = steps[5];
-				var timeup = steps[6];
-				while (steps.Count > 3) steps.RemoveAt(3);
-				for (int k = 0; k < 4; k++)
+				var steps = (JArray)match["steps"];
+				JToken quiz = steps[4], submit = steps[6], result = steps[7];
+				EndAfter(steps, 4);
+				for (int k = 1; k < 4; k++)
 				{
-					if (k > 0)
-					{
-						var next = (JObject)quiz.DeepClone();
-						next["json"]["turn_user_index"] = k; next["json"]["turnCount"] = k + 1;
-						steps.Add(new JObject { { "after", "QuizResultResult" }, { "wait", 30 }, { "send", new JArray(next) } });
-					}
-					var chosen = (JObject)submit.DeepClone();
+					var next = quiz.DeepClone();
+					next["send"][0]["json"]["turn_user_index"] = k;
+					next["send"][0]["json"]["turnCount"] = k + 1;
+					var chosen = submit.DeepClone();
+					chosen["after"] = "ShowQuizResult";
 					chosen["send"][0]["userIndex"] = k;
-					if (k > 0) { chosen["after"] = "ShowQuizResult"; chosen["wait"] = 30; }
-					if (k == 1)
-					{
-						// Player 2 swaps the first hand letter with the second river letter (server positions 1 and 12) before submitting
-						var swap = (JObject)chosen.DeepClone();
-						swap["send"][0]["index"] = 112; swap["send"][0]["correct"] = 0;
-						steps.Add(swap);
-						chosen["after"] = "AnswerChosenResult";
-					}
-					steps.Add(chosen);
-					var right = (JObject)result.DeepClone();
+					var right = result.DeepClone();
 					right["send"][0]["json"]["game_state"]["team_combo"] = k + 1;
 					right["send"][0]["json"]["game_state"]["score"] = 100 * (k + 1);
-					steps.Add(right);
+					foreach (var step in new[] { next, chosen, right }) steps.Insert(steps.Count - 1, step);
 				}
-				steps.Add(timeup);
 			});
 			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
@@ -442,10 +448,6 @@ namespace Game.Tests
 			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
 			Run(1);
 			Field<FireDecideButton>(page, "m_OKButton").SendMessage("OnClick");
-			Until(() => data().AnswererIndex == 1 && letters.GetHandString() == "ンス", 30f);
-			// the chain so far (my right word) in the task; the teammate's one change used up
-			Assert.Equal("1回チェンジでちがう言葉をつくろう！\nミス→ミカ→?", Question(page.m_Define));
-			Assert.Equal("[ff502e]0[-]", Field<UILabel>(page, "m_ExchangeCount").text);
 			Until(() => data().Score == 400 && data().TeamTotalQuestion == 4, 60f);
 			var perfect = Field<FirePerfectEffect>(page, "m_PerfectEffect");
 			Until(() => perfect.gameObject.activeSelf && Field<UILabel>(perfect, "m_ComboLabel").text == "4", 10f);
@@ -454,106 +456,74 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MagicalFiresChangeSkillDealsNewLetters()
-		{
-			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, steps =>
-			{
-				// my change: its broadcast, then the same quiz with other letters; the time is up with them on the table
-				var quiz = (JObject)steps[2]["send"][0].DeepClone();
-				quiz["json"]["quiz"]["answer_box"] = "ナス:1:1";
-				quiz["json"]["quiz"]["options"] = JArray.Parse("[['キ:1', 'ン:2']]");
-				var timeup = steps.Last;
-				timeup["after"] = "ShowQuizResult";
-				while (steps.Count > 3) steps.RemoveAt(3);
-				steps.Add(Step(steps, "UseSkill", 2, new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } }, quiz));
-				steps.Add(timeup);
-				GiveSkill(steps, 105, 1, 3);
-			});
-			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
-			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(0);
-			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
-			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
-			Run(1);
-			page.SendUseSkill(0);
-			Until(() => Find<SkillCutInController>() != null, 10f);
-			Assert.Equal("チェンジ", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
-			Until(() => letters.GetHandString() == "ナス", 10f);
-			Assert.Equal("キ", letters[2].Data.Text);
-			Assert.Equal(SkillEffectType.None, page.LastSkillEffect);
-			Assert.Equal(0, data().CurrentPlayer.State.SkillCounts[0]);
-			ToResult();
-		}
-
-		[Fact]
-		public void TruckRunnerSpeedsUpOnARightAnswerAndSlowsOnAWrongOne()
+		public void TruckRunnersMatchTakesAChoiceATypedWordAndSeveralChoicesWithTheEraseSkill()
 		{
 			var page = ToGame<TruckQuizController>("truckrunner", MiniGameType.TruckRunner);
-			Until(() => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(0);
-			Until(() => page.GetCurrentActiveSelection() == 4, 30f);
+			var types = Field<System.Collections.Generic.List<TruckQuestionTypeItemController>>(Field<TruckQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_TypeItems");
+			var shield = Field<GameObject>(page, "m_Shield");
+			Func<bool> ready = () => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication() && !shield.activeSelf;
+			Action<StoneButton> tap = button => { button.SendMessage("OnClick"); Until(() => !page.m_Define.Get_NowCommunication() && !shield.activeSelf, 10f); Run(1); };
+			// my turn: the first type's one-choice question; my erase skill breaks the third stone, my tap on 東京 is right
+			Until(ready, 60f);
+			types[0].SendMessage("OnTap");
+			var one = Field<TruckOneChoiceController>(page, "m_OneChoice");
+			Until(() => page.GetCurrentActiveSelection() == 4 && !shield.activeSelf, 30f);
 			Run(1);
-			// a tap on the second of the one-choice stones (東京)
-			var stones = Field<System.Collections.Generic.List<TruckBaseChoiceItemController>>(Field<TruckOneChoiceController>(page, "m_OneChoice"), "m_Items");
+			var stones = Field<System.Collections.Generic.List<TruckBaseChoiceItemController>>(one, "m_Items");
+			var skills = Field<SkillUI>(Field<MinigameHUDBase>(page.m_Define, "m_MinigameHUD"), "m_Skill");
+			Field<SkillButton[]>(skills, "m_SkillButtons")[0].SendMessage("OnClick");
+			Field<SkillDescriptionPopup>(skills, "m_DescriptionPopup").OnActiveTap();
+			Until(() => Find<SkillCutInController>() != null && page.GetCurrentActiveSelection() == 3, 10f);
+			Assert.Equal("イレース", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
+			Assert.False(stones[2].gameObject.activeSelf);
+			Until(() => !page.m_Define.Get_NowCommunication(), 10f);
 			Assert.Equal("東京", Field<UILabel>(stones[1], "m_Label").text);
 			Field<StoneButton>(stones[1], "m_StoneButton").SendMessage("OnClick");
 			Until(() => page.m_RecvData.Distance == 150f, 30f);
-			Assert.Equal(2f, page.m_RecvData.Speed);
+			Assert.Equal("img_right", Field<UISprite>(stones[1], "m_AnswerResult").spriteName);
 			Assert.Equal(2f, page.RailSpeed);
-			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, page.m_RecvData.LastAnswerResult);
-			// the next question answered wrong slows the truck down
-			Until(() => page.m_RecvData.TurnCount == 2 && !page.m_Define.Get_NowCommunication(), 30f);
-			page.SendChooseQuiz(0);
-			Until(() => page.m_RecvData.TurnCount == 3 && page.GetCurrentActiveSelection() == 4, 30f);
-			page.SendChooseAnswer(0);
-			Until(() => page.m_RecvData.Distance == 220f, 30f);
-			Assert.Equal(1f, page.m_RecvData.Speed);
-			Assert.Equal(1f, page.RailSpeed);
-			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Wrong, page.m_RecvData.LastAnswerResult);
-			// the miss shown with the right choice
-			Until(() => Field<UILabel>(page.answerDisplayController, "m_CorrectAnswer").text == "静岡", 10f);
-			Assert.Equal("img_wrong", Field<UISprite>(Field<AnswerResultDisplayController>(page, "m_AnswerResult"), "m_Result").spriteName);
-			// the time-up stops the truck
-			Assert.True(page.IsStartGame);
-			Until(() => !page.IsStartGame, 60f);
-			ToResult();
-		}
-
-		[Fact]
-		public void TruckRunnersChosenSeveralChoiceQuestionMarksEachRightPick()
-		{
-			var page = ToGame<TruckQuizController>("truckrunner", MiniGameType.TruckRunner, steps =>
-			{
-				// the third type (several choices): two of four are right, the second right pick ends the question
-				var quiz = steps[2]["send"][0]["json"];
-				quiz["quiz_index"] = 2;
-				quiz["quiz"] = JObject.Parse("{'text': '戦国大名は？', 'attribute': {'genre_type': 3, 'genre_name': 'れきし', 'reward_count': 1, 'level': 2, 'quiz_form': 1, 'quiz_info': '複数'}, 'options': [['坂本龍馬', '織田信長', '西郷隆盛', '武田信玄']], 'comments': [], 'correct_rate': '30%', 'answer_box': '24'}");
-				steps[3]["send"][0]["correct"] = 3;
-				steps.Insert(4, JObject.Parse("{'after': 'ChoseAnswer', 'send': [{'type': 'AnswerChosen', 'index': 3, 'userIndex': 0, 'correct': 1}]}"));
-				steps[5]["send"][0]["json"]["correct_answers"] = new JArray(1, 3);
-				steps[5]["send"][0]["json"]["comment"] = "織田信長と武田信玄";
-				while (steps.Count > 7) steps.RemoveAt(6);
-			});
-			Until(() => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			var types = Field<System.Collections.Generic.List<TruckQuestionTypeItemController>>(Field<TruckQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_TypeItems");
-			types[2].SendMessage("OnTap");
-			var multi = Field<TruckMultiChoiceController>(page, "m_MultiChoice");
-			var shield = Field<GameObject>(page, "m_Shield");
+			// my turn: the word ふ○さ○ typed from four letters: か, taken back, じ, ん, then OK
+			Until(ready, 30f);
+			types[1].SendMessage("OnTap");
+			var word = Field<TruckInputWordController>(page, "m_InputWord");
 			Until(() => page.GetCurrentActiveSelection() == 4 && !shield.activeSelf, 30f);
 			Run(1);
-			Assert.True(multi.gameObject.activeSelf);
-			Assert.Equal(2, page.m_RecvData.SelectedQuizTypeIndex);
-			var remain = Field<UILabel>(multi, "m_CountRemainLabel");
-			Assert.Equal("2", remain.text);
+			var letters = Field<System.Collections.Generic.List<TruckBaseChoiceItemController>>(word, "m_Items");
+			var boxes = Field<System.Collections.Generic.List<WordItemScript>>(word, "m_WordItemList");
+			Func<string[]> shown = () => boxes.Select(b => b.m_Label.text).ToArray();
+			Assert.Equal(new[] { "ん", "じ", "か", "い" }, letters.Select(l => Field<UILabel>(l, "m_Label").text));
+			tap(Field<StoneButton>(letters[2], "m_StoneButton"));
+			Assert.Equal(new[] { "ふ", "[99ff00]か[-]", "さ", "" }, shown());
+			tap(Field<StoneButton>(word, "m_DeleteBtn"));
+			Assert.Equal(new[] { "ふ", "", "さ", "" }, shown());
+			tap(Field<StoneButton>(letters[1], "m_StoneButton"));
+			tap(Field<StoneButton>(letters[0], "m_StoneButton"));
+			Assert.Equal(new[] { "ふ", "[99ff00]じ[-]", "さ", "[99ff00]ん[-]" }, shown());
+			Field<StoneButton>(word, "m_OkBtn").SendMessage("OnClick");
+			Until(() => page.m_RecvData.Distance == 300f, 30f);
+			Assert.Equal("ふじさん", Field<UILabel>(page.answerDisplayController, "m_CorrectAnswer").text);
+			// each tap sent with its turn (3) in the ten-thousands, the delete and the submit negated
+			var picks = new[] { 30002, -30002, 30001, 30000, -30001 }.Select(i => Printed.IndexOf("<- ChoseAnswer(index=" + i + ")")).ToArray();
+			Assert.DoesNotContain(-1, picks);
+			Assert.Equal(picks.OrderBy(i => i), picks);
+			// Player 2's turn: a wrong pick slows the truck, the right choice shown
+			Until(() => page.m_RecvData.Distance == 370f, 60f);
+			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Wrong, page.m_RecvData.LastAnswerResult);
+			Until(() => Field<UILabel>(page.answerDisplayController, "m_CorrectAnswer").text == "静岡", 10f);
+			Assert.Equal(1f, page.RailSpeed);
+			// my turn: several choices; each right pick marked, the second ends the question
+			Until(ready, 60f);
+			types[2].SendMessage("OnTap");
+			var multi = Field<TruckMultiChoiceController>(page, "m_MultiChoice");
+			Until(() => page.GetCurrentActiveSelection() == 4 && !shield.activeSelf, 30f);
+			Run(1);
 			var items = Field<System.Collections.Generic.List<TruckBaseChoiceItemController>>(multi, "m_Items");
-			Assert.Equal("織田信長", Field<UILabel>(items[1], "m_Label").text);
-			Field<StoneButton>(items[1], "m_StoneButton").SendMessage("OnClick");
-			Until(() => remain.text == "1" && !shield.activeSelf, 30f);
+			Assert.Equal("2", Field<UILabel>(multi, "m_CountRemainLabel").text);
+			tap(Field<StoneButton>(items[1], "m_StoneButton"));
 			Assert.Equal("img_right", Field<UISprite>(items[1], "m_AnswerResult").spriteName);
-			Assert.Equal(new[] { 1 }, page.m_RecvData.SelectedAnswers);
 			Field<StoneButton>(items[3], "m_StoneButton").SendMessage("OnClick");
-			Until(() => page.m_RecvData.Distance == 150f, 30f);
-			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, page.m_RecvData.LastAnswerResult);
+			Until(() => page.m_RecvData.Distance == 520f, 30f);
+			Assert.Equal(new[] { 1, 3 }, page.m_RecvData.SelectedAnswers);
 			Assert.Equal("織田信長と武田信玄", Field<UILabel>(page.answerDisplayController, "m_DescriptMultiChoice").text);
 			ToResult();
 		}
@@ -561,16 +531,14 @@ namespace Game.Tests
 		[Fact]
 		public void TruckRunnersAutoCorrectSkillAnswersForTheTeam()
 		{
-			var page = ToGame<TruckQuizController>("truckrunner", MiniGameType.TruckRunner, steps =>
+			var page = ToGame<TruckQuizController>("truckrunner", MiniGameType.TruckRunner, match =>
 			{
-				// my auto-correct: its broadcast, then the helper's (99) right pick
-				steps[3] = Step(steps, "UseSkill", 2,
-					new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } },
-					new JObject { { "type", "AnswerChosen" }, { "index", 1 }, { "userIndex", 99 }, { "correct", 1 } });
-				var timeup = steps.Last;
-				while (steps.Count > 5) steps.RemoveAt(5);
-				steps.Add(timeup);
+				// my auto-correct: its broadcast, then the helper's (99) right pick; no pick of mine
+				var steps = (JArray)match["steps"];
+				steps.RemoveAt(3);
+				EndAfter(steps, 4);
 				GiveSkill(steps, 202, 1, 3);
+				OnMySkill(match, 3, new JObject { { "type", "AnswerChosen" }, { "index", 1 }, { "userIndex", 99 }, { "correct", 1 } });
 			});
 			Until(() => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			page.SendChooseQuiz(0);
@@ -590,104 +558,78 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TruckRunnersEraseSkillBreaksAChoiceStone()
-		{
-			var page = ToGame<TruckQuizController>("truckrunner", MiniGameType.TruckRunner, steps =>
-			{
-				// my erase: its broadcast, then the server's erased choice (the third); my pick of the second is right
-				steps.Insert(3, Step(steps, "UseSkill", 2,
-					new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } },
-					new JObject { { "type", "AnswerChosen" }, { "index", 2 }, { "userIndex", 0 }, { "correct", 2 } }));
-				var timeup = steps.Last;
-				while (steps.Count > 6) steps.RemoveAt(6);
-				steps.Add(timeup);
-				GiveSkill(steps, 203, 1, 3);
-			});
-			Until(() => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(0);
-			Until(() => page.GetCurrentActiveSelection() == 4, 30f);
-			Run(1);
-			page.SendUseSkill(0);
-			Until(() => Find<SkillCutInController>() != null, 10f);
-			Assert.Equal("イレース", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
-			Until(() => page.GetCurrentActiveSelection() == 3, 10f);
-			var choice = Field<TruckOneChoiceController>(page, "m_OneChoice");
-			var items = Field<System.Collections.Generic.List<TruckBaseChoiceItemController>>(choice, "m_Items");
-			Assert.False(items[2].gameObject.activeSelf);
-			Assert.Contains(Field<GameObject[]>(Field<EraseEffectController>(choice, "m_StoneBrokenAnim"), "m_Anims"), a => a.activeSelf);
-			Until(() => !page.m_Define.Get_NowCommunication(), 10f);
-			page.SendChooseAnswer(1);
-			Until(() => page.m_RecvData.Distance == 150f, 30f);
-			Assert.Equal(0, page.m_RecvData.CurrentPlayer.State.SkillCounts[0]);
-			ToResult();
-		}
-
-		[Fact]
-		public void TruckRunnersInputWordQuestionIsTypedLetterByLetter()
-		{
-			var page = ToGame<TruckQuizController>("truckrunner", MiniGameType.TruckRunner, steps =>
-			{
-				// the second type (input a word): ふ○さ○, its blanks typed from four letters; each tap answered as it goes on
-				var quiz = steps[2]["send"][0]["json"];
-				quiz["quiz_index"] = 1;
-				quiz["quiz"] = JObject.Parse("{'text': '日本一高い山は？', 'attribute': {'genre_type': 2, 'genre_name': 'ことば', 'reward_count': 1, 'level': 1, 'quiz_form': 3, 'quiz_info': '入力'}, 'options': [['ん', 'じ', 'か', 'い']], 'comments': [], 'correct_rate': '50%', 'answer_box': 'ふ○さ○'}");
-				var result = steps[4];
-				var timeup = steps.Last;
-				while (steps.Count > 3) steps.RemoveAt(3);
-				// か, its deletion (-2), じ, ん, then the submit (-1), which is right
-				foreach (var pick in new[] { 2, -2, 1, 0, -1 })
-					steps.Add(JObject.Parse("{'after': 'ChoseAnswer', 'send': [{'type': 'AnswerChosen', 'index': " + pick + ", 'userIndex': 0, 'correct': " + (pick == -1 ? 1 : 3) + "}]}"));
-				result["send"][0]["json"]["correct_answers"] = new JArray(1, 0);
-				steps.Add(result);
-				steps.Add(timeup);
-			});
-			Until(() => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(1);
-			var word = Field<TruckInputWordController>(page, "m_InputWord");
-			var shield = Field<GameObject>(page, "m_Shield");
-			Until(() => page.GetCurrentActiveSelection() == 4 && !shield.activeSelf, 30f);
-			Run(1);
-			var letters = Field<System.Collections.Generic.List<TruckBaseChoiceItemController>>(word, "m_Items");
-			var boxes = Field<System.Collections.Generic.List<WordItemScript>>(word, "m_WordItemList");
-			Func<string[]> shown = () => boxes.Select(b => b.m_Label.text).ToArray();
-			Assert.Equal(new[] { "ん", "じ", "か", "い" }, letters.Select(l => Field<UILabel>(l, "m_Label").text));
-			Assert.Equal(new[] { "ふ", "", "さ", "" }, shown());
-			Assert.Equal(new[] { false, true, false, true }, boxes.Select(b => b.isNeedFillText));
-			Action<Action> tap = click => { click(); Until(() => !page.m_Define.Get_NowCommunication() && !shield.activeSelf, 10f); Run(1); };
-			tap(() => Field<StoneButton>(letters[2], "m_StoneButton").SendMessage("OnClick"));
-			Assert.Equal(new[] { "ふ", "[99ff00]か[-]", "さ", "" }, shown());
-			tap(() => Field<StoneButton>(word, "m_DeleteBtn").SendMessage("OnClick"));
-			Assert.Equal(new[] { "ふ", "", "さ", "" }, shown());
-			tap(() => Field<StoneButton>(letters[1], "m_StoneButton").SendMessage("OnClick"));
-			tap(() => Field<StoneButton>(letters[0], "m_StoneButton").SendMessage("OnClick"));
-			Assert.Equal(new[] { "ふ", "[99ff00]じ[-]", "さ", "[99ff00]ん[-]" }, shown());
-			Assert.Equal(new[] { 1, 0 }, page.m_RecvData.SelectedAnswers);
-			var ok = Field<StoneButton>(word, "m_OkBtn");
-			Assert.True(ok.gameObject.activeSelf);
-			ok.SendMessage("OnClick");
-			Until(() => page.m_RecvData.Distance == 150f, 30f);
-			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, page.m_RecvData.LastAnswerResult);
-			Assert.Equal("ふじさん", Field<UILabel>(page.answerDisplayController, "m_CorrectAnswer").text);
-			var sent = Printed;
-			// each tap sent with the turn (1) in its ten-thousands, the delete and the submit negated
-			var picks = new[] { 10002, -10002, 10001, 10000, -10001 }.Select(i => sent.IndexOf("<- ChoseAnswer(index=" + i + ")")).ToArray();
-			Assert.DoesNotContain(-1, picks);
-			Assert.Equal(picks.OrderBy(i => i), picks);
-			ToResult();
-		}
-
-		[Fact]
-		public void ChainSlotsChosenQuizReelsSelectCancelAndScore()
+		public void ChainSlotsMatchStopsMyReelsWithTheEraseSkillAndTheTeamsChainsScoreWithTheCombo()
 		{
 			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot);
 			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			// the second quiz type's tap
+			// my turn: the second quiz type's tap; I hold the first and third reels
 			Field<System.Collections.Generic.List<MinigameQuestionTypeItemBase>>(Field<SlotQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_Items")[1].SendMessage("OnTap");
 			var reels = Field<System.Collections.Generic.List<SlotReelController>>(page, "m_ReelCtrls");
 			Until(() => data().Quiz != null && !page.m_Define.Get_NowCommunication(), 30f);
 			Run(2);
-			Assert.True(reels[0].IsMyHandle && !reels[1].IsMyHandle);
+			Assert.Equal(new[] { true, false, true, false }, reels.Select(r => r.IsMyHandle));
+			// my erase skill takes the fourth item (秋) off my first reel; one use left
+			var skills = Field<SkillUI>(Field<MinigameHUDBase>(page.m_Define, "m_MinigameHUD"), "m_Skill");
+			var skill = Field<SkillButton[]>(skills, "m_SkillButtons")[0];
+			Until(() => skill.IsActive, 10f);
+			Assert.Equal("2", Field<UILabel>(skill, "m_RemainLabel").text);
+			skill.SendMessage("OnClick");
+			Field<SkillDescriptionPopup>(skills, "m_DescriptionPopup").OnActiveTap();
+			Until(() => Find<SkillCutInController>() != null, 10f);
+			Assert.Equal("イレース", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
+			var items = Field<System.Collections.Generic.List<SlotReelItemController>>(reels[0], "m_Items");
+			Until(() => !items[3].IsUse() && !page.Shield.activeSelf, 10f);
+			Assert.Equal("1", Field<UILabel>(skill, "m_RemainLabel").text);
+			// the reel's down button rolls it one item on; the items shrink with their distance from the centre
+			Field<GameObject[]>(reels[0], "m_Buttons")[1].SendMessage("OnClick");
+			Run(1);
+			Assert.Equal(new[] { 0.8f, 1f, 0.8f, 0.65f }, items.Select(it => it.transform.localScale.x));
+			// a tap on 春 stops my first reel there (the server echoes it); the others' reels stop on their picks
+			items[1].SendMessage("OnClick");
+			Until(() => data().SelectedAnswers[0] == 1 && reels[0].GetCurrentSelected() == 1, 10f);
+			Assert.Contains("-> AnswerChosen index=1 userIndex=0 correct=3", Printed);
+			Until(() => reels[1].GetCurrentSelected() == 1 && reels[3].GetCurrentSelected() == 2, 10f);
+			Run(2);
+			// my third reel stopped on 秋: 春夏秋冬, every reel right, the team's chain scores
+			Field<System.Collections.Generic.List<SlotReelItemController>>(reels[2], "m_Items")[0].SendMessage("OnClick");
+			Until(() => data().Score == 40, 30f);
+			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, data().LastAnswerResult);
+			var marks = Field<UISprite[]>(Field<SlotSelectionController>(page, "m_SelectionCtrl"), "m_AnswerResultMarks");
+			Until(() => marks.All(m => m.spriteName == "img_right"), 10f);
+			Until(() => Field<UILabel>(Field<MinigameAnswerDisplayController>(page, "m_AnswerDisplay"), "m_CorrectAnswer").text == "春夏秋冬", 10f);
+			// Player 2's turn: the teammates' reels, all right: the team's second right in a row shows its combo
+			Until(() => data().Score == 80, 60f);
+			Assert.Equal(2, data().TeamCombo);
+			var result = Field<AnswerResultDisplayController>(page, "m_AnswerResult");
+			Until(() => Field<UILabel>(result, "m_ComboLabel").text == "2", 10f);
+			Assert.True(Field<GameObject>(result, "m_Combo").activeSelf);
+			ToResult();
+		}
+
+		[Fact]
+		public void ChainSlotsReelStoppedAgainIsLetGoAndAWrongReelIsMarked()
+		{
+			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot, match =>
+			{
+				// the question ends on my third reel's stop on 春 (reel 2, item 2): 春夏春冬 against 春夏秋冬, the third reel wrong
+				var steps = (JArray)match["steps"];
+				var result = steps[4];
+				result["index"] = 202;
+				result["send"][0]["correct"] = 0;
+				var state = result["send"][0]["json"]["game_state"];
+				state["team_combo"] = 0;
+				state["score"] = 30;
+				state["selected_answers"] = new JArray(1, 1, 2, 2);
+				state["result_per_reel"] = new JArray(true, true, false, true);
+				EndAfter(steps, 5);
+			});
+			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
+			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
+			page.SendChooseQuiz(1);
+			var reels = Field<System.Collections.Generic.List<SlotReelController>>(page, "m_ReelCtrls");
+			Until(() => data().Quiz != null && !page.m_Define.Get_NowCommunication(), 30f);
+			Run(2);
 			// a tap on my first reel's third item stops it there, a second tap on it lets it go
 			var items = Field<System.Collections.Generic.List<SlotReelItemController>>(reels[0], "m_Items");
 			items[2].SendMessage("OnClick");
@@ -696,36 +638,29 @@ namespace Game.Tests
 			items[2].SendMessage("OnClick");
 			Until(() => data().SelectedAnswers[0] == -1 && reels[0].GetCurrentSelected() == -1, 10f);
 			Run(2);
-			page.SendChooseAnswer(0, 1);
-			Until(() => data().SelectedAnswers[3] == 3, 10f);
-			// the teammates' reels roll to their picks and stop there
-			Until(() => reels[1].GetCurrentSelected() == 1 && reels[3].GetCurrentSelected() == 3, 10f);
+			items[1].SendMessage("OnClick");
+			Until(() => reels[0].GetCurrentSelected() == 1 && reels[1].GetCurrentSelected() == 1 && reels[3].GetCurrentSelected() == 2, 10f);
 			Run(2);
-			page.SendChooseAnswer(2, 2);
-			// 春夏春春 against 春夏秋冬: the last two reels are wrong, marked so, and the answer shown
-			Until(() => data().Score == 20, 30f);
-			Assert.Equal(new[] { true, true, false, false }, data().ResultPerReel);
+			Field<System.Collections.Generic.List<SlotReelItemController>>(reels[2], "m_Items")[2].SendMessage("OnClick");
+			Until(() => data().Score == 30, 30f);
+			Assert.Equal(new[] { true, true, false, true }, data().ResultPerReel);
 			var marks = Field<UISprite[]>(Field<SlotSelectionController>(page, "m_SelectionCtrl"), "m_AnswerResultMarks");
-			Until(() => marks[3].spriteName == "img_wrong", 10f);
-			Assert.Equal(new[] { "img_right", "img_right", "img_wrong", "img_wrong" }, marks.Select(m => m.spriteName));
-			Until(() => Field<UILabel>(Field<MinigameAnswerDisplayController>(page, "m_AnswerDisplay"), "m_CorrectAnswer").text == "春夏秋冬", 10f);
+			Until(() => marks[2].spriteName == "img_wrong", 10f);
+			Assert.Equal(new[] { "img_right", "img_right", "img_wrong", "img_right" }, marks.Select(m => m.spriteName));
 			ToResult();
 		}
 
 		[Fact]
 		public void ChainSlotsAutoCorrectSkillStopsAReelOnItsRightItem()
 		{
-			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot, steps =>
+			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot, match =>
 			{
-				// my auto-correct: its broadcast, then the helper's (99) stop of reel 4 on its right item (冬, the third)
-				steps.Insert(3, Step(steps, "UseSkill", 2,
-					new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } },
-					new JObject { { "type", "AnswerChosen" }, { "index", 302 }, { "userIndex", 99 }, { "correct", 3 } }));
-				var timeup = steps.Last;
-				timeup["after"] = "AnswerChosenResult";
-				while (steps.Count > 4) steps.RemoveAt(4);
-				steps.Add(timeup);
+				// my auto-correct: its broadcast, then the helper's (99) stop of reel 4 on its right item (冬, the third); then the time is up
+				var steps = (JArray)match["steps"];
+				EndAfter(steps, 3);
+				steps.Last["after"] = "AnswerChosenResult";
 				GiveSkill(steps, 302, 1, 3);
+				OnMySkill(match, 3, new JObject { { "type", "AnswerChosen" }, { "index", 302 }, { "userIndex", 99 }, { "correct", 3 } });
 			});
 			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
@@ -742,95 +677,6 @@ namespace Game.Tests
 			var marks = Field<UISprite[]>(Field<SlotSelectionController>(page, "m_SelectionCtrl"), "m_AnswerResultMarks");
 			Until(() => marks[3].spriteName == "img_right", 10f);
 			Assert.Equal(0, data().CurrentPlayer.State.SkillCounts[0]);
-			ToResult();
-		}
-
-		[Fact]
-		public void ChainSlotsRightReelsScoreWithTheTeamCombo()
-		{
-			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot, steps =>
-			{
-				// my reel 1 and the others' reels 2 and 4 stop right, then my reel 3: all right, the team's second right in a row
-				var chosen = (JObject)steps[3]["send"][0];
-				Func<int, int, JObject> pick = (index, user) => { var m = (JObject)chosen.DeepClone(); m["index"] = index; m["userIndex"] = user; return m; };
-				var result = steps[7];
-				var timeup = steps[8];
-				while (steps.Count > 3) steps.RemoveAt(3);
-				steps.Add(new JObject { { "after", "ChoseAnswer" }, { "send", new JArray(pick(1, 0), pick(101, 1), pick(302, 2)) } });
-				steps.Add(new JObject { { "after", "ChoseAnswer" }, { "send", new JArray(pick(200, 0)) } });
-				steps.Add(result);
-				steps.Add(timeup);
-				result["send"][0]["correct"] = 1;
-				foreach (var gs in steps.SelectTokens("$[4:]..game_state"))
-				{
-					gs["team_combo"] = 2; gs["score"] = 40;
-					gs["selected_answers"] = new JArray(1, 1, 0, 2);
-					gs["result_per_reel"] = new JArray(true, true, true, true);
-				}
-			});
-			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
-			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(1);
-			Until(() => data().Quiz != null && !page.m_Define.Get_NowCommunication(), 30f);
-			Run(2);
-			page.SendChooseAnswer(0, 1);
-			Until(() => data().SelectedAnswers[3] == 2, 10f);
-			Run(2);
-			page.SendChooseAnswer(2, 0);
-			Until(() => data().Score == 40, 30f);
-			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, data().LastAnswerResult);
-			var result = Field<AnswerResultDisplayController>(page, "m_AnswerResult");
-			Until(() => Field<UILabel>(result, "m_ComboLabel").text == "2", 10f);
-			Assert.True(Field<GameObject>(result, "m_Combo").activeSelf);
-			var marks = Field<UISprite[]>(Field<SlotSelectionController>(page, "m_SelectionCtrl"), "m_AnswerResultMarks");
-			Assert.All(marks, m => Assert.Equal("img_right", m.spriteName));
-			Assert.Equal("春夏秋冬", Field<UILabel>(Field<MinigameAnswerDisplayController>(page, "m_AnswerDisplay"), "m_CorrectAnswer").text);
-			ToResult();
-		}
-
-		[Fact]
-		public void ChainSlotsEraseSkillTakesAnItemOffMyReelAndTheReelScrollsPastIt()
-		{
-			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot, steps =>
-			{
-				// my erase: the skill's broadcast (one use left), then the server's pick of the item it erases (my reel 1, item 2);
-				// then my tap stops reel 1 at item 3
-				steps.Insert(3, Step(steps, "UseSkill", 2,
-					new JObject { { "type", "BroadcastSkill" }, { "skillId", 0 }, { "userIndex", 0 }, { "json", null } },
-					new JObject { { "type", "AnswerChosen" }, { "index", 1 }, { "userIndex", 0 }, { "correct", 2 } }));
-				steps[4]["send"][0]["index"] = 2;
-				var timeup = steps.Last;
-				timeup["after"] = "AnswerChosenResult";
-				while (steps.Count > 5) steps.RemoveAt(5);
-				steps.Add(timeup);
-				GiveSkill(steps, 303, 2, 3);
-			});
-			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
-			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(1);
-			Until(() => data().Quiz != null && !page.m_Define.Get_NowCommunication(), 30f);
-			Run(2);
-			var skill = Field<SkillButton[]>(Field<SkillUIBase>(Field<MinigameHUDBase>(page.m_Define, "m_MinigameHUD"), "m_Skill"), "m_SkillButtons")[0];
-			Assert.Equal("2", Field<UILabel>(skill, "m_RemainLabel").text);
-			page.SendUseSkill(0);
-			Until(() => Find<SkillCutInController>() != null, 10f);
-			Assert.Equal("イレース", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
-			var effect = Field<SlotEraseReelEffect[]>(page, "m_EraseEffects")[0];
-			Until(() => effect.gameObject.activeSelf, 10f);
-			var reel = Field<System.Collections.Generic.List<SlotReelController>>(page, "m_ReelCtrls")[0];
-			var items = Field<System.Collections.Generic.List<SlotReelItemController>>(reel, "m_Items");
-			Until(() => !items[1].IsUse() && !page.Shield.activeSelf, 10f);
-			Assert.Equal("1", Field<UILabel>(skill, "m_RemainLabel").text);
-			Assert.Equal(1, data().CurrentPlayer.State.SkillCounts[0]);
-			// the reel's down button passes the erased item; the items shrink with their distance from the centre
-			reel.OnScrollDown();
-			Run(1);
-			Assert.Equal(2, Field<int>(reel, "m_Current"));
-			Assert.Equal(new[] { 0.65f, 0.8f, 1f, 0.8f }, items.Select(it => it.transform.localScale.x));
-			// a tap on the centre item stops the reel there
-			items[2].SendMessage("OnClick");
-			Assert.Equal(2, reel.GetCurrentSelected());
-			Until(() => data().SelectedAnswers[0] == 2, 10f);
 			ToResult();
 		}
 	}

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using ZendeTra;
@@ -17,6 +18,30 @@ namespace Player
 			gamePrefabs.Clear();
 			foreach (var page in new Component[] { Page<Bingo.BingoQuizSceneController>(), Page<MagicalFireSceneController>(), Page<TruckQuizController>(), Page<SlotQuizController>() })
 				WireGame(page, 0, new HashSet<object>());
+
+			// Magical Fire's UI camera (NGUI's: orthographic, a unit a pixel, its near plane behind the UI) and its letters' touch boxes
+			var eye = new GameObject("UICamera");
+			eye.transform.SetParent(Page<MagicalFireSceneController>().transform, false);
+			var camera = eye.AddComponent<Camera>();
+			camera.orthographic = true;
+			camera.orthographicSize = Screen.height / 2f;
+			camera.nearClipPlane = -10f;
+			eye.AddComponent<UICamera>();
+			gamePrefabs[typeof(FireLetterController)].GetComponent<BoxCollider>().size = new Vector3(90f, 90f, 1f);
+
+			// each Chain Slot reel's up and down buttons
+			foreach (var reel in Page<SlotQuizController>().GetComponentsInChildren<SlotReelController>(true))
+			{
+				foreach (var old in Field<GameObject[]>(reel, "m_Buttons")) UnityEngine.Object.DestroyImmediate(old);
+				Set(reel, "m_Buttons", new[] { "OnScrollUp", "OnScrollDown" }.Select(handler =>
+				{
+					var button = new GameObject(handler == "OnScrollUp" ? "UpButton" : "DownButton");
+					button.transform.SetParent(reel.transform, false);
+					button.AddComponent<BoxCollider>();
+					button.AddComponent<UIButton>().onClick.Add(new EventDelegate(reel, handler));
+					return button;
+				}).ToArray());
+			}
 		}
 
 		// the parts the game scenes' prefab fields carry, by "Owner.Class.field", "Class.field" or field name
