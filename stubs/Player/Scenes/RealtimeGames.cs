@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using ZendeTra;
@@ -33,14 +32,7 @@ namespace Player
 			foreach (var reel in Page<SlotQuizController>().GetComponentsInChildren<SlotReelController>(true))
 			{
 				foreach (var old in Field<GameObject[]>(reel, "m_Buttons")) UnityEngine.Object.DestroyImmediate(old);
-				Set(reel, "m_Buttons", new[] { "OnScrollUp", "OnScrollDown" }.Select(handler =>
-				{
-					var button = new GameObject(handler == "OnScrollUp" ? "UpButton" : "DownButton");
-					button.transform.SetParent(reel.transform, false);
-					button.AddComponent<BoxCollider>();
-					button.AddComponent<UIButton>().onClick.Add(new EventDelegate(reel, handler));
-					return button;
-				}).ToArray());
+				Set(reel, "m_Buttons", new[] { Tap(NewChild(reel.transform, "UpButton"), reel, "OnScrollUp"), Tap(NewChild(reel.transform, "DownButton"), reel, "OnScrollDown") });
 			}
 		}
 
