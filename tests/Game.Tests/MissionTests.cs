@@ -13,8 +13,8 @@ namespace Game.Tests
 	// matching, the time warp to the game, the frame the games share, the result back on the mission screen
 	public class MissionTests : Play
 	{
-		// from the program's start as a new player: the home's popups closed (the canned catalogue quest and the review
-		// request), the home's mission button, the mission screen ready (its own catalogue quest popup closed)
+		// from the program's start as a new player: the home's popups closed, the home's mission button, the mission screen
+		// ready (its own catalogue quest popup closed)
 		internal static MissionSceneController ToMissionScreen(string data = null)
 		{
 			ToHome(data);
@@ -28,8 +28,7 @@ namespace Game.Tests
 		static void ToHome(string data)
 		{
 			BootToHome(dataDir: data);
-			Close<CatalogQuestCompletedPopupController>(p => p.OnBackTap());
-			Close<NewCommonPopupController>(p => p.OnBackTap());
+			CloseHomePopups();
 		}
 
 		static void Close<T>(Action<T> close) where T : PopupBase
@@ -232,7 +231,7 @@ namespace Game.Tests
 			// the three others pass; the player leads the pair of nines, then the last card
 			PlayCards(page, 1, 2);
 			Until(() => page.m_Desk.OnDeskCards.Pair == 2 && page.m_Desk.OnDeskCards.Number == CardNumber.C9, 30f);
-			Assert.Contains("<- ChooseCard(work1=1, work2=2, work3=-1, work4=-1)", Printed);
+			Assert.Contains("-> BroadcastChooseCard userIndex=0 work1=1 flg=0", Printed);
 			PlayCards(page, 0);
 			// the round won, the time up: the finish posted and its result opened on the mission screen
 			Until(() => typeof(MissionSceneController).IsAssignableFrom(CurrentPage) && MissionSceneController.Instance != null, 120f);
