@@ -71,8 +71,6 @@ public class UICenterOnChild : MonoBehaviour
 
 	Vector3 PosInView(Transform t)
 	{
-		var p = Vector3.zero;
-		for (; t != null && t != mScrollView.transform; t = t.parent) p = Vector3.Scale(p, t.localScale) + t.localPosition;
-		return p;
+		return mScrollView.transform.InverseTransformPoint(t.position);
 	}
 }
