@@ -11,74 +11,74 @@ using UnityEngine;
 /// </summary>
 public class YokaiSweeperController : MiniGameSingleSceneBase
 {
-	/// <summary>ゲームオーバー・タイムアップの演出を見せる時間</summary>
-	private const float RESULT_WAIT = 3f;
+    /// <summary>ゲームオーバー・タイムアップの演出を見せる時間</summary>
+    private const float RESULT_WAIT = 3f;
 
-	public YokaiSweeperDefine m_Define;
+    public YokaiSweeperDefine m_Define;
 
-	public YokaiSweeperOutParam yokaiSweeperOutParam;
+    public YokaiSweeperOutParam yokaiSweeperOutParam;
 
-	[SerializeField]
-	private GameRootController m_GameRoot;
+    [SerializeField]
+    private GameRootController m_GameRoot;
 
-	public static YokaiSweeperController Instance
-	{
-		get { return TorlaNorPage.Instance as YokaiSweeperController; }
-	}
+    public static YokaiSweeperController Instance
+    {
+        get { return TorlaNorPage.Instance as YokaiSweeperController; }
+    }
 
-	protected override void Initialize()
-	{
-		base.Initialize();
+    protected override void Initialize()
+    {
+        base.Initialize();
 
-		m_Define.Init(MiniGameType.YOKAI, Retire, null);
-		m_Define.SkillSet(OnUseSkill);
-		yokaiSweeperOutParam.Init();
-	}
+        m_Define.Init(MiniGameType.YOKAI, Retire, null);
+        m_Define.SkillSet(OnUseSkill);
+        yokaiSweeperOutParam.Init();
+    }
 
-	protected override void OnNavigatedTo(Beltelio.UI.NavigationEventArgs e)
-	{
-		m_GameRoot.Initialize();
-		m_Define.OpenLoad();
-		m_GameRoot.Play(new GameRootEventDto());
-	}
+    protected override void OnNavigatedTo(Beltelio.UI.NavigationEventArgs e)
+    {
+        m_GameRoot.Initialize();
+        m_Define.OpenLoad();
+        m_GameRoot.Play(new GameRootEventDto());
+    }
 
-	void Update()
-	{
-		ApplicationPauseUpdate(null);
-	}
+    void Update()
+    {
+        ApplicationPauseUpdate(null);
+    }
 
-	private void OnUseSkill(int a_SkillBottonIndex)
-	{
-		m_Define.SkillCountDecrease(a_SkillBottonIndex);
-		m_Define.SleepAllSkill();
-		PlayerController.Instance.UseActiveSkill(a_SkillBottonIndex);
-	}
+    private void OnUseSkill(int a_SkillBottonIndex)
+    {
+        m_Define.SkillCountDecrease(a_SkillBottonIndex);
+        m_Define.SleepAllSkill();
+        PlayerController.Instance.UseActiveSkill(a_SkillBottonIndex);
+    }
 
-	/// <summary>レディーの開始時にHUDを出す</summary>
-	public void MiniGameHudShow()
-	{
-		m_Define.MinigameHUD_Show();
-		m_Define.ActiveSkillWhenAnswerQuestion(true, 0);
-	}
+    /// <summary>レディーの開始時にHUDを出す</summary>
+    public void MiniGameHudShow()
+    {
+        m_Define.MinigameHUD_Show();
+        m_Define.ActiveSkillWhenAnswerQuestion(true, 0);
+    }
 
-	/// <summary>ゲームオーバー・タイムアップ：演出を待ってリザルトを送る</summary>
-	public void OnChangeResult()
-	{
-		if (m_Gameover)
-		{
-			return;
-		}
-		m_Gameover = true;
-		m_Define.End();
-		StartCoroutine(ISendResult());
-	}
+    /// <summary>ゲームオーバー・タイムアップ：演出を待ってリザルトを送る</summary>
+    public void OnChangeResult()
+    {
+        if (m_Gameover)
+        {
+            return;
+        }
+        m_Gameover = true;
+        m_Define.End();
+        StartCoroutine(ISendResult());
+    }
 
-	private IEnumerator ISendResult()
-	{
-		yield return new WaitForSeconds(RESULT_WAIT);
-		var main = MainGameController.Instance;
-		yokaiSweeperOutParam.SetScore(main.Score);
-		var result = yokaiSweeperOutParam.CreateResult(main.TreasureBoxCount, main.MaxCombo);
-		Common_SendResult(JsonConvert.SerializeObject(result));
-	}
+    private IEnumerator ISendResult()
+    {
+        yield return new WaitForSeconds(RESULT_WAIT);
+        var main = MainGameController.Instance;
+        yokaiSweeperOutParam.SetScore(main.Score);
+        var result = yokaiSweeperOutParam.CreateResult(main.TreasureBoxCount, main.MaxCombo);
+        Common_SendResult(JsonConvert.SerializeObject(result));
+    }
 }
