@@ -75,7 +75,7 @@ namespace Com.Soft.Samurai.Oosouji
             float lineY = _deadLine.transform.position.y;
             foreach (var block in PopBlockController.Instance.GetComponentsInChildren<NormalBlockController>())
             {
-                if (!block.IsDead && block.GetStateKey() == NormalBlockController.State.PLAY && block.transform.position.y > lineY)
+                if (!block.IsDead && block.GetStateKey() == NormalBlockController.State.PLAY && block.GetComponent<Rigidbody2D>().IsSleeping() && block.transform.position.y > lineY)
                 {
                     return true;
                 }

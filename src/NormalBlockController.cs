@@ -4,7 +4,7 @@ namespace Com.Soft.Samurai.Oosouji
 {
     /// <summary>
     /// プールされる通常の妖怪ブロック。
-    /// 出現（MOVE：PoolBlockDtoがゴミ箱の落下点まで運ぶ）→ 落下して積もる（PLAY：Unityでは Rigidbody2D が落とす）→ 消去でプールへ戻る。
+    /// 出現（MOVE：PoolBlockDtoがゴミ箱の落下点まで運ぶ）→ 落下して積もる（PLAY：Rigidbody2D が落とす）→ 消去でプールへ戻る。
     /// </summary>
     public class NormalBlockController : BaseBlockController
     {
@@ -29,7 +29,7 @@ namespace Com.Soft.Samurai.Oosouji
         {
             _stateMachine.Add(State.IDLE, null);
             _stateMachine.Add(State.MOVE, InitializeMove);
-            _stateMachine.Add(State.PLAY, null);
+            _stateMachine.Add(State.PLAY, InitializePlay);
             _stateMachine.SetState(State.IDLE);
         }
 
@@ -56,7 +56,13 @@ namespace Com.Soft.Samurai.Oosouji
                 }
             }
             AttackFlag = false;
+            GetComponent<Rigidbody2D>().isKinematic = true;
             transform.localPosition = PopBlockController.Instance.BlockMoveStartPoint.transform.localPosition;
+        }
+
+        private void InitializePlay()
+        {
+            GetComponent<Rigidbody2D>().isKinematic = false;
         }
 
         /// <summary>落下点に着いた：ゴミ箱へ落ちてなぞれるようになる</summary>

@@ -10,13 +10,10 @@ public class Timer
 
 	public Timer(string tag, float interval)
 	{
-		Tag = tag;
 		m_Interval = interval;
 		m_Remain = interval;
 		TimerManager.Add(this);
 	}
-
-	public string Tag { get; private set; }
 
 	/// <summary>時間になったときの処理</summary>
 	public Action TimerTick { get; set; }

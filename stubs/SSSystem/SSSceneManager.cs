@@ -1,11 +1,17 @@
-// Stand-in for SSSceneManager (SSSystem "Scene & UI Manager" asset): the host opens a scene (its controller's object) with its data; Close destroys the open scene's controller object, then calls back.
+// Stand-in for SSSceneManager (SSSystem "Scene & UI Manager" asset): an object of the boot scene, as SSSystem's own scene
+// holds it; the host opens a scene (its controller's object) with its data; Close destroys the open scene's controller
+// object, then calls back.
 using System;
 using UnityEngine;
 
-public class SSSceneManager
+public class SSSceneManager : MonoBehaviour
 {
-	static SSSceneManager _instance;
-	public static SSSceneManager Instance { get { return _instance ?? (_instance = new SSSceneManager()); } }
+	public static SSSceneManager Instance { get; private set; }
+
+	void Awake()
+	{
+		Instance = this;
+	}
 
 	// the host's "open scene": the scene named after its controller is loaded, woken, and handed its data
 	public SSController Screen(string sceneName, object data = null)

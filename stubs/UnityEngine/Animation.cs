@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Animation and AnimationState (Unity engine): legacy animation whose clips are blank, so a played
 // state ends after its length (0 unless a clip given by AddClip says more); a clip's events reach the object's scripts
-// by SendMessage once the playing state's time passes them.
+// by SendMessage once the playing state's time passes them; the default clip plays automatically when enabled.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -67,6 +67,9 @@ namespace UnityEngine
 			return true;
 		}
 		public void AddClip(AnimationClip clip, string newName) { State(newName).clip = clip; }
+
+		// the default clip plays when the animation comes alive
+		void OnEnable() { if (playAutomatically && clip != null) Play(); }
 
 		void Update()
 		{

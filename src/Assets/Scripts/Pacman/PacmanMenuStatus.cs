@@ -16,9 +16,4 @@ public class PacmanMenuStatus : MonoBehaviour
         else
             this.m_ScoreNum.IncrementalSet(score, 0.5f);
     }
-
-    public int GetScore()
-    {
-        return this.m_ScoreNum.CurrentValue;
-    }
 }

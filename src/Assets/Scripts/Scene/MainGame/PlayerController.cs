@@ -121,6 +121,8 @@ namespace Com.Soft.Samurai.Oosouji
                 return;
             }
 
+            MainGameController.InstanceAsync (SingletonMonoBehaviourFast<GameResourceManager>.Instance.GetResourcePrefab (instanceSkillEffectResourcePath), new Vector3 (0, 0, 0), Quaternion.identity, InstanceSkillEffectCallback);
+
             _skillEffectGameObject = (GameObject)Instantiate (SingletonMonoBehaviourFast<GameResourceManager>.Instance.GetResourcePrefab (instanceSkillEffectResourcePath), new Vector3 (0, 0, 0), Quaternion.identity);
             _skillEffectGameObject.transform.SetParent (this.transform, false);
         }

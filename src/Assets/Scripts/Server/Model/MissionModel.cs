@@ -83,7 +83,7 @@ namespace Solnelix.Models
 			}	
 			var skill = eq.SkillData;
 			//持っている装備がパック用以外なら NULL
-			if (skill.UsableMiniGame != MiniGameType.PACMAN)
+			if (skill.UsableMiniGame != MissionModel.Instance.CurrentTeam.MissionData.MiniGameType)
 			{
 				return null;
 			}
