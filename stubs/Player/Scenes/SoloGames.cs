@@ -94,6 +94,9 @@ namespace Player
 			var parts = new[] { typeof(MasterDataManager), typeof(GameResourceManager), typeof(ReadyGoController), typeof(PopBlockController), typeof(MainGameController),
 				typeof(BlockDragController), typeof(PlayerController), typeof(DeadZoneController), typeof(GameOverController), typeof(ComboController) };
 			foreach (var t in parts) Part(root.gameObject, t.Name, t);
+			// the yokai's sprites in the master asset (blank art named after each)
+			foreach (var yokai in Field<OosoujiMasterBlockData>(root.GetComponentInChildren<MasterDataManager>(true), "_masterBlockData").masterBlockList)
+				yokai.sprite = new Sprite { name = "yokai_" + yokai.name };
 			Clip(Field<GameObject>(root.GetComponentInChildren<ReadyGoController>(true), "_readyGoAnimationGameObject"), "AnimationComplete", 1.5f).gameObject.AddComponent<ReadyGoAnimationController>();
 			var pop = root.GetComponentInChildren<PopBlockController>(true);
 			Field<GameObject>(pop, "_blockMoveStartPoint").transform.localPosition = new Vector3(-3f, 12f, 0f);
