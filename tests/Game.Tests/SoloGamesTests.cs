@@ -13,16 +13,13 @@ namespace Game.Tests
 {
 	public class SoloGamesTests : Play
 	{
-		// a copy of the shipped data: the single-game finish answered for the game's first mission (60101, 70101), the
-		// player's head, body and foot equipment (as the mission entry gives them) carrying the given skills of the game,
-		// (effect, parameter) each, and each piece the luck given
+		// a copy of the shipped data: the player's head, body and foot equipment (as the entry to the game's first mission,
+		// 60101 or 70101, gives them) carrying the given skills of the game, (effect, parameter) each, and each piece the
+		// luck given
 		string SoloData(MiniGameType game, int luck = 1, params (SkillEffectType effect, int para)[] skills)
 		{
 			var dir = DataCopy();
-			var api = Path.Combine(dir, "api", "mission");
-			var finish = Path.Combine(api, "single_game_finish.json");
-			File.WriteAllText(finish, File.ReadAllText(finish).Replace("60101", ((int)game * 10000 + 101).ToString()).Replace("\"mini_game_id\": 6", "\"mini_game_id\": " + (int)game));
-			var entry = Path.Combine(api, "entry.json");
+			var entry = Path.Combine(dir, "api", "mission", "entry", ((int)game * 10000 + 101) + ".json");
 			File.WriteAllText(entry, File.ReadAllText(entry).Replace("\"head_avatar_equipment_id\": 0", "\"head_avatar_equipment_id\": 1"));
 			var path = Path.Combine(dir, "product", "Android", "api", "master_data_1_0_6.json");
 			var data = JObject.Parse(File.ReadAllText(path));
@@ -41,16 +38,12 @@ namespace Game.Tests
 			return dir;
 		}
 
-		// from the mission screen: the game's class, its mission tapped, started; matched alone, the time warp hands the team
-		// to the game's page
+		// from the home's mission button: the game's class turned to on the wheel and tapped, its mission tapped and started;
+		// matched alone, the time warp hands the team to the game's page
 		static T FromMission<T>(string data, MiniGameType game) where T : TorlaNorPage
 		{
 			var scene = MissionTests.ToMissionScreen(data);
-			MissionTests.ResultPanelData();
-			var items = MissionTests.OpenClass(scene, game);
-			Field<UIButton>(items[0], "m_Button").SendMessage("OnClick");
-			Run(1);
-			Field<MinigameClassController>(scene, "m_ClassController").OnStartTap();
+			MissionTests.Start(scene, MissionTests.OpenClass(scene, game)[0]);
 			Until(() => CurrentPage == typeof(T), 30f);
 			Assert.NotNull(MissionModel.Instance.CurrentTeam);
 			return Find<T>();
@@ -114,7 +107,7 @@ namespace Game.Tests
 		[Fact]
 		public void PacPacIsPlayedFromTheMissionScreenAndItsResultComesBack()
 		{
-			var page = FromMission<PacmanController>(SoloData(MiniGameType.PACMAN), MiniGameType.PACMAN);
+			var page = FromMission<PacmanController>(null, MiniGameType.PACMAN);
 			Assert.Equal(60101, MissionModel.Instance.CurrentTeam.MissionData.Id);
 			Assert.Equal(116, Cookies(page).getCookieCount());
 			var pac = page.getPacmanObj().transform;
@@ -137,7 +130,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheClockRunningOutEndsTheRound()
 		{
-			var page = FromMission<PacmanController>(SoloData(MiniGameType.PACMAN), MiniGameType.PACMAN);
+			var page = FromMission<PacmanController>(null, MiniGameType.PACMAN);
 			KeepAway(page, () => Field<bool>(page, "m_Gameover"));
 			Assert.Equal(3, Field<PacmanLife>(page, "m_Life").getLife());
 			Assert.Equal("00:00:00", Field<UILabel>(Field<MiniGameTime>(Field<PacmanTimeCount>(page, "m_Time").hpAndTimeObj.GetComponent<LifeAndTime>(), "m_Time"), "m_GameTime").text);
@@ -147,7 +140,7 @@ namespace Game.Tests
 		[Fact]
 		public void EatingEveryCookieClearsTheStageAndLaysTheNextFaster()
 		{
-			var page = FromMission<PacmanController>(SoloData(MiniGameType.PACMAN), MiniGameType.PACMAN);
+			var page = FromMission<PacmanController>(null, MiniGameType.PACMAN);
 			Run(2.2f);
 			var cookies = Cookies(page);
 			foreach (var list in new[] { "powerCookies", "cookies" }) // the power cookies first: the monsters are harmless meanwhile
@@ -167,7 +160,7 @@ namespace Game.Tests
 		[Fact]
 		public void AMonsterTakesALifeUnlessAPowerCookieLetsThePlayerEatItAndTheThirdCatchEndsTheGame()
 		{
-			var page = FromMission<PacmanController>(SoloData(MiniGameType.PACMAN), MiniGameType.PACMAN);
+			var page = FromMission<PacmanController>(null, MiniGameType.PACMAN);
 			var life = Field<PacmanLife>(page, "m_Life");
 			Until(() => life.getLife() == 2, 20f); // the red monster leaves its house first and runs the player down
 			Until(() => Field<bool>(page, "playing"));
@@ -199,7 +192,7 @@ namespace Game.Tests
 		[Fact]
 		public void AFruitComesUpUnderTheHouseAndIsWorthItsKindsPoints()
 		{
-			var page = FromMission<PacmanController>(SoloData(MiniGameType.PACMAN), MiniGameType.PACMAN);
+			var page = FromMission<PacmanController>(null, MiniGameType.PACMAN);
 			var fruits = Cookies(page).GetComponent<CreateFluits>();
 			var start = Time.time + 2f;
 			KeepAway(page, () => Time.time > start + 14.5f);
@@ -298,7 +291,7 @@ namespace Game.Tests
 		[Fact]
 		public void YokaiSweeperIsPlayedFromTheMissionScreenUntilTimeUpAndItsResultComesBack()
 		{
-			var page = FromMission<YokaiSweeperController>(SoloData(MiniGameType.YOKAI), MiniGameType.YOKAI);
+			var page = FromMission<YokaiSweeperController>(null, MiniGameType.YOKAI);
 			Assert.Equal(70101, MissionModel.Instance.CurrentTeam.MissionData.Id);
 			Run(1f);
 			Assert.Equal(GameRootController.State.READY, YokaiState());
@@ -329,7 +322,7 @@ namespace Game.Tests
 		[Fact]
 		public void ALineKeepsToOneColourJoinsOverAnotherAndNeedsTwoBlocks()
 		{
-			var page = ToYokaiPlay(SoloData(MiniGameType.YOKAI), 12f);
+			var page = ToYokaiPlay(null, 12f);
 			var landed = Landed();
 			var a = landed[0];
 			var other = landed.First(b => b.BlockNumber != a.BlockNumber);
@@ -366,7 +359,7 @@ namespace Game.Tests
 		[Fact]
 		public void BlocksPiledOverTheDeadLineEndTheGame()
 		{
-			var page = ToYokaiPlay(SoloData(MiniGameType.YOKAI), 60f);
+			var page = ToYokaiPlay(null, 60f);
 			var warning = Field<GameObject>(DeadZoneController.Instance, "_warning");
 			Assert.False(warning.activeSelf);
 			Until(() => warning.activeSelf, 60f); // the 80th block

@@ -161,7 +161,7 @@ namespace Player
 		{
 			var digits = Child<NumberDisplayController>(owner, field);
 			Set(digits, "m_Grid", NewPart(digits, "m_Grid", typeof(UIGrid)));
-			Set(digits, "m_NumberPrefab", Prefab("Number", typeof(UISprite)));
+			Set(digits, "m_NumberPrefab", Digit());
 		}
 
 		// a scene object below `parent` carrying the given parts
