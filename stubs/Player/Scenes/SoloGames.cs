@@ -41,7 +41,7 @@ namespace Player
 			var life = map.gameObject.AddComponent<PacmanLife>();
 			Set(page, "m_Monsters", monsters);
 			Set(page, "m_Life", life);
-			map.PacmanController = root;
+			Wire(map, "PacmanController", root);
 			var pac = Field<GameObject>(page, "pacmanObj");
 			// the player, the monsters and the map are laid in pixels on a stage of 100 pixels a world unit (the maze prefab is
 			// laid at a scale of 100 in it), through which they move in world units
@@ -50,35 +50,44 @@ namespace Player
 			pac.transform.SetParent(stage.transform, false);
 			map.transform.SetParent(stage.transform, false);
 			pac.AddComponent<Animator>();
-			pac.AddComponent<Collider2D>();
+			pac.AddComponent<CircleCollider2D>().radius = 32f;
 			var move = pac.AddComponent<PacmanMove>();
 			var skills = pac.AddComponent<PacmanSkillController>();
-			move.pacmanScene = root;
-			move.pacmanMap = map.gameObject;
-			move.pacmanSounds = sound.gameObject;
-			skills.pacmanControllerObj = root;
-			skills.pacmanMapObj = map.gameObject;
-			skills.pacmanTime = time.gameObject;
+			Wire(move, "pacmanScene", root);
+			Wire(move, "pacmanMap", map.gameObject);
+			Wire(move, "pacmanSounds", sound.gameObject);
+			Wire(skills, "pacmanControllerObj", root);
+			Wire(skills, "pacmanMapObj", map.gameObject);
+			Wire(skills, "pacmanTime", time.gameObject);
 			skills.skill = Enumerable.Range(0, 3).Select(i => Part(pac, "skill" + i, typeof(PacmanSkill), typeof(Animator))).ToArray();
-			time.pacmanSoundControllerObj = sound.gameObject;
-			time.pacmanController = root;
-			time.hpAndTimeObj = Part(root, "HPAndTime", typeof(LifeAndTime));
-			Set(life, "hpAndTimeScr", time.hpAndTimeObj.GetComponent<LifeAndTime>());
-			Set(score, "m_Define", page.m_Define);
+			Wire(time, "pacmanSoundControllerObj", sound.gameObject);
+			Wire(time, "pacmanController", root);
+			Wire(life, "hpAndTimeScr", time.hpAndTimeObj.AddComponent<LifeAndTime>());
+			Wire(score, "m_Define", page.m_Define);
 			Digits(page.m_Define.m_MenuStatus, "m_ScoreNum");
-			monsters.pacmanScene = root;
-			monsters.pacmanSounds = sound.gameObject;
-			monsters.pacmanScoreObj = score.gameObject;
-			monsters.TextPointPrefab = Part(map.gameObject, "TextPoint", typeof(UILabel));
-			monsters.monsterObj = Enumerable.Range(0, 4).Select(i => Part(map.gameObject, "pacman_chara_monster_" + new[] { "red", "pink", "blue", "yellow" }[i] + "_0", typeof(Animator), typeof(Collider2D), typeof(MonsterMove))).ToArray();
+			Wire(monsters, "pacmanScene", root);
+			Wire(monsters, "pacmanSounds", sound.gameObject);
+			Wire(monsters, "pacmanScoreObj", score.gameObject);
+			Wire(monsters, "TextPointPrefab", Shelved("TextPoint", typeof(UILabel)));
+			monsters.monsterObj = new[] { "red", "pink", "blue", "yellow" }.Select(c => Part(map.gameObject, "pacman_chara_monster_" + c + "_0", typeof(Animator), typeof(CircleCollider2D), typeof(MonsterMove))).ToArray();
 			foreach (var m in monsters.monsterObj)
 			{
+				m.GetComponent<CircleCollider2D>().radius = 32f;
 				var mm = m.GetComponent<MonsterMove>();
-				mm.pacmanScene = root;
-				mm.pacmanObj = pac;
-				mm.monsterRed = monsters.monsterObj[0];
-				mm.pacmanMapObj = map.gameObject;
+				Wire(mm, "pacmanScene", root);
+				Wire(mm, "pacmanObj", pac);
+				Wire(mm, "monsterRed", monsters.monsterObj[0]);
+				Wire(mm, "pacmanMapObj", map.gameObject);
 			}
+		}
+
+		// a field set to another object of the scene: the placeholder the engine gave it (a child named after the field) goes
+		static void Wire(Component owner, string field, Object value)
+		{
+			var placeholder = Field<Object>(owner, field);
+			var go = placeholder is Component ? ((Component)placeholder).gameObject : placeholder as GameObject;
+			if (go != null && go != value && go.transform.parent == owner.transform && go.name == field) Object.DestroyImmediate(go);
+			Set(owner, field, value);
 		}
 
 		// Yokai Sweeper's page: the game root and its parts (singletons found by Instance), the block prefabs, the skill effects
@@ -90,7 +99,7 @@ namespace Player
 			var page = Page<YokaiSweeperController>();
 			SingleHud(page.m_Define);
 			var root = Field<GameRootController>(page, "m_GameRoot");
-			Set(root, "_yokaiSweeperController", page);
+			Wire(root, "_yokaiSweeperController", page);
 			var parts = new[] { typeof(MasterDataManager), typeof(GameResourceManager), typeof(ReadyGoController), typeof(PopBlockController), typeof(MainGameController),
 				typeof(BlockDragController), typeof(PlayerController), typeof(DeadZoneController), typeof(GameOverController), typeof(ComboController) };
 			foreach (var t in parts) Part(root.gameObject, t.Name, t);
@@ -160,8 +169,8 @@ namespace Player
 		static void Digits(Component owner, string field)
 		{
 			var digits = Child<NumberDisplayController>(owner, field);
-			Set(digits, "m_Grid", NewPart(digits, "m_Grid", typeof(UIGrid)));
-			Set(digits, "m_NumberPrefab", Digit());
+			Child<UIGrid>(digits, "m_Grid");
+			Wire(digits, "m_NumberPrefab", Digit());
 		}
 
 		// a scene object below `parent` carrying the given parts
