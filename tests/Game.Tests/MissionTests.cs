@@ -13,8 +13,8 @@ namespace Game.Tests
 	// matching, the time warp to the game, the frame the games share, the result back on the mission screen
 	public class MissionTests : Play
 	{
-		// from the program's start as a new player: the home's popups closed (the canned catalogue quest and the review
-		// request), the home's mission button, the mission screen ready (its own catalogue quest popup closed)
+		// from the program's start as a new player: the home's popups closed, the home's mission button, the mission screen
+		// ready (its own catalogue quest popup closed)
 		internal static MissionSceneController ToMissionScreen(string data = null)
 		{
 			ToHome(data);
@@ -28,8 +28,7 @@ namespace Game.Tests
 		static void ToHome(string data)
 		{
 			BootToHome(dataDir: data);
-			Close<CatalogQuestCompletedPopupController>(p => p.OnBackTap());
-			Close<NewCommonPopupController>(p => p.OnBackTap());
+			CloseHomePopups();
 		}
 
 		static void Close<T>(Action<T> close) where T : PopupBase
@@ -93,8 +92,19 @@ namespace Game.Tests
 			Assert.Equal("大富豪", Field<UILabel>(level, "m_GameName").text);
 			var items = OpenClass(scene, MiniGameType.DAIFUGO);
 			Assert.Equal("大富豪", Field<UILabel>(Classes(scene), "m_ClassName").text);
-			Assert.Equal(4101, items.Single().GetData().Id);
+			Assert.Equal(40101, items.Single().GetData().Id);
 			Assert.Equal("10", Field<UILabel>(items[0], "m_StaminaLabel").text);
+		}
+
+		[Fact]
+		public void TheHomesMatchingButtonShowsAClassBeingMatchedAndOpensTheMissionScreenOnIt()
+		{
+			ToHome(null);
+			var top = Find<TopSceneController>();
+			Until(() => Field<UISprite>(Field<TopSceneMatching>(top, "m_MatchingButton"), "m_Icon").spriteName == "msn_icon_daifugomsn", 20f);
+			top.OnMatchingTap();
+			Until(() => MissionSceneController.Instance != null && typeof(MissionSceneController).IsAssignableFrom(CurrentPage), 20f);
+			Until(() => Field<UILabel>(Field<MissionLevelController>(MissionSceneController.Instance, "m_MissionLevelController"), "m_GameName").text == "大富豪", 20f);
 		}
 
 		[Fact]
@@ -221,14 +231,14 @@ namespace Game.Tests
 			// the three others pass; the player leads the pair of nines, then the last card
 			PlayCards(page, 1, 2);
 			Until(() => page.m_Desk.OnDeskCards.Pair == 2 && page.m_Desk.OnDeskCards.Number == CardNumber.C9, 30f);
-			Assert.Contains("<- ChooseCard(work1=1, work2=2, work3=-1, work4=-1)", Printed);
+			Assert.Contains("-> BroadcastChooseCard userIndex=0 work1=1 flg=0", Printed);
 			PlayCards(page, 0);
 			// the round won, the time up: the finish posted and its result opened on the mission screen
 			Until(() => typeof(MissionSceneController).IsAssignableFrom(CurrentPage) && MissionSceneController.Instance != null, 120f);
 			var mission = MissionSceneController.Instance;
 			var result = Field<MissionResultController>(mission, "m_ResultController");
 			Assert.Null(MissionModel.Instance.CurrentTeam);
-			Assert.Equal(1, Beltelio.Data.GameDb.From<MissionProgress>().Single(p => p.MissionId == 4101).ClearCount);
+			Assert.Equal(1, Beltelio.Data.GameDb.From<MissionProgress>().Single(p => p.MissionId == 40101).ClearCount);
 			// the statistics: the score's coins, the rewards on the item board
 			Until(() => Field<bool>(result, "m_WaitNext"), 30f);
 			var statistics = Field<MissionResultStatisticsController>(result, "m_Statistics");
