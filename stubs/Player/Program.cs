@@ -125,8 +125,7 @@ namespace Player
 			if (args.Length < 2) return false;
 			foreach (var c in go.GetComponents<Component>())
 			{
-				var m = c.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+				var m = Methods(c.GetType()).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
 				if (m == null) continue;
 				m.Invoke(c, m.GetParameters().Select((x, i) => Convert(x.ParameterType, args[i])).ToArray());
 				return true;
@@ -134,8 +133,18 @@ namespace Player
 			return false;
 		}
 
+		// a component's methods, its base classes' private ones too (as SendMessage finds them)
+		static System.Collections.Generic.IEnumerable<System.Reflection.MethodInfo> Methods(Type t)
+		{
+			for (; t != null; t = t.BaseType)
+				foreach (var m in t.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)) yield return m;
+		}
+
+		// an argument as the parameter's type takes it (an object parameter takes a whole number as an int)
 		static object Convert(Type t, string text)
 		{
+			int n;
+			if (t == typeof(object) && int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out n)) return n;
 			if (t.IsEnum) return Enum.Parse(t, text);
 			if (t == typeof(string) || t == typeof(object)) return text;
 			if (t == typeof(Vector2)) { var v = text.Split(','); return new Vector2(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture)); }	// X,Y (a drag's delta)
@@ -147,8 +156,7 @@ namespace Player
 		{
 			foreach (var c in go.GetComponents<Component>())
 			{
-				var m = c.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1);
+				var m = Methods(c.GetType()).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1);
 				if (m == null) continue;
 				return Convert(m.GetParameters()[0].ParameterType, text);
 			}
@@ -172,6 +180,8 @@ namespace Player
 			if (label != null) sb.Append(" label=\"").Append(label.text).Append('"');
 			var sprite = t.GetComponent<UISprite>();
 			if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" sprite=").Append(sprite.spriteName);
+			var sprite2D = t.GetComponent<UI2DSprite>();
+			if (sprite2D != null && sprite2D.sprite2D != null) sb.Append(" sprite=").Append(sprite2D.sprite2D.name);
 			var input = t.GetComponent<UIInput>();
 			if (input != null) sb.Append(" input=\"").Append(input.value).Append('"');
 			var toggle = t.GetComponent<UIToggle>();
