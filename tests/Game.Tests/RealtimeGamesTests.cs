@@ -15,75 +15,29 @@ namespace Game.Tests
 	// The four realtime mini-games, each against its match file (stubs/GameServer/data/realtime/<game>.json)
 	public class RealtimeGamesTests : Play
 	{
-		// the shipped data whose mission/start token names the game's match file, with a mission of that game
-		string GameData(string match, MiniGameType type, Action<JObject> edit = null)
+		// the shipped data, the game's match file changed by the test
+		string MatchData(string match, Action<JObject> edit)
 		{
 			var dataDir = DataCopy();
-			if (edit != null)
-			{
-				// the test's own match: the game's match file changed
-				var file = Path.Combine(dataDir, "realtime", match + ".json");
-				var script = JObject.Parse(File.ReadAllText(file));
-				edit(script);
-				File.WriteAllText(file, script.ToString());
-			}
-			var master = Path.Combine(dataDir, "product", "Android", "api", "master_data_1_0_6.json");
-			var data = JObject.Parse(File.ReadAllText(master));
-			var r = (JObject)(data["result"] ?? data);
-			int game = (int)type, id = game * 1000 + 101;
-			var group = (JObject)r["mission_group"][0].DeepClone();
-			group["id"] = game + 10; group["mini_game_id"] = game;
-			((JArray)r["mission_group"]).Add(group);
-			var mission = (JObject)r["mission"][0].DeepClone();
-			mission["id"] = id; mission["mission_group_id"] = game + 10; mission["mini_game_id"] = game;
-			((JArray)r["mission"]).Add(mission);
-			File.WriteAllText(master, data.ToString());
-			// a full team of four
-			var entryFile = Path.Combine(dataDir, "api", "mission", "entry.json");
-			var entry = JObject.Parse(File.ReadAllText(entryFile));
-			var users = (JArray)entry["result"]["user"];
-			for (int i = 2; i <= 4; i++)
-			{
-				var u = (JObject)users[0].DeepClone();
-				u["user"]["id"] = i; u["user"]["nickname"] = "Player " + i;
-				users.Add(u);
-			}
-			File.WriteAllText(entryFile, entry.ToString());
-			var start = Path.Combine(dataDir, "api", "mission", "start.json");
-			File.WriteAllText(start, File.ReadAllText(start).Replace("\"token\": \"daifugo\"", "\"token\": \"" + match + "\""));
+			var file = Path.Combine(dataDir, "realtime", match + ".json");
+			var script = JObject.Parse(File.ReadAllText(file));
+			edit(script);
+			File.WriteAllText(file, script.ToString());
 			return dataDir;
 		}
 
-		// a signed-in player matched for the game's mission, handed to the game's page as TimeWarp hands it
-		T ToGame<T>(string match, MiniGameType type, Action<JObject> edit = null) where T : Beltelio.UI.Page
+		// a new player from the program's start through the home's mission button, the class wheel's arrows and a tap on the
+		// game's class, its first mission and Start; matching (the player ready) and the time warp hand the team to the game
+		static T ToGame<T>(MiniGameType type, string data = null) where T : Beltelio.UI.Page
 		{
-			Boot(GameData(match, type, edit));
-			PlayerPrefs.SetString("SolnelixSessionContext_PlayerToken", "token");
-			Until(() => CurrentPage == typeof(TitleSceneController), 10f);
-			Done(SystemManager.Instance.App.BootAsync());
-			Done(SystemManager.Instance.Model.SignInAsync());
-			// the avatar atlas packed from the avatar art bundles, which are not shipped: a blank atlas
-			var atlas = new GameObject("share");
-			atlas.transform.SetParent(ShareTexture.Instance.transform, false);
-			typeof(ShareTexture).GetProperty("Atlas").SetValue(ShareTexture.Instance, atlas.AddComponent<UIAtlas>());
-			// the mission screen's choice
-			var mission = GameDb.From<MissionData>().Get((int)type * 1000 + 101);
-			SystemManager.Instance.CurrentMission = mission;
-			var team = MissionModel.Instance.StartMission(mission);
-			team.ToggleReadyStatus();
-			Until(() => team.CanStart, 20f);
-			Assert.Equal(typeof(T), TimeWarpSceneController.GetGamePage(team.MissionData.MiniGameType));
-			NavigationHelper.Instance.Navigate(typeof(T), team, true);
-			Until(() => CurrentPage == typeof(T), 10f);
+			var scene = MissionTests.ToMissionScreen(data);
+			MissionTests.Start(scene, MissionTests.OpenClass(scene, type)[0]);
+			var matching = Field<MissionMatchingController>(scene, "m_MatchingController");
+			Until(() => Field<GameObject>(matching, "m_BackButton").activeSelf, 10f);
+			matching.OnReadyTap();
+			Until(() => CurrentPage == typeof(T), 60f);
 			return Find<T>();
 		}
-
-		static void Done(Operation op)
-		{
-			Until(() => op.IsCompleted, 10f);
-			Assert.True(op.Success, op.Exception == null ? "failed" : op.Exception.ToString());
-		}
-
 
 		// player 1 (me) given a skill (its id is its effect type) with `count` uses, one used from step `usedFrom` on
 		static void GiveSkill(JArray steps, int id, int count, int usedFrom)
@@ -140,10 +94,23 @@ namespace Game.Tests
 			return Field<UILabel>(Field<MinigameHUD_Question>(define, "m_Question"), "m_QuestionLabel").text;
 		}
 
-		// the game's end: the mission's result fetched (the team let go) and the mission screen opened with it
-		static void ToResult()
+		// the game's end: the mission's result on the mission screen, its statistics with the finish's score, then the
+		// mission's normas, closed by its next button back to the mission list
+		static void ToResult(int score, params string[] normas)
 		{
-			Until(() => MissionModel.Instance.CurrentTeam == null && typeof(MissionSceneController).IsAssignableFrom(CurrentPage), 60f);
+			Until(() => MissionModel.Instance.CurrentTeam == null && typeof(MissionSceneController).IsAssignableFrom(CurrentPage) && MissionSceneController.Instance != null, 60f);
+			var mission = MissionSceneController.Instance;
+			var result = Field<MissionResultController>(mission, "m_ResultController");
+			Until(() => Field<bool>(result, "m_WaitNext"), 30f);
+			Assert.True(Field<MissionResultStatisticsController>(result, "m_Statistics").gameObject.activeSelf);
+			Assert.Equal(score, Field<MissionResult>(result, "m_Result").Score);
+			result.OnNextTap();
+			var quota = Field<MissionQuotaController>(result, "m_Quota");
+			Until(() => quota.gameObject.activeSelf && Field<bool>(result, "m_WaitNext"), 30f);
+			Assert.Equal(normas, Field<System.Collections.Generic.List<QuotaItemController>>(quota, "m_Items").Select(i => Field<UILabel>(i, "m_Title").text));
+			result.OnNextTap();
+			Until(() => result == null, 30f);
+			Assert.True(Field<StaminaDisplayer>(mission, "m_StaminaObj").gameObject.activeSelf);
 		}
 
 		// my card's cell that holds a number, as the card shows it
@@ -157,7 +124,7 @@ namespace Game.Tests
 		[Fact]
 		public void ABingoMatchMarksTheCardsWithMyPickThenReachesAndBingosAndTheBattleTakesACastle()
 		{
-			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO);
+			var page = ToGame<Bingo.BingoQuizSceneController>(MiniGameType.BINGO);
 			// the rule screen: the mission's intro with the bingo's title and teacher
 			Until(() => Find<MissionIntroAnim>() != null, 30f);
 			Assert.Equal("mgm_title_bingo", Field<UISprite>(Find<MissionIntroAnim>(), "m_Title").spriteName);
@@ -194,13 +161,13 @@ namespace Game.Tests
 			Assert.Equal(new[] { "bingo_castle_blue_break2", "bingo_castle_purple_break1", "bingo_castle_green" }, new[] { 1, 2, 3 }.Select(g => Field<UISprite>(castle(g), "m_Castle").spriteName));
 			Assert.True(page.m_Define.IsGameOver(1) && !page.m_Define.IsGameOver(2));
 			// the time-up ends the game
-			ToResult();
+			ToResult(1200, "1かいクリアする", "スコア1000いじょう", "1いになる");
 		}
 
 		[Fact]
 		public void InTheBingoBattleMoreBingosBeatFewerAndTheLastCastleStandingWins()
 		{
-			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO, match =>
+			var page = ToGame<Bingo.BingoQuizSceneController>(MiniGameType.BINGO, MatchData("bingo", match =>
 			{
 				var steps = (JArray)match["steps"];
 				// my two bingos against Player 2's one; the three others' castles fall
@@ -209,7 +176,7 @@ namespace Game.Tests
 					gs["bingo_count"] = new JArray(2, 1, 0, 0);
 					for (int i = 1; i < 4; i++) gs["players"][i]["current_hp"] = 0;
 				}
-			});
+			}));
 			var selection = Field<Bingo.BingoSelectionController>(page, "m_SelectionCtrl");
 			Until(() => Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items") != null && page.m_RecvData.Selections != null && !page.m_Define.Get_NowCommunication(), 60f);
 			Run(1);
@@ -231,13 +198,13 @@ namespace Game.Tests
 			var soldiers = castle(0).m_Platton.SelectMany(p => Field<System.Collections.Generic.List<Bingo.BingoSoldierController>>(p, "m_Soldiers")).ToArray();
 			Assert.NotEmpty(soldiers);
 			Until(() => soldiers.All(x => Field<Bingo.BingoSoldierController.SOLDIER_ANIM>(x, "m_Anim") == Bingo.BingoSoldierController.SOLDIER_ANIM.WIN), 30f);
-			ToResult();
+			ToResult(1200, "1かいクリアする", "スコア1000いじょう", "1いになる");
 		}
 
 		[Fact]
 		public void BingosXRaySkillUncoversTheOpponentsCards()
 		{
-			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO, match =>
+			var page = ToGame<Bingo.BingoQuizSceneController>(MiniGameType.BINGO, MatchData("bingo", match =>
 			{
 				var steps = (JArray)match["steps"];
 				// my x-ray on my turn (its broadcast), my turn's balls again, then my pick makes a reach and the time is up
@@ -247,7 +214,7 @@ namespace Game.Tests
 				while (steps.Count > 7) steps.RemoveAt(7);
 				steps.Add(timeup);
 				GiveSkill(steps, 501, 1, 3);
-			});
+			}));
 			var selection = Field<Bingo.BingoSelectionController>(page, "m_SelectionCtrl");
 			Until(() => Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items") != null && page.m_RecvData.Selections != null && !page.m_Define.Get_NowCommunication(), 60f);
 			var opponents = Field<Bingo.BingoCharacterController>(page, "m_CharaCtrl").Opponents;
@@ -264,13 +231,13 @@ namespace Game.Tests
 			Assert.Equal(0, page.m_RecvData.CurrentPlayer.State.SkillCounts[0]);
 			Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0].SendMessage("OnClick");
 			Until(() => Bingo.BingoRuleController.Instance.ReachCount[0] == 2, 30f);
-			ToResult();
+			ToResult(1200, "1かいクリアする", "スコア1000いじょう", "1いになる");
 		}
 
 		[Fact]
 		public void BingosDefenderSkillKeepsMyCastleWholeInTheBattle()
 		{
-			var page = ToGame<Bingo.BingoQuizSceneController>("bingo", MiniGameType.BINGO, match =>
+			var page = ToGame<Bingo.BingoQuizSceneController>(MiniGameType.BINGO, MatchData("bingo", match =>
 			{
 				var steps = (JArray)match["steps"];
 				// my defender on my turn (its broadcast), my turn's balls again; then Player 2's bingo attacks the three other castles
@@ -283,7 +250,7 @@ namespace Game.Tests
 					gs["players"][3]["current_hp"] = 50;
 				}
 				GiveSkill(steps, 507, 1, 3);
-			});
+			}));
 			var selection = Field<Bingo.BingoSelectionController>(page, "m_SelectionCtrl");
 			Until(() => Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items") != null && page.m_RecvData.Selections != null && !page.m_Define.Get_NowCommunication(), 60f);
 			page.SendUseSkill(0);
@@ -303,13 +270,13 @@ namespace Game.Tests
 			Assert.True(Field<GameObject>(castle(0), "m_DefenderEffect").activeSelf);
 			Assert.False(Field<GameObject>(castle(0), "m_BrokenEffect").activeSelf);
 			Assert.True(Field<GameObject>(castle(3), "m_BrokenEffect").activeSelf);
-			ToResult();
+			ToResult(1200, "1かいクリアする", "スコア1000いじょう", "1いになる");
 		}
 
 		[Fact]
 		public void MagicalFiresMatchSwapsLettersByDragWithTheChangeSkillShowsATeammatesWordAndAWordThatIsNotOne()
 		{
-			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord);
+			var page = ToGame<MagicalFireSceneController>(MiniGameType.MagicalWord);
 			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			// my turn: the first quiz type's tap deals its letters: 2 letters, 1 change; the task names the word to change
@@ -361,13 +328,13 @@ namespace Game.Tests
 			Until(() => data().LastAnswerResult == Solnelix.Net.Services.AnsweringResult.Wrong && data().TeamTotalQuestion == 3, 30f);
 			Until(() => mark() == "img_wrong", 10f);
 			Assert.Equal(200, data().Score);
-			ToResult();
+			ToResult(200, "1かいクリアする", "スコア100いじょう", "1いになる");
 		}
 
 		[Fact]
 		public void MagicalFireResetTakesBackTheSwap()
 		{
-			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, match => EndAfter((JArray)match["steps"], 4));
+			var page = ToGame<MagicalFireSceneController>(MiniGameType.MagicalWord, MatchData("magicalfire", match => EndAfter((JArray)match["steps"], 4)));
 			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			page.SendChooseQuiz(0);
@@ -384,13 +351,13 @@ namespace Game.Tests
 			Assert.Contains("-> AnswerChosen index=-2 userIndex=0", Printed);
 			Field<FireDecideButton>(page, "m_OKButton").SendMessage("OnClick");
 			Until(() => data().Score == 100, 30f);
-			ToResult();
+			ToResult(200, "1かいクリアする", "スコア100いじょう", "1いになる");
 		}
 
 		[Fact]
 		public void MagicalFiresHelpSkillMakesTheWordForMe()
 		{
-			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, match =>
+			var page = ToGame<MagicalFireSceneController>(MiniGameType.MagicalWord, MatchData("magicalfire", match =>
 			{
 				// my help: its broadcast, then the helper's (99) swap and submit; the word right after them
 				var steps = (JArray)match["steps"];
@@ -400,7 +367,7 @@ namespace Game.Tests
 				GiveSkill(steps, 102, 1, 3);
 				OnMySkill(match, 3, new JObject { { "type", "AnswerChosen" }, { "index", 211 }, { "userIndex", 99 }, { "correct", 0 } },
 					new JObject { { "type", "AnswerChosen" }, { "index", -1 }, { "userIndex", 99 }, { "correct", 1 } });
-			});
+			}));
 			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			page.SendChooseQuiz(0);
@@ -415,13 +382,13 @@ namespace Game.Tests
 			Until(() => letters.GetHandString() == "ミカ", 10f);
 			Assert.False(Field<BoxCollider>(Field<FireDecideButton>(page, "m_OKButton"), "m_BoxCollider").enabled);
 			Until(() => data().Score == 100 && data().LastAnswerResult == Solnelix.Net.Services.AnsweringResult.Right, 30f);
-			ToResult();
+			ToResult(200, "1かいクリアする", "スコア100いじょう", "1いになる");
 		}
 
 		[Fact]
 		public void MagicalFiresFourRightWordsInARowArePerfectWithTheCombo()
 		{
-			var page = ToGame<MagicalFireSceneController>("magicalfire", MiniGameType.MagicalWord, match =>
+			var page = ToGame<MagicalFireSceneController>(MiniGameType.MagicalWord, MatchData("magicalfire", match =>
 			{
 				// my word right at once, then the three others' turns on the same quiz type, each right: the team's combo grows to 4
 				var steps = (JArray)match["steps"];
@@ -440,7 +407,7 @@ namespace Game.Tests
 					right["send"][0]["json"]["game_state"]["score"] = 100 * (k + 1);
 					foreach (var step in new[] { next, chosen, right }) steps.Insert(steps.Count - 1, step);
 				}
-			});
+			}));
 			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			page.SendChooseQuiz(0);
@@ -452,13 +419,13 @@ namespace Game.Tests
 			var perfect = Field<FirePerfectEffect>(page, "m_PerfectEffect");
 			Until(() => perfect.gameObject.activeSelf && Field<UILabel>(perfect, "m_ComboLabel").text == "4", 10f);
 			Assert.Equal(4, data().TeamCombo);
-			ToResult();
+			ToResult(200, "1かいクリアする", "スコア100いじょう", "1いになる");
 		}
 
 		[Fact]
 		public void TruckRunnersMatchTakesAChoiceATypedWordAndSeveralChoicesWithTheEraseSkill()
 		{
-			var page = ToGame<TruckQuizController>("truckrunner", MiniGameType.TruckRunner);
+			var page = ToGame<TruckQuizController>(MiniGameType.TruckRunner);
 			var types = Field<System.Collections.Generic.List<TruckQuestionTypeItemController>>(Field<TruckQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_TypeItems");
 			var shield = Field<GameObject>(page, "m_Shield");
 			Func<bool> ready = () => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication() && !shield.activeSelf;
@@ -525,13 +492,13 @@ namespace Game.Tests
 			Until(() => page.m_RecvData.Distance == 520f, 30f);
 			Assert.Equal(new[] { 1, 3 }, page.m_RecvData.SelectedAnswers);
 			Assert.Equal("織田信長と武田信玄", Field<UILabel>(page.answerDisplayController, "m_DescriptMultiChoice").text);
-			ToResult();
+			ToResult(520, "1かいクリアする", "スコア500いじょう", "1いになる");
 		}
 
 		[Fact]
 		public void TruckRunnersAutoCorrectSkillAnswersForTheTeam()
 		{
-			var page = ToGame<TruckQuizController>("truckrunner", MiniGameType.TruckRunner, match =>
+			var page = ToGame<TruckQuizController>(MiniGameType.TruckRunner, MatchData("truckrunner", match =>
 			{
 				// my auto-correct: its broadcast, then the helper's (99) right pick; no pick of mine
 				var steps = (JArray)match["steps"];
@@ -539,7 +506,7 @@ namespace Game.Tests
 				EndAfter(steps, 4);
 				GiveSkill(steps, 202, 1, 3);
 				OnMySkill(match, 3, new JObject { { "type", "AnswerChosen" }, { "index", 1 }, { "userIndex", 99 }, { "correct", 1 } });
-			});
+			}));
 			Until(() => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			page.SendChooseQuiz(0);
 			Until(() => page.GetCurrentActiveSelection() == 4, 30f);
@@ -554,13 +521,13 @@ namespace Game.Tests
 			Until(() => page.m_RecvData.Distance == 150f, 30f);
 			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, page.m_RecvData.LastAnswerResult);
 			Assert.Equal(0, page.m_RecvData.CurrentPlayer.State.SkillCounts[0]);
-			ToResult();
+			ToResult(520, "1かいクリアする", "スコア500いじょう", "1いになる");
 		}
 
 		[Fact]
 		public void ChainSlotsMatchStopsMyReelsWithTheEraseSkillAndTheTeamsChainsScoreWithTheCombo()
 		{
-			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot);
+			var page = ToGame<SlotQuizController>(MiniGameType.ChainSlot);
 			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			// my turn: the second quiz type's tap; I hold the first and third reels
@@ -604,13 +571,13 @@ namespace Game.Tests
 			var result = Field<AnswerResultDisplayController>(page, "m_AnswerResult");
 			Until(() => Field<UILabel>(result, "m_ComboLabel").text == "2", 10f);
 			Assert.True(Field<GameObject>(result, "m_Combo").activeSelf);
-			ToResult();
+			ToResult(80, "1かいクリアする", "スコア50いじょう", "1いになる");
 		}
 
 		[Fact]
 		public void ChainSlotsReelStoppedAgainIsLetGoAndAWrongReelIsMarked()
 		{
-			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot, match =>
+			var page = ToGame<SlotQuizController>(MiniGameType.ChainSlot, MatchData("chainslot", match =>
 			{
 				// the question ends on my third reel's stop on 春 (reel 2, item 2): 春夏春冬 against 春夏秋冬, the third reel wrong
 				var steps = (JArray)match["steps"];
@@ -623,7 +590,7 @@ namespace Game.Tests
 				state["selected_answers"] = new JArray(1, 1, 2, 2);
 				state["result_per_reel"] = new JArray(true, true, false, true);
 				EndAfter(steps, 5);
-			});
+			}));
 			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			page.SendChooseQuiz(1);
@@ -647,13 +614,13 @@ namespace Game.Tests
 			var marks = Field<UISprite[]>(Field<SlotSelectionController>(page, "m_SelectionCtrl"), "m_AnswerResultMarks");
 			Until(() => marks[2].spriteName == "img_wrong", 10f);
 			Assert.Equal(new[] { "img_right", "img_right", "img_wrong", "img_right" }, marks.Select(m => m.spriteName));
-			ToResult();
+			ToResult(80, "1かいクリアする", "スコア50いじょう", "1いになる");
 		}
 
 		[Fact]
 		public void ChainSlotsAutoCorrectSkillStopsAReelOnItsRightItem()
 		{
-			var page = ToGame<SlotQuizController>("chainslot", MiniGameType.ChainSlot, match =>
+			var page = ToGame<SlotQuizController>(MiniGameType.ChainSlot, MatchData("chainslot", match =>
 			{
 				// my auto-correct: its broadcast, then the helper's (99) stop of reel 4 on its right item (冬, the third); then the time is up
 				var steps = (JArray)match["steps"];
@@ -661,7 +628,7 @@ namespace Game.Tests
 				steps.Last["after"] = "AnswerChosenResult";
 				GiveSkill(steps, 302, 1, 3);
 				OnMySkill(match, 3, new JObject { { "type", "AnswerChosen" }, { "index", 302 }, { "userIndex", 99 }, { "correct", 3 } });
-			});
+			}));
 			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			page.SendChooseQuiz(1);
@@ -677,7 +644,7 @@ namespace Game.Tests
 			var marks = Field<UISprite[]>(Field<SlotSelectionController>(page, "m_SelectionCtrl"), "m_AnswerResultMarks");
 			Until(() => marks[3].spriteName == "img_right", 10f);
 			Assert.Equal(0, data().CurrentPlayer.State.SkillCounts[0]);
-			ToResult();
+			ToResult(80, "1かいクリアする", "スコア50いじょう", "1いになる");
 		}
 	}
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using ZendeTra;
@@ -15,8 +16,15 @@ namespace Player
 			// each game page's prefab as its scene holds it: each part the page reaches through its parts' serialized fields
 			// is there (the engine's placeholders stop three levels down)
 			gamePrefabs.Clear();
-			foreach (var page in new Component[] { Page<Bingo.BingoQuizSceneController>(), Page<MagicalFireSceneController>(), Page<TruckQuizController>(), Page<SlotQuizController>() })
-				WireGame(page, 0, new HashSet<object>());
+			var pages = new Component[] { Page<Bingo.BingoQuizSceneController>(), Page<MagicalFireSceneController>(), Page<TruckQuizController>(), Page<SlotQuizController>() };
+			foreach (var page in pages) WireGame(page, 0, new HashSet<object>());
+			// the frame's (Mission.cs) digits and HP gauge effects in the parts wired here
+			foreach (var part in pages.Select(p => p.gameObject).Concat(gamePrefabs.Values))
+			{
+				foreach (var n in part.GetComponentsInChildren<NumberDisplayController>(true))
+					if (Field<GameObject>(n, "m_NumberPrefab").GetComponent<UISprite>() == null) Set(n, "m_NumberPrefab", Digit());
+				Animations(part);
+			}
 
 			// Magical Fire's UI camera (NGUI's: orthographic, a unit a pixel, its near plane behind the UI) and its letters' touch boxes
 			var eye = new GameObject("UICamera");
@@ -39,11 +47,6 @@ namespace Player
 		// the parts the game scenes' prefab fields carry, by "Owner.Class.field", "Class.field" or field name
 		static readonly Dictionary<string, Type[]> GameParts = new Dictionary<string, Type[]>
 		{
-			{ "m_NumberPrefab", new[] { typeof(UISprite) } },
-			{ "m_MissionIntroPrefab", new[] { typeof(MissionIntroAnim) } },
-			{ "m_StartAnimPrefab", new[] { typeof(ScaleInAnim), typeof(ScaleOutAnim) } },
-			{ "m_TimeUpPrefab", new[] { typeof(ScaleInAnim) } },
-			{ "m_HPGaugeEffect", new[] { typeof(ParticleSystem) } },
 			{ "m_PlayerStatusPrefab", new[] { typeof(TacticsBingoPlayerStatus) } },
 			{ "BingoSelectionController.m_ItemPrefab", new[] { typeof(Bingo.BingoSelectionItemController) } },
 			{ "m_SoldierPrefab", new[] { typeof(Bingo.BingoSoldierController) } },
@@ -53,7 +56,6 @@ namespace Player
 			{ "m_Reach", new[] { typeof(Bingo.BingoReachEffectController), typeof(NumberDisplaySet) } },
 			{ "m_Bingo", new[] { typeof(Bingo.BingoReachEffectController), typeof(NumberDisplaySet) } },
 			{ "m_LossCutin", new[] { typeof(LossCutin) } },
-			{ "m_CutInPrefab", new[] { typeof(SkillCutInController) } },
 			{ "smokePrefab", new[] { typeof(UISprite) } },
 			{ "m_OrbPrefab", new[] { typeof(LightOrbController) } },
 			{ "SlotMachineAnimation.lstLight", new[] { typeof(UISprite) } },
