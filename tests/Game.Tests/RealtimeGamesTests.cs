@@ -1,9 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using Beltelio;
-using Beltelio.Data;
 using Newtonsoft.Json.Linq;
 using Solnelix.Models;
 using UnityEngine;
