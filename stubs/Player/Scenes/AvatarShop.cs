@@ -273,15 +273,6 @@ namespace Player
 			return cell;
 		}
 
-		// the owner's field set to a part of the scene, in place of the blank placeholder there
-		static void Link(object owner, string field, object value)
-		{
-			var placeholder = Field<object>(owner, field);
-			var go = placeholder is Component ? ((Component)placeholder).gameObject : placeholder as GameObject;
-			if (go != null && !ReferenceEquals(placeholder, value)) UnityEngine.Object.DestroyImmediate(go);
-			Set(owner, field, value);
-		}
-
 		// a new child of the owner carrying T in the owner's field, in place of the blank placeholder there
 		static T Part<T>(Component owner, string field) where T : Component
 		{
@@ -294,13 +285,6 @@ namespace Player
 		static T[] Parts<T>(Component owner, string name, int n) where T : Component
 		{
 			return Enumerable.Range(0, n).Select(i => NewChild<T>(owner, name + i)).ToArray();
-		}
-
-		static T NewChild<T>(Component parent, string name) where T : Component
-		{
-			var obj = new GameObject(name);
-			obj.transform.SetParent(parent.transform, false);
-			return obj.AddComponent<T>();
 		}
 	}
 }

@@ -89,12 +89,12 @@ namespace Player
 			var help = NavItem("Menu/HelpMenuTableViewController").GetComponent<HelpMenuTableViewController>();
 			CellPrefab(help, typeof(HelpCellController), "_prefabHelpTitleCell");
 			var faq = NavItem(null, typeof(FAQNavItem));
-			Swap(help, "_prefabFAQWebViewNavItem", faq);
+			Link(help, "_prefabFAQWebViewNavItem", faq);
 			var faqTable = Field<FAQMenuTableViewController>(faq.GetComponent<FAQNavItem>(), "_tableView");
 			faqTable.gameObject.AddComponent<NavigationItemIndentifier>();
 			CellPrefab(faqTable, typeof(BaseMenuCellController));
 			var answer = NavItem(null, typeof(FAQWebViewNavItem)).GetComponent<FAQWebViewNavItem>();
-			Swap(faqTable, "_prefabFAQWebViewNavItem", answer.gameObject);
+			Link(faqTable, "_prefabFAQWebViewNavItem", answer.gameObject);
 			CellPrefab(answer, typeof(FAQTextCellController), "_prefabTextCell");
 			CellPrefab(answer, typeof(FAQImageCellController), "_prefabImageCell");
 			CellPrefab(answer, typeof(FAQLinkCellController), "_prefabLinkCell");
@@ -117,7 +117,7 @@ namespace Player
 			var world = Field<WorldSelect>(Page<RoomSelectSceneController>(), "m_WorldSelect");
 			var worlds = Shelved("WorldButtonPage", typeof(WorldButtonPage));
 			Set(worlds.GetComponent<WorldButtonPage>(), "m_Buttons", new System.Collections.Generic.List<WorldButton> { NewChild(worlds.transform, "World").AddComponent<UIToggle>().gameObject.AddComponent<WorldButton>() });
-			Swap(world, "m_Prefab", worlds);
+			Link(world, "m_Prefab", worlds);
 			Field<GameObject>(world, "m_BannerBase").AddComponent<UIGrid>().gameObject.AddComponent<UICenterOnChild>();
 			var rooms = Field<RoomListTable>(world, "m_RoomListTable");
 			rooms.gameObject.AddComponent<UITable>().gameObject.AddComponent<UIScrollView>();
@@ -193,18 +193,6 @@ namespace Player
 			Set(thumbs, "m_SmallSample", new Texture2D(50, 50));
 		}
 
-		static T NewChild<T>(Component parent) where T : Component
-		{
-			return NewChild(parent.transform, typeof(T).Name).AddComponent<T>();
-		}
-
-		static GameObject NewChild(Transform parent, string name)
-		{
-			var obj = new GameObject(name);
-			obj.transform.SetParent(parent, false);
-			return obj;
-		}
-
 		// a menu navigation item: the prefab at a Resources path (or a new one) carrying its item, identifier and parts
 		static GameObject NavItem(string path, params System.Type[] parts)
 		{
@@ -217,15 +205,7 @@ namespace Player
 		// a table's cell prefab, carrying the cell's controller
 		static void CellPrefab(Component table, System.Type cell, string field = "_prefabTableViewCell")
 		{
-			Swap(table, field, Shelved(cell.Name, cell));
-		}
-
-		// a prefab field set to a prefab of the scene's (the placeholder child there goes)
-		static void Swap(Component owner, string field, GameObject prefab)
-		{
-			var blank = Field<GameObject>(owner, field);
-			if (blank != null && blank.transform.parent == owner.transform) Object.DestroyImmediate(blank);
-			Set(owner, field, prefab);
+			Link(table, field, Shelved(cell.Name, cell));
 		}
 
 		// a button whose tap calls a handler of the scene's (its UIButton's On Click list)

@@ -223,14 +223,6 @@ namespace Player
 				if (Field<GameObject>(g, "m_HPGaugeEffect").GetComponent<ParticleSystem>() == null) Field<GameObject>(g, "m_HPGaugeEffect").AddComponent<ParticleSystem>();
 		}
 
-		// a field the scene sets to another object of the page: the placeholder the engine gave it goes
-		static void Link(Component owner, string field, Component value)
-		{
-			var placeholder = Field<Component>(owner, field);
-			if (placeholder != null && placeholder != value && placeholder.transform.parent == owner.transform) Object.DestroyImmediate(placeholder.gameObject);
-			Set(owner, field, value);
-		}
-
 		// the sprite-digit prefab of the scenes' number displays
 		static GameObject Digit()
 		{

@@ -17,7 +17,7 @@ namespace Player
 			MuseumScene();
 			CatalogueScene();
 			// the monthly board popup's table of the day's missions: its cell
-			Replace(Field<TaskTableView>(Page<ZendeTra.MonthlyBonusPopupController>(), "_taskTableViewController"), "_prefabTableViewCell", Prefab("TaskCell", typeof(TaskCellController)));
+			Link(Field<TaskTableView>(Page<ZendeTra.MonthlyBonusPopupController>(), "_taskTableViewController"), "_prefabTableViewCell", Prefab("TaskCell", typeof(TaskCellController)));
 			// the campaign announce popup: its table with the message and two lists of prize cells
 			var table = Field<CampaignAnnouncePopupTable>(Page<CampaignAnnouncePopupController>(), "m_Table");
 			Fill(table.gameObject, 2);
@@ -46,7 +46,7 @@ namespace Player
 			Fill(prefab.gameObject, 4);
 			var cell = Shelved("CouponCell", typeof(CouponCell));	// its detail's text with its scroll bar
 			var text = Field<UIScrollView>(Field<CouponCellDetail>(cell.GetComponent<CouponCell>(), "m_Detail"), "m_TextScroll");
-			text.verticalScrollBar = NewPart<UIScrollBar>(text, "ScrollBar");
+			text.verticalScrollBar = NewChild<UIScrollBar>(text, "ScrollBar");
 			Fill(cell, 4);
 			foreach (var list in prefab.GetComponentsInChildren<CouponList>(true))
 			{
@@ -66,7 +66,7 @@ namespace Player
 			var row = cell.GetComponent<CampaignCell>();
 			Set(row, "m_StateColor", new[] { Color.white, Color.gray });
 			var text = Field<UIScrollView>(Field<CampaignCellDetail>(row, "m_Detail"), "m_TextScroll");
-			text.verticalScrollBar = NewPart<UIScrollBar>(text, "ScrollBar");
+			text.verticalScrollBar = NewChild<UIScrollBar>(text, "ScrollBar");
 			Fill(cell, 4);
 			Fill(prefab.gameObject, 4);
 			foreach (var list in prefab.GetComponentsInChildren<CampaignList>(true))
@@ -74,8 +74,8 @@ namespace Player
 				ListIn(list, "m_Parent");
 				Cells(list, cell);
 			}
-			NewPart<UIToggle>(prefab, "EventTab");	// the line-up's and the results' tabs
-			NewPart<UIToggle>(prefab, "MyTab");
+			NewChild<UIToggle>(prefab, "EventTab");	// the line-up's and the results' tabs
+			NewChild<UIToggle>(prefab, "MyTab");
 			Tabs(42, prefab, "EventTab", "m_EventList", "MyTab", "m_MyList");
 		}
 
@@ -87,7 +87,7 @@ namespace Player
 			var view = Field<MuseumPictureViewController>(prefab, "m_PictureView");
 			var picture = Shelved("Picture", typeof(MuseumPictureItemController));
 			Field<GameObject>(picture.GetComponent<MuseumPictureItemController>(), "m_PiecePrefab").AddComponent<UISprite>();
-			Replace(view, "m_PicturePrefab", picture);
+			Link(view, "m_PicturePrefab", picture);
 			var zoom = Field<GameObject>(view, "m_PictureZoom");	// the large view (its picture and name), until opened
 			zoom.SetActive(false);
 			Field<UISprite>(view, "m_PictureZoomSprite").transform.SetParent(zoom.transform, false);
@@ -99,7 +99,7 @@ namespace Player
 			Set(board, "m_PictureView", view);
 			var piece = Shelved("BoardPiece", typeof(MuseumPieceBoardItemController));
 			Fill(piece, 1);
-			Replace(board, "m_BoardPiecePrefab", piece);
+			Link(board, "m_BoardPiecePrefab", piece);
 			Fill(prefab.gameObject, 4);
 		}
 
@@ -115,11 +115,11 @@ namespace Player
 			var tabs = new List<UIToggle>();
 			for (int i = 0; i < 3; i++)
 			{
-				var list = NewPart<CatalogQuestList>(prefab, "List" + i);
+				var list = NewChild<CatalogQuestList>(prefab, "List" + i);
 				Fill(list.gameObject, 1);
 				Cells(list, cell, empty);
 				lists.Add(list);
-				var tab = NewPart<UIToggle>(prefab, "Tab" + i);
+				var tab = NewChild<UIToggle>(prefab, "Tab" + i);
 				tab.group = 43;
 				tabs.Add(tab);
 			}
@@ -166,16 +166,16 @@ namespace Player
 			var prefab = Page<MyRoomSceneController>();
 			var box = Field<MyRoomItemBoxController>(prefab, "m_ItemBox");
 			box.transform.localPosition = new Vector3(0, -400, 0);	// below the room
-			Replace(box, "m_PagePrefab", Shelved("BoxPage", typeof(UIGrid)));
-			Replace(box, "m_ItemPrefab", Shelved("BoxItem", typeof(MyRoomItemFurniture), typeof(UIDragScrollView)));
+			Link(box, "m_PagePrefab", Shelved("BoxPage", typeof(UIGrid)));
+			Link(box, "m_ItemPrefab", Shelved("BoxItem", typeof(MyRoomItemFurniture), typeof(UIDragScrollView)));
 			var soldBox = Field<MyRoomSoldBox>(prefab, "m_SoldBox");
-			Replace(soldBox, "m_SoldItem", Shelved("SoldItem", typeof(MyRoomSoldItemFurniture)));
+			Link(soldBox, "m_SoldItem", Shelved("SoldItem", typeof(MyRoomSoldItemFurniture)));
 			var rare = Field<MyRoomSold3RarePopup>(soldBox, "m_Sold3RarePopup");
-			Replace(rare, "m_RareGameObject", Shelved("RareIcon", typeof(MyRoomFurnitureIcon)));	// the rare pieces' icons
-			Set(soldBox, "m_BackButton", new[] { NewPart<Transform>(soldBox, "Back0").gameObject, NewPart<Transform>(soldBox, "Back1").gameObject });	// leaving my room, back to the sender
+			Link(rare, "m_RareGameObject", Shelved("RareIcon", typeof(MyRoomFurnitureIcon)));	// the rare pieces' icons
+			Set(soldBox, "m_BackButton", new[] { NewChild<Transform>(soldBox, "Back0").gameObject, NewChild<Transform>(soldBox, "Back1").gameObject });	// leaving my room, back to the sender
 			var room = Field<MyRoomRoomController>(prefab, "m_Room");
-			room.m_FurnitureParent = new[] { NewPart<Transform>(room, "Layer0").gameObject, room.m_FloorDepthCtrl.gameObject, room.m_WallDepthCtrl.gameObject, room.m_MatDepthCtrl.gameObject, NewPart<Transform>(room, "Windows").gameObject };	// by panel type (1 on): the floor's (its pieces and the avatars walking among them), the wall's, the mats', the windows'
-			Set(room, "m_MoveButton", Enumerable.Range(0, 4).Select(i => { var a = NewPart<MyRoomScaleArrow>(room, "Arrow" + i); a.gameObject.AddComponent<BoxCollider>(); return a; }).ToArray());	// left, right, up, down
+			room.m_FurnitureParent = new[] { NewChild<Transform>(room, "Layer0").gameObject, room.m_FloorDepthCtrl.gameObject, room.m_WallDepthCtrl.gameObject, room.m_MatDepthCtrl.gameObject, NewChild<Transform>(room, "Windows").gameObject };	// by panel type (1 on): the floor's (its pieces and the avatars walking among them), the wall's, the mats', the windows'
+			Set(room, "m_MoveButton", Enumerable.Range(0, 4).Select(i => { var a = NewChild<MyRoomScaleArrow>(room, "Arrow" + i); a.gameObject.AddComponent<BoxCollider>(); return a; }).ToArray());	// left, right, up, down
 			Fill(prefab.gameObject, 4);
 
 			var scroll = Field<GameObject>(box, "m_ScrollView");	// the box's pages, one in the middle
@@ -186,17 +186,17 @@ namespace Player
 			Set(category, "m_ToggleGroup", 10);
 			var toggle = Shelved("CategoryToggle", typeof(UIToggle), typeof(UIButton), typeof(MyRoomCateGoryToggle));
 			Fill(toggle, 1);
-			Replace(category, "m_TogglePrefab", toggle);
+			Link(category, "m_TogglePrefab", toggle);
 			Field<GameObject>(category, "m_ScrollView").AddComponent<UIGrid>();
 			var sub = Field<MyRoomSubCateGory>(category, "m_SubSelection");	// each category's kinds, "all" first
 			Set(sub, "m_ToggleGroup", 20);
 			Set(sub, "m_IconName0", new[] { "all", "wallpaper", "floor", "door", "window" });
 			Set(sub, "m_IconName1", new[] { "all", "tapestry", "clock", "light" });
 			Set(sub, "m_IconName2", new[] { "all", "table", "chair", "bed" });
-			Replace(sub, "m_TogglePrefab", toggle);
+			Link(sub, "m_TogglePrefab", toggle);
 			Field<GameObject>(sub, "m_ScrollView").AddComponent<UIGrid>();
 			Field<GameObject>(sub, "m_ScrollView").AddComponent<UICenterOnChild>();
-			var pager = NewPart<TextPagerController>(box, "Pager");	// the box's page counter
+			var pager = NewChild<TextPagerController>(box, "Pager");	// the box's page counter
 			Fill(pager.gameObject, 1);
 			Set(box, "m_PagerController", pager);
 
@@ -206,7 +206,7 @@ namespace Player
 			camera.transform.SetParent(scene.transform, false);
 			camera.orthographic = true;
 			camera.orthographicSize = Screen.height / 2f;
-			Replace(room, "m_Camera", camera);
+			Link(room, "m_Camera", camera);
 			foreach (var avatar in new Component[] { prefab.m_Chara, prefab.m_Caretaker })	// the avatar and the room's owner, on the floor, in their frames
 			{
 				avatar.transform.SetParent(floor.transform, false);
@@ -233,7 +233,7 @@ namespace Player
 			Set(box.m_SortPopup, "m_AscDesToggle", Toggles(box.m_SortPopup, 2, 33, "SetAscDesOrder"));
 			foreach (var info in prefab.GetComponentsInChildren<MyRoomNiceInfoPopup>(true))	// the history button's collider
 			{
-				var history = NewPart<UIButton>(info, "History");
+				var history = NewChild<UIButton>(info, "History");
 				history.gameObject.AddComponent<BoxCollider>();
 				Set(info, "m_History", history);
 			}
@@ -242,31 +242,16 @@ namespace Player
 				popup.gameObject.SetActive(false);
 		}
 
-		// a field set to a prefab of the scene's, the engine's blank placeholder for it gone
-		static void Replace(Component owner, string field, UnityEngine.Object value)
-		{
-			var blank = Field<UnityEngine.Object>(owner, field);
-			var go = blank is Component ? ((Component)blank).gameObject : blank as GameObject;
-			if (go != null && go.transform.parent == owner.transform) UnityEngine.Object.DestroyImmediate(go);
-			Set(owner, field, value);
-		}
-
 		// a row of toggles, one on at a time, each change handled by the parent's handler
 		static List<UIToggle> Toggles(MonoBehaviour parent, int count, int group, string onChange)
 		{
 			return Enumerable.Range(0, count).Select(i =>
 			{
-				var toggle = NewPart<UIToggle>(parent, "Toggle" + i);
+				var toggle = NewChild<UIToggle>(parent, "Toggle" + i);
 				toggle.group = group;
 				toggle.onChange.Add(new EventDelegate(parent, onChange));
 				return toggle;
 			}).ToList();
-		}
-
-		// a new child of the owner's carrying T (a Transform: a plain child)
-		static T NewPart<T>(Component owner, string name) where T : Component
-		{
-			return (T)NewPart(owner, name, typeof(T));
 		}
 	}
 }

@@ -61,6 +61,32 @@ namespace Player
 			FieldOf(o, name).SetValue(o, value);
 		}
 
+		// a field set to another object of the scene or a prefab: the blank placeholder that the engine gave it (an object
+		// named after the field) goes
+		static void Link(object owner, string field, object value)
+		{
+			var blank = Field<object>(owner, field);
+			var go = blank is Component ? ((Component)blank).gameObject : blank as GameObject;
+			var kept = value is Component ? ((Component)value).gameObject : value as GameObject;
+			if (go != null && go != kept && go.name == field) UnityEngine.Object.DestroyImmediate(go);
+			Set(owner, field, value);
+		}
+
+		// a new child object of the parent's carrying its parts
+		static GameObject NewChild(Component parent, string name, params Type[] parts)
+		{
+			var go = new GameObject(name);
+			go.transform.SetParent(parent.transform, false);
+			foreach (var part in parts) go.AddComponent(part);
+			return go;
+		}
+
+		// a new child of the parent's carrying T (a Transform: a plain child), named after T unless named
+		static T NewChild<T>(Component parent, string name = null) where T : Component
+		{
+			return NewChild(parent, name ?? typeof(T).Name, typeof(T)).GetComponent<T>();
+		}
+
 		// a field that the scene sets to an object of its own: the one there, else a new child carrying T
 		static T Child<T>(Component owner, string field) where T : Component
 		{

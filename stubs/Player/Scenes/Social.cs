@@ -59,8 +59,8 @@ namespace Player
 			StampTabs(Field<ChatTabController>(Page<TextStampPopupController>(), "m_ChatTab"), true);
 			StampTabs(Field<ChatTabController>(Page<ImageStampPopupController>(), "m_ChatTab"), false);
 			var mini = SceneObject<MiniChatController>();
-			Put(mini, "ChatTextPrefab", Shelved("ChatTextLine", typeof(ChatTextLine)));
-			Put(mini, "ChatImagePrefab", Shelved("ChatImageLine", typeof(ChatImageLine)));
+			Link(mini, "ChatTextPrefab", Shelved("ChatTextLine", typeof(ChatTextLine)));
+			Link(mini, "ChatImagePrefab", Shelved("ChatImageLine", typeof(ChatImageLine)));
 			// the home's NPC prefab, which another player in the lobby takes: its animations (the home's own data: Home.cs)
 			var npc = Field<GameObject>(Field<NPCManager>(Page<ZendeTra.TopSceneController>(), "m_NPCManager"), "m_NPCPrefab");
 			npc.AddComponent<CharacterAnimeController>().charaObj.AddComponent<Animation>();
@@ -76,12 +76,12 @@ namespace Player
 			Object.DestroyImmediate(text ? (Object)stamp.Image.gameObject : stamp.Label.gameObject);
 			if (text) stamp.Image = null; else stamp.Label = null;
 			var page = Shelved("StampPage", typeof(UIGrid), text ? typeof(TextStampPageController) : typeof(ImageStampPageController));
-			Put(page.GetComponent<BaseStampPageController>(), "m_StampPrefab", stamp.gameObject);
-			Put(list, "m_PagePrefab", page);
+			Link(page.GetComponent<BaseStampPageController>(), "m_StampPrefab", stamp.gameObject);
+			Link(list, "m_PagePrefab", page);
 			var pager = Child<StampPagerController>(list, "m_PagerController");
 			pager.gameObject.AddComponent<UIScrollBar>();
 			pager.gameObject.AddComponent<UIGrid>();
-			Put(pager, "m_PagerPrefab", Shelved("Pager", typeof(UISprite)));
+			Link(pager, "m_PagerPrefab", Shelved("Pager", typeof(UISprite)));
 		}
 
 		// the profile popup: the appeal mark's detail, the avatars' rigs, the three play-time rows and the head, body and
@@ -120,14 +120,14 @@ namespace Player
 		{
 			var page = Page<ZendeTra.FriendListPage>();
 			var friends = Field<FriendTableViewController>(page, "m_FriendTable");
-			Put(friends, "_prefabTableViewCell", FriendCell<FriendCellController>());
-			Put(friends, "_prefabEmptyImgTableViewCell", Prefab("FriendEmptyCell", typeof(FriendEmptyCellController)));
+			Link(friends, "_prefabTableViewCell", FriendCell<FriendCellController>());
+			Link(friends, "_prefabEmptyImgTableViewCell", Prefab("FriendEmptyCell", typeof(FriendEmptyCellController)));
 			var requests = Field<RequestTableViewController>(page, "m_RequestTable");
-			Put(requests, "_prefabTableViewCell", FriendCell<RequestCellController>());
-			Put(requests, "_prefabEmptyImgTableViewCell", Prefab("FriendEmptyCell", typeof(FriendEmptyCellController)));
+			Link(requests, "_prefabTableViewCell", FriendCell<RequestCellController>());
+			Link(requests, "_prefabEmptyImgTableViewCell", Prefab("FriendEmptyCell", typeof(FriendEmptyCellController)));
 			var search = FriendCell<SearchCellController>();
 			search.transform.Find("_requestButton").gameObject.AddComponent<UISprite>();
-			Put(Field<SearchTableViewController>(page, "m_SearchTable"), "_prefabTableViewCell", search);
+			Link(Field<SearchTableViewController>(page, "m_SearchTable"), "_prefabTableViewCell", search);
 		}
 
 		// a friend-list cell as its prefab has it: the edit check box carries its collider and button, the avatar icon
@@ -151,17 +151,17 @@ namespace Player
 			var send = Page<ZendeTra.SendGiftPage>();
 			send.EnteranceType = BasicGiftData.EnteranceType.FromSendGiftPage;
 			var pieces = Field<PieceTableViewController>(send, "_pieceTableViewController");
-			Put(pieces, "_prefabGiftTypeCell", Prefab("GiftTypeCell", typeof(UITableViewCell)));
+			Link(pieces, "_prefabGiftTypeCell", Prefab("GiftTypeCell", typeof(UITableViewCell)));
 			var row = Prefab("PieceRow", typeof(UITableViewCell), typeof(PieceCellController));
-			Put(row.GetComponent<PieceCellController>(), "_prefabGift", Shelved("Piece", typeof(BoxCollider), typeof(PieceController)));
-			Put(pieces, "_prefabTableViewCell", row);
+			Link(row.GetComponent<PieceCellController>(), "_prefabGift", Shelved("Piece", typeof(BoxCollider), typeof(PieceController)));
+			Link(pieces, "_prefabTableViewCell", row);
 			var items = Prefab("ItemRow", typeof(UITableViewCell), typeof(MyItemCellController));
-			Put(items.GetComponent<MyItemCellController>(), "_prefabGift", Shelved("Item", typeof(BoxCollider), typeof(MyItemController)));
-			Put(Field<ViewMyItemTableViewController>(send, "_myItemTableViewController"), "_prefabTableViewCell", items);
+			Link(items.GetComponent<MyItemCellController>(), "_prefabGift", Shelved("Item", typeof(BoxCollider), typeof(MyItemController)));
+			Link(Field<ViewMyItemTableViewController>(send, "_myItemTableViewController"), "_prefabTableViewCell", items);
 			var cell = Shelved("GiftItemCell", typeof(GiftItemCellController));
-			Put(Field<GiftItemTableView>(Page<ZendeTra.GiftBoxPage>(), "m_Table"), "_prefabTableViewCell", cell);
-			Put(Page<ZendeTra.MaintenanceReceiveSinglePopup>(), "m_ItemGameObject", cell);
-			Put(Field<GiftItemTableView>(Page<ZendeTra.MaintenanceReceiveAllPopup>(), "_giftItemTableViewController"), "_prefabTableViewCell", cell);
+			Link(Field<GiftItemTableView>(Page<ZendeTra.GiftBoxPage>(), "m_Table"), "_prefabTableViewCell", cell);
+			Link(Page<ZendeTra.MaintenanceReceiveSinglePopup>(), "m_ItemGameObject", cell);
+			Link(Field<GiftItemTableView>(Page<ZendeTra.MaintenanceReceiveAllPopup>(), "_giftItemTableViewController"), "_prefabTableViewCell", cell);
 		}
 
 		// the ranking page's three lists, each as the ranking prefab has it: the table it fills and its cell prefabs (a
@@ -193,7 +193,7 @@ namespace Player
 			foreach (var item in new[] { "CircleMenuNavItem", "CircleInfoNavItem", "CircleInvitationNavItem" }) Field<UINavigationItem>(page, item).gameObject.SetActive(false);
 			Field<UINavigationItem>(page, "CircleMenuNavItem").gameObject.AddComponent<CircleMenuController>();
 			var info = Field<UINavigationItem>(page, "CircleInfoNavItem").gameObject.AddComponent<CircleInfoController>();
-			Put(info, "m_NewsCellPrefab", Shelved("CircleNewsCell", typeof(CircleTopNewsCellController)));
+			Link(info, "m_NewsCellPrefab", Shelved("CircleNewsCell", typeof(CircleTopNewsCellController)));
 			Tap(Field<GameObject>(page, "m_NavigateBackButton"), page, "NavigatePageBack");
 			var items = Field<object>(page, "m_NavItems");
 
@@ -202,13 +202,13 @@ namespace Player
 			{
 				var t = Find(input, row);
 				var count = t.AddComponent<CircleInputTextCount>();
-				Put(count, "m_TextInput", t.AddComponent<UIInput>());
+				Link(count, "m_TextInput", t.AddComponent<UIInput>());
 				if (row == "CircleComment") Set(count, "m_MaxCount", 60);
 			}
 			Find(input, "PolicyEdit").AddComponent<CirclePolicyEdit>();
 			Find(input, "RequestEdit").AddComponent<CircleRequestEdit>();
 			Find(input, "OKButton").AddComponent<UILabel>();
-			Put(items, "CircleInputNavItem", input);
+			Link(items, "CircleInputNavItem", input);
 
 			foreach (var list in new[] { "CircleRecommendNavItem", "CircleSearchNavItem", "CircleInviteNavItem" })
 			{
@@ -216,9 +216,9 @@ namespace Player
 				var go = CirclePanel(list, type);
 				var panel = go.GetComponent(type);
 				Field<Component>(panel, "m_TableList").gameObject.AddComponent<UIScrollView>();
-				Put(panel, "m_CircleCell", Shelved("CircleCell", typeof(CircleCellInfo)));
+				Link(panel, "m_CircleCell", Shelved("CircleCell", typeof(CircleCellInfo)));
 				if (panel is CircleInvitationController) PageLabel(((CircleInvitationController)panel).m_PageSet);
-				Put(items, list, go);
+				Link(items, list, go);
 			}
 
 			var members = CirclePanel("CircleMemberNavItem", typeof(CircleMemberController));
@@ -226,13 +226,13 @@ namespace Player
 			memberList.m_UITable.gameObject.AddComponent<UIScrollView>();
 			PageLabel(memberList.m_PageSet);
 			memberList.m_DeleteButton.AddComponent<UILabel>();
-			Put(memberList, "m_CircleMemberCellPrefab", FriendCell<CircleMemberCellController>());
+			Link(memberList, "m_CircleMemberCellPrefab", FriendCell<CircleMemberCellController>());
 			memberList.m_CircleMemberCellPrefab.AddComponent<UITableViewCell>();
-			Put(memberList, "m_CircleReqestCellPrefab", FriendCell<CircleRequestCellController>());
-			Put(memberList, "m_EmptyRequestCell", Shelved("EmptyRequest"));
-			Put(items, "CircleMemberNavItem", members);
-			Put(items, "CircleSettingNavItem", CirclePanel("CircleSettingNavItem", typeof(CircleSettingController)));
-			Put(items, "CircleMenuNavItem", CirclePanel("CircleMenuNavItem", typeof(CircleMenuController)));
+			Link(memberList, "m_CircleReqestCellPrefab", FriendCell<CircleRequestCellController>());
+			Link(memberList, "m_EmptyRequestCell", Shelved("EmptyRequest"));
+			Link(items, "CircleMemberNavItem", members);
+			Link(items, "CircleSettingNavItem", CirclePanel("CircleSettingNavItem", typeof(CircleSettingController)));
+			Link(items, "CircleMenuNavItem", CirclePanel("CircleMenuNavItem", typeof(CircleMenuController)));
 
 			// the policy/join picker popup: a toggle under a parent named for each choice, "None" last
 			var picker = Page<CirclePolicySelectPopupController>();
@@ -270,14 +270,6 @@ namespace Player
 		static GameObject Find(GameObject root, string name)
 		{
 			return root.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
-		}
-
-		// a prefab reference set where the engine put a blank placeholder object, which goes
-		static void Put(object owner, string field, Object value)
-		{
-			var old = Field<Object>(owner, field);
-			if (old != null) Object.DestroyImmediate(old is Component ? ((Component)old).gameObject : old);
-			Set(owner, field, value);
 		}
 	}
 }

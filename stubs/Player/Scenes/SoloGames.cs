@@ -41,11 +41,11 @@ namespace Player
 			var life = map.gameObject.AddComponent<PacmanLife>();
 			Set(page, "m_Monsters", monsters);
 			Set(page, "m_Life", life);
-			Wire(map, "PacmanController", root);
+			Link(map, "PacmanController", root);
 			var pac = Field<GameObject>(page, "pacmanObj");
 			// the player, the monsters and the map are laid in pixels on a stage of 100 pixels a world unit (the maze prefab is
 			// laid at a scale of 100 in it), through which they move in world units
-			var stage = Part(root, "Stage");
+			var stage = NewChild(root.transform, "Stage");
 			stage.transform.localScale = Vector3.one * 0.01f;
 			pac.transform.SetParent(stage.transform, false);
 			map.transform.SetParent(stage.transform, false);
@@ -53,41 +53,32 @@ namespace Player
 			pac.AddComponent<CircleCollider2D>().radius = 32f;
 			var move = pac.AddComponent<PacmanMove>();
 			var skills = pac.AddComponent<PacmanSkillController>();
-			Wire(move, "pacmanScene", root);
-			Wire(move, "pacmanMap", map.gameObject);
-			Wire(move, "pacmanSounds", sound.gameObject);
-			Wire(skills, "pacmanControllerObj", root);
-			Wire(skills, "pacmanMapObj", map.gameObject);
-			Wire(skills, "pacmanTime", time.gameObject);
-			skills.skill = Enumerable.Range(0, 3).Select(i => Part(pac, "skill" + i, typeof(PacmanSkill), typeof(Animator))).ToArray();
-			Wire(time, "pacmanSoundControllerObj", sound.gameObject);
-			Wire(time, "pacmanController", root);
-			Wire(life, "hpAndTimeScr", time.hpAndTimeObj.AddComponent<LifeAndTime>());
-			Wire(score, "m_Define", page.m_Define);
+			Link(move, "pacmanScene", root);
+			Link(move, "pacmanMap", map.gameObject);
+			Link(move, "pacmanSounds", sound.gameObject);
+			Link(skills, "pacmanControllerObj", root);
+			Link(skills, "pacmanMapObj", map.gameObject);
+			Link(skills, "pacmanTime", time.gameObject);
+			skills.skill = Enumerable.Range(0, 3).Select(i => NewChild(pac.transform, "skill" + i, typeof(PacmanSkill), typeof(Animator))).ToArray();
+			Link(time, "pacmanSoundControllerObj", sound.gameObject);
+			Link(time, "pacmanController", root);
+			Link(life, "hpAndTimeScr", time.hpAndTimeObj.AddComponent<LifeAndTime>());
+			Link(score, "m_Define", page.m_Define);
 			Digits(page.m_Define.m_MenuStatus, "m_ScoreNum");
-			Wire(monsters, "pacmanScene", root);
-			Wire(monsters, "pacmanSounds", sound.gameObject);
-			Wire(monsters, "pacmanScoreObj", score.gameObject);
-			Wire(monsters, "TextPointPrefab", Shelved("TextPoint", typeof(UILabel)));
-			monsters.monsterObj = new[] { "red", "pink", "blue", "yellow" }.Select(c => Part(map.gameObject, "pacman_chara_monster_" + c + "_0", typeof(Animator), typeof(CircleCollider2D), typeof(MonsterMove))).ToArray();
+			Link(monsters, "pacmanScene", root);
+			Link(monsters, "pacmanSounds", sound.gameObject);
+			Link(monsters, "pacmanScoreObj", score.gameObject);
+			Link(monsters, "TextPointPrefab", Shelved("TextPoint", typeof(UILabel)));
+			monsters.monsterObj = new[] { "red", "pink", "blue", "yellow" }.Select(c => NewChild(map, "pacman_chara_monster_" + c + "_0", typeof(Animator), typeof(CircleCollider2D), typeof(MonsterMove))).ToArray();
 			foreach (var m in monsters.monsterObj)
 			{
 				m.GetComponent<CircleCollider2D>().radius = 32f;
 				var mm = m.GetComponent<MonsterMove>();
-				Wire(mm, "pacmanScene", root);
-				Wire(mm, "pacmanObj", pac);
-				Wire(mm, "monsterRed", monsters.monsterObj[0]);
-				Wire(mm, "pacmanMapObj", map.gameObject);
+				Link(mm, "pacmanScene", root);
+				Link(mm, "pacmanObj", pac);
+				Link(mm, "monsterRed", monsters.monsterObj[0]);
+				Link(mm, "pacmanMapObj", map.gameObject);
 			}
-		}
-
-		// a field set to another object of the scene: the placeholder the engine gave it (a child named after the field) goes
-		static void Wire(Component owner, string field, Object value)
-		{
-			var placeholder = Field<Object>(owner, field);
-			var go = placeholder is Component ? ((Component)placeholder).gameObject : placeholder as GameObject;
-			if (go != null && go != value && go.transform.parent == owner.transform && go.name == field) Object.DestroyImmediate(go);
-			Set(owner, field, value);
 		}
 
 		// Yokai Sweeper's page: the game root and its parts (singletons found by Instance), the block prefabs, the skill effects
@@ -99,10 +90,10 @@ namespace Player
 			var page = Page<YokaiSweeperController>();
 			SingleHud(page.m_Define);
 			var root = Field<GameRootController>(page, "m_GameRoot");
-			Wire(root, "_yokaiSweeperController", page);
+			Link(root, "_yokaiSweeperController", page);
 			var parts = new[] { typeof(MasterDataManager), typeof(GameResourceManager), typeof(ReadyGoController), typeof(PopBlockController), typeof(MainGameController),
 				typeof(BlockDragController), typeof(PlayerController), typeof(DeadZoneController), typeof(GameOverController), typeof(ComboController) };
-			foreach (var t in parts) Part(root.gameObject, t.Name, t);
+			foreach (var t in parts) NewChild(root, t.Name, t);
 			// the yokai's sprites in the master asset (blank art named after each)
 			foreach (var yokai in Field<OosoujiMasterBlockData>(root.GetComponentInChildren<MasterDataManager>(true), "_masterBlockData").masterBlockList)
 				yokai.sprite = new Sprite { name = "yokai_" + yokai.name };
@@ -170,16 +161,7 @@ namespace Player
 		{
 			var digits = Child<NumberDisplayController>(owner, field);
 			Child<UIGrid>(digits, "m_Grid");
-			Wire(digits, "m_NumberPrefab", Digit());
-		}
-
-		// a scene object below `parent` carrying the given parts
-		static GameObject Part(GameObject parent, string name, params System.Type[] parts)
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(parent.transform, false);
-			foreach (var part in parts) go.AddComponent(part);
-			return go;
+			Link(digits, "m_NumberPrefab", Digit());
 		}
 
 		// Word Bomb's SSSystem scenes: the scene manager in the boot scene, as SSSystem's own scene holds it; the game scene's
