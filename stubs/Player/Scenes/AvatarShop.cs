@@ -179,7 +179,6 @@ namespace Player
 		static void Shop()
 		{
 			var shop = Page<ZendeTra.ShopPage>();
-			Fill(Page<TutorialPopupController>().gameObject, 5); // its first visit's tutorial popup (as MyRoomEvents.cs has it)
 			foreach (var tab in new[] { "_diamondNavGameObject", "_itemNavGameObject", "_coinNavGameObject", "_itemSetNavGameObject", "_roomItemNavGameObject", "_avaterItemNavGameObject" })
 			{
 				Field<GameObject>(shop, tab).AddComponent<UINavigationItem>();

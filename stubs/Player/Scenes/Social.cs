@@ -238,8 +238,6 @@ namespace Player
 			var picker = Page<CirclePolicySelectPopupController>();
 			Set(picker, "m_PolicyToggles", Toggles(picker, new[] { "Waiwai", "Mattari", "MyPace", "Gattsuri", "None" }, 1));
 			Set(picker, "m_RequestToggles", Toggles(picker, new[] { "Auto", "Judge", "No", "None" }, 2));
-			// the tutorial popup that the circle page opens first: its story panels' parts (the events area's popup)
-			foreach (var panel in Page<TutorialPopupController>().GetComponentsInChildren<StoryPanel>(true)) Fill(panel.gameObject, 3);
 		}
 
 		// a circle panel's prefab: a navigation item carrying its controller
