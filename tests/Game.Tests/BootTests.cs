@@ -128,6 +128,9 @@ namespace Game.Tests
 			Home();
 			TapTo(Find<FooterMenuController>().transform.Find("Comu"), typeof(ZendeTra.ComuSceneController));
 			Home();
+			Until(() => Find<TopBanner>() != null, 5f);	// the server's banner, transfer 4
+			TapTo(Find<TopBanner>(), typeof(ZendeTra.GiftBoxPage));
+			Home();
 			TapTo(Spot("Team"), typeof(CircleSceneController));
 		}
 

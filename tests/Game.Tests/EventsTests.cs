@@ -1,7 +1,8 @@
 // The events area's jobs, reached from the home screen as a player reaches them: coupons (line-up, mine, history and
 // log; one got for points, one of mine used and one deleted), campaigns (line-up, a won prize claimed, the log, code
 // entry, tweeted entries, the results announced at the login bonus), the museum, the catalogue quest list and a
-// completed quest's reward on the home, the appeal mark, the daily board (the day's missions from the daily button).
+// completed quest's reward on the home, the appeal mark, the daily bonus square on the home, the daily board (the day's
+// missions from the daily button).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -439,6 +440,18 @@ namespace Game.Tests
 			Until(() => Find<ZendeTra.SimpleGetItemPopup>() == null, 5f);
 			Run(2);
 			Assert.Null(Find<ZendeTra.SimpleGetItemPopup>());
+		}
+
+		[Fact]
+		public void TheDailyBonusSquareOnTheHomeGivesItsBonusWhenTapped()
+		{
+			var square = Assert.Single(Home().GetComponentsInChildren<DailyBonusItem>());	// location 1, not yet cleared
+			Assert.Equal("Location1", square.transform.parent.name);
+			square.SendMessage("OnClick");
+			Until(() => Find<ZendeTra.SimpleGetItemPopup>() != null, 5f);
+			Assert.Equal(Solnelix.SR.DailyMiniEventPopupMsg(Solnelix.Models.ProfileModel.Instance.CurrentPlayer.BasicInfo.Name, "50コイン"), Field<UILabel>(Find<ZendeTra.SimpleGetItemPopup>(), "m_Content").text);
+			Assert.True(Beltelio.Data.GameDb.From<Solnelix.Models.MonthlyQuestLocation>().Single().IsCleared);
+			Assert.False(square.GetComponent<BoxCollider>().enabled);
 		}
 
 		[Fact]

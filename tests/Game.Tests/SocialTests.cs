@@ -241,18 +241,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PrivateChatWithAFriendPickedFromTheirProfileShowsTheirMessages()
+		public void PrivateChatPicksAFriendOnTheChatTabAndShowsTheirMessages()
 		{
 			Home();
-			var page = Friends();
-			Until(() => page.GetComponentsInChildren<FriendCellController>().Length == 2, 5f);
-			var popup = Profile(Part<AvatarIconController>(page.GetComponentsInChildren<FriendCellController>()[0], "_userIcon"));
-			Assert.Equal("フレンドA", Part<UILabel>(popup.transform.Find("m_DisplayController"), "m_AvatarName").text);
-			popup.OnChatTap();	// (the chat tab's own way, its partner popup, waits for that popup's cells)
-			Until(() => CurrentPage == typeof(ZendeTra.TopSceneController) && Find<NewCommonPopupController>() != null, 30f);
-			Find<NewCommonPopupController>().OnBackTap();
-			Until(() => ChatController.Instance.IsOpen && Shown().Length == 2, 10f);
+			OpenChat();
+			var tabs = Field<GameObject>(Field<ChatTabController>(ChatController.Instance, "m_ChatTab"), "m_ContentParent").GetComponent<LogTabController>();
+			Tap(Field<BaseTabHeaderController[]>(tabs, "m_TabHeaders")[1]);	// the private tab: its partner popup
+			System.Func<PartnerCellController[]> partners = () => Object.FindObjectsOfType<PartnerCellController>().OrderBy(p => p.transform.GetSiblingIndex()).ToArray();
+			Until(() => partners().Length == 2, 5f);
+			Assert.Equal(new[] { "フレンドA", "フレンドB" }, partners().Select(p => Part<UILabel>(p, "_nameLabel").text));
+			Tap(partners()[0]);
+			Until(() => Find<CommonScrollListPopupSceneController>() == null && Shown().Length == 2, 10f);
 			Assert.Equal(MessageModel.TYPE.PRIVATE, ChatController.Instance.MessageType);
+			Assert.Equal("フレンドA", Part<UILabel>(tabs, "m_Target").text);
 			Assert.Equal(new[] { "こんにちは", "やあ" }, Shown());
 			Assert.Equal(new[] { "フレンドA", "プレイヤー" }, Lines().Select(l => Field<UILabel>(l, "m_PlayerName").text));
 		}
@@ -317,8 +318,15 @@ namespace Game.Tests
 		public void RankingShowsHighAndTotalByGameAndTheRewards()
 		{
 			Home();
-			// the ranking's one way in is my room's nice button (MyRoomNiceInfoPopup.OnRank), once my room has its scene data
-			NavigationHelper.Instance.Navigate(typeof(RankingSceneController), null);
+			GlobalUIController.Instance.OnShortcutButtonTap();	// my room, its nice totals and their ranking button
+			Find<GlobalUIShortcutPopupController>().OnMyRoomTap();
+			Tutorial();
+			var room = Find<MyRoomSceneController>();
+			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg, 10f);
+			room.m_BrowseUI.OnNiceUserButton();
+			var info = Field<MyRoomNiceInfoPopup>(room.m_BrowseUI, "m_NiceInfoButton");
+			Until(() => info.gameObject.activeSelf && room.m_BottonFlg, 5f);
+			info.OnRank();
 			Until(() => Find<RankingSceneController>() != null, 5f);
 			var page = Find<RankingSceneController>();
 			var high = Part<RankingList>(page, "m_HighList");
@@ -426,6 +434,12 @@ namespace Game.Tests
 		static void Circle()
 		{
 			Find<ZendeTra.TopSceneController>().OnTeamTap();
+			Tutorial();
+		}
+
+		// a screen's first tutorial, closed once it is up
+		static void Tutorial()
+		{
 			Until(() => Find<TutorialPopupController>() != null, 10f);
 			Run(0.5f);
 			Find<TutorialPopupController>().OnBackTap();

@@ -48,12 +48,13 @@ namespace Player
 				}).ToArray());
 			}
 
-			// the title menu's list, and the one cell prefab list of every common scroll list, by CellType: the partners, coupon
-			// log, title menu, circle news, my room's nice history and gacha machine rows, each with its cell controller
+			// the title menu's list, and the one cell prefab list of every common scroll list, by CellType: the partners (a friend
+			// cell, Social.cs), coupon log, title menu, circle news, my room's nice history and gacha machine rows, each with its
+			// cell controller
 			var list = Page<CommonScrollListPopupSceneController>();
 			Field<GameObject>(list, "m_Parent").AddComponent<UITable>();
 			Set(Field<Teldanor.UIPrefabReference>(list, "m_ListPrefab"), "m_Prefabs", new[] {
-				Shelved("PartnerCell", typeof(PartnerCellController)), Shelved("CouponLogCell", typeof(CouponLogCellController)),
+				FriendCell<PartnerCellController>(), Shelved("CouponLogCell", typeof(CouponLogCellController)),
 				Shelved("TitleMenuCell", typeof(UITableViewCell), typeof(TitleMenuCellController)), Shelved("CircleNewsCell", typeof(CircleNewsCellController)),
 				Shelved("MyRoomNiceCell", typeof(MyRoomNiceHistoryCellController)), Shelved("GachaChasissCell", typeof(GachaChasissListBannerController)) });
 			// the yes buttons that act: the name change's and the friend invitation's send, the forced update's store link;
@@ -155,14 +156,24 @@ namespace Player
 			footer.SetParent(Field<Transform>(global, "m_BottomGroup"), false);
 			Set(global, "m_Buttons", new[] { "MyChara", "Shortcut", "Comu", "Menu" }.Select(n => Tap(NewChild(footer, n), global, "On" + n + "ButtonTap")).ToArray());
 
-			// the home: its daily bonus square, its characters' animations, the player's avatar, the NPCs and their name tags
+			// the home: its daily bonus squares, its banners, its characters' animations, the player's avatar, the NPCs (rig and
+			// animations, as a lobby player takes them) and their name tags
 			var home = Page<ZendeTra.TopSceneController>();
-			home.gameObject.AddComponent<DailyBonusController>();
+			var bonus = home.gameObject.AddComponent<DailyBonusController>();
 			// its buttons: the spots on the background, the room, the coin and diamond pluses, the catalogue, the gift box,
 			// the daily button, the notification bar and the footer menu (my chara, communication hub, menu)
 			var spots = Field<TopSceneBackgroundController>(home, "m_BackgroundCtrl");
 			Set(spots, "m_Buttons", new[] { "College:OnMissionTap", "Gacha:OnGachaTap", "Museum:OnMuseumTap", "Shop:OnShopTap", "Team:OnTeamTap", "Coupon:OnBoardTap" }
 				.Select(s => Tap(NewChild(Field<GameObject>(spots, "m_BG").transform, s.Split(':')[0]), home, s.Split(':')[1])).ToArray());
+			// the daily bonus squares' places on the background (location 1 first) and the square prefab a place takes
+			Set(bonus, "m_Parents", Enumerable.Range(1, 5).Select(i => NewChild(Field<GameObject>(spots, "m_BG").transform, "Location" + i, typeof(UIWidget))).ToArray());
+			Link(bonus, "m_ItemPrefab", Shelved("DailyBonusItem", typeof(BoxCollider), typeof(UIWidget), typeof(DailyBonusItem)));
+			// the banners (a texture a banner opening its transfer, a light a page) in a centred grid
+			var banners = NewChild<TopSceneBannerController>(home, "Banner");
+			Link(banners, "m_BannerPrefab", Shelved("Banner", typeof(UITexture), typeof(TopBanner)));
+			Link(banners, "m_PagePrefab", Shelved("Light", typeof(UISprite)));
+			Field<GameObject>(banners, "m_BannerBase").AddComponent<UIGrid>().gameObject.AddComponent<UICenterOnChild>();
+			Field<GameObject>(banners, "m_Page").AddComponent<UIGrid>();
 			Tap(Field<UIButton>(home, "m_RoomButton").gameObject, home, "OnRoomTap");
 			Tap(Field<UIButton>(home, "m_CoinPlus").gameObject, Field<UIButton>(home, "m_CoinPlus").gameObject.AddComponent<ShopPlusBtnController>(), "OnGoToShopCoinPage");
 			Tap(Field<UIButton>(home, "m_DiamondPlus").gameObject, Field<UIButton>(home, "m_DiamondPlus").gameObject.AddComponent<ShopPlusBtnController>(), "OnGoToShopDiamondPage");
@@ -182,6 +193,7 @@ namespace Player
 			var npc = Field<GameObject>(npcs, "m_NPCPrefab");
 			Rig(npc.AddComponent<AvatarController>());
 			npc.AddComponent<NPC>();
+			npc.AddComponent<CharacterAnimeController>().charaObj.AddComponent<Animation>();
 			var tag = Field<GameObject>(npcs, "m_TagPrefab").AddComponent<CharaInfo>();
 			OnBase<Teldanor.AnimationHelper>(Field<UILabel>(tag, "_message"));
 			OnBase<Teldanor.AnimationHelper>(Field<UISprite>(tag, "_stamp"));

@@ -61,9 +61,6 @@ namespace Player
 			var mini = SceneObject<MiniChatController>();
 			Link(mini, "ChatTextPrefab", Shelved("ChatTextLine", typeof(ChatTextLine)));
 			Link(mini, "ChatImagePrefab", Shelved("ChatImageLine", typeof(ChatImageLine)));
-			// the home's NPC prefab, which another player in the lobby takes: its animations (the home's own data: Home.cs)
-			var npc = Field<GameObject>(Field<NPCManager>(Page<ZendeTra.TopSceneController>(), "m_NPCManager"), "m_NPCPrefab");
-			npc.AddComponent<CharacterAnimeController>().charaObj.AddComponent<Animation>();
 		}
 
 		// a stamp popup's tabs (four kinds) and its stamp list: pages of stamp buttons in a grid, centred, with a pager
