@@ -231,11 +231,11 @@ namespace Player
 			Set(option, "m_SecurityToggle", Toggles(option, 3, 31, "SetSecurityOrder"));	// public, friends only, closed
 			Set(box.m_SortPopup, "m_SortToggle", Toggles(box.m_SortPopup, 4, 32, "SetSortOrder"));	// by id, placing, rarity, price
 			Set(box.m_SortPopup, "m_AscDesToggle", Toggles(box.m_SortPopup, 2, 33, "SetAscDesOrder"));
-			foreach (var info in prefab.GetComponentsInChildren<MyRoomNiceInfoPopup>(true))	// the history button's collider
+			foreach (var info in prefab.GetComponentsInChildren<MyRoomNiceInfoPopup>(true))	// the history button (with its collider) and the ranking button
 			{
-				var history = NewChild<UIButton>(info, "History");
-				history.gameObject.AddComponent<BoxCollider>();
-				Set(info, "m_History", history);
+				var history = Tap(NewChild(info, "m_History", typeof(BoxCollider)), info, "OnHistroy");
+				Link(info, "m_History", history.GetComponent<UIButton>());
+				Tap(Child<UIButton>(info, "m_Rank").gameObject, info, "OnRank");
 			}
 			// the popups: hidden until shown
 			foreach (var popup in prefab.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c is MyRoomOptionPopup || c is MyRoomNicePopup || c is MyRoomNiceInfoPopup || c is MyRoomSoldBoxOpenPopup || c is MyRoomItemBoxSortPopup || c is MyRoomSoldPopup || c is MyRoomSold3RarePopup).ToList())
