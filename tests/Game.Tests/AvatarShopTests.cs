@@ -496,6 +496,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void EquipmentDetailPopupShowsTheMuseumPaintingsRewardFromItsIcon()
+		{
+			AtHome();
+			Find<ZendeTra.TopSceneController>().OnMuseumTap();
+			Opened<ZendeTra.MuseumSceneController>();
+			var board = Find<MuseumPieceBoardController>();
+			Until(() => Field<UILabel>(board, "m_RewardName").text == "ぼうし", 10f); // the sunflower painting's reward
+			board.OnClickEquip();
+			var detail = Popup<ZendeTra.EquipmentDetailPopup>();
+			var card = Field<ClosetItemDisplayController>(detail, "_displayController");
+			Assert.Equal("ぼうし", Field<UILabel>(card, "m_ItemName").text);
+			Assert.Equal("タイムアップ", Field<UILabel>(card, "m_SkillName").text);
+			detail.OnYesTap();
+			Until(() => Find<ZendeTra.EquipmentDetailPopup>() == null, 5f);
+			Assert.True(Find<MuseumPictureViewController>().IsEnableScroll()); // the painting scrolls again
+		}
+
+		[Fact]
 		public void BaseSelectSortPopupOrdersTheItemsByTheChosenKeyAndDirection()
 		{
 			AtHome(Items(Item(4, 101, 5) + Item(5, 201, 2)));
@@ -521,24 +539,46 @@ namespace Game.Tests
 			Assert.Equal(12, PlayerPrefs.GetInt(SortController.USER_DEFAULT_SORT_KEY)); // kept for next time
 		}
 
-		[Fact]
-		public void PremiumLoginAtTheLoginBonusShowsTheOfferAndFailsWhileYahooIsSignedOut()
+		// a returning player at the login bonus, this month's premium gift not yet taken: the premium offer, its login
+		// button tapped (the player's Yahoo! JAPAN ID signed in on the device, or none)
+		static void PremiumLogin(string data, string yahooUser)
 		{
-			var data = Data("app_info.json", "\"is_enable_premium_member\": 0", "\"is_enable_premium_member\": 1");
-			var check = Path.Combine(data, "api", "premium", "is_show_monthly_check.json"); // this month's gift not yet taken
-			File.WriteAllText(check, File.ReadAllText(check).Replace("\"status\": 1", "\"status\": 0"));
 			AtHome(data);
-			Player.Boot.Start(data, true); // a returning player: the login bonus, then the premium offer
+			Player.Boot.Start(data, true);
+			jp.co.yahoo.yconnect.extension.unity.YConnectGameController.SignedInForTest = yahooUser;
 			TapStart();
-			var popup = Popup<PremiumLoginPopupController>(null);
-			var premium = Field<PremiumNavItem>(popup, "m_Premium");
+			var premium = Field<PremiumNavItem>(Popup<PremiumLoginPopupController>(), "m_Premium");
 			Until(() => premium.IsLoaded, 10f);
 			Assert.Equal("Yahoo!プレミアム会員は毎月ダイヤがもらえます", Field<UILabel>(premium, "m_Message").text);
+			premium.OnClickLogin();
+		}
 
-			premium.OnClickLogin(); // the sign-in service answers signed out
+		[Fact]
+		public void PremiumLoginAtTheLoginBonusFailsWhileYahooIsSignedOut()
+		{
+			PremiumLogin(Data("premium/is_show_monthly_check.json", "\"status\": 1", "\"status\": 0"), null);
 			var failed = Popup<CommonPopupController>(c => Field<UILabel>(c, "m_Title").text == "エラー");
 			Assert.Equal("ログインに失敗しました。", Field<UILabel>(failed, "m_Content").text);
 			failed.OnYesTap();
+			UntilHome();
+			Assert.Null(Find<PremiumLoginPopupController>());
+		}
+
+		[Fact]
+		public void PremiumLoginAtTheLoginBonusSignsInToYahooAndShowsThePrivilegePopupWithThisAndNextMonthsGifts()
+		{
+			PremiumLogin(Data("premium/is_show_monthly_check.json", "\"status\": 1", "\"status\": 0"), "yahoo-user-1");
+			var signed = Popup<CommonPopupController>(c => Field<UILabel>(c, "m_Title").text == Solnelix.SR.YPremiumLoginTitle);
+			Assert.Equal(Solnelix.SR.YPremiumLoginSuccess, Field<UILabel>(signed, "m_Content").text);
+			signed.OnYesTap();
+			var popup = Popup<PremiumPrivilegePopupController>();
+			var table = Field<NewCommonPopupTable>(popup, "m_Table");
+			Until(() => Field<UILabel>(table, "m_Message").text != "", 5f); // the gifts from the server
+			Assert.Equal(string.Format(Solnelix.SR.YPremiumRunningDays, 3), Field<UILabel>(table, "m_Message").text);
+			Assert.Equal(1, Field<GameObject>(Field<PremiumNavItemIcons>(table, "m_NowIcons"), "m_Parent").transform.childCount);
+			Assert.Equal(2, Field<GameObject>(Field<PremiumNavItemIcons>(table, "m_NextIcons"), "m_Parent").transform.childCount);
+			Run(1f);
+			popup.OnBackTap(); // its close button, then the offer closes and the home opens
 			UntilHome();
 			Assert.Null(Find<PremiumLoginPopupController>());
 		}

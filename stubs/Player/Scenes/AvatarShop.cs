@@ -60,6 +60,11 @@ namespace Player
 			Shop();
 			Gacha();
 
+			// the premium offer's login and register buttons
+			var offer = Field<PremiumNavItem>(Page<PremiumLoginPopupController>(), "m_Premium");
+			foreach (var b in new[] { "m_LoginButton:OnClickLogin", "m_RegistButton:OnClickRegist" })
+				Field<NewCommonPopupButton>(offer, b.Split(':')[0]).gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(offer, b.Split(':')[1]));
+
 			// the premium privilege popup: its table the privilege panel, each row's icons (equipment, -, game item)
 			var premium = Part<PremiumPrivilegePopupTable>(Page<PremiumPrivilegePopupController>(), "m_Table");
 			foreach (var row in new[] { "m_NowIcons", "m_NextIcons" })
