@@ -186,24 +186,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MaintenanceScreenShowsTheServersMessageOrTheDefault()
+		public void AMaintenanceAnswerStopsTheBootOnTheMaintenanceScreenWithTheServersMessageOrTheDefault()
 		{
 			var data = DataCopy();
+			File.WriteAllText(Path.Combine(data, "api", "ping.json"), "{\"error_code\": 100091, \"error_message\": \"maintenance\"}");
 			File.WriteAllText(Path.Combine(data, "api", "maintenance_message.json"), "{\"error_code\": 0, \"result\": {\"message\": \"メンテナンス中です\"}}");
 			Boot(data);
-			Until(() => CurrentPage == typeof(ZendeTra.TitleSceneController), 10f);
-			NavigationHelper.Instance.Navigate(typeof(MaintenanceSceneController), true);
+			TapStart();
+			Until(() => CurrentPage == typeof(MaintenanceSceneController), 10f);
 			System.Func<List<FAQWebViewData>> rows = () => Find<MaintenanceSceneController>() == null ? null : Field<List<FAQWebViewData>>(Field<NotificationDetailTableView>(Find<MaintenanceSceneController>(), "m_NotificationMessage"), "_detailDataList");
 			Until(() => rows() != null, 5f);
 			Until(() => !Field<UIButton>(Find<MaintenanceSceneController>(), "m_Banner").gameObject.activeSelf, 1f);
 			Assert.Contains(Find<MaintenanceSceneController>().GetComponentsInChildren<FAQTextCellController>(), c => Field<UILabel>(c, "_textLabel").text == "メンテナンス中です");
+			Run(5);
+			Assert.Equal(typeof(MaintenanceSceneController), CurrentPage);	// the boot goes no further
+			Assert.DoesNotContain("required_version", Printed);
 
-			File.Delete(Path.Combine(data, "api", "maintenance_message.json"));
-			Until(() => !NavigationHelper.Instance.IsNavigating, 2f);
-			NavigationHelper.Instance.Navigate(typeof(ZendeTra.TitleSceneController));
-			Until(() => CurrentPage == typeof(ZendeTra.TitleSceneController) && !NavigationHelper.Instance.IsNavigating, 5f);
-			NavigationHelper.Instance.Navigate(typeof(MaintenanceSceneController), false);
-			Until(() => Find<MaintenanceSceneController>() != null && Field<UILabel>(Find<MaintenanceSceneController>(), "m_DefaultMessageLabel").text != "", 5f);
+			File.Delete(Path.Combine(data, "api", "maintenance_message.json"));	// no message of the server's: the default
+			Restart();
+			TapStart();
+			Until(() => Find<MaintenanceSceneController>() != null && Field<UILabel>(Find<MaintenanceSceneController>(), "m_DefaultMessageLabel").text != "", 10f);
 			Assert.Equal(Solnelix.SR.MaintenaceMessage, Field<UILabel>(Find<MaintenanceSceneController>(), "m_DefaultMessageLabel").text);
 		}
 

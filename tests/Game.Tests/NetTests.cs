@@ -188,19 +188,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AMaintenanceAnswerOpensTheMaintenanceScreenAndStopsTheBoot()
-		{
-			File.WriteAllText(Path.Combine(data, "api/ping.json"), "{\"error_code\": 100091, \"error_message\": \"maintenance\"}");
-			Boot(data);
-			TapStart();
-
-			Until(() => CurrentPage == typeof(MaintenanceSceneController), 10f);
-			Run(5);
-			Assert.Equal(typeof(MaintenanceSceneController), CurrentPage);
-			Assert.DoesNotContain("required_version", Printed);
-		}
-
-		[Fact]
 		public void TheFilterChainCarriesTheSessionAndTheAppVersionOnARealRequest()
 		{
 			Edit("api/signin.json", j => j["result"]["session_id"] = "session-1");
