@@ -8,6 +8,7 @@ using Solnelix.Models;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using TorlaNor.Scenes._1._1_11_ShopPage.Scripts;
 using TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView;
 using TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView;
 
@@ -70,15 +71,15 @@ namespace Game.Tests
 			return Object.FindObjectsOfType<ClosetItemController>().Single(c => c.IsVisible && c.EquipItem.Id == id);
 		}
 
-		// the hub's shop button, then the root's button for a tab
-		static ZendeTra.ShopPage Shop(Action<ZendeTra.ShopPage> tab = null)
+		// the hub's shop button, then the root's button for a tab (Diamond, Coin, Item, ItemSet, RoomItem, AvaterItem) tapped
+		static ZendeTra.ShopPage Shop(string tab = null)
 		{
 			Find<ZendeTra.TopSceneController>().OnShopTap();
 			var shop = Opened<ZendeTra.ShopPage>();
 			Until(() => Find<ShopBannerController>().IsLoaded, 10f);
 			Run(3f); // the first visit's tutorial shown and closed
 			Until(() => !PopUp.IsAnyPopup(), 5f);
-			if (tab != null) tab(shop);
+			if (tab != null) Field<GameObject[]>(Find<ShopRootNavigation>(), "_buttonObjects").Single(b => b.name == tab).SendMessage("OnClick");
 			Run(1f); // the tab pushed in
 			return shop;
 		}
@@ -503,7 +504,7 @@ namespace Game.Tests
 			Opened<ZendeTra.MuseumSceneController>();
 			var board = Find<MuseumPieceBoardController>();
 			Until(() => Field<UILabel>(board, "m_RewardName").text == "ぼうし", 10f); // the sunflower painting's reward
-			board.OnClickEquip();
+			Field<EquipmentIconController>(board, "m_EquipmentIconController").SendMessage("OnClick");
 			var detail = Popup<ZendeTra.EquipmentDetailPopup>();
 			var card = Field<ClosetItemDisplayController>(detail, "_displayController");
 			Assert.Equal("ぼうし", Field<UILabel>(card, "m_ItemName").text);
@@ -584,10 +585,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ShopRootShowsTheServersBannerAndATapOpensItsPopup()
+		public void ShopRootShowsTheServersBannerAndATapOpensItsPopupAndATabOutOfItsPeriodIsDisabled()
 		{
-			AtHome();
-			Shop();
+			AtHome(Data(m => Row(m, "shop_no", 5)["end_at"] = 1)); // the room item tab's period long over
+			var shop = Shop("RoomItem");
+			Assert.False(Field<GameObject[]>(Find<ShopRootNavigation>(), "_buttonObjects").Single(b => b.name == "RoomItem").GetComponent<UIButton>().isEnabled);
+			Assert.False(Field<GameObject>(shop, "_roomItemNavGameObject").activeInHierarchy); // the tap did nothing
 			var shown = Find<ShopBannerController>();
 			Assert.Equal(new[] { "banner_0000" }, Field<GameObject>(shown, "m_BannerBase").GetComponentsInChildren<CouponBanner>().Select(b => b.name));
 			shown.OnBanner(); // a banner with no page to go to: its popup
@@ -602,7 +605,7 @@ namespace Game.Tests
 			AtHome(data);
 			int from = Printed.Length;
 			Func<string> log = () => Printed.Substring(from);
-			var shop = Shop(s => s.OnDiamondClick());
+			var shop = Shop("Diamond");
 			Until(() => Find<DiamondCellController>() != null, 10f);
 			var cell = Find<DiamondCellController>();
 			Assert.Equal("10", Field<UILabel>(cell, "_msgLabel_1").text);
@@ -631,7 +634,7 @@ namespace Game.Tests
 			var signed = File.ReadAllText(list);
 			File.WriteAllText(list, signed.Replace("\"is_popup\": 0", "\"is_popup\": 1")); // no birth date given yet
 			AtHome(data);
-			Shop(s => s.OnDiamondClick());
+			Shop("Diamond");
 			var age = Popup<ZendeTra.NewShopAgeConfirmPopup>();
 			Assert.DoesNotContain(Object.FindObjectsOfType<DiamondCellController>(), c => Field<UILabel>(c, "_msgLabel_1").text == "10"); // no packs yet
 			Field<UIButton>(age, "_monthBtn").SendMessage("OnClick");
@@ -655,7 +658,7 @@ namespace Game.Tests
 		public void ShopCoinTabExchangesADiamondForCoinsThroughTheConfirmAndSuccessPopups()
 		{
 			AtHome();
-			var shop = Shop(s => s.OnCoinClick());
+			var shop = Shop("Coin");
 			Until(() => Find<CoinCellController>() != null, 10f);
 			var cell = Find<CoinCellController>();
 			Assert.Equal("1000", Field<UILabel>(cell, "_msgLabel_1").text);
@@ -675,7 +678,7 @@ namespace Game.Tests
 		public void ShopItemTabExchangesDiamondsForClosetSpaceWithTheLimitPopupThenRefusesForWantOfDiamonds()
 		{
 			AtHome();
-			var shop = Shop(s => s.OnItemClick());
+			var shop = Shop("Item");
 			Func<string, ChangeItemCellController> cell = name => Object.FindObjectsOfType<ChangeItemCellController>().SingleOrDefault(c => Field<UILabel>(c, "_msgLabel_0").text == name);
 			Until(() => cell("アバター所持枠+5") != null && cell("スタミナかいふく") != null, 10f);
 			Assert.Equal("10", Field<UILabel>(cell("アバター所持枠+5"), "_moneyNumberLabel").text);
@@ -699,7 +702,7 @@ namespace Game.Tests
 		public void ShopSetItemTabExchangesASetAndThenHoldsItToTheDaysLimit()
 		{
 			AtHome(Data(m => Row(m, "set_item", 1)["total_limit"] = 0)); // one a day, no lifetime limit
-			var shop = Shop(s => s.OnItemSetClick());
+			var shop = Shop("ItemSet");
 			Func<ChangeSetItemCellController> cell = () => Object.FindObjectsOfType<ChangeSetItemCellController>().FirstOrDefault(c => c.gameObject.activeInHierarchy && Field<UILabel>(c, "_msgLabel_0").text == "スターターセット");
 			Until(() => cell() != null, 10f);
 			Assert.Equal("1日 0/1個まで", Field<UILabel>(cell(), "_DayCountLabel").text);
@@ -725,12 +728,13 @@ namespace Game.Tests
 		public void ShopAvatarItemTabExchangesCoinsForAnItemThroughTheConfirmAndSuccessPopups()
 		{
 			AtHome();
-			var shop = Shop(s => s.OnAvaterItemClick());
+			var shop = Shop("AvaterItem");
 			var detail = ShownItem("500"); // the first item, the hat, selected
 			Assert.Equal("0", Field<UILabel>(detail, "_haveCountLabel").text);
 			Field<UIButton>(detail, "_buyButton").SendMessage("OnClick");
 			var confirm = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupChangeTitle);
 			Assert.Equal(Solnelix.SR.ShopPopupChangeMsg("ぼうし", "コイン"), Message(confirm));
+			Assert.Equal("icon_frame_01", Field<UISprite>(confirm.GetComponentInChildren<EquipmentIconController>(), "m_Background").spriteName); // the hat's icon
 			confirm.OnClickButton1();
 			var done = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupChangeFinishTitle); // after the server's OK
 			Assert.Equal(Solnelix.SR.ShopPopupChangeFinishMsg("ぼうし", 1), Message(done));
@@ -742,7 +746,7 @@ namespace Game.Tests
 		public void ShopAvatarItemExchangeIsRefusedForWantOfCoinsAndForAFullClosetWhosePopupLeadsToTheCloset()
 		{
 			AtHome(Data("userinfo.json", "\"avatar_equipment_capacity\": 50", "\"avatar_equipment_capacity\": 2"));
-			var shop = Shop(s => s.OnAvaterItemClick());
+			var shop = Shop("AvaterItem");
 			ShownItem("500");
 			Object.FindObjectsOfType<AvaterItemCellController>().Single(c => c.avaterItemExchangeData != null && c.avaterItemExchangeData.ExchangeData.Id == 2).OnClick(); // the shirt
 			Field<UIButton>(ShownItem("5000"), "_buyButton").SendMessage("OnClick"); // 5000 coins of 1000
@@ -772,7 +776,7 @@ namespace Game.Tests
 		public void ShopRoomItemTabExchangesCoinsForFurnitureThroughTheConfirmAndSuccessPopups()
 		{
 			AtHome();
-			Shop(s => s.OnRoomItemClick());
+			Shop("RoomItem");
 			var detail = ShownRoomItem();
 			Assert.Equal("2", Field<UILabel>(detail, "_haveCountLabel").text); // two in the room already
 
@@ -788,7 +792,7 @@ namespace Game.Tests
 		public void ShopRoomItemExchangeIsRefusedForAFullRoomWhosePopupLeadsToMyRoom()
 		{
 			AtHome(Data("userinfo.json", "\"room_item_capacity\": 50", "\"room_item_capacity\": 2")); // the two tables fill it
-			Shop(s => s.OnRoomItemClick());
+			Shop("RoomItem");
 			Field<UIButton>(ShownRoomItem(), "_buyButton").SendMessage("OnClick"); // coins enough, no room
 			var full = Popup<ShopItemMaxPopupController>();
 			Until(() => Field<UILabel>(full, "_count").text != "", 5f);

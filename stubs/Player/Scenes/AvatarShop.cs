@@ -215,6 +215,15 @@ namespace Player
 			Field<GameObject>(banners, "m_BannerBase").AddComponent<UIGrid>();
 			Field<GameObject>(banners, "m_BannerBase").AddComponent<UICenterOnChild>();
 			Field<GameObject>(banners, "m_Page").AddComponent<UIGrid>();
+			// the root's tab buttons in a grid, each tapping its tab, their ids shop_no's (in the shop types' order)
+			var grid = NewChild<UIGrid>(root, "Buttons");
+			Set(root, "_buttonGrids", new[] { grid });
+			Set(root, "_buttonObjects", new[] { "Diamond", "Coin", "Item", "ItemSet", "RoomItem", "AvaterItem" }.Select((tab, i) =>
+			{
+				var button = NewChild(grid, tab, i == 0 ? typeof(ShopRootDiamondButton) : typeof(ShopRootButtonBase));
+				button.GetComponent<ShopRootButtonBase>().Id = i + 1;
+				return Tap(button, shop, "On" + tab + "Click");
+			}).ToArray());
 
 			var months = CellPrefab(Field<YearMonthTableView>(Page<ZendeTra.YearMonthListPopup>(), "_yearMonthViewController"), "_prefabTableViewCell");
 			months.AddComponent<UITableViewCell>();

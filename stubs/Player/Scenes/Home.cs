@@ -39,6 +39,12 @@ namespace Player
 					}
 				var table = popup is NewCommonPopupController ? Field<NewCommonPopupTable>(popup, "m_Table") : null;
 				if (table == null || Field<GameObject[]>(table, "m_Buttons").Length > 0) continue;
+				// its icons: the prefab of each icon type by the type's number (coupon, player banner, equipment, shop item, review
+				// banner, campaign alert, campaign announcement with its prize's icon, room item, item), set in the icons' parent
+				var icons = new[] { typeof(SpriteController), typeof(PlayerBannerController), typeof(EquipmentIconController), typeof(GameItemIconController), typeof(NewCommonPopupBanner),
+					typeof(GameItemIconController), typeof(AnnounceCell), typeof(MyRoomFurnitureIcon), typeof(GameItemIconController) }.Select(t => Shelved(t.Name, t)).ToArray();
+				Fill(icons[6], 3);
+				Set(Field<Teldanor.UIPrefabReference>(Field<GameObject>(table, "m_Icons").AddComponent<NewCommonPopupIcons>(), "m_Prefabs"), "m_Prefabs", icons);
 				var rows = type.GetMethod("OnSet").DeclaringType == typeof(NewCommonPopupController) ? new[] { "Hori", "Vert", "One" } : new[] { "One" };
 				Set(table, "m_Buttons", rows.Select(row =>
 				{

@@ -80,7 +80,7 @@ namespace Player
 		}
 
 		// the museum: the picture list (its sliding view, the picture prefab with its piece sprites), the piece board with its
-		// piece prefab
+		// piece prefab and the reward's icon, a tap showing the reward's detail
 		static void MuseumScene()
 		{
 			var prefab = Page<ZendeTra.MuseumSceneController>();
@@ -101,6 +101,7 @@ namespace Player
 			Fill(piece, 1);
 			Link(board, "m_BoardPiecePrefab", piece);
 			Fill(prefab.gameObject, 4);
+			Tap(Field<EquipmentIconController>(board, "m_EquipmentIconController").gameObject, board, "OnClickEquip");
 		}
 
 		// the catalogue quest screen: a list and a tab for each quest kind (beginners', regular, event), each list with its
