@@ -45,6 +45,8 @@ namespace Player
 					typeof(GameItemIconController), typeof(AnnounceCell), typeof(MyRoomFurnitureIcon), typeof(GameItemIconController) }.Select(t => Shelved(t.Name, t)).ToArray();
 				Fill(icons[6], 3);
 				Set(Field<Teldanor.UIPrefabReference>(Field<GameObject>(table, "m_Icons").AddComponent<NewCommonPopupIcons>(), "m_Prefabs"), "m_Prefabs", icons);
+				Field<GameObject>(table, "m_Costs").AddComponent<NewCommonPopupCosts>();	// what it costs and what the player has
+				Field<GameObject>(table, "m_Possess").AddComponent<NewCommonPopupCosts>();
 				var rows = type.GetMethod("OnSet").DeclaringType == typeof(NewCommonPopupController) ? new[] { "Hori", "Vert", "One" } : new[] { "One" };
 				Set(table, "m_Buttons", rows.Select(row =>
 				{

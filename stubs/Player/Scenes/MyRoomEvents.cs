@@ -22,7 +22,7 @@ namespace Player
 			var table = Field<CampaignAnnouncePopupTable>(Page<CampaignAnnouncePopupController>(), "m_Table");
 			Fill(table.gameObject, 2);
 			var prize = Shelved("AnnounceCell", typeof(AnnounceCell));
-			Fill(prize, 1);
+			Fill(prize, 3);
 			foreach (var name in new[] { "m_List1", "m_List2" })
 			{
 				var list = Field<CampaignAnnouncePopupList>(table, name);
