@@ -43,7 +43,7 @@ namespace Player
 				case "show":
 					return Show();
 				case "click":
-					Target(rest).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					if (!Tap(Target(rest))) return "error: not shown, or its collider off: " + rest;
 					Engine.Frame();
 					return "ok";
 				case "input":
@@ -95,6 +95,16 @@ namespace Player
 				default:
 					return "error: unknown command " + parts[0];
 			}
+		}
+
+		// a tap, as NGUI gives it: OnClick to an object that is shown and whose collider, where it has one, is on
+		public static bool Tap(GameObject go)
+		{
+			var collider = go.GetComponent<Collider>();
+			var collider2D = go.GetComponent<Collider2D>();
+			if (!go.activeInHierarchy || (collider != null && !collider.enabled) || (collider2D != null && !collider2D.enabled)) return false;
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			return true;
 		}
 
 		// the object at a path of names from a root; NAME[N] is the Nth child of that name

@@ -24,8 +24,8 @@ namespace Game.Tests
 			Until(() => CurrentPage == typeof(MyRoomSceneController) && Find<TutorialPopupController>() != null);
 			Run(1);
 			var page = Field<StoryPage>(Field<StoryPanel>(Field<StoryController>(Find<TutorialPopupController>(), "m_Story"), "m_StoryText"), "m_Story");
-			while (Field<UIButton>(page, "m_Next").gameObject.activeSelf) page.OnClickNext();
-			page.OnClickClose();
+			while (Field<UIButton>(page, "m_Next").gameObject.activeSelf) Tap(Field<UIButton>(page, "m_Next"));
+			Tap(Field<UIButton>(page, "m_Close"));
 			Until(() => Find<TutorialPopupController>() == null);
 			return Find<MyRoomSceneController>();
 		}

@@ -98,14 +98,32 @@ namespace Game.Tests
 			return (T)UnityEngine.Resources.Load(path, typeof(Beltelio.UI.Page));
 		}
 
+		// a player's tap on the object, as the Player's click gives it: it must be shown and its collider on
+		protected static void Tap(UnityEngine.GameObject go)
+		{
+			Assert.True(Player.Program.Tap(go), go.name + " is not shown, or its collider is off");
+			Engine.Frame();
+		}
+
+		protected static void Tap(UnityEngine.Component c)
+		{
+			Tap(c.gameObject);
+		}
+
+		// a line typed into the Player: the finger (press X Y, move X Y [S], release), a click by path
+		protected static string Type(string line)
+		{
+			return Player.Program.Run(line);
+		}
+
 		// the title's start tap, through the agreement popup when the server has a new agreement
 		protected static void TapStart()
 		{
 			Until(() => CurrentPage == typeof(ZendeTra.TitleSceneController), 10f);
-			Find<ZendeTra.TitleSceneController>().onClickButton();
+			Tap(Find<ZendeTra.TitleSceneController>().transform.Find("TapArea"));
 			Until(() => Find<ZendeTra.AgreementPopup>() != null || CurrentPage != typeof(ZendeTra.TitleSceneController));
 			var agreement = Find<ZendeTra.AgreementPopup>();
-			if (agreement != null) agreement.OnAgreeClick();
+			if (agreement != null) Tap(Field<UIButton>(agreement, "_agreeButton"));
 		}
 
 		// a new player's way from the title to registration, the page ready for a name
@@ -146,9 +164,10 @@ namespace Game.Tests
 		{
 			Boot(dataDir);
 			var page = ToRegistration();
+			Tap(Field<UnityEngine.GameObject>(page, "m_InputContainer").transform.Find("Random"));
 			TypeName(page, name);
-			page.OnOkTap();
-			page.OnRegTap();
+			Tap(Field<UnityEngine.GameObject>(page, "m_OKButton"));
+			Tap(Field<UnityEngine.GameObject>(page, "m_ResultContainer").transform.Find("Reg"));
 			UntilHome();
 		}
 
@@ -166,7 +185,7 @@ namespace Game.Tests
 			for (int i = 0; i < 5 && PopUp.IsAnyPopup(); i++)
 			{
 				var popup = (UnityEngine.Component)PopUp.GetPopupList()[PopUp.GetPopupList().Count - 1];
-				popup.GetComponentsInChildren<UIButton>().Last().SendMessage("OnClick");
+				Tap(popup.GetComponentsInChildren<UIButton>().Last());
 				Run(1f);
 			}
 		}

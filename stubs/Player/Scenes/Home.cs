@@ -9,8 +9,11 @@ namespace Player
 	{
 		static void Home()
 		{
-			// the title's sign-in button
-			Field<GameObject>(Page<ZendeTra.TitleSceneController>(), "SignInBtn").AddComponent<UIButton>();
+			// the title: the tap area over the screen (the start), the menu button, the Google sign-in button
+			var title = Page<ZendeTra.TitleSceneController>();
+			Tap(NewChild(title.transform, "TapArea"), title, "onClickButton");
+			Tap(NewChild(title.transform, "Menu"), title, "OnMenuTap");
+			Tap(Field<GameObject>(title, "SignInBtn"), title, "OnGoogleSignInTap");
 
 			// registration: the name typed into an input over the page's name label; the OK button
 			var registration = Page<ZendeTra.RegistrationScene>();
@@ -22,6 +25,8 @@ namespace Player
 			// the avatar and random-name buttons by the input; the confirm step's register and reset buttons
 			foreach (var b in new[] { "m_InputContainer:Avatar", "m_InputContainer:Random", "m_ResultContainer:Reg", "m_ResultContainer:Reset" })
 				Tap(NewChild(Field<GameObject>(registration, b.Split(':')[0]).transform, b.Split(':')[1]), registration, "On" + b.Split(':')[1] + "Tap");
+			// the avatar the player sets (random or made), drawn on its rig
+			Rig(Field<AvatarController>(registration, "m_AvatarController"));
 
 			// the common popups' buttons: yes and no (their labels on them) of CommonPopupController's, the rows of one, two
 			// (side by side or stacked) buttons of NewCommonPopupController's, on each popup built on them (one OK button where

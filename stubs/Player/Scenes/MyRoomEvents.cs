@@ -37,6 +37,11 @@ namespace Player
 			Field<UIButton>(code, "m_OKButton").onClick.Add(new EventDelegate(code, "OnClickOK"));
 			// the tutorial popup's story: the text and picture panels, each with its page and the page's pager
 			Fill(Page<TutorialPopupController>().gameObject, 5);
+			foreach (var story in Page<TutorialPopupController>().GetComponentsInChildren<StoryPage>(true))
+			{
+				Tap(Field<UIButton>(story, "m_Next").gameObject, story, "OnClickNext");
+				Tap(Field<UIButton>(story, "m_Close").gameObject, story, "OnClickClose");
+			}
 		}
 
 		// the coupon screen: the pager's page label, each list's table in its scroll view and its coupon cell
