@@ -46,6 +46,8 @@ namespace Player
 		// the app's start on a new device, or again on the same one (restart: its PlayerPrefs kept)
 		public static GameObject Start(string dataDir = null, bool restart = false)
 		{
+			// the app's services end with it: the service locator's registrations (the net hub's MLN client and services) go
+			if (restart) Beltelio.Practices.ServiceLocation.ServiceLocator.Current.Reset();
 			Engine.Reset(restart);
 			FreshStatics(typeof(Beltelio.UI.Page).Assembly, started);
 			started = true;

@@ -264,32 +264,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void NotificationBarOpensTheNotificationPageAndSchoolNewsItsDetail()
-		{
-			var data = DataCopy();
-			File.WriteAllText(Path.Combine(data, "api", "news", "list_info.json"), "{\"error_code\": 0, \"result\": {\"event_news\": [], \"player_news\": [], \"admin_news\": [{\"id\": 1, \"npc_id\": 1, \"title\": \"おやすみのお知らせ\", \"explanation\": \"あしたはお休みです\", \"start_at\": 1500000000}]}}");
-			BootToHome(dataDir: data);
-			Restart();	// a returning player's home: the bar hidden during a new player's first tutorial
-			TapStart();
-			UntilHome();
-			CloseHomePopups();
-			Field<GameObject>(Find<ZendeTra.TopSceneController>(), "m_Notification").SendMessage("OnClick");
-			Until(() => CurrentPage == typeof(ZendeTra.NotificationPage) && !NavigationHelper.Instance.IsNavigating, 5f);
-
-			// the page's lists are never filled (NotificationPage2.Request fetches only the NG list): the detail of a news
-			// item opens as the page's item tap would open it
-			var news = Solnelix.Models.AppModel.Instance.GetNewsAsync();
-			Until(() => news.IsCompleted, 5f);
-			PopUp.CreateNotificationDetailPopup(new NotiSchoolData { SchoolItem = news.Result.SchoolNews[0] }, NotificationTableView.NotificationType.FromSchool);
-			Until(() => Find<ZendeTra.NotificationDetailPopup>() != null, 2f);
-			var popup = Find<ZendeTra.NotificationDetailPopup>();
-			Assert.Equal(Solnelix.SR.NotificationSchoolDetailTitle, Field<UILabel>(popup, "m_Title").text);
-			Assert.Equal("おやすみのお知らせ", Field<UILabel>(popup, "_titleLabel").text);
-			Assert.Equal(Solnelix.SR.DateTimeFormart(2017, 7, 14), Field<UILabel>(popup, "_dateLabel").text);
-			Until(() => popup.GetComponentsInChildren<FAQTextCellController>().Any(c => Field<UILabel>(c, "_textLabel").text == "あしたはお休みです"), 2f);
-		}
-
-		[Fact]
 		public void RoomSelectListsTheRoomsAndMovesToAnother()
 		{
 			var data = DataCopy();

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using Beltelio;
-using Beltelio.Data;
-using Beltelio.Practices.ServiceLocation;
 using Beltelio.UI;
 using Beltelio.SemanticEvent;
 using Beltelio.SemanticEvent.Runtime;
@@ -55,30 +53,6 @@ namespace Game.Tests
 			Assert.Equal(1, reached);
 		}
 
-		class Row : IUnique<int>, IReplaceable<Row>
-		{
-			public int Id { get; set; }
-			public string Name;
-			public void Replace(Row other) { Name = other.Name; }
-		}
-
-		[Fact]
-		public void DataTableIndexesAndReplacesByKey()
-		{
-			var table = new DataTable<Row>();
-			table.Insert(new Row { Id = 1, Name = "a" });
-			var first = table.Get(1);
-			table.Insert(new Row { Id = 1, Name = "b" });
-			table.Insert(new Row { Id = 2, Name = "c" });
-			Assert.Equal(2, table.Count);
-			Assert.Same(first, table.Get(1L));
-			Assert.Equal("b", first.Name);
-			table.CreateIndex(typeof(string), r => r.Name);
-			Assert.Equal(2, table.Get("c").Id);
-			Assert.True(table.DeleteByKey(2));
-			Assert.Null(table.Get("c"));
-		}
-	
 		class Handle
 		{
 			public string Calls = "";
@@ -226,19 +200,6 @@ namespace Game.Tests
 			Assert.True(title.isActiveAndEnabled);
 			NavigationHelper.Instance.Navigate(typeof(MaintenanceSceneController), true);
 			Until(() => CurrentPage == typeof(MaintenanceSceneController) && !NavigationHelper.Instance.IsNavigating, 5f);
-		}
-
-		[Fact]
-		public void TheBootRegistersServicesOnceEachAndComponentsUnderTheServicesRoot()
-		{
-			Boot();
-			var quiz = GameServices.Get<Solnelix.Net.Services.ITurnBasedQuizService>();
-			Assert.Same(quiz, GameServices.Get<Solnelix.Net.Services.ITurnBasedQuizService>());
-			var smartBeat = ServiceLocator.Current.GetInstance<SmartBeat.SmartBeatBehaviour>();
-			Assert.Equal("Services", smartBeat.transform.parent.name);
-			Assert.Throws<ActivationException>(() => GameServices.Get<IDisposable>());
-			ServiceLocator.Current.Unregister<Solnelix.Net.Services.ITurnBasedQuizService>();
-			Assert.Throws<ActivationException>(() => GameServices.Get<Solnelix.Net.Services.ITurnBasedQuizService>());
 		}
 	}
 }

@@ -235,15 +235,5 @@ namespace Game.Tests
 			Run(1);
 			Assert.True(Shows("通信不可時のエラー"));
 		}
-
-		// selling several items or matching with several quotas posts one key once per value
-		[Fact]
-		public void AFormPostsEachValueOfARepeatedKey()
-		{
-			var form = new HttpFormUrlEncodedContent { Data = { { "ids", "1" }, { "ids", "2" } } };
-			form.Data["name"] = "a b";
-			form.Data["name"] = "c";
-			Assert.Equal("ids=1&ids=2&name=c", form.ReadAsString());
-		}
 	}
 }

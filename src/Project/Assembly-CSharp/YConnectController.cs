@@ -7,7 +7,7 @@ using Yahoo.Games.Core;
 
 public class YConnectController
 {
-	// The values CheckSignUp returns, and the one its callers wait on while a sign-in runs.
+	// CheckSignUp の戻り値（ログイン処理中は SigninState.Checking）
 	public static class EStatus { public const int SingOut = 0, SingUp = 1; }
 	public static class SigninState { public const int Checking = 2; }
 

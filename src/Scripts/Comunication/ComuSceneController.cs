@@ -24,12 +24,12 @@ namespace ZendeTra {
 
 		public void OnFriendListBtnTap()
 		{
-			NavigationHelper.Instance.Navigate(typeof(FriendListPage), null);
+			NavigationHelper.Instance.Navigate(typeof(FriendListPage));
 		}
 
 		public void OnTalkListBtnTap()
 		{
-			NavigationHelper.Instance.Navigate(typeof(TalkListSceneController), null);
+			NavigationHelper.Instance.Navigate(typeof(TalkListSceneController));
 		}
 	}
 }

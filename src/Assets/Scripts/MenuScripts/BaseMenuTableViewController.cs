@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Base of the menu tables: the table view's data source and touch delegate, over a list of menu items.
-/// Subclasses override the *Control methods.
-/// </summary>
 [RequireComponent(typeof(NavigationItemIndentifier))]
 public class BaseMenuTableViewController : MonoBehaviour, IUITableViewDataSource, IUITableViewTouchable
 {

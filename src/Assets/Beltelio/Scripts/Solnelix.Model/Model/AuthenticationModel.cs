@@ -7,8 +7,8 @@ using Newtonsoft.Json;
 namespace Solnelix.Models
 {
 	/// <summary>
-	/// Sign-up, sign-in and data transfer. Sign-up gives the player's token, kept in the session context;
-	/// sign-in answers the server's challenge with the token and opens a session, then reads the player's profile.
+	/// 認証（ユーザー登録・ログイン・データ引き継ぎ）.
+	/// 登録で受け取ったトークンをセッションに保持し、ログイン時はチャレンジにトークンで応答してセッションを開始、プロフィールを読み込む.
 	/// </summary>
 	public class AuthenticationModel : ModelBase
 	{
@@ -105,7 +105,7 @@ namespace Solnelix.Models
 		}
 
 		/// <summary>
-		/// Forgets the player on this device (the token and the session).
+		/// 端末のユーザー情報（トークン・セッション）を破棄.
 		/// </summary>
 		public void ResetUser()
 		{
@@ -137,7 +137,7 @@ namespace Solnelix.Models
 		}
 
 		/// <summary>
-		/// Takes over the player of another device: its token replaces this one; sign in again afterwards.
+		/// 引き継ぎログイン. 引き継ぎ元のトークンに置き換える（この後ログインし直す）.
 		/// </summary>
 		public Operation TransferSignInAsync(int userId, string password)
 		{
@@ -149,7 +149,7 @@ namespace Solnelix.Models
 		}
 
 		/// <summary>
-		/// Issues the user id and password with which another device takes this player over.
+		/// 引き継ぎ用のユーザーIDとパスワードを発行.
 		/// </summary>
 		public Operation<Tuple<int, string>> GetTransferPasswordAsync()
 		{

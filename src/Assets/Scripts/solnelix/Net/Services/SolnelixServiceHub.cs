@@ -23,8 +23,6 @@ namespace Solnelix.Net.Services
         public void Dispose()
         {
             if (_services == null) return;
-            Beltelio.Practices.ServiceLocation.ServiceLocator.Current.Unregister(typeof(mln.ProcessUnitFactory));
-            Beltelio.Practices.ServiceLocation.ServiceLocator.Current.Unregister(typeof(Solnelix.Net.Mln.MlnClient));
             foreach (var pair in _services)
             {
                 Beltelio.Practices.ServiceLocation.ServiceLocator.Current.Unregister(pair.ServiceType);

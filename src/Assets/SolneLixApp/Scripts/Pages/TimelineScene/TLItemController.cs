@@ -14,7 +14,7 @@ public class TLItemController : MonoBehaviour {
 
 	void OnClick()
 	{
-		NavigationHelper.Instance.Navigate(typeof(TalkSceneController), null);
+		NavigationHelper.Instance.Navigate(typeof(TalkSceneController));
 	}
 
 	public void EditMode(bool isOn)
