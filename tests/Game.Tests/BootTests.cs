@@ -47,12 +47,12 @@ namespace Game.Tests
 			TypeName(page, "「ナマエ」");
 			Run(0.1f);
 			Assert.True(okButton.isEnabled);
-			page.OnOkTap();
+			Tap(okButton);
 			Assert.True(Field<GameObject>(page, "m_ErrorText").activeSelf);
 			Assert.False(Field<GameObject>(page, "m_ResultContainer").activeSelf);
 
 			TypeName(page, "ながいながいながいなまえ");
-			page.OnOkTap();
+			Tap(okButton);
 			Until(() => Find<CommonPopupController>() != null, 2f);
 			Assert.Equal(Solnelix.SR.MenuChangeNameBeyondLimitPopupTitle, Field<UILabel>(Find<CommonPopupController>(), "m_Title").text);
 			Assert.False(Field<GameObject>(page, "m_ResultContainer").activeSelf);
@@ -80,7 +80,7 @@ namespace Game.Tests
 			File.WriteAllText(file, File.ReadAllText(file).Replace("\"required_version\": 1.000006", "\"required_version\": 1.001000").Replace("\"lastest_version\": 1.000006", "\"lastest_version\": 1.001000"));
 			Boot(data);
 			Until(() => CurrentPage == typeof(ZendeTra.TitleSceneController), 10f);
-			Find<ZendeTra.TitleSceneController>().onClickButton();
+			Tap(Find<ZendeTra.TitleSceneController>().transform.Find("TapArea"));
 			Until(() => Find<CommonPopupController>() != null);
 			var popup = Find<CommonPopupController>();
 			Assert.Equal(Solnelix.SR.BigUpdateMessage, Field<UILabel>(popup, "m_Content").text);
@@ -92,14 +92,16 @@ namespace Game.Tests
 		// a tap on a scene part; until that page is shown
 		static void TapTo(Component part, System.Type page)
 		{
-			part.SendMessage("OnClick");
+			Tap(part);
 			Until(() => CurrentPage == page && !NavigationHelper.Instance.IsNavigating, 10f);
 		}
 
-		// the header's home button; until the home is shown and its startup popups closed
+		// the header's home button (the back button where a page hides the header's top); until the home is shown and its
+		// startup popups closed
 		static void Home()
 		{
-			TapTo(Field<GameObject>(GlobalUIController.Instance, "m_HomeBtn").transform, typeof(ZendeTra.TopSceneController));
+			var home = Field<GameObject>(GlobalUIController.Instance, "m_HomeBtn");
+			TapTo(home.activeInHierarchy ? home.transform : Field<Transform>(GlobalUIController.Instance, "m_BackBtn"), typeof(ZendeTra.TopSceneController));
 			UntilHome();
 			CloseHomePopups();
 		}
@@ -139,23 +141,23 @@ namespace Game.Tests
 		{
 			BootToHome();
 			CloseHomePopups();
+			TapTo(Field<UIButton>(GlobalUIController.Instance, "m_CoinPlus"), typeof(ZendeTra.ShopPage));	// shown on the first home
+			Home();
 			var footer = Field<GameObject[]>(GlobalUIController.Instance, "m_Buttons");
-			footer.First(b => b.name == "Shortcut").SendMessage("OnClick");
+			Tap(footer.First(b => b.name == "Shortcut"));
 			Until(() => Find<GlobalUIShortcutPopupController>() != null, 2f);
 			TapTo(Find<GlobalUIShortcutPopupController>().transform.Find("Museum"), typeof(ZendeTra.MuseumSceneController));
 			Home();
-			footer.First(b => b.name == "Comu").SendMessage("OnClick");
+			Tap(footer.First(b => b.name == "Comu"));
 			Until(() => Find<GlobalUICommuPopupController>() != null, 2f);
 			TapTo(Find<GlobalUICommuPopupController>().transform.Find("Friend"), typeof(ZendeTra.FriendListPage));
 			Home();
 			TapTo(footer.First(b => b.name == "MyChara").transform, typeof(ZendeTra.MyCharaScene));
-			Home();
-			TapTo(Field<UIButton>(GlobalUIController.Instance, "m_CoinPlus"), typeof(ZendeTra.ShopPage));
 		}
 
 		static TitleMenuCellController[] TitleMenu()
 		{
-			Find<ZendeTra.TitleSceneController>().OnMenuTap();
+			Tap(Find<ZendeTra.TitleSceneController>().transform.Find("Menu"));
 			Until(() => Find<CommonScrollListPopupSceneController>() != null, 2f);
 			return Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<TitleMenuCellController>();
 		}
@@ -165,20 +167,20 @@ namespace Game.Tests
 		{
 			Boot();
 			UntilTitleReady();
-			TitleMenu()[0].SendMessage("OnClick");
+			Tap(TitleMenu()[0]);
 			Until(() => Find<NewCommonPopupController>() != null, 3f);
 			Assert.Equal(Solnelix.SR.TitlePopupDataRepairTitle, Field<UILabel>(Find<NewCommonPopupController>(), "m_Title").text);
 			Until(() => Find<CommonScrollListPopupSceneController>() == null, 2f);
-			Find<NewCommonPopupController>().OnClickButton2();
+			Tap(Find<NewCommonPopupController>().GetComponentsInChildren<UIButton>().Last());
 			Until(() => Find<NewCommonPopupController>() == null, 2f);
 
-			TitleMenu()[1].SendMessage("OnClick");
+			Tap(TitleMenu()[1]);
 			Until(() => Find<ZendeTra.DataTransferPopup>() != null, 3f);
 			var transfer = Find<ZendeTra.DataTransferPopup>();
 			Field<UIInput>(transfer, "_userIDInput").value = "12345";
 			Field<UIInput>(transfer, "_pwdInput").value = "PASS1234";
 			Run(0.1f);
-			Field<UIButton>(transfer, "_sendButton").SendMessage("OnClick");
+			Tap(Field<UIButton>(transfer, "_sendButton"));
 			Until(() => Only<CommonPopupController>() != null, 5f);
 			Assert.Equal(Solnelix.SR.MenuDataTransferPopupSuccessTitle, Field<UILabel>(Only<CommonPopupController>(), "m_Title").text);
 			Assert.Contains("/api/transfer/signin -> 200", Printed);
@@ -213,7 +215,7 @@ namespace Game.Tests
 		static UITableView Menu()
 		{
 			CloseHomePopups();
-			Field<GameObject[]>(GlobalUIController.Instance, "m_Buttons").First(b => b.name == "Menu").SendMessage("OnClick");
+			Tap(Field<GameObject[]>(GlobalUIController.Instance, "m_Buttons").First(b => b.name == "Menu"));
 			Until(() => CurrentPage == typeof(ZendeTra.MenuPage) && !NavigationHelper.Instance.IsNavigating, 5f);
 			Run(0.1f);
 			return Field<UITableView>(Find<MainMenuTableViewController>(), "_tableView");
@@ -222,7 +224,7 @@ namespace Game.Tests
 		// the menu row with that icon tapped; the item it pushes, once shown
 		static T Row<T>(UITableView table, string icon) where T : Component
 		{
-			table.GetComponentsInChildren<MainMenuCellController>().First(c => Field<UISprite>(c, "_iconSprite").spriteName == icon).SendMessage("OnClick");
+			Tap(table.GetComponentsInChildren<MainMenuCellController>().First(c => Field<UISprite>(c, "_iconSprite").spriteName == icon));
 			Until(() => Find<T>() != null && !ZendeTra.MenuPage.Instance.MainNavigation.IsAnimating, 3f);
 			return Find<T>();
 		}
@@ -234,17 +236,17 @@ namespace Game.Tests
 			var table = Menu();
 			Row<CommonPopupController>(table, "icon_help");
 			Assert.Equal(Solnelix.SR.HelpPopupTitle, Field<UILabel>(Find<CommonPopupController>(), "m_Title").text);
-			Find<CommonPopupController>().OnNoTap();
+			Tap(Field<GameObject>(Find<CommonPopupController>(), "m_NoButton"));
 			Until(() => Find<CommonPopupController>() == null, 2f);
 
 			var other = Row<OtherMenuTableViewController>(table, "icon_other");
 			Assert.Same(ZendeTra.MenuPage.Instance.MainNavigation, other.GetComponentInParent<UINavigation>());
-			Field<UIButton>(ZendeTra.MenuPage.Instance.MainNavigation, "_backButton").SendMessage("OnClick");
+			Tap(Field<UIButton>(ZendeTra.MenuPage.Instance.MainNavigation, "_backButton"));
 			Until(() => Find<OtherMenuTableViewController>() == null, 2f);
 
 			var device = Row<ChangeDeviceTableViewController>(table, "icon_device");
 			Run(0.5f);
-			Field<UITableView>(device, "_tableView").GetComponentsInChildren<BaseMenuCellController>().Last().SendMessage("OnClick");
+			Tap(Field<UITableView>(device, "_tableView").GetComponentsInChildren<BaseMenuCellController>().Last());
 			Until(() => Find<CommonPopupController>() != null, 2f);
 			Assert.Equal(Solnelix.SR.YIDRegistTitle, Field<UILabel>(Find<CommonPopupController>(), "m_Title").text);
 		}
@@ -257,10 +259,11 @@ namespace Game.Tests
 			var bgm = Field<UIToggle>(Field<OptionToggleController>(cell, "BGMToggleController"), "_toggle");
 			var push = Field<UIToggle>(Field<OptionToggleController>(cell, "PushToggleController"), "_toggle");
 			Assert.True(bgm.value);
-			bgm.value = false;
+			Tap(bgm);
 			Assert.False(UserSettings.IsBGMOn);
-			push.value = !UserSettings.IsPushOn;
-			Assert.Equal(push.value, UserSettings.IsPushOn);
+			var pushOn = UserSettings.IsPushOn;
+			Tap(push);
+			Assert.Equal(!pushOn, UserSettings.IsPushOn);
 		}
 
 		[Fact]
@@ -273,16 +276,16 @@ namespace Game.Tests
 			CloseHomePopups();
 			var button = Field<UIButton>(Find<ZendeTra.TopSceneController>(), "m_RoomButton");
 			Until(() => button.isEnabled, 5f);
-			button.SendMessage("OnClick");
+			Tap(button);
 			Until(() => Find<RoomSelectSceneController>() != null && Find<RoomSelectSceneController>().GetComponentsInChildren<RoomCell>().Length == 2, 5f);
 			var shown = Find<RoomSelectSceneController>().GetComponentsInChildren<RoomCell>().ToList();
 			Assert.Equal(new[] { "ロビー1", "ロビー2" }, shown.Select(c => Field<UILabel>(c, "m_RoomName").text));
 
 			Until(() => !NavigationHelper.Instance.IsNavigating, 2f);
-			shown[1].SendMessage("OnClick");
+			Tap(shown[1]);
 			Until(() => Find<CommonPopupController>() != null, 2f);
 			Assert.Equal(Solnelix.SR.RoomChoiceMsg("ロビー2"), Field<UILabel>(Find<CommonPopupController>(), "m_Content").text);
-			Find<CommonPopupController>().OnYesTap();
+			Tap(Field<GameObject>(Find<CommonPopupController>(), "m_YesButton"));
 			UntilHome();
 			Assert.Equal(2, Solnelix.Net.NetworkSettings.LobbyRoomNumber);
 			Assert.Equal(2, PlayerPrefs.GetInt("RoomNumber"));
@@ -293,17 +296,19 @@ namespace Game.Tests
 		{
 			BootToHome();
 			CloseHomePopups();
+			// the home's data migration button is hidden in this build (TopSceneController hides it once loaded): its handler,
+			// as the Player's send reaches it
 			Find<ZendeTra.TopSceneController>().OnDataMigTap();
 			Until(() => Find<CommonPopupController>() != null, 2f);
-			Find<CommonPopupController>().OnYesTap();
+			Tap(Field<GameObject>(Find<CommonPopupController>(), "m_YesButton"));
 			Until(() => CurrentPage == typeof(DataMigrationSceneController) && !NavigationHelper.Instance.IsNavigating, 5f);
 			var page = Find<DataMigrationSceneController>();
 			Until(() => Field<string>(page, "m_Code") != null, 5f);
 			Assert.False(Field<UIButton>(page, "m_CodeButton").isEnabled);
 
-			page.OnClickRegist();
+			Tap(page.transform.Find("Regist"));
 			Until(() => Find<CommonPopupController>() != null, 2f);
-			Find<CommonPopupController>().OnYesTap();
+			Tap(Field<GameObject>(Find<CommonPopupController>(), "m_YesButton"));
 			Until(() => Find<DataMigrationEntryPopupController>() != null, 5f);
 			Assert.Equal("TAKEOVER01", Field<UIInput>(Find<DataMigrationEntryPopupController>(), "m_Code").value);
 			Assert.True(Field<UIButton>(page, "m_CodeButton").isEnabled);
@@ -326,33 +331,33 @@ namespace Game.Tests
 			var player = Solnelix.Models.ProfileModel.Instance.CurrentPlayer.BasicInfo;
 			var name = player.Name;
 			var cell = Row<NicknameCellController>(Menu(), "icon_nickname");
-			cell.OnChangeClick();
+			Tap(cell.transform.Find("Change"));
 			Until(() => Find<ZendeTra.MenuChangeNamePopup>() != null, 2f);
 			var popup = Find<ZendeTra.MenuChangeNamePopup>();
 			var input = Field<UIInput>(popup, "_nameInput");
 			Assert.Equal(name, input.value);
 
 			input.value = "  ";
-			popup.OnChangeClick();
+			Tap(Field<GameObject>(popup, "m_YesButton"));
 			Run(1f);
 			Assert.Null(Only<CommonPopupController>());
 			input.value = "ながいながいながいなまえ";
-			popup.OnChangeClick();
+			Tap(Field<GameObject>(popup, "m_YesButton"));
 			Until(() => Only<CommonPopupController>() != null, 2f);
 			Assert.Equal(Solnelix.SR.MenuChangeNameBeyondLimitPopupTitle, Field<UILabel>(Only<CommonPopupController>(), "m_Title").text);
-			Only<CommonPopupController>().OnYesTap();
+			Tap(Field<GameObject>(Only<CommonPopupController>(), "m_YesButton"));
 			Until(() => Only<CommonPopupController>() == null, 2f);
 			Assert.Equal(name, player.Name);
 
 			input.value = "バカ";
-			popup.OnChangeClick();
+			Tap(Field<GameObject>(popup, "m_YesButton"));
 			Until(() => !Field<bool>(popup, "_isSending"), 5f);
 			Assert.NotNull(Find<ZendeTra.MenuChangeNamePopup>());
 			Assert.Equal(name, player.Name);
 			File.WriteAllText(route, saved);
 
 			input.value = "ハナコ";
-			popup.OnChangeClick();
+			Tap(Field<GameObject>(popup, "m_YesButton"));
 			Until(() => Find<ZendeTra.MenuChangeNamePopup>() == null, 5f);
 			Assert.Equal("ハナコ", player.Name);
 			Assert.Equal("ハナコ", Field<UIInput>(cell, "_nicknameInput").defaultText);
@@ -362,19 +367,21 @@ namespace Game.Tests
 		public void FriendInvitePopupSendsANumberCodeOnly()
 		{
 			BootToHome();
-			Row<FriendInviteCellController>(Menu(), "icon_invite").OnInputFinished();
+			var code = Field<UIInput>(Row<FriendInviteCellController>(Menu(), "icon_invite"), "_friendCodeInput");
+			code.value = "12345";
+			code.Submit();
 			Until(() => Find<ZendeTra.MenuFriendInvitePopup>() != null, 2f);
 			var popup = Find<ZendeTra.MenuFriendInvitePopup>();
 			Assert.Equal(Solnelix.SR.SceneMenuFriendInvite, Field<UILabel>(popup, "m_Title").text);
 			Field<UIInput>(popup, "_codeInput").value = "abc";
-			popup.OnSendClick();
+			Tap(Field<GameObject>(popup, "m_YesButton"));
 			Until(() => Only<CommonPopupController>() != null, 2f);
 			Assert.Equal(Solnelix.SR.MenuDataTransferInputErrorTitle, Field<UILabel>(Only<CommonPopupController>(), "m_Title").text);
-			Only<CommonPopupController>().OnYesTap();
+			Tap(Field<GameObject>(Only<CommonPopupController>(), "m_YesButton"));
 			Until(() => Only<CommonPopupController>() == null, 2f);
 
 			Field<UIInput>(popup, "_codeInput").value = "12345";
-			popup.OnSendClick();
+			Tap(Field<GameObject>(popup, "m_YesButton"));
 			Until(() => Find<ZendeTra.MenuFriendInviteSuccessPopup>() != null, 5f);
 			Assert.Equal(Solnelix.SR.MenuFriendInviteReceiveGiftPopupTitle, Field<UILabel>(Find<ZendeTra.MenuFriendInviteSuccessPopup>(), "m_Title").text);
 			Until(() => Find<ZendeTra.MenuFriendInvitePopup>() == null, 2f);
@@ -392,7 +399,7 @@ namespace Game.Tests
 			Assert.False(GlobalUIController.Instance.EnableBackKey);
 			Assert.Equal(Solnelix.SR.AppealMarkGetTitle, Field<UILabel>(popup, "m_Title").text);
 			Assert.Equal("appeal_2", Field<UISprite>(popup, "m_AppealIcon").spriteName);
-			popup.OnOkTap();
+			Tap(Field<GameObject>(popup, "m_Base").transform.Find("OK"));
 			Until(() => Find<ZendeTra.SimpleGetItemPopup>() == null, 2f);
 		}
 	}

@@ -95,18 +95,18 @@ namespace Game.Tests
 			var home = Find<ZendeTra.TopSceneController>();
 			var room = Field<UIButton>(home, "m_RoomButton");
 			Until(() => room.isEnabled, 5f);
-			room.SendMessage("OnClick");
+			Tap(room);
 			Until(() => CurrentPage == typeof(RoomSelectSceneController) && !NavigationHelper.Instance.IsNavigating, 5f);
 			Assert.True(Frame.CanGoBack);
 			Assert.True(home == null);
 
-			Field<Transform>(GlobalUIController.Instance, "m_BackBtn").SendMessage("OnClick");
+			Tap(Find<RoomSelectSceneController>().transform.Find("Back"));
 			UntilHome();
 			Assert.NotNull(Find<ZendeTra.TopSceneController>());
 			Assert.False(Frame.CanGoBack);
 
 			CloseHomePopups();
-			Field<GameObject[]>(GlobalUIController.Instance, "m_Buttons")[3].SendMessage("OnClick");
+			Tap(Field<GameObject[]>(GlobalUIController.Instance, "m_Buttons")[3]);
 			Until(() => CurrentPage == typeof(ZendeTra.MenuPage) && !NavigationHelper.Instance.IsNavigating, 5f);
 			Assert.False(Frame.CanGoBack);
 		}
@@ -118,9 +118,9 @@ namespace Game.Tests
 			Until(() => !Find<ZendeTra.TitleSceneController>().ServerSelect.activeSelf, 10f);
 			System.Action contact = () =>
 			{
-				Find<ZendeTra.TitleSceneController>().OnMenuTap();
+				Tap(Find<ZendeTra.TitleSceneController>().transform.Find("Menu"));
 				Until(() => Find<CommonScrollListPopupSceneController>() != null, 2f);
-				Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<TitleMenuCellController>()[2].SendMessage("OnClick");
+				Tap(Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<TitleMenuCellController>()[2]);
 				Until(() => Find<CommonPopupController>() != null && PopUp.GetPopupList().Count == 1, 3f);
 			};
 			contact();
@@ -129,14 +129,14 @@ namespace Game.Tests
 			Assert.True(window.IsPopup);
 			Assert.Equal(Solnelix.SR.ContactTitle, Field<UILabel>(popup, "m_Title").text);
 
-			popup.OnNoTap();
+			Tap(Field<GameObject>(popup, "m_NoButton"));
 			Run(1f);
 			Assert.Empty(PopUp.GetPopupList());
 			Assert.True(window == null);
 			Assert.DoesNotContain("Application.OpenURL", Printed);
 
 			contact();
-			Find<CommonPopupController>().OnYesTap();
+			Tap(Field<GameObject>(Find<CommonPopupController>(), "m_YesButton"));
 			Run(1f);
 			Assert.Empty(PopUp.GetPopupList());
 			Assert.Contains("Application.OpenURL: https://help.partyapp.example/faq/contact-term/", Printed);

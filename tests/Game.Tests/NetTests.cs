@@ -178,9 +178,10 @@ namespace Game.Tests
 			File.WriteAllText(Path.Combine(data, "api/signup.json"), "{\"error_code\": 1030, \"error_message\": \"登録できません\"}");
 			Boot(data);
 			var page = ToRegistration();
+			Tap(Field<UnityEngine.GameObject>(page, "m_InputContainer").transform.Find("Random"));
 			TypeName(page, "たろう");
-			page.OnOkTap();
-			page.OnRegTap();
+			Tap(Field<UnityEngine.GameObject>(page, "m_OKButton"));
+			Tap(Field<UnityEngine.GameObject>(page, "m_ResultContainer").transform.Find("Reg"));
 
 			Until(() => Find<CommonPopupController>() != null && Field<UnityEngine.GameObject>(page, "m_InputContainer").activeSelf, 10f);
 			Assert.Equal("登録できません", Field<UILabel>(Find<CommonPopupController>(), "m_Content").text);

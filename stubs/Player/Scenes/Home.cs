@@ -70,6 +70,7 @@ namespace Player
 				FriendCell<PartnerCellController>(), Shelved("CouponLogCell", typeof(CouponLogCellController)),
 				Shelved("TitleMenuCell", typeof(UITableViewCell), typeof(TitleMenuCellController)), Shelved("CircleNewsCell", typeof(CircleNewsCellController)),
 				Shelved("MyRoomNiceCell", typeof(MyRoomNiceHistoryCellController)), Shelved("GachaChasissCell", typeof(GachaChasissListBannerController)) });
+			Taps(Field<GameObject>(list, "m_Base"), list, "Back:OnBackTap");
 			// the yes buttons that act: the name change's and the friend invitation's send, the forced update's store link;
 			// the campaign code's send button
 			foreach (var popup in new PopupBase[] { Page<ZendeTra.MenuChangeNamePopup>(), Page<ZendeTra.MenuFriendInvitePopup>(), Page<ZendeTra.ForceUpdatePopup>() })
@@ -86,6 +87,11 @@ namespace Player
 			// the data transfer popup's send button
 			var transfer = Page<ZendeTra.DataTransferPopup>();
 			Tap(Field<UIButton>(transfer, "_sendButton").gameObject, transfer, "OnSendClick").AddComponent<UISprite>();
+			// the appeal mark's and item's OK button; the data migration code's copy and mail buttons
+			var item = Page<ZendeTra.SimpleGetItemPopup>();
+			Taps(Field<GameObject>(item, "m_Base"), item, "OK:OnOkTap");
+			var entry = Page<DataMigrationEntryPopupController>();
+			Taps(entry.gameObject, entry, "Copy:OnCopyClick", "Mail:OnMailClick");
 
 			// the menu page: its root item, the main menu table, and the items its rows push (by their Resources path), each
 			// a navigation item carrying its table or cell, the tables' cell prefabs
@@ -93,13 +99,20 @@ namespace Player
 			root.AddComponent<NavigationItemIndentifier>();
 			CellPrefab(root.AddComponent<MainMenuTableViewController>(), typeof(MainMenuCellController));
 			NavItem("Menu/OptionNavItem", typeof(OptionMenuCellController));
-			NavItem("Menu/NicknameNavItem", typeof(NicknameCellController));
-			NavItem("Menu/FriendInviteNavItem", typeof(FriendInviteCellController));
+			// the nickname's change button; the friend code's input (its submit), the own code's copy and share buttons
+			var nickname = NavItem("Menu/NicknameNavItem", typeof(NicknameCellController));
+			Taps(nickname, nickname.GetComponent<NicknameCellController>(), "Change:OnChangeClick");
+			var invite = NavItem("Menu/FriendInviteNavItem", typeof(FriendInviteCellController)).GetComponent<FriendInviteCellController>();
+			Field<UIInput>(invite, "_friendCodeInput").onSubmit.Add(new EventDelegate(invite, "OnInputFinished"));
+			Taps(invite.gameObject, invite, "Copy:OnClickCopy", "Facebook:OnShareToFaceBook", "Twitter:OnShareToTwitter", "Line:OnShareToLine");
 			CellPrefab(NavItem("Menu/CampaignCpdeTableViewController").GetComponent<BaseMenuTableViewController>(), typeof(CampaignCodeCellController));
 			CellPrefab(NavItem("Menu/ChangeDeviceTableViewController").GetComponent<BaseMenuTableViewController>(), typeof(BaseMenuCellController));
 			NavItem("Menu/LongTextNavItemController");
-			NavItem("Menu/DataMigrationNavItem", typeof(DataMigrationCellController));
-			NavItem("Menu/PasswordSendNavItem", typeof(PasswordSendCellController));
+			// the transfer's send button, the issued password's copy and mail buttons
+			var send = NavItem("Menu/DataMigrationNavItem", typeof(DataMigrationCellController));
+			Taps(send, send.GetComponent<DataMigrationCellController>(), "Send:OnSendClick");
+			var password = NavItem("Menu/PasswordSendNavItem", typeof(PasswordSendCellController));
+			Taps(password, password.GetComponent<PasswordSendCellController>(), "Copy:OnCopyClick", "Mail:OnMailClick");
 			var help = NavItem("Menu/HelpMenuTableViewController").GetComponent<HelpMenuTableViewController>();
 			CellPrefab(help, typeof(HelpCellController), "_prefabHelpTitleCell");
 			var faq = NavItem(null, typeof(FAQNavItem));
@@ -122,13 +135,21 @@ namespace Player
 			{
 				CellPrefab(detail, typeof(FAQTextCellController), "_prefabTextCell");
 				CellPrefab(detail, typeof(NotiImgCellController), "_prefabImageCell");
-				CellPrefab(detail, typeof(NotiButtonCellController), "_prefabButtonCell");
+				var link = CellPrefab(detail, typeof(NotiButtonCellController), "_prefabButtonCell");
+				Tap(link, link.GetComponent<NotiButtonCellController>(), "OnButtonClick");
 				CellPrefab(detail, typeof(NotiGameItemCellController), "_prefabItemCell");
 			}
 			Field<NPC>(maintenance, "m_NPC").gameObject.AddComponent<CharacterAnimeController>().charaObj.AddComponent<Animation>();
+			Tap(Field<UIButton>(maintenance, "m_Banner").gameObject, maintenance, "OnClickWeb");
+			// data migration: the record's register button, the code button
+			var migration = Page<DataMigrationSceneController>();
+			Taps(migration.gameObject, migration, "Regist:OnClickRegist");
+			Tap(Field<UIButton>(migration, "m_CodeButton").gameObject, migration, "OnClickCode");
 
-			// room select: the world banners' grid and its page prefab of world buttons, the room list table and its room cell
-			var world = Field<WorldSelect>(Page<RoomSelectSceneController>(), "m_WorldSelect");
+			// room select: its back button, the world banners' grid and its page prefab of world buttons, the room list table and its room cell
+			var roomSelect = Page<RoomSelectSceneController>();
+			Taps(roomSelect.gameObject, roomSelect, "Back:OnBackBtnTap");
+			var world = Field<WorldSelect>(roomSelect, "m_WorldSelect");
 			var worlds = Shelved("WorldButtonPage", typeof(WorldButtonPage));
 			Set(worlds.GetComponent<WorldButtonPage>(), "m_Buttons", new System.Collections.Generic.List<WorldButton> { NewChild(worlds.transform, "World").AddComponent<UIToggle>().gameObject.AddComponent<WorldButton>() });
 			Link(world, "m_Prefab", worlds);
@@ -143,7 +164,7 @@ namespace Player
 			var commu = NewChild<GlobalUICommuPopupController>(global);
 			Set(global, "m_Popups", new GlobalUIPopupBaseController[] { shortcut, commu });
 			// their buttons (named as the global UI enables them), the shield behind them that closes them
-			Set(shortcut, "m_Buttons", new[] { "Mission", "Gacha", "Shop", "Museum", "Coupon", "MyRoom", "Circle", "Friend", "Catalogue", "Menu:OnMenuButtonTap", "GBBoard:OnGBTap" }
+			Set(shortcut, "m_Buttons", new[] { "Mission", "Team", "Gacha", "Shop", "Museum", "Coupon", "MyRoom", "Circle", "Friend", "Catalogue", "Menu:OnMenuButtonTap", "GBBoard:OnGBTap" }
 				.Select(b => Tap(NewChild(shortcut.transform, b.Split(':')[0]), shortcut, b.Contains(":") ? b.Split(':')[1] : "On" + b + "Tap").GetComponent<UIButton>()).ToArray());
 			Set(commu, "m_Buttons", new[] { "Friend", "Talk" }.Select(b => Tap(NewChild(commu.transform, b), commu, "On" + b + "Tap").GetComponent<UIButton>()).ToArray());
 			Tap(Field<GameObject>(global, "m_PopupShield"), global, "OnPopupShieldTap");
@@ -228,9 +249,17 @@ namespace Player
 		}
 
 		// a table's cell prefab, carrying the cell's controller
-		static void CellPrefab(Component table, System.Type cell, string field = "_prefabTableViewCell")
+		static GameObject CellPrefab(Component table, System.Type cell, string field = "_prefabTableViewCell")
 		{
-			Link(table, field, Shelved(cell.Name, cell));
+			var prefab = Shelved(cell.Name, cell);
+			Link(table, field, prefab);
+			return prefab;
+		}
+
+		// new buttons on the parent ("Name:Handler"), each tap calling that handler of the target's
+		static void Taps(GameObject parent, MonoBehaviour target, params string[] buttons)
+		{
+			foreach (var b in buttons) Tap(NewChild(parent.transform, b.Split(':')[0]), target, b.Split(':')[1]);
 		}
 
 		// a button whose tap calls a handler of the scene's (its UIButton's On Click list)

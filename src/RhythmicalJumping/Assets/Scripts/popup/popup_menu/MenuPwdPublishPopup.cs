@@ -30,12 +30,5 @@ namespace ZendeTra
 			});
 		}
 		#endregion
-
-		public void OnCopyClick ()
-		{
-			SoundManager.Instance.PlaySE("Sound/SE/se_btn_tap");
-			Utilities.CopyToClipboard(global::Solnelix.SR.MenuDataTransferPwdPublishMailMsg(_userIDLabel.text, _pwdLabel.text));
-			PopUp.CreateCommonPrompt(global::Solnelix.SR.MenuPopupCopyTitle, global::Solnelix.SR.MenuPopupCopyMsg);
-		}
 	}
 }
