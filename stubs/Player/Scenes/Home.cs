@@ -151,7 +151,9 @@ namespace Player
 			Taps(roomSelect.gameObject, roomSelect, "Back:OnBackBtnTap");
 			var world = Field<WorldSelect>(roomSelect, "m_WorldSelect");
 			var worlds = Shelved("WorldButtonPage", typeof(WorldButtonPage));
-			Set(worlds.GetComponent<WorldButtonPage>(), "m_Buttons", new System.Collections.Generic.List<WorldButton> { NewChild(worlds.transform, "World").AddComponent<UIToggle>().gameObject.AddComponent<WorldButton>() });
+			var tab = NewChild(worlds.transform, "World").AddComponent<UIToggle>();
+			tab.group = 1;	// the world tabs: one chosen, a tap on it keeps it
+			Set(worlds.GetComponent<WorldButtonPage>(), "m_Buttons", new System.Collections.Generic.List<WorldButton> { tab.gameObject.AddComponent<WorldButton>() });
 			Link(world, "m_Prefab", worlds);
 			Field<GameObject>(world, "m_BannerBase").AddComponent<UIGrid>().gameObject.AddComponent<UICenterOnChild>();
 			var rooms = Field<RoomListTable>(world, "m_RoomListTable");
