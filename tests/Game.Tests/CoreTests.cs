@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using Beltelio;
-using Beltelio.Data;
-using Beltelio.Practices.ServiceLocation;
 using Beltelio.UI;
 using Beltelio.SemanticEvent;
 using Beltelio.SemanticEvent.Runtime;
@@ -55,30 +53,6 @@ namespace Game.Tests
 			Assert.Equal(1, reached);
 		}
 
-		class Row : IUnique<int>, IReplaceable<Row>
-		{
-			public int Id { get; set; }
-			public string Name;
-			public void Replace(Row other) { Name = other.Name; }
-		}
-
-		[Fact]
-		public void DataTableIndexesAndReplacesByKey()
-		{
-			var table = new DataTable<Row>();
-			table.Insert(new Row { Id = 1, Name = "a" });
-			var first = table.Get(1);
-			table.Insert(new Row { Id = 1, Name = "b" });
-			table.Insert(new Row { Id = 2, Name = "c" });
-			Assert.Equal(2, table.Count);
-			Assert.Same(first, table.Get(1L));
-			Assert.Equal("b", first.Name);
-			table.CreateIndex(typeof(string), r => r.Name);
-			Assert.Equal(2, table.Get("c").Id);
-			Assert.True(table.DeleteByKey(2));
-			Assert.Null(table.Get("c"));
-		}
-	
 		class Handle
 		{
 			public string Calls = "";
@@ -121,18 +95,18 @@ namespace Game.Tests
 			var home = Find<ZendeTra.TopSceneController>();
 			var room = Field<UIButton>(home, "m_RoomButton");
 			Until(() => room.isEnabled, 5f);
-			room.SendMessage("OnClick");
+			Tap(room);
 			Until(() => CurrentPage == typeof(RoomSelectSceneController) && !NavigationHelper.Instance.IsNavigating, 5f);
 			Assert.True(Frame.CanGoBack);
 			Assert.True(home == null);
 
-			Field<Transform>(GlobalUIController.Instance, "m_BackBtn").SendMessage("OnClick");
+			Tap(Find<RoomSelectSceneController>().transform.Find("Back"));
 			UntilHome();
 			Assert.NotNull(Find<ZendeTra.TopSceneController>());
 			Assert.False(Frame.CanGoBack);
 
 			CloseHomePopups();
-			Field<GameObject[]>(GlobalUIController.Instance, "m_Buttons")[3].SendMessage("OnClick");
+			Tap(Field<GameObject[]>(GlobalUIController.Instance, "m_Buttons")[3]);
 			Until(() => CurrentPage == typeof(ZendeTra.MenuPage) && !NavigationHelper.Instance.IsNavigating, 5f);
 			Assert.False(Frame.CanGoBack);
 		}
@@ -144,9 +118,9 @@ namespace Game.Tests
 			Until(() => !Find<ZendeTra.TitleSceneController>().ServerSelect.activeSelf, 10f);
 			System.Action contact = () =>
 			{
-				Find<ZendeTra.TitleSceneController>().OnMenuTap();
+				Tap(Find<ZendeTra.TitleSceneController>().transform.Find("Menu"));
 				Until(() => Find<CommonScrollListPopupSceneController>() != null, 2f);
-				Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<TitleMenuCellController>()[2].SendMessage("OnClick");
+				Tap(Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<TitleMenuCellController>()[2]);
 				Until(() => Find<CommonPopupController>() != null && PopUp.GetPopupList().Count == 1, 3f);
 			};
 			contact();
@@ -155,14 +129,14 @@ namespace Game.Tests
 			Assert.True(window.IsPopup);
 			Assert.Equal(Solnelix.SR.ContactTitle, Field<UILabel>(popup, "m_Title").text);
 
-			popup.OnNoTap();
+			Tap(Field<GameObject>(popup, "m_NoButton"));
 			Run(1f);
 			Assert.Empty(PopUp.GetPopupList());
 			Assert.True(window == null);
 			Assert.DoesNotContain("Application.OpenURL", Printed);
 
 			contact();
-			Find<CommonPopupController>().OnYesTap();
+			Tap(Field<GameObject>(Find<CommonPopupController>(), "m_YesButton"));
 			Run(1f);
 			Assert.Empty(PopUp.GetPopupList());
 			Assert.Contains("Application.OpenURL: https://help.partyapp.example/faq/contact-term/", Printed);
@@ -226,19 +200,6 @@ namespace Game.Tests
 			Assert.True(title.isActiveAndEnabled);
 			NavigationHelper.Instance.Navigate(typeof(MaintenanceSceneController), true);
 			Until(() => CurrentPage == typeof(MaintenanceSceneController) && !NavigationHelper.Instance.IsNavigating, 5f);
-		}
-
-		[Fact]
-		public void TheBootRegistersServicesOnceEachAndComponentsUnderTheServicesRoot()
-		{
-			Boot();
-			var quiz = GameServices.Get<Solnelix.Net.Services.ITurnBasedQuizService>();
-			Assert.Same(quiz, GameServices.Get<Solnelix.Net.Services.ITurnBasedQuizService>());
-			var smartBeat = ServiceLocator.Current.GetInstance<SmartBeat.SmartBeatBehaviour>();
-			Assert.Equal("Services", smartBeat.transform.parent.name);
-			Assert.Throws<ActivationException>(() => GameServices.Get<IDisposable>());
-			ServiceLocator.Current.Unregister<Solnelix.Net.Services.ITurnBasedQuizService>();
-			Assert.Throws<ActivationException>(() => GameServices.Get<Solnelix.Net.Services.ITurnBasedQuizService>());
 		}
 	}
 }

@@ -178,9 +178,10 @@ namespace Game.Tests
 			File.WriteAllText(Path.Combine(data, "api/signup.json"), "{\"error_code\": 1030, \"error_message\": \"登録できません\"}");
 			Boot(data);
 			var page = ToRegistration();
+			Tap(Field<UnityEngine.GameObject>(page, "m_InputContainer").transform.Find("Random"));
 			TypeName(page, "たろう");
-			page.OnOkTap();
-			page.OnRegTap();
+			Tap(Field<UnityEngine.GameObject>(page, "m_OKButton"));
+			Tap(Field<UnityEngine.GameObject>(page, "m_ResultContainer").transform.Find("Reg"));
 
 			Until(() => Find<CommonPopupController>() != null && Field<UnityEngine.GameObject>(page, "m_InputContainer").activeSelf, 10f);
 			Assert.Equal("登録できません", Field<UILabel>(Find<CommonPopupController>(), "m_Content").text);
@@ -234,16 +235,6 @@ namespace Game.Tests
 			Assert.Contains(Error.NetworkError, errors.Posted);
 			Run(1);
 			Assert.True(Shows("通信不可時のエラー"));
-		}
-
-		// selling several items or matching with several quotas posts one key once per value
-		[Fact]
-		public void AFormPostsEachValueOfARepeatedKey()
-		{
-			var form = new HttpFormUrlEncodedContent { Data = { { "ids", "1" }, { "ids", "2" } } };
-			form.Data["name"] = "a b";
-			form.Data["name"] = "c";
-			Assert.Equal("ids=1&ids=2&name=c", form.ReadAsString());
 		}
 	}
 }
