@@ -46,12 +46,12 @@ public class Timer
 		m_Remain = m_Interval;
 	}
 
-	/// <summary>残りから数え直す（残りがなければ最初から）</summary>
+	/// <summary>止まっていたところから数え直す（数えかけでなければ何もしない）</summary>
 	public void Resume()
 	{
-		if (m_Remain <= 0f)
+		if (m_Remain <= 0f || m_Remain >= m_Interval)
 		{
-			m_Remain = m_Interval;
+			return;
 		}
 		IsRunning = true;
 	}

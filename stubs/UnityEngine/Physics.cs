@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics (Unity engine): colliders keep their settings; RaycastAll crosses the live box colliders
 // (unrotated boxes at their world place and scale), nearest first; 2D casts hit nothing; OverlapCircleAll finds the live 2D
-// colliders whose object's centre lies in the circle. The one 2D body simulated is the plainest: a dynamic Rigidbody2D falls
+// colliders whose object's centre lies in the circle; OverlapPoint the live 2D collider the point lies in (a circle by its
+// radius, a box by its bounds), the nearest centre first. The one 2D body simulated is the plainest: a dynamic Rigidbody2D falls
 // straight down under gravity (each fixed step, stepped by its collider) and rests on the top of the first live solid 2D
 // collider under it (circles and boxes taken as their unrotated bounding boxes); it does not slide, roll or bounce.
 namespace UnityEngine
@@ -154,6 +155,17 @@ namespace UnityEngine
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
 		{
 			return System.Array.FindAll(Object.FindObjectsOfType<Collider2D>(), c => c.enabled && c.gameObject.activeInHierarchy && Vector2.Distance(c.transform.position, point) <= radius);
+		}
+		public static Collider2D OverlapPoint(Vector2 point)
+		{
+			Collider2D found = null;
+			foreach (var c in Object.FindObjectsOfType<Collider2D>())
+			{
+				Vector2 d = (Vector2)c.transform.position - point, h = c.HalfSize;
+				if (!c.enabled || (c is CircleCollider2D ? d.magnitude > h.x : Mathf.Abs(d.x) > h.x || Mathf.Abs(d.y) > h.y)) continue;
+				if (found == null || d.magnitude < ((Vector2)found.transform.position - point).magnitude) found = c;
+			}
+			return found;
 		}
 	}
 }

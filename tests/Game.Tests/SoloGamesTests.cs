@@ -58,9 +58,17 @@ namespace Game.Tests
 			Assert.Null(MissionModel.Instance.CurrentTeam);
 		}
 
-		static SkillUIBase Skills(MiniGameSingleDefine define)
+		// the HUD's skill button tapped
+		static void TapSkill(MiniGameSingleDefine define, int button)
 		{
-			return Field<SkillUIBase>(Field<MinigameSingleHUD>(define, "m_MinigameHUD"), "m_Skill");
+			Tap(Field<SkillButton[]>(Field<SkillUIBase>(Field<MinigameSingleHUD>(define, "m_MinigameHUD"), "m_Skill"), "m_SkillButtons")[button]);
+		}
+
+		// the finger's screen point over a world position, through the scene's camera
+		static string At(Vector3 world)
+		{
+			var p = UICamera.currentCamera.WorldToScreenPoint(world);
+			return FormattableString.Invariant($"{p.x} {p.y}");
 		}
 
 		// ---- Pac-Pac ----
@@ -73,13 +81,9 @@ namespace Game.Tests
 		// a finger put down, drawn `dy` pixels up the screen over frames, lifted
 		static void Flick(float dy)
 		{
-			Input.mousePosition = new Vector3(300f, 300f, 0f);
-			Input.mouseHeld = true;
-			Run(0.05f);
-			Input.mousePosition = new Vector3(300f, 300f + dy, 0f);
-			Run(0.05f);
-			Input.mouseHeld = false;
-			Run(0.05f);
+			Type("press 300 300");
+			Type(FormattableString.Invariant($"move 300 {300f + dy} 0.05"));
+			Type("release");
 		}
 
 		// a monster out of its house put onto the player
@@ -216,11 +220,11 @@ namespace Game.Tests
 			var clock = Field<UILabel>(Field<MiniGameTime>(Field<PacmanTimeCount>(page, "m_Time").hpAndTimeObj.GetComponent<LifeAndTime>(), "m_Time"), "m_GameTime");
 			Assert.Equal("00:01:40", clock.text); // the first class's 90 s and 10
 			Run(2.2f);
-			Skills(page.m_Define).OnButtonTap(0); // points x2
+			TapSkill(page.m_Define, 0); // points x2
 			Until(() => page.getPacmanObj().transform.localPosition.x <= -448f + 4f, 10f);
 			Assert.Equal(40, Score(page)); // the two cookies on its row at 20
 			var red = Monster(page, 0).GetComponent<MonsterMove>();
-			Skills(page.m_Define).OnButtonTap(1);
+			TapSkill(page.m_Define, 1);
 			Assert.Equal(0.2f, Field<float>(red, "speed"));
 			Run(3.2f);
 			Assert.Equal(0.8f, Field<float>(red, "speed")); // the first stage's pace again
@@ -236,7 +240,7 @@ namespace Game.Tests
 			Run(0.5f);
 			Assert.Equal(1.5f * 0.5f, Vector3.Distance(from, page.getPacmanObj().transform.position), 2);
 			var red = Monster(page, 0).GetComponent<MonsterMove>();
-			Skills(page.m_Define).OnButtonTap(0);
+			TapSkill(page.m_Define, 0);
 			Assert.True(red.getPowerDownFlg() && Pac(page).getPowerCookieFlg());
 			Run(4.2f);
 			Assert.False(red.getPowerDownFlg() || Pac(page).getPowerCookieFlg());
@@ -254,29 +258,23 @@ namespace Game.Tests
 				.OrderBy(b => b.transform.position.y).ToArray();
 		}
 
-		// two landed blocks of one colour that a line joins (within 1.5 of each other)
+		// two landed blocks of one colour that a line joins (within 1.5 of each other), none of theirs between
 		static NormalBlockController[] Pair(NormalBlockController[] landed)
 		{
-			foreach (var a in landed)
-				foreach (var b in landed)
-					if (a != b && a.BlockNumber == b.BlockNumber && Vector2.Distance(a.transform.position, b.transform.position) <= 1.5f) return new[] { a, b };
+			for (int i = 0; i < landed.Length; i++)
+			{
+				var b = landed.Skip(i + 1).FirstOrDefault(x => x.BlockNumber == landed[i].BlockNumber);
+				if (b != null && Vector2.Distance(landed[i].transform.position, b.transform.position) <= 1.5f) return new[] { landed[i], b };
+			}
 			return null;
 		}
 
-		// a finger down on the first block, drawn over the others over frames, lifted (NGUI's OnPress and OnDragOver on them)
+		// a finger down on the first block, drawn over the others, lifted (NGUI's OnPress and OnDragOver on them)
 		static void DrawLine(params BaseBlockController[] blocks)
 		{
-			Input.mouseHeld = true;
-			blocks[0].SendMessage("OnPress", true);
-			Run(0.02f);
-			foreach (var b in blocks.Skip(1))
-			{
-				b.SendMessage("OnDragOver");
-				Run(0.02f);
-			}
-			Input.mouseHeld = false;
-			blocks[0].SendMessage("OnPress", false);
-			Run(0.02f);
+			Type("press " + At(blocks[0].transform.position));
+			foreach (var b in blocks.Skip(1)) Type("move " + At(b.transform.position) + " 0.1");
+			Type("release");
 		}
 
 		// in play: ready-go played out, then `seconds`
@@ -324,14 +322,16 @@ namespace Game.Tests
 		{
 			var page = ToYokaiPlay(null, 12f);
 			var landed = Landed();
-			var a = landed[0];
-			var other = landed.First(b => b.BlockNumber != a.BlockNumber);
+			var i = Enumerable.Range(0, landed.Length - 1).First(n => landed[n].BlockNumber != landed[n + 1].BlockNumber);
+			var a = landed[i];
+			var other = landed[i + 1];
 			DrawLine(a, other); // the other colour is not joined: one block is no line
 			DrawLine(a);
 			Assert.False(a.IsDead || other.IsDead);
 			Assert.Equal(0, page.yokaiSweeperOutParam.deleteYokaiCount);
-			landed = Landed();
-			var over = Enumerable.Range(1, landed.Length - 2).First(i => landed[i].BlockNumber != landed[i - 1].BlockNumber && landed[i + 1].BlockNumber == landed[i - 1].BlockNumber);
+			Func<int> overAt = () => { landed = Landed(); return Enumerable.Range(1, Math.Max(0, landed.Length - 2)).FirstOrDefault(n => landed[n].BlockNumber != landed[n - 1].BlockNumber && landed[n + 1].BlockNumber == landed[n - 1].BlockNumber); };
+			Until(() => overAt() > 0, 20f); // one of another colour between two of one
+			var over = overAt();
 			DrawLine(landed[over - 1], landed[over], landed[over + 1]); // passing over another colour does not break the line
 			Assert.True(landed[over - 1].IsDead && landed[over + 1].IsDead);
 			Assert.False(landed[over].IsDead);
@@ -378,7 +378,7 @@ namespace Game.Tests
 			var player = PlayerController.Instance;
 			var pair = Pair(Landed());
 			var inCircle = Landed().Count(b => b.transform.position.y <= -29f + 1.5f);
-			Skills(page.m_Define).OnButtonTap(0);
+			TapSkill(page.m_Define, 0);
 			Assert.True(player.IsUseSkillEffect());
 			DrawLine(pair); // no lines while the effect plays
 			Assert.DoesNotContain(pair, b => b.IsDead);
@@ -394,10 +394,10 @@ namespace Game.Tests
 		{
 			var page = ToYokaiPlay(SoloData(MiniGameType.YOKAI, 1, (0, 0), (SkillEffectType.YOKAI_BIG_BLOCK, 1), (SkillEffectType.YOKAI_RAINBOW, 1)), 10f);
 			Func<BaseBlockController[]> dropped = () => PopBlockController.Instance.GetComponentsInChildren<BaseBlockController>().Where(b => !(b is NormalBlockController)).ToArray();
-			Skills(page.m_Define).OnButtonTap(0);
+			TapSkill(page.m_Define, 0);
 			Run(2.5f);
 			Assert.NotEmpty(dropped());
-			Skills(page.m_Define).OnButtonTap(1);
+			TapSkill(page.m_Define, 1);
 			Run(6f); // popped at the root, fallen onto the pile
 			var rainbow = dropped().First(b => b.BlockId == BaseBlockController.RAINBOW_BLOCK_ID);
 			var under = Landed().Last(b => b.transform.position.y < rainbow.transform.position.y);
@@ -465,17 +465,13 @@ namespace Game.Tests
 			return null;
 		}
 
-		// a finger down and drawn over the tiles over frames (NGUI's OnDragOver on each), then lifted: the field reads the
-		// touch gone on its next step
+		// a finger down on the first tile and drawn over the others (NGUI's OnDragOver on each), then lifted: the field reads
+		// the touch gone on its next step
 		static void Trace(params NodeController[] nodes)
 		{
-			Input.mouseHeld = true;
-			foreach (var n in nodes)
-			{
-				n.SendMessage("OnDragOver");
-				Run(0.05f);
-			}
-			Input.mouseHeld = false;
+			Type("press " + At(nodes[0].transform.position));
+			foreach (var n in nodes.Skip(1)) Type("move " + At(n.transform.position) + " 0.1");
+			Type("release");
 			Run(0.1f);
 		}
 
@@ -490,6 +486,8 @@ namespace Game.Tests
 			Trace(Spelling(field, answers[answers.Count - 1])); // a hidden word, but not the hinted one
 			Assert.Equal("quiz_failed", Mark());
 			Assert.Equal(answers.Count, Answers(field).Count);
+			Run(6f); // the bomb not started by it
+			Assert.Equal("quiz_failed", Mark());
 			var word = answers[0];
 			var first = hint.text;
 			Trace(Spelling(field, word));
@@ -503,7 +501,7 @@ namespace Game.Tests
 		{
 			var field = OpenWordBomb(5);
 			var word = Answers(field).First(a => a.Length >= 3); // the hinted word, or a longer one once the hint moves to it
-			while (Answers(field)[Field<int>(field, "m_CurrentHint")] != word) field.OnNextHintTap();
+			while (Answers(field)[Field<int>(field, "m_CurrentHint")] != word) Tap(field.transform.Find("NextHint"));
 			var tiles = Spelling(field, word);
 			var nodes = Field<NodeController[][]>(field, "m_Fields").SelectMany(c => c).ToArray();
 			var off = nodes.First(n => !tiles.Contains(n) && Vector3.Distance(n.transform.localPosition, tiles[1].transform.localPosition) < FieldManager.NODE_DISTANCE * 1.2f);

@@ -89,6 +89,14 @@ namespace Player
 		{
 			var page = Page<YokaiSweeperController>();
 			SingleHud(page.m_Define);
+			// the game's camera over the bin (24 pixels a unit, the bin's floor near the screen's foot), its finger on the blocks'
+			// 2D colliders
+			var eye = NewChild(page.transform, "Camera");
+			eye.transform.localPosition = new Vector3(0f, -9f, -10f);
+			var camera = eye.AddComponent<Camera>();
+			camera.orthographic = true;
+			camera.orthographicSize = Screen.height / 48f;
+			eye.AddComponent<UICamera>().eventType = UICamera.EventType.World_2D;
 			var root = Field<GameRootController>(page, "m_GameRoot");
 			Link(root, "_yokaiSweeperController", page);
 			var parts = new[] { typeof(MasterDataManager), typeof(GameResourceManager), typeof(ReadyGoController), typeof(PopBlockController), typeof(MainGameController),
@@ -145,15 +153,19 @@ namespace Player
 			if (target != null) ((GameObject)target.GetValue(script)).transform.localPosition = new Vector3(0f, -29f, 0f);
 		}
 
-		// a one-player game's HUD under its define (an abstract field the placeholders leave empty): its load cover, the
-		// skill bar with its two buttons and the recovery button
+		// a one-player game's HUD (the frame's, Mission.cs): its skill bar's two buttons of the frame's placeholders, each
+		// tapped on its own collider (the one it turns off while asleep)
 		static void SingleHud(MiniGameSingleDefine define)
 		{
-			var hud = Child<MinigameSingleHUD>(define, "m_MinigameHUD");
-			Field<GameObject>(hud, "m_LoadCover").AddComponent<Animation>();
-			var skills = Child<SkillNoPopupUI>(hud, "m_Skill");
-			Field<UIButton>(skills, "m_RecoverButton").gameObject.AddComponent<BoxCollider>();
-			Set(skills, "m_SkillButtons", new[] { (SkillButton)NewPart(skills, "Skill0", typeof(SkillButton)), (SkillButton)NewPart(skills, "Skill1", typeof(SkillButton)) });
+			var skills = Field<SkillUIBase>(Field<MinigameSingleHUD>(define, "m_MinigameHUD"), "m_Skill");
+			var buttons = Field<SkillButton[]>(skills, "m_SkillButtons");
+			foreach (var extra in buttons.Skip(2)) Object.DestroyImmediate(extra.gameObject);
+			foreach (var button in buttons.Take(2))
+			{
+				Object.DestroyImmediate(Field<BoxCollider>(button, "m_BoxCollider").gameObject);
+				Set(button, "m_BoxCollider", button.gameObject.AddComponent<BoxCollider>());
+			}
+			Set(skills, "m_SkillButtons", buttons.Take(2).ToArray());
 		}
 
 		// a score display: its digit grid and digit prefab
@@ -175,10 +187,20 @@ namespace Player
 
 			var game = (WordBombSceneController)Resources.Load("WordBombSceneController", typeof(SSController));
 			var field = Field<FieldManager>(game, "m_FieldManager");
+			// its UI camera (a unit a pixel) and the hint's buttons
+			var eye = NewChild(game.transform, "UICamera");
+			var camera = eye.AddComponent<Camera>();
+			camera.orthographic = true;
+			camera.orthographicSize = Screen.height / 2f;
+			camera.nearClipPlane = -10f;
+			eye.AddComponent<UICamera>();
+			Tap(NewChild(field.transform, "NextHint"), field, "OnNextHintTap");
+			Tap(NewChild(field.transform, "PrevHint"), field, "OnPrevHintTap");
 			var pool = (NodePool)NewPart(game, "NodePool", typeof(NodePool));
 			var node = Field<GameObject>(pool, "m_FieldNodePrefab");
 			node.SetActive(false);
 			node.AddComponent<UISprite>();
+			node.AddComponent<BoxCollider>().size = new Vector3(FieldManager.NODE_DISTANCE, FieldManager.NODE_DISTANCE, 1f);
 			var tile = node.AddComponent<NodeController>();
 			var sprite = Field<UISprite>(tile, "m_SpriteAnimation");
 			sprite.atlas = Prefab("Atlas", typeof(UIAtlas)).GetComponent<UIAtlas>();
