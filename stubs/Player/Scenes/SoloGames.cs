@@ -91,12 +91,9 @@ namespace Player
 			SingleHud(page.m_Define);
 			// the game's camera over the bin (24 pixels a unit, the bin's floor near the screen's foot), its finger on the blocks'
 			// 2D colliders
-			var eye = NewChild(page.transform, "Camera");
+			var eye = Eye(page, "Camera", Screen.height / 48f);
 			eye.transform.localPosition = new Vector3(0f, -9f, -10f);
-			var camera = eye.AddComponent<Camera>();
-			camera.orthographic = true;
-			camera.orthographicSize = Screen.height / 48f;
-			eye.AddComponent<UICamera>().eventType = UICamera.EventType.World_2D;
+			eye.eventType = UICamera.EventType.World_2D;
 			var root = Field<GameRootController>(page, "m_GameRoot");
 			Link(root, "_yokaiSweeperController", page);
 			var parts = new[] { typeof(MasterDataManager), typeof(GameResourceManager), typeof(ReadyGoController), typeof(PopBlockController), typeof(MainGameController),
@@ -188,12 +185,7 @@ namespace Player
 			var game = (WordBombSceneController)Resources.Load("WordBombSceneController", typeof(SSController));
 			var field = Field<FieldManager>(game, "m_FieldManager");
 			// its UI camera (a unit a pixel) and the hint's buttons
-			var eye = NewChild(game.transform, "UICamera");
-			var camera = eye.AddComponent<Camera>();
-			camera.orthographic = true;
-			camera.orthographicSize = Screen.height / 2f;
-			camera.nearClipPlane = -10f;
-			eye.AddComponent<UICamera>();
+			Eye(game, "UICamera", Screen.height / 2f);
 			Tap(NewChild(field.transform, "NextHint"), field, "OnNextHintTap");
 			Tap(NewChild(field.transform, "PrevHint"), field, "OnPrevHintTap");
 			var pool = (NodePool)NewPart(game, "NodePool", typeof(NodePool));
@@ -214,6 +206,16 @@ namespace Player
 			var result = ((Component)NewPart(game, "Result", typeof(UISprite))).gameObject;
 			result.AddComponent<ResultManager>();
 			Clip(result, "AnimationCompleted", 1f);
+		}
+
+		// a scene's camera with NGUI's events: orthographic, half the screen's height that many units, its near plane behind
+		static UICamera Eye(Component parent, string name, float size)
+		{
+			var camera = NewChild(parent, name).AddComponent<Camera>();
+			camera.orthographic = true;
+			camera.orthographicSize = size;
+			camera.nearClipPlane = -10f;
+			return camera.gameObject.AddComponent<UICamera>();
 		}
 
 		// the object's animation: a clip of that length whose closing event calls `end` on the object's scripts
