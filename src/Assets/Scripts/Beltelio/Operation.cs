@@ -44,6 +44,13 @@ namespace Beltelio {
 
     public static Operation Canceled { get { return _sCanceled; } }
 
+    /// <summary>
+    /// 完了して結果が生成された場合（型は結果から）
+    /// </summary>
+    public static Operation<TResult> Complete<TResult>(TResult result) {
+      return Operation<TResult>.Complete(result);
+    }
+
     public static Operation Fault(Exception error) {
       if (error == null) {
         throw new ArgumentNullException("error");

@@ -27,7 +27,7 @@ namespace Solnelix.Models
 
 		public Operation<CouponContentLineupList> GetCouponLineupList()
 		{
-			return ApiGetCouponLineupList().Reduce(api => Operation<CouponContentLineupList>.Complete(api.Result.Result));
+			return ApiGetCouponLineupList().Reduce(api => Operation.Complete(api.Result.Result));
 		}
 
 		public bool GetDetail( CouponContentBase coupon, ShoppingController.DoneDelegate done, ShoppingController.FailDelegate fail, MonoBehaviour mono )
@@ -73,7 +73,7 @@ namespace Solnelix.Models
 		
 		public Operation<CouponContentOwnList> GetCouponMyList(int page = 0)
 		{
-			return ApiGetCouponMyList(page).Reduce(api => Operation<CouponContentOwnList>.Complete(api.Result.Result));
+			return ApiGetCouponMyList(page).Reduce(api => Operation.Complete(api.Result.Result));
 		}
 
 		[UseApi( "POST", "/api/coupon/history" )]
@@ -86,7 +86,7 @@ namespace Solnelix.Models
 		
 		public Operation<CouponContentHistoryList> GetCouponHistoryList(int page = 0)
 		{
-			return ApiGetCouponHistoryList(page).Reduce(api => Operation<CouponContentHistoryList>.Complete(api.Result.Result));
+			return ApiGetCouponHistoryList(page).Reduce(api => Operation.Complete(api.Result.Result));
 		}
 
 		[UseApi( "GET", "/api/banner_coupon/list" )]
@@ -98,7 +98,7 @@ namespace Solnelix.Models
 
 		public Operation<BannerCouponList> GetBannerCouponList()
 		{
-			return ApiBannerCouponList().Reduce(api => Operation<BannerCouponList>.Complete(api.Result.Result));
+			return ApiBannerCouponList().Reduce(api => Operation.Complete(api.Result.Result));
 		}
 		
 		[UseApi( "POST", "/api/coupon/get" )]
@@ -112,7 +112,7 @@ namespace Solnelix.Models
 		
 		public Operation<CouponResult> GetCouponGet(int couponID, string token = "")
 		{
-			return ApiGetCouponGet(couponID, token).Reduce(api => Operation<CouponResult>.Complete(api.Result.Result));
+			return ApiGetCouponGet(couponID, token).Reduce(api => Operation.Complete(api.Result.Result));
 		}
 		
 		[UseApi( "POST", "/api/coupon/use" )]
@@ -125,7 +125,7 @@ namespace Solnelix.Models
 		
 		public Operation<CouponResult> CouponUse(int couponID)
 		{
-			return ApiCouponUse(couponID).Reduce(api => Operation<CouponResult>.Complete(api.Result.Result));
+			return ApiCouponUse(couponID).Reduce(api => Operation.Complete(api.Result.Result));
 		}
 
 		[UseApi( "POST", "/api/coupon/delete" )]
@@ -146,7 +146,7 @@ namespace Solnelix.Models
 		
 		public Operation<CouponDeleteResultList> CouponDelete(int[] couponIDs)
 		{
-			return ApiCouponUse(couponIDs).Reduce(api => Operation<CouponDeleteResultList>.Complete(api.Result.Result));
+			return ApiCouponUse(couponIDs).Reduce(api => Operation.Complete(api.Result.Result));
 		}
 	}
 }

@@ -64,42 +64,42 @@ namespace Solnelix.Models
         // ==================================================================================
         #region GetCampaignResult
         /// キャンペーン抽選
-        public Operation<CampaignResultList> GetCampaignResult()
+        public Operation<CampaignResult> GetCampaignResult()
         {
             return ApiGetCampaignResult()
                 .Reduce((api) =>
                 {
                     var result = api.Result.Result;
-                    return Operation<CampaignResultList>.Complete(result);
+                    return Operation<CampaignResult>.Complete(result);
                 });
         }
 
         [UseApi("GET", "/api/campaign/result")]
-        Operation<JsonResponse<CampaignResultList>> ApiGetCampaignResult()
+        Operation<JsonResponse<CampaignResult>> ApiGetCampaignResult()
         {
             return CallApi()
-                .DeserializeAs<CampaignResultList>();
+                .DeserializeAs<CampaignResult>();
         }
         #endregion
 
         // ==============================================================================
         #region GetCampaignNotice
         /// キャンペーンによる未チェックのお知らせ数
-        public Operation<CampaignResultList> GetCampaignNotice()
+        public Operation<CampaignResult> GetCampaignNotice()
         {
             return ApiGetCampaignNotice()
                 .Reduce((api) =>
                 {
                     var result = api.Result.Result;
-                    return Operation<CampaignResultList>.Complete(result);
+                    return Operation<CampaignResult>.Complete(result);
                 });
         }
 
         [UseApi("GET", "/api/campaign/notice")]
-        Operation<JsonResponse<CampaignResultList>> ApiGetCampaignNotice()
+        Operation<JsonResponse<CampaignResult>> ApiGetCampaignNotice()
         {
             return CallApi()
-                .DeserializeAs<CampaignResultList>();
+                .DeserializeAs<CampaignResult>();
         }
         #endregion
 

@@ -5,7 +5,7 @@ namespace Solnelix.Models
 {
     /// キャンペーンの抽選結果
     [JsonObject(MemberSerialization.OptIn)]
-    public class CampaignResultList
+    public class CampaignResult
     {
         [JsonProperty("win")]
         public List<CamaignResultContents> win;
