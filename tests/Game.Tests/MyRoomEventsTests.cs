@@ -18,16 +18,46 @@ namespace Game.Tests
 		static MyRoomSceneController MyRoom(string dataDir = null)
 		{
 			BootToHome(dataDir: dataDir);
-			GlobalUIController.Instance.OnShortcutButtonTap();
-			Until(() => Find<GlobalUIShortcutPopupController>() != null && Find<GlobalUIShortcutPopupController>().gameObject.activeInHierarchy);
-			Find<GlobalUIShortcutPopupController>().OnMyRoomTap();
-			Until(() => CurrentPage == typeof(MyRoomSceneController) && Find<TutorialPopupController>() != null);
+			ToMyRoom();
 			Run(1);
 			var page = Field<StoryPage>(Field<StoryPanel>(Field<StoryController>(Find<TutorialPopupController>(), "m_Story"), "m_StoryText"), "m_Story");
 			while (Field<UIButton>(page, "m_Next").gameObject.activeSelf) Tap(Field<UIButton>(page, "m_Next"));
 			Tap(Field<UIButton>(page, "m_Close"));
 			Until(() => Find<TutorialPopupController>() == null);
 			return Find<MyRoomSceneController>();
+		}
+
+		// the header's shortcut button, then the shortcut popup's my room button
+		static void ToMyRoom()
+		{
+			Tap(GlobalUIController.Instance.transform.Find("m_UIGroup/m_BottomGroup/m_FooterGroup/Shortcut"));
+			Until(() => Find<GlobalUIShortcutPopupController>() != null && Find<GlobalUIShortcutPopupController>().gameObject.activeInHierarchy);
+			Tap(Find<GlobalUIShortcutPopupController>().transform.Find("MyRoom"));
+			Until(() => CurrentPage == typeof(MyRoomSceneController) && Find<TutorialPopupController>() != null);
+		}
+
+		// a button of the scene's, by its path of names below a part
+		static GameObject Button(Component part, string path)
+		{
+			return part.transform.Find(path).gameObject;
+		}
+
+		// the finger typed into the Player: pressed, moved (over s seconds) and released at screen points
+		static void Press(Vector3 at) { Assert.Equal("ok", Type(FormattableString.Invariant($"press {at.x} {at.y}"))); }
+		static void Move(Vector3 to, float s = 0.1f) { Assert.Equal("ok", Type(FormattableString.Invariant($"move {to.x} {to.y} {s}"))); }
+		static void Release() { Assert.Equal("ok", Type("release")); }
+
+		// a point of the floor (in the floor's own place) on the screen, through the room's UI camera
+		static Vector3 OnScreen(MyRoomSceneController room, float x, float y)
+		{
+			return Field<Camera>(room.m_Room, "m_Camera").WorldToScreenPoint(room.m_Room.m_FurnitureParent[(int)Solnelix.Models.FurniturePanelType.FLOOR_FURNITURE].transform.TransformPoint(new Vector3(x, y, 0)));
+		}
+
+		// a tap of the finger on a point of the floor
+		static void TapFloor(MyRoomSceneController room, float x, float y)
+		{
+			Press(OnScreen(room, x, y));
+			Release();
 		}
 
 		static void Browsing(MyRoomSceneController room)
@@ -50,8 +80,9 @@ namespace Game.Tests
 		static MyRoomItemBoxController Makeover(MyRoomSceneController room, int pieces)
 		{
 			Browsing(room);
-			room.OnMakeoverButton();
+			Tap(Field<UIButton>(room.m_BrowseUI, "m_MakeoverButton"));
 			var box = Field<MyRoomItemBoxController>(room, "m_ItemBox");
+			Run(0.1f);	// the box refilled
 			Until(() => box.m_ItemFurniture.Count == pieces && room.m_BottonFlg);
 			return box;
 		}
@@ -60,31 +91,19 @@ namespace Game.Tests
 		static void DragFromBox(MyRoomSceneController room, MyRoomItemBoxController box, int id, float x, float y)
 		{
 			var item = box.m_ItemFurniture.Single(i => i.m_MyData.Id == id);
-			var camera = Field<Camera>(room.m_Room, "m_Camera");
-			var at = camera.WorldToScreenPoint(item.transform.position);
-			Input.mousePosition = at;
-			Input.mouseHeld = true;
-			item.OnPress(true);
-			Input.mousePosition = at + new Vector3(0, 200, 0);
-			item.OnDrag(Vector2.up);
-			PointAt(room, x, y);
-			Run(0.1f);
-			Input.mouseHeld = false;
-			item.OnPress(false);
+			var at = Field<Camera>(room.m_Room, "m_Camera").WorldToScreenPoint(item.transform.position);
+			Press(at);
+			Move(at + new Vector3(0, 200, 0));
+			Move(OnScreen(room, x, y));
+			Release();
 			Until(() => room.m_Room.m_IsPuter.m_Mode == OnFurnitureState.WAIT && room.m_BottonFlg);
-		}
-
-		// the finger over a point of the floor (in the floor's own place)
-		static void PointAt(MyRoomSceneController room, float x, float y)
-		{
-			Input.mousePosition = Field<Camera>(room.m_Room, "m_Camera").WorldToScreenPoint(room.m_Room.m_FurnitureParent[(int)Solnelix.Models.FurniturePanelType.FLOOR_FURNITURE].transform.TransformPoint(new Vector3(x, y, 0)));
 		}
 
 		// from my room, the random visit button: another player's room, loaded
 		static MyRoomSceneController VisitRandomRoom(MyRoomSceneController mine)
 		{
 			Browsing(mine);
-			mine.m_BrowseUI.OnRandomRoomButton();
+			Tap(Field<UIButton>(mine.m_BrowseUI, "m_RandomRoomButton"));
 			MyRoomSceneController room = null;
 			Until(() => (room = Find<MyRoomSceneController>()) != mine && room != null && room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
 			return room;
@@ -105,24 +124,21 @@ namespace Game.Tests
 		public void MyRoomOpensFromTheShortcutWithMyFurnitureAndTellsItsTutorialOnce()
 		{
 			BootToHome();
-			GlobalUIController.Instance.OnShortcutButtonTap();
-			Until(() => Find<GlobalUIShortcutPopupController>() != null && Find<GlobalUIShortcutPopupController>().gameObject.activeInHierarchy);
-			Find<GlobalUIShortcutPopupController>().OnMyRoomTap();
-			Until(() => CurrentPage == typeof(MyRoomSceneController) && Find<TutorialPopupController>() != null);
+			ToMyRoom();
 			var room = Find<MyRoomSceneController>();
 			Assert.Equal(MyRoomSceneController.MyRoomMode.POPUP, room.m_Mode);
 			Run(1);
 			var page = Field<StoryPage>(Field<StoryPanel>(Field<StoryController>(Find<TutorialPopupController>(), "m_Story"), "m_StoryText"), "m_Story");
 			Assert.Equal("ここはマイルーム！家具をかざって自分だけの部屋をつくろう。", Field<UILabel>(page, "m_Message").text);
-			page.OnClickNext();
+			Tap(Field<UIButton>(page, "m_Next"));
 			Assert.Equal("「もようがえ」で箱の家具を部屋に置けるよ。", Field<UILabel>(page, "m_Message").text);
-			page.OnClickClose();
+			Tap(Field<UIButton>(page, "m_Close"));
 			Browsing(room);
 			Assert.Null(Find<TutorialPopupController>());
 			Assert.Equal(12, Assert.Single(room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true)).m_MyFurniture.Id);	// the table
 			Assert.Equal("1/100", Field<UILabel>(room, "m_Residue").text);
 
-			room.m_BrowseUI.OnMyRoomButton();	// back into my room: no tutorial
+			Tap(Button(room.m_BrowseUI, "MyRoomButton"));	// back into my room: no tutorial
 			MyRoomSceneController again = null;
 			Until(() => (again = Find<MyRoomSceneController>()) != room && again != null && again.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && again.m_BottonFlg);
 			Assert.Null(Find<TutorialPopupController>());
@@ -150,7 +166,7 @@ namespace Game.Tests
 			var data = Data(room);
 			Assert.Equal(new[] { 11, 21, 61, 62, 71 }, data.Save().Select(s => s.id).OrderBy(i => i));	// what the save sends: the pieces moved, window A back in the box
 
-			room.OnOKButton();
+			Tap(Button(room, "m_MakeoverUI/OKButton"));
 			Browsing(room);
 			Assert.Equal(1, Calls("api/room/fix_over"));
 			Assert.Empty(data.Save());
@@ -173,22 +189,22 @@ namespace Game.Tests
 			var roomData = Field<Solnelix.Models.MyRoomData>(room, "m_RoomData");
 			Action choose = () =>
 			{
-				room.OnOptionButton();
+				Tap(Button(room.m_BrowseUI, "m_MyBrowseUI/OptionButton"));
 				Until(() => Field<UIButton>(option, "m_DoButton").enabled);
 				Assert.True(toggles[roomData.Security].value);	// the room's privacy as saved
-				toggles[(int)Solnelix.Models.MyRoomSecurityType.FriendOnly].SendMessage("OnClick");	// a tap on "friends only"
+				Tap(toggles[(int)Solnelix.Models.MyRoomSecurityType.FriendOnly]);	// a tap on "friends only"
 				Assert.Equal(new[] { false, true, false }, toggles.Select(t => t.value));
 			};
 
 			choose();
-			option.OnBackButton();	// backed out: nothing changes, nothing sent
+			Tap(Field<UIButton>(option, "m_BackButton"));	// backed out: nothing changes, nothing sent
 			Browsing(room);
 			Assert.Equal((int)Solnelix.Models.MyRoomSecurityType.Public, roomData.Security);
 			Assert.Equal(new[] { true, false, false }, toggles.Select(t => t.value));
 			Assert.Equal(0, Calls("api/room/set_option"));
 
 			choose();
-			option.OnDoButton();
+			Tap(Field<UIButton>(option, "m_DoButton"));
 			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg && !option.gameObject.activeSelf);
 			Assert.Equal((int)Solnelix.Models.MyRoomSecurityType.FriendOnly, roomData.Security);
 			Assert.Equal(1, Calls("api/room/set_option"));
@@ -200,18 +216,18 @@ namespace Game.Tests
 		{
 			var room = MyRoom();
 			Browsing(room);
-			room.m_BrowseUI.OnNiceUserButton();	// my room's nice totals
+			Tap(Button(room.m_BrowseUI, "m_MyBrowseUI/NiceUserButton"));	// my room's nice totals
 			var info = Field<MyRoomNiceInfoPopup>(room.m_BrowseUI, "m_NiceInfoButton");
 			Until(() => info.gameObject.activeSelf && room.m_BottonFlg);
 			Assert.Equal(new[] { "3", "1", "4" }, new[] { "m_RecvTotalLike", "m_SendTotalLike", "m_CanSendDayLike" }.Select(n => Field<UILabel>(info, n).text));
-			info.OnHistroy();
+			Tap(Field<UIButton>(info, "m_History"));
 			Until(() => Find<CommonScrollListPopupSceneController>() != null, 5f);
 			var row = Assert.Single(Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<MyRoomNiceHistoryCellController>(true));
 			Assert.Equal("ともだち", Field<UILabel>(row, "_nameLabel").text);
 			Assert.Equal("よろしく！", Field<UILabel>(row, "_message").text);
 			Assert.True(Field<GameObject>(row, "_notice").activeSelf);	// not yet received
 
-			row.OnClick();	// the player's profile: their room open to me
+			Tap(row);	// the player's profile: their room open to me
 			Until(() => Find<ZendeTra.AvatarInforPopupController>() != null && Calls("api/room/receive_visitor") == 1);
 			var profile = Find<ZendeTra.AvatarInforPopupController>();
 			Until(() => Field<UISprite>(profile, "m_MyRoomButtonIcon").spriteName == "crt_btn_myroom");
@@ -241,19 +257,19 @@ namespace Game.Tests
 			Makeover(room, 2);
 			var table = Find<MyRoomOnFloorFurniture>();	// the placed table (it can turn)
 			var menu = room.m_Room.m_MakeoverFurnitureUI;
-			table.OnClick();
+			Tap(table);
 			Until(() => menu.gameObject.activeSelf && room.m_BottonFlg);
-			menu.RotationButtonClick();
+			Tap(Field<UIButton>(menu, "m_RotationButton"));
 			Until(() => !menu.gameObject.activeSelf && room.m_BottonFlg);
 			Assert.Equal(1, table.m_MyFurniture.Rot);
 			Assert.True(table.transform.localScale.x < 0);	// drawn mirrored
 
-			table.OnClick();
+			Tap(table);
 			Until(() => menu.gameObject.activeSelf && room.m_BottonFlg);
-			menu.DeleteButtonClick();
+			Tap(Button(menu, "DeleteButton"));
 			Until(() => !menu.gameObject.activeSelf && room.m_BottonFlg);
 			Assert.Empty(room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true));
-			room.OnOKButton();
+			Tap(Button(room, "m_MakeoverUI/OKButton"));
 			Browsing(room);
 			var saved = Data(room).Get_MyFurnitureData(12);
 			Assert.Equal(new[] { 0, 1 }, new[] { saved.Placed_Id, saved.Rot });	// in the box, turned
@@ -266,20 +282,20 @@ namespace Game.Tests
 			var room = MyRoom();
 			var box = Makeover(room, 2);
 			Assert.Equal("2/50", Field<UILabel>(box, "m_HaveNum").text);	// pieces owned of the player's capacity
-			room.OnSoldButton();
+			Tap(Button(room, "m_MakeoverUI/SoldButton"));
 			var sold = Field<MyRoomSoldBox>(room, "m_SoldBox");
 			Run(0.5f);	// the sold box slides in
 			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.SOLD && sold.IsShow && room.m_BottonFlg);
-			box.m_ItemFurniture.Single(i => i.m_MyData.Id == 12).OnClick();	// the placed table: not for sale
-			box.m_ItemFurniture.Single(i => i.m_MyData.Id == 11).OnClick();
+			Tap(box.m_ItemFurniture.Single(i => i.m_MyData.Id == 12));	// the placed table: not for sale
+			Tap(box.m_ItemFurniture.Single(i => i.m_MyData.Id == 11));
 			Assert.Equal(1, sold.NumberOfSoldItem);
 			Assert.Equal(10, sold.SoldCoinController.Coin);
 
-			sold.SaleButtonClicked();
+			Tap(Field<UIButton>(sold, "_soldButton"));
 			var popup = Field<MyRoomSoldPopup>(sold, "m_SoldPopup");
 			Until(() => popup.gameObject.activeSelf);
 			Assert.Equal("1個のアイテムを\n売却してもよろしいですか？", Field<UILabel>(popup, "_msgLabel").text);
-			popup.SoldButtonClick();
+			Tap(Button(popup, "SoldButton"));
 			var data = Data(room);
 			Until(() => data.Get_MyFurnitureData(11) == null && box.m_ItemFurniture.Count == 1 && room.m_BottonFlg);
 			Assert.Equal(12, box.m_ItemFurniture.Single().m_MyData.Id);
@@ -303,13 +319,13 @@ namespace Game.Tests
 			var nice = Field<UIButton>(ui, "m_NiceButton");
 			Assert.True(nice.gameObject.activeSelf);	// not yet given today
 
-			ui.OnNiceButton();
+			Tap(nice);
 			var popup = Field<MyRoomNicePopup>(ui, "m_NicePopup");
 			Until(() => popup.gameObject.activeSelf && room.m_BottonFlg);
 			Assert.Equal(Solnelix.SR.MyRoomLikeSendTitle, Field<UILabel>(popup, "m_Title").text);
 			Assert.Equal(Solnelix.SR.MyRoomLikeSendMsg("検索D", 10, 5, 3), Field<UILabel>(popup, "m_Messeage").text);	// 10 friend points; 3 more today
 			Assert.Equal("8", Field<UILabel>(ui, "m_TotalNiceLabel").text);
-			popup.Hide();
+			Tap(Button(popup, "OKButton"));
 			Until(() => !popup.gameObject.activeSelf && room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE);
 			Assert.Equal(MYROOM_ACTION.IMPORTANT_ACTION, room.m_Chara.m_Mode);	// my avatar's present motion
 			Until(() => !nice.gameObject.activeSelf, 2f);	// one nice a room
@@ -326,8 +342,7 @@ namespace Game.Tests
 			Browsing(room);
 			var chara = room.m_Chara;
 			var start = chara.transform.localPosition;
-			PointAt(room, 300, -800);
-			room.m_Room.m_FloorCtrl.OnClick();	// a tap on the floor
+			TapFloor(room, 300, -800);	// a tap on the floor
 			Assert.Equal(MYROOM_ACTION.MOVE, chara.m_Mode);
 			Assert.False(room.m_BottonFlg);	// the buttons wait for the walk
 			Run(0.1f);
@@ -336,8 +351,7 @@ namespace Game.Tests
 			Until(() => chara.m_Mode == MYROOM_ACTION.WAIT && room.m_BottonFlg);
 			Assert.Equal(new Vector3(300, -800 + 150, 0), chara.transform.localPosition);	// its feet on the tapped spot
 
-			PointAt(room, -740, -100);	// a tap up on the wall: as far as the floor goes
-			room.m_Room.m_FloorCtrl.OnClick();
+			TapFloor(room, -740, -100);	// a tap up on the wall: as far as the floor goes
 			Until(() => chara.m_Mode == MYROOM_ACTION.WAIT && room.m_BottonFlg);
 			Assert.Equal(new Vector3(-750 + 100 + 30, -400 + 150 - 30, 0), chara.transform.localPosition);
 		}
@@ -358,9 +372,9 @@ namespace Game.Tests
 			Assert.True(Field<UISprite>(popup, "m_Icon").gameObject.activeSelf);
 			Assert.Equal(10, SystemManager.Instance.CurrentProfile.BasicInfo.FriendPoint);
 
-			popup.Hide();	// then the one beyond the reward
+			Tap(Button(popup, "OKButton"));	// then the one beyond the reward
 			Until(() => popup.gameObject.activeSelf && Field<UILabel>(popup, "m_Messeage").text == Solnelix.SR.MyRoomLikeReceiveMsgButItem(1));
-			popup.Hide();
+			Tap(Button(popup, "OKButton"));
 			Until(() => !popup.gameObject.activeSelf && room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg);
 		}
 
@@ -371,41 +385,35 @@ namespace Game.Tests
 			Makeover(room, 2);
 			var table = Find<MyRoomOnFloorFurniture>();
 			var puter = room.m_Room.m_IsPuter;
-			PointAt(room, table.transform.localPosition.x, table.transform.localPosition.y);	// the finger on the table
-			Input.mouseHeld = true;
-			table.OnPress(true);
-			table.OnDrag(new Vector2(0, 10));	// lifted
+			var at = OnScreen(room, table.transform.localPosition.x, table.transform.localPosition.y);	// the finger on the table
+			Press(at);
+			Move(at + new Vector3(0, 10, 0));	// lifted
 			Assert.Same(room.m_Room.m_MoveoverPanel.transform, table.transform.parent);
-			PointAt(room, 300, -900);
-			Run(0.1f);
+			Move(OnScreen(room, 300, -900));
 			Assert.Equal(OnFurnitureState.MOVE_OKAREA, puter.m_Mode);	// over the floor
 			Assert.Equal("set_mark_ok", Field<UISprite>(puter, "m_Sprite").spriteName);
-			PointAt(room, 300, -200);
-			Run(0.1f);
+			Move(OnScreen(room, 300, -200));
 			Assert.Equal(OnFurnitureState.MOVE_BUTAREA, puter.m_Mode);	// over the wall: no place for a table
 			Assert.Equal("set_mark_no", Field<UISprite>(puter, "m_Sprite").spriteName);
 
-			Input.mouseHeld = false;	// let go
-			table.OnPress(false);
+			Release();	// let go
 			Until(() => puter.m_Mode == OnFurnitureState.WAIT && room.m_BottonFlg);
 			Assert.Same(room.m_Room.m_FurnitureParent[1].transform, table.transform.parent);
 			Assert.True(Vector3.Distance(new Vector3(300, -MyRoomSceneController.ROOM_BOUNDARY_Y, 0), table.transform.localPosition) < 0.01f);	// the nearest place on the floor
-			room.OnOKButton();
+			Tap(Button(room, "m_MakeoverUI/OKButton"));
 			Browsing(room);
 			var saved = Data(room).Get_MyFurnitureData(12);
 			Assert.Equal(new[] { 300, -400 }, new[] { saved.Pos_X, saved.Pos_Y });
 
 			var box = Makeover(room, 2);	// lifted again and let go over the item box below the room: back in the box
 			table = Find<MyRoomOnFloorFurniture>();
-			PointAt(room, 300, -400);
-			Input.mouseHeld = true;
-			table.OnPress(true);
-			table.OnDrag(new Vector2(0, -10));
-			PointAt(room, 300, -1150);
+			at = OnScreen(room, 300, -400);
+			Press(at);
+			Move(at - new Vector3(0, 10, 0));
+			Move(OnScreen(room, 300, -1150));
 			Run(0.1f);
 			Assert.Equal("set_mark_return", Field<UISprite>(puter, "m_Sprite").spriteName);
-			Input.mouseHeld = false;
-			table.OnPress(false);
+			Release();
 			Until(() => puter.m_Mode == OnFurnitureState.WAIT && room.m_BottonFlg);
 			Assert.Empty(room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true));
 			Assert.Equal(0, saved.Placed_Id);
@@ -433,10 +441,10 @@ namespace Game.Tests
 
 			var first = clock(21);
 			var menu = room.m_Room.m_MakeoverFurnitureUI;
-			first.OnClick();
+			Tap(first);
 			Until(() => menu.gameObject.activeSelf && room.m_BottonFlg);
 			Assert.False(Field<UIButton>(menu, "m_RotationButton").enabled);	// a clock does not turn
-			menu.DeleteButtonClick();
+			Tap(Button(menu, "DeleteButton"));
 			Until(() => !menu.gameObject.activeSelf && room.m_BottonFlg);
 			Assert.Equal(22, Assert.Single(room.GetComponentsInChildren<MyRoomOnWallFurniture>(true)).m_MyFurniture.Id);
 			Assert.Equal("2/100", residue.text);
@@ -461,8 +469,7 @@ namespace Game.Tests
 			Assert.True(Vector3.Distance(new Vector3(0, 150, 0), chara.transform.localPosition) < 0.01f);
 			Assert.False(ride.m_Flg);	// taken
 
-			PointAt(room, 200, -800);
-			room.m_Room.m_FloorCtrl.OnClick();	// a tap elsewhere: off the chair
+			TapFloor(room, 200, -800);	// a tap elsewhere: off the chair
 			Until(() => chara.m_Mode == MYROOM_ACTION.WAIT && room.m_BottonFlg);
 			Assert.Same(room.m_Room.m_FloorDepthCtrl.transform, chara.transform.parent);
 			Assert.True(ride.m_Flg);	// free again
@@ -476,7 +483,7 @@ namespace Game.Tests
 			System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "api/room/random_visit.json"), "{\"error_code\": 0, \"timestamp\": 1500000000, \"result\": {\"target_user_id\": 1}}");	// me
 			var room = MyRoom(dir);
 			Browsing(room);
-			room.m_BrowseUI.OnFriendRandomRoomButton();
+			Tap(Field<UIButton>(room.m_BrowseUI, "m_FriendRandomRoomButton"));
 			Until(() => Find<CommonPopupController>() != null && room.m_BottonFlg, 5f);
 			Assert.Equal("おでかけ先がありませんでした", Field<UILabel>(Find<CommonPopupController>(), "m_Title").text);
 			Assert.Same(room, Find<MyRoomSceneController>());
@@ -492,15 +499,15 @@ namespace Game.Tests
 			var box = Makeover(room, 3);
 			var tabs = Field<GameObject>(Field<MyRoomMainCateGory>(box, "m_Select"), "m_ScrollView").GetComponentsInChildren<UIToggle>(true);
 			Assert.Equal(4, tabs.Length);
-			tabs[2].SendMessage("OnClick");	// a tap on "wall furniture"
+			Tap(tabs[2]);	// a tap on "wall furniture"
 			Until(() => box.m_ItemFurniture.Count == 1 && room.m_BottonFlg);
 			Assert.Equal(21, box.m_ItemFurniture.Single().m_MyData.Id);
-			tabs[3].SendMessage("OnClick");	// "floor furniture"
+			Tap(tabs[3]);	// "floor furniture"
 			Until(() => box.m_ItemFurniture.Count == 2 && room.m_BottonFlg);
 			Assert.Equal(new[] { 12, 31 }, box.m_ItemFurniture.Select(i => i.m_MyData.Id).OrderBy(i => i));
-			tabs[1].SendMessage("OnClick");	// the room's parts: none in the box
+			Tap(tabs[1]);	// the room's parts: none in the box
 			Until(() => box.m_ItemFurniture.Count == 0 && room.m_BottonFlg);
-			tabs[0].SendMessage("OnClick");	// all again
+			Tap(tabs[0]);	// all again
 			Until(() => box.m_ItemFurniture.Count == 3 && room.m_BottonFlg);
 		}
 
@@ -513,16 +520,16 @@ namespace Game.Tests
 			var box = Makeover(room, 2);
 			var table = Find<MyRoomOnFloorFurniture>();
 			var menu = room.m_Room.m_MakeoverFurnitureUI;
-			table.OnClick();
+			Tap(table);
 			Until(() => menu.gameObject.activeSelf && room.m_BottonFlg);
-			menu.RotationButtonClick();	// a change not yet saved
+			Tap(Field<UIButton>(menu, "m_RotationButton"));	// a change not yet saved
 			Until(() => !menu.gameObject.activeSelf && room.m_BottonFlg);
 
-			room.OnSoldButton();
+			Tap(Button(room, "m_MakeoverUI/SoldButton"));
 			var save = Field<MyRoomSoldBoxOpenPopup>(room, "m_SoldBoxOpenPopup");
 			Assert.True(save.gameObject.activeSelf);	// save first?
 			Assert.NotEqual(MyRoomSceneController.MyRoomMode.SOLD, room.m_Mode);
-			save.OkButtonClick();
+			Tap(Button(save, "OkButton"));
 			var sold = Field<MyRoomSoldBox>(room, "m_SoldBox");
 			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.SOLD && sold.IsShow);
 			Run(0.5f);
@@ -533,16 +540,16 @@ namespace Game.Tests
 
 			box = Field<MyRoomItemBoxController>(room, "m_ItemBox");
 			Until(() => box.m_ItemFurniture.Count == 2);
-			box.m_ItemFurniture.Single(i => i.m_MyData.Id == 41).OnClick();
-			sold.SaleButtonClicked();
+			Tap(box.m_ItemFurniture.Single(i => i.m_MyData.Id == 41));
+			Tap(Field<UIButton>(sold, "_soldButton"));
 			var rare = Field<MyRoomSold3RarePopup>(sold, "m_Sold3RarePopup");
 			Assert.True(rare.gameObject.activeSelf);	// a rare piece: shown once more
 			Assert.Single(Field<UIGrid>(rare, "m_ItemGrid").GetComponentsInChildren<MyRoomFurnitureIcon>(true));
-			rare.SoldButtonClick();
+			Tap(Button(rare, "SoldButton"));
 			var popup = Field<MyRoomSoldPopup>(sold, "m_SoldPopup");
 			Until(() => popup.gameObject.activeSelf);
 			Assert.Equal("300", Field<UILabel>(Field<SoldMoneyController>(popup, "_soldMonyController"), "_moneyLabel").text);
-			popup.SoldButtonClick();
+			Tap(Button(popup, "SoldButton"));
 			Until(() => data.Get_MyFurnitureData(41) == null && room.m_BottonFlg);
 		}
 
@@ -555,23 +562,22 @@ namespace Game.Tests
 			var arrows = Field<MyRoomScaleArrow[]>(set, "m_MoveButton");
 			Assert.Equal(0.42f, set.transform.localScale.x, 3);	// the whole room in view
 			Assert.All(arrows, a => Assert.False(a.gameObject.activeSelf));
+			set.m_ScaleSlider.value = 0;	// the zoom slider dragged to its start (the stand-in's slider ran its change while hidden) and its end
 			set.m_ScaleSlider.value = 1;
-			set.SetScale();	// the slider's change handler
 			Assert.Equal(1f, set.transform.localScale.x, 3);
 			Assert.All(arrows, a => Assert.True(a.gameObject.activeSelf));
 
-			arrows[1].OnPress(true);	// held on the right arrow
+			Press(Field<Camera>(set, "m_Camera").WorldToScreenPoint(arrows[1].transform.position));	// held on the right arrow
 			Run(0.2f);
 			var x = set.transform.localPosition.x;
 			Assert.True(x > 0);
 			Run(3);
 			Assert.Equal(430f, set.transform.localPosition.x, 3);	// as far as the room goes
 			Assert.False(arrows[1].GetComponent<BoxCollider>().enabled);
-			arrows[1].OnPress(false);
+			Release();
 			Assert.True(room.m_BottonFlg);
 
 			set.m_ScaleSlider.value = 0;
-			set.SetScale();
 			Assert.All(arrows, a => Assert.False(a.gameObject.activeSelf));
 		}
 
@@ -586,8 +592,7 @@ namespace Game.Tests
 			Assert.True(owner.gameObject.activeInHierarchy);
 			Assert.Equal("検索D", Field<UILabel>(Field<CharaInfo>(owner, "m_Info"), "_name").text);
 
-			PointAt(room, 600, -900);	// my avatar walks off to a corner
-			room.m_Room.m_FloorCtrl.OnClick();
+			TapFloor(room, 600, -900);	// my avatar walks off to a corner
 			Until(() => room.m_Chara.m_Mode == MYROOM_ACTION.WAIT && room.m_BottonFlg);
 			var beside = room.m_Chara.transform.localPosition + new Vector3(-160, 0, 0);	// on its left, the side it came from
 			Until(() => Vector3.Distance(owner.transform.localPosition, beside) < 10, 10);
@@ -602,22 +607,20 @@ namespace Game.Tests
 			var box = Makeover(room, 4);
 			var sort = box.m_SortPopup;
 			Assert.Equal(new[] { 12, 21, 31, 41 }, box.m_ItemFurniture.Select(i => i.m_MyData.Id));	// by id at first
-			box.ShowSortPopup();
+			Tap(Button(box, "SortButton"));
 			Until(() => Field<UIButton>(sort, "m_DoButton").enabled);
 			var by = Field<List<UIToggle>>(sort, "m_SortToggle");
 			var way = Field<List<UIToggle>>(sort, "m_AscDesToggle");
 			Assert.True(by[0].value && way[0].value);	// id, ascending
-			by[0].value = false; by[3].value = true;	// price
-			sort.SetSortOrder();
-			way[0].value = false; way[1].value = true;	// descending
-			sort.SetAscDesOrder();
-			sort.OnDoButton();
+			Tap(by[3]);	// price
+			Tap(way[1]);	// descending
+			Tap(Field<UIButton>(sort, "m_DoButton"));
 			Until(() => box.m_ItemFurniture.Count == 4 && room.m_BottonFlg && !sort.gameObject.activeSelf);
 			Assert.Equal(new[] { 41, 21, 31, 12 }, box.m_ItemFurniture.Select(i => i.m_MyData.Id));
 
-			room.OnCloseButton();	// out of makeover and back into my room
+			Tap(Button(room, "m_MakeoverUI/CloseButton"));	// out of makeover and back into my room
 			Browsing(room);
-			room.m_BrowseUI.OnMyRoomButton();
+			Tap(Button(room.m_BrowseUI, "MyRoomButton"));
 			MyRoomSceneController again = null;
 			Until(() => (again = Find<MyRoomSceneController>()) != room && again != null);
 			box = Makeover(again, 4);
@@ -645,7 +648,7 @@ namespace Game.Tests
 			DragFromBox(room, box, 11, 300, -900);	// the boxed table into the room
 			Assert.Equal(2, room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true).Length);
 			Assert.True(room.m_IsMoveover);
-			room.OnCloseButton();
+			Tap(Button(room, "m_MakeoverUI/CloseButton"));
 			Browsing(room);
 			Assert.Equal(12, Assert.Single(room.GetComponentsInChildren<MyRoomOnFloorFurniture>(true)).m_MyFurniture.Id);
 			var data = Data(room);
@@ -665,8 +668,7 @@ namespace Game.Tests
 			var avatar = room.m_Chara.GetComponent<UIWidget>();
 			foreach (var feet in new[] { -900, -600 })
 			{
-				PointAt(room, -250, feet);
-				room.m_Room.m_FloorCtrl.OnClick();
+				TapFloor(room, -250, feet);
 				Until(() => room.m_Chara.m_Mode == MYROOM_ACTION.WAIT && room.m_BottonFlg);
 				Run(0.1f);
 				Assert.Equal(feet < -750, avatar.depth > chair.depth);	// nearer the front: drawn over it

@@ -173,7 +173,9 @@ namespace Player
 			var box = Field<MyRoomItemBoxController>(prefab, "m_ItemBox");
 			box.transform.localPosition = new Vector3(0, -400, 0);	// below the room
 			Link(box, "m_PagePrefab", Shelved("BoxPage", typeof(UIGrid)));
-			Link(box, "m_ItemPrefab", Shelved("BoxItem", typeof(MyRoomItemFurniture), typeof(UIDragScrollView)));
+			var item = Shelved("BoxItem", typeof(MyRoomItemFurniture), typeof(UIDragScrollView), typeof(BoxCollider));	// a piece in the box, its tap area
+			item.GetComponent<BoxCollider>().size = new Vector3(120, 120, 1);
+			Link(box, "m_ItemPrefab", item);
 			var soldBox = Field<MyRoomSoldBox>(prefab, "m_SoldBox");
 			Link(soldBox, "m_SoldItem", Shelved("SoldItem", typeof(MyRoomSoldItemFurniture)));
 			var rare = Field<MyRoomSold3RarePopup>(soldBox, "m_Sold3RarePopup");
@@ -181,7 +183,9 @@ namespace Player
 			Set(soldBox, "m_BackButton", new[] { NewChild<Transform>(soldBox, "Back0").gameObject, NewChild<Transform>(soldBox, "Back1").gameObject });	// leaving my room, back to the sender
 			var room = Field<MyRoomRoomController>(prefab, "m_Room");
 			room.m_FurnitureParent = new[] { NewChild<Transform>(room, "Layer0").gameObject, room.m_FloorDepthCtrl.gameObject, room.m_WallDepthCtrl.gameObject, room.m_MatDepthCtrl.gameObject, NewChild<Transform>(room, "Windows").gameObject };	// by panel type (1 on): the floor's (its pieces and the avatars walking among them), the wall's, the mats', the windows'
-			Set(room, "m_MoveButton", Enumerable.Range(0, 4).Select(i => { var a = NewChild<MyRoomScaleArrow>(room, "Arrow" + i); a.gameObject.AddComponent<BoxCollider>(); return a; }).ToArray());	// left, right, up, down
+			var arrows = new[] { new Vector3(-260, -100, -1), new Vector3(260, -100, -1), new Vector3(0, 300, -1), new Vector3(0, -160, -1) };	// left, right, up, down: over the room, on the screen's edges
+			Set(room, "m_MoveButton", Enumerable.Range(0, 4).Select(i => { var a = NewChild<MyRoomScaleArrow>(prefab, "Arrow" + i); a.transform.localPosition = arrows[i]; a.gameObject.AddComponent<BoxCollider>().size = new Vector3(80, 80, 1); return a; }).ToArray());
+			room.m_ScaleSlider.onChange.Add(new EventDelegate(room, "SetScale"));	// the zoom slider
 			Fill(prefab.gameObject, 4);
 
 			var scroll = Field<GameObject>(box, "m_ScrollView");	// the box's pages, one in the middle
@@ -208,11 +212,14 @@ namespace Player
 
 			if (room.m_FixingFurnitureCreater.GetComponent<UIWidget>() == null) room.m_FixingFurnitureCreater.gameObject.AddComponent<UISprite>();	// the dragged icon
 			var floor = room.m_FloorDepthCtrl.gameObject;
-			var camera = new GameObject("UICamera").AddComponent<Camera>();	// the scene's UI camera: one unit a pixel
-			camera.transform.SetParent(scene.transform, false);
+			var camera = NewChild<Camera>(prefab, "UICamera");	// the scene's UI camera (NGUI's: one unit a pixel, its near plane behind the UI)
 			camera.orthographic = true;
 			camera.orthographicSize = Screen.height / 2f;
+			camera.nearClipPlane = -10f;
+			camera.gameObject.AddComponent<UICamera>();
 			Link(room, "m_Camera", camera);
+			room.m_FloorCtrl.transform.localPosition = new Vector3(0, -MyRoomSceneController.ROOM_BOTTOM_Y / 2f, 10);	// the floor's tap area: the whole room, behind its pieces
+			room.m_FloorCtrl.gameObject.AddComponent<BoxCollider>().size = new Vector3(2 * MyRoomSceneController.ROOM_HALF_SIZE_X, MyRoomSceneController.ROOM_BOTTOM_Y, 1);
 			foreach (var avatar in new Component[] { prefab.m_Chara, prefab.m_Caretaker })	// the avatar and the room's owner, on the floor, in their frames
 			{
 				avatar.transform.SetParent(floor.transform, false);
@@ -243,6 +250,33 @@ namespace Player
 				Link(info, "m_History", history.GetComponent<UIButton>());
 				Tap(Child<UIButton>(info, "m_Rank").gameObject, info, "OnRank");
 			}
+			// its buttons: the browse UI's (makeover, the random visits, my room, the owner's profile, the nice; in my own room
+			// the nice totals and the option), the makeover UI's (OK, close, sell) and the box's sort, the makeover menu's turn
+			// and delete, the option and sort popups' do and back, the sold box's sale and back and its popups' two buttons
+			var ui = prefab.m_BrowseUI;
+			Tap(Field<UIButton>(ui, "m_MakeoverButton").gameObject, prefab, "OnMakeoverButton");
+			foreach (var b in new[] { "RandomRoom", "FriendRandomRoom", "CircleRandomRoom", "Profile", "Nice" }) Tap(Field<UIButton>(ui, "m_" + b + "Button").gameObject, ui, "On" + b + "Button");
+			Tap(NewChild(ui, "MyRoomButton"), ui, "OnMyRoomButton");
+			var mine = Field<GameObject>(ui, "m_MyBrowseUI").transform;
+			Tap(NewChild(mine, "NiceUserButton"), ui, "OnNiceUserButton");
+			Tap(NewChild(mine, "OptionButton"), prefab, "OnOptionButton");
+			foreach (var b in new[] { "OK", "Close", "Sold" }) Tap(NewChild(Field<GameObject>(prefab, "m_MakeoverUI").transform, b + "Button"), prefab, "On" + b + "Button");
+			Tap(NewChild(box, "SortButton"), box, "ShowSortPopup");
+			var menu = room.m_MakeoverFurnitureUI;
+			Tap(Field<UIButton>(menu, "m_RotationButton").gameObject, menu, "RotationButtonClick");
+			Tap(NewChild(menu, "DeleteButton"), menu, "DeleteButtonClick");
+			foreach (var p in new MonoBehaviour[] { option, box.m_SortPopup })
+				foreach (var b in new[] { "Do", "Back" }) Tap(Field<UIButton>(p, "m_" + b + "Button").gameObject, p, "On" + b + "Button");
+			Tap(Field<UIButton>(soldBox, "_soldButton").gameObject, soldBox, "SaleButtonClicked");
+			foreach (var back in Field<GameObject[]>(soldBox, "m_BackButton")) Tap(back, soldBox, "OnCloseTap");
+			foreach (var p in new MonoBehaviour[] { Field<MyRoomSoldPopup>(soldBox, "m_SoldPopup"), rare, Field<MyRoomSoldBoxOpenPopup>(prefab, "m_SoldBoxOpenPopup") })
+			{
+				var ok = p is MyRoomSoldBoxOpenPopup ? "Ok" : "Sold";
+				Tap(NewChild(p, ok + "Button"), p, ok + "ButtonClick");
+				Tap(NewChild(p, "CancelButton"), p, "CancelButtonClick");
+			}
+			Tap(NewChild(Field<MyRoomNicePopup>(ui, "m_NicePopup"), "OKButton"), Field<MyRoomNicePopup>(ui, "m_NicePopup"), "Hide");
+			foreach (var info in prefab.GetComponentsInChildren<MyRoomNiceInfoPopup>(true)) Tap(NewChild(info, "CloseButton"), info, "CancelButtonClick");
 			// the popups: hidden until shown
 			foreach (var popup in prefab.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c is MyRoomOptionPopup || c is MyRoomNicePopup || c is MyRoomNiceInfoPopup || c is MyRoomSoldBoxOpenPopup || c is MyRoomItemBoxSortPopup || c is MyRoomSoldPopup || c is MyRoomSold3RarePopup).ToList())
 				popup.gameObject.SetActive(false);

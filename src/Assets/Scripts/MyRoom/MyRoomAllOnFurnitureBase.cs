@@ -22,6 +22,13 @@ public class MyRoomAllOnFurnitureBase : MonoBehaviour
 		m_Room = a_Room;
 		m_DepthItem = GetComponent<MyRoomFloorDepthItemController>();
 		if (m_DepthItem == null) m_DepthItem = gameObject.AddComponent<MyRoomFloorDepthItemController>();
+		if (m_Collider == null || m_Collider.gameObject != gameObject)	//タップ（OnPress/OnDrag/OnClick）はこの家具自身のコリジョンに届く
+		{
+			if (m_Collider != null) DestroyImmediate(m_Collider.gameObject);
+			m_Collider = GetComponent<BoxCollider>() ?? gameObject.AddComponent<BoxCollider>();
+			UIWidget l_Widget = GetComponent<UIWidget>();
+			if (l_Widget != null) m_Collider.size = new Vector3(l_Widget.width, l_Widget.height, 1f);
+		}
 		SetCollActive(false);
 	}
 
