@@ -29,10 +29,31 @@ namespace Game.Tests
 			return dir;
 		}
 
-		// from the home's coupon board to the coupon screen, its lists built
+		// a button of the header's shortcut popup (coupons, the museum: the home's own spots stay hidden until the home
+		// is opened again after the beginners' tutorial)
+		static void Shortcut(string name)
+		{
+			Tap(GlobalUIController.Instance.transform.Find("m_UIGroup/m_BottomGroup/m_FooterGroup/Shortcut"));
+			Until(() => Find<GlobalUIShortcutPopupController>() != null && Find<GlobalUIShortcutPopupController>().gameObject.activeInHierarchy);
+			Tap(Find<GlobalUIShortcutPopupController>().transform.Find(name));
+		}
+
+		// a common popup's first button (OK), its second (cancel)
+		static void Button1(Component popup, string name = "Button1")
+		{
+			Tap(popup.GetComponentsInChildren<UIButton>().First(b => b.name == name));
+		}
+
+		// a coupon's or a campaign's OK button, in its detail
+		static void Ok(Component cell)
+		{
+			Tap(Field<UIButton>(Field<Component>(cell, "m_Detail"), "m_OKButton"));
+		}
+
+		// from the home's shortcut to the coupon screen, its lists built
 		static CouponSceneController Coupons(ZendeTra.TopSceneController home)
 		{
-			home.OnBoardTap();
+			Shortcut("Coupon");
 			Until(() => CurrentPage == typeof(CouponSceneController) && Find<CouponSceneController>() != null && Field<object>(Find<CouponSceneController>(), "m_List") != null && !LoadingController.Instance.IsShow);
 			return Find<CouponSceneController>();
 		}
@@ -40,7 +61,7 @@ namespace Game.Tests
 		// a list's tab tapped: the list shown with its cells
 		static T[] Tab<T>(Component page, string tab, Component list) where T : Component
 		{
-			Field<UIToggle>(page, tab).SendMessage("OnClick");
+			Tap(Field<UIToggle>(page, tab));
 			Until(() => list.gameObject.activeInHierarchy && list.GetComponentsInChildren<T>().Length > 0, 5f);
 			Run(1);	// the tab's refresh from the server
 			return list.GetComponentsInChildren<T>();
@@ -70,16 +91,16 @@ namespace Game.Tests
 			var lineup = Tab<CouponCell>(page, "m_NormalToggle", Field<CouponDisplayList>(page, "m_NormalList"));
 			Assert.Equal(new[] { "10%オフクーポン", "100コインクーポン" }, lineup.Select(c => Field<UILabel>(c, "m_Title").text));
 			Assert.Equal(new[] { "state_ok", "state_ok" }, lineup.Select(c => Field<UISprite>(c, "m_State").spriteName));
-			lineup[1].SendMessage("OnClickCoupon");	// 10 points, none held: refused
+			Ok(lineup[1]);	// 10 points, none held: refused
 			Assert.Equal(CouponPopups.GetTitle(CouponPopups.TitleType.Error), Title(Prompt()));
-			Prompt().OnClickButton1();
+			Button1(Prompt());
 			Until(() => Find<NewCommonPopupController>() == null, 5f);
 
 			var mine = Tab<CouponCell>(page, "m_MyToggle", Field<CouponList>(page, "m_MyList"));
 			Assert.Equal(2, mine.Length);
 			Assert.Equal("100コインクーポン", Field<UILabel>(mine[0], "m_Title").text);
 
-			page.OnHistoryTap();
+			Tap(page.transform.Find("HistoryButton"));
 			Until(() => Find<CommonScrollListPopupSceneController>() != null, 5f);
 			var row = Assert.Single(Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<CouponLogCellController>(true));
 			Assert.Equal("10%オフクーポン", Field<UILabel>(row, "m_Title").text);
@@ -92,10 +113,10 @@ namespace Game.Tests
 			var page = Coupons(Home(WithPoints()));
 			Assert.Equal(100, page.MyPoint);
 			var lineup = Tab<CouponCell>(page, "m_NormalToggle", Field<CouponDisplayList>(page, "m_NormalList"));
-			lineup[1].SendMessage("OnClickCoupon");	// the coin coupon
+			Ok(lineup[1]);	// the coin coupon
 			var confirm = Prompt();
-			confirm.OnClickButton1();
-			Prompt(confirm).OnClickButton1();	// the got popup
+			Button1(confirm);
+			Button1(Prompt(confirm));	// the got popup
 			Until(() => page.MyPoint == 90, 5f);
 			Assert.Equal(1, Calls("api/coupon/get"));
 			var got = Field<List<CouponData>>(page, "m_NormalCoupon")[1];
@@ -110,21 +131,21 @@ namespace Game.Tests
 			var list = Field<CouponList>(page, "m_MyList");
 			var mine = Tab<CouponCell>(page, "m_MyToggle", list);
 			var coupons = Field<List<CouponData>>(page, "m_MyCoupon");
-			mine[0].SendMessage("OnClickCoupon");	// used: its popup's button
+			Ok(mine[0]);	// used: its popup's button
 			Assert.Equal(CouponPopups.GetTitle(CouponPopups.TitleType.CouponUse), Title(Prompt()));
-			Prompt().OnClickButton1();
+			Button1(Prompt());
 			Until(() => Calls("api/coupon/use") == 1 && coupons.Count == 1 && !list.IsPopup, 5f);
 			Assert.Equal(22, coupons.Single().No);
 
 			Assert.Single(list.GetComponentsInChildren<CouponCell>());
-			Field<UIToggle>(page, "m_editButton").SendMessage("OnClick");
-			Field<UIToggle>(list.GetComponentInChildren<CouponCell>(), "m_checkBoxToggle").SendMessage("OnClick");	// chosen for deletion
-			page.OnDeleteClick();
+			Tap(Field<UIToggle>(page, "m_editButton"));
+			Tap(Field<UIToggle>(list.GetComponentInChildren<CouponCell>(), "m_checkBoxToggle"));	// chosen for deletion
+			Tap(Field<UIButton>(page, "m_deleteBtn"));
 			var confirm = Prompt();
-			confirm.OnClickButton1();
+			Button1(confirm);
 			var done = Prompt(confirm);	// deleted
 			Assert.Equal(1, Calls("api/coupon/delete"));
-			done.OnClickButton1();
+			Button1(done);
 			Until(() => coupons.Count == 0, 5f);
 		}
 
@@ -148,7 +169,7 @@ namespace Game.Tests
 		// from the coupon screen's campaign button to the campaign screen, its lists built
 		static CampaignSceneController Campaign(ZendeTra.TopSceneController home)
 		{
-			Coupons(home).OnCampaign();
+			Tap(Field<UIButton>(Coupons(home), "m_sceneBtn"));
 			Until(() => CurrentPage == typeof(CampaignSceneController) && Find<CampaignSceneController>() != null && Field<List<CampaignData>>(Find<CampaignSceneController>(), "m_EventCoupon") != null && !LoadingController.Instance.IsShow);
 			Run(0.5f);
 			return Find<CampaignSceneController>();
@@ -167,17 +188,17 @@ namespace Game.Tests
 			Assert.Equal(new[] { "ぬいぐるみプレゼント", "ステッカープレゼント" }, Titles(lineup));
 
 			var mine = Field<CampaignList>(page, "m_MyList");
-			page.transform.Find("MyTab").SendMessage("OnClick");	// the results tab: the won prize, its details not yet sent
+			Tap(page.transform.Find("MyTab"));	// the results tab: the won prize, its details not yet sent
 			Until(() => mine.GetComponentsInChildren<CampaignCell>().Length == 1, 5f);
 			Run(1);	// the tab's refresh of the results
 			Assert.Equal(new[] { "図書カードプレゼント" }, Titles(mine));
 			var won = Assert.Single(Field<List<CampaignData>>(page, "m_MyCoupon"));
 			Assert.Equal(CouponData.CouponState.notproceeding, won.State);
-			mine.GetComponentInChildren<CampaignCell>().SendMessage("OnClickCoupon");
-			Prompt().OnClickButton1();
+			Ok(mine.GetComponentInChildren<CampaignCell>());
+			Button1(Prompt());
 			Until(() => won.State == CouponData.CouponState.proceduresalready, 5f);
 
-			page.OnHistoryTap();
+			Tap(page.transform.Find("HistoryButton"));
 			Until(() => Find<CommonScrollListPopupSceneController>() != null, 5f);
 			var row = Assert.Single(Field<GameObject>(Find<CommonScrollListPopupSceneController>(), "m_Parent").GetComponentsInChildren<CouponLogCellController>(true));
 			Assert.Equal("図書カードプレゼント", Field<UILabel>(row, "m_Title").text);
@@ -186,14 +207,14 @@ namespace Game.Tests
 		// the line-up's campaign `no` tapped; its code typed into the code popup when it asks for one, and its OK button tapped
 		static void Enter(CampaignList lineup, int no, string code = null)
 		{
-			lineup.GetComponentsInChildren<CampaignCell>()[no].SendMessage("OnClickCoupon");
+			Ok(lineup.GetComponentsInChildren<CampaignCell>()[no]);
 			if (code == null) return;
 			Until(() => Find<CodeInputPopupController>() != null, 5f);
 			var popup = Find<CodeInputPopupController>();
 			Run(0.5f);
 			Field<UIInput>(popup, "m_CodeInput").value = code;
 			Run(0.1f);
-			Field<UIButton>(popup, "m_OKButton").SendMessage("OnClick");
+			Tap(Field<UIButton>(popup, "m_OKButton"));
 		}
 
 		[Fact]
@@ -209,10 +230,10 @@ namespace Game.Tests
 			Assert.False(Field<UIButton>(Find<CodeInputPopupController>(), "m_OKButton").isEnabled);
 			Field<UIInput>(Find<CodeInputPopupController>(), "m_CodeInput").value = "1";	// one letter
 			Run(0.1f);
-			Field<UIButton>(Find<CodeInputPopupController>(), "m_OKButton").SendMessage("OnClick");
+			Tap(Field<UIButton>(Find<CodeInputPopupController>(), "m_OKButton"));
 			var refused = Prompt();
 			Assert.Equal(CampaignPopups.GetTitle(CampaignPopups.TitleType.InputCode), Title(refused));
-			refused.OnClickButton1();
+			Button1(refused);
 			Until(() => Find<NewCommonPopupController>() == null && !lineup.IsPopup, 5f);
 
 			Enter(lineup, 1);	// no code asked; 5 points, none held
@@ -232,10 +253,10 @@ namespace Game.Tests
 
 			Enter(lineup, 0, "WAI2017");
 			var confirm = Prompt();	// the entry's confirmation with its cost
-			confirm.OnClickButton1();
+			Button1(confirm);
 			var got = Prompt(confirm);	// entered
 			Assert.Equal(90, page.MyPoint);
-			got.OnClickButton1();
+			Button1(got);
 			Until(() => plush.State == CouponData.CouponState.finished, 5f);
 			Assert.Equal(1, plush.AppDone);
 			Assert.Equal(new[] { "ぬいぐるみプレゼント", "図書カードプレゼント" }, Field<List<CampaignData>>(page, "m_MyCoupon").Select(c => c.Title));
@@ -266,15 +287,15 @@ namespace Game.Tests
 			var plush = Field<List<CampaignData>>(page, "m_EventCoupon")[0];
 
 			Enter(Field<CampaignDisplayList>(page, "m_EventList"), 0, "WAI2017");
-			Prompt().OnClickButton1();
+			Button1(Prompt());
 			Until(() => Find<TweetPopupController>() != null, 5f);
 			var tweet = Find<TweetPopupController>();
 			Assert.Equal("ぬいぐるみに応募しました #わいわい", Field<UIInput>(tweet, "m_Input").value);
 			Run(0.5f);
-			tweet.OnOkTap();
+			Tap(tweet.transform.Find("OkButton"));
 			var got = Prompt();	// entered
 			Assert.Equal(90, page.MyPoint);
-			got.OnClickButton1();
+			Button1(got);
 			Until(() => plush.State == CouponData.CouponState.finished, 5f);
 		}
 
@@ -288,7 +309,7 @@ namespace Game.Tests
 
 			Enter(Field<CampaignDisplayList>(page, "m_EventList"), 0, "WAI2017");
 			var confirm = Prompt();
-			confirm.OnClickButton1();
+			Button1(confirm);
 			Until(() => Find<NewCommonPopupController>() != null && Find<NewCommonPopupController>() != confirm, 2f);	// told at once, not after the 10 s wait
 			Assert.Equal("エラー", Title(Find<NewCommonPopupController>()));
 			Assert.Null(Find<TweetPopupController>());
@@ -314,7 +335,7 @@ namespace Game.Tests
 			var prize = Assert.Single(table.GetComponentsInChildren<AnnounceCell>());
 			Assert.Equal("図書カードプレゼント", Field<UILabel>(prize, "m_Title").text);
 
-			popup.OnClickButton1();
+			Tap(Field<GameObject>(popup, "m_Base").transform.Find("Button1"));
 			Until(() => Find<CampaignAnnouncePopupController>() == null, 5f);
 		}
 
@@ -328,7 +349,8 @@ namespace Game.Tests
 			var text = System.IO.File.ReadAllText(userinfo).Replace("\"user_paint_piece\": []", "\"user_paint_piece\": [" + pieces + "]");
 			if (complete) text = text.Replace("\"user_paint\": []", "\"user_paint\": [{\"id\": 1, \"user_id\": 1, \"paint_id\": 1, \"count\": 1, \"is_complete\": 1}]");
 			System.IO.File.WriteAllText(userinfo, text);
-			Home(dir).OnMuseumTap();
+			Home(dir);
+			Shortcut("Museum");
 			Until(() => CurrentPage == typeof(ZendeTra.MuseumSceneController) && Find<MuseumPieceBoardItemController>() != null && Find<MuseumPictureItemController>() != null);
 			Run(0.5f);
 		}
@@ -350,7 +372,7 @@ namespace Game.Tests
 			var fit = Field<UIButton>(board, "m_FitPieceBtn");
 			Assert.True(fit.isEnabled);
 
-			board.OnFitPieceTap();
+			Tap(fit);
 			Until(() => picture.PieceIsOpen(5), 5f);
 			Assert.True(Field<GameObject>(items[5], "m_SetMark").activeSelf);
 			Assert.False(Field<UILabel>(items[5], "m_Count").gameObject.activeSelf);
@@ -370,15 +392,15 @@ namespace Game.Tests
 			Assert.True(Field<UIButton>(board, "m_ReFitBtn").gameObject.activeSelf);
 			Assert.False(Field<UIButton>(board, "m_FitPieceBtn").gameObject.activeSelf);
 			Assert.False(Field<GameObject>(view, "m_PictureZoom").activeSelf);
-			view.OpenZoom();
+			Tap(view.transform.Find("ZoomButton"));
 			Assert.True(Field<GameObject>(view, "m_PictureZoom").activeSelf);
 			Assert.Equal("ひまわり", Field<UILabel>(view, "m_PictureZoomName").text);
-			view.CloseZoom();
+			Tap(Field<GameObject>(view, "m_PictureZoom"));
 			Run(0.5f);
 
-			board.OnFitPieceTap();	// the re-collect button
+			Tap(Field<UIButton>(board, "m_ReFitBtn"));	// the re-collect button
 			Until(() => Find<CommonPopupController>() != null, 5f);
-			Find<CommonPopupController>().OnYesTap();
+			Tap(Field<GameObject>(Find<CommonPopupController>(), "m_YesButton"));
 			Until(() => Field<UIButton>(board, "m_FitPieceBtn").gameObject.activeSelf, 5f);
 			Assert.True(Enumerable.Range(0, 6).All(i => !picture.PieceIsOpen(i)));
 			Assert.False(Field<UIButton>(board, "m_FitPieceBtn").isEnabled);	// no pieces held
@@ -389,7 +411,7 @@ namespace Game.Tests
 		[Fact]
 		public void CatalogueQuestListShowsTheBeginnersQuestsAndLeadsToTheirScreen()
 		{
-			Home().OnCatalogueTap();
+			Tap(Home().transform.Find("Catalogue"));
 			Until(() => CurrentPage == typeof(CatalogQuestSceneController) && Find<CatalogQuestCellController>() != null && !LoadingController.Instance.IsShow && !NavigationHelper.Instance.IsNavigating);
 			var page = Find<CatalogQuestSceneController>();
 			var lists = Field<List<CatalogQuestList>>(page, "m_List");
@@ -401,7 +423,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { false, true }, cells.Select(c => Field<GameObject>(c, "m_Notice").activeSelf));	// not yet started
 			Assert.True(Field<List<UIToggle>>(page, "m_Tabs")[0].value);
 
-			cells[0].OnMoved();	// the quest's way to its screen
+			Tap(Field<UIButton>(cells[0], "m_Navigate"));	// the quest's way to its screen
 			Until(() => CurrentPage == typeof(ZendeTra.FriendListPage), 5f);
 		}
 
@@ -417,7 +439,7 @@ namespace Game.Tests
 			Assert.Equal(Solnelix.SR.CatalogQuestPopupCompletedMsgCoin(500), Field<UILabel>(popup, "m_Message").text);
 			Assert.Equal(CatalogueComp.Level.NO_TUTORIAL, CatalogueComp.QuestLevel);	// 5 of 5 beginners' quests cleared
 
-			popup.OnBackTap();
+			Button1(popup);
 			Until(() => Find<CatalogQuestCompletedPopupController>() == null, 5f);
 		}
 
@@ -436,7 +458,7 @@ namespace Game.Tests
 			Assert.Equal("appeal_2", Field<UISprite>(popup, "m_AppealIcon").spriteName);
 			Assert.Equal(0, MarkData.GetAvailableMarks().Single(m => m.MarkID == 2).is_new);	// seen now
 
-			popup.OnOkTap();
+			Tap(popup.transform.Find("OkButton"));
 			Until(() => Find<ZendeTra.SimpleGetItemPopup>() == null, 5f);
 			Run(2);
 			Assert.Null(Find<ZendeTra.SimpleGetItemPopup>());
@@ -447,7 +469,7 @@ namespace Game.Tests
 		{
 			var square = Assert.Single(Home().GetComponentsInChildren<DailyBonusItem>());	// location 1, not yet cleared
 			Assert.Equal("Location1", square.transform.parent.name);
-			square.SendMessage("OnClick");
+			Tap(square);
 			Until(() => Find<ZendeTra.SimpleGetItemPopup>() != null, 5f);
 			Assert.Equal(Solnelix.SR.DailyMiniEventPopupMsg(Solnelix.Models.ProfileModel.Instance.CurrentPlayer.BasicInfo.Name, "50コイン"), Field<UILabel>(Find<ZendeTra.SimpleGetItemPopup>(), "m_Content").text);
 			Assert.True(Beltelio.Data.GameDb.From<Solnelix.Models.MonthlyQuestLocation>().Single().IsCleared);
@@ -458,7 +480,7 @@ namespace Game.Tests
 		public void TheDailyButtonOpensTheMonthlyBoardWithTheDaysMissions()
 		{
 			Home();
-			Find<DailyButtonController>().SendMessage("OnClick");
+			Tap(Find<DailyButtonController>());
 			Until(() => Find<ZendeTra.MonthlyBonusPopupController>() != null, 5f);
 			var shown = Find<ZendeTra.MonthlyBonusPopupController>();
 			Until(() => shown.GetComponentsInChildren<TaskCellController>().Length == 3, 5f);
@@ -467,7 +489,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "2", "3", "0" }, tasks.Select(c => Field<UILabel>(c, "_numeratorLabel").text));
 			Assert.Equal(new[] { true, false, true }, tasks.Select(c => Field<Transform>(c, "_rewardTransform").gameObject.activeSelf));	// the reward of a mission not yet cleared
 
-			shown.OnCloseTap();
+			Tap(shown.transform.Find("CloseButton"));
 			Until(() => Find<ZendeTra.MonthlyBonusPopupController>() == null, 5f);
 		}
 	}

@@ -29,8 +29,15 @@ namespace Player
 				list.gameObject.AddComponent<UIGrid>();
 				Cells(list, prize);
 			}
-			// the campaign tweet popup: the typed tweet shows in its memo label
+			// the popups' buttons: the announce's two, the monthly board's close, the got item's OK and the painting reward's yes
+			foreach (var b in new[] { "1", "2" }) Tap(NewChild(Field<GameObject>(Page<CampaignAnnouncePopupController>(), "m_Base").transform, "Button" + b), Page<CampaignAnnouncePopupController>(), "OnClickButton" + b);
+			Tap(NewChild(Page<ZendeTra.MonthlyBonusPopupController>(), "CloseButton"), Page<ZendeTra.MonthlyBonusPopupController>(), "OnCloseTap");
+			Tap(NewChild(Page<ZendeTra.SimpleGetItemPopup>(), "OkButton"), Page<ZendeTra.SimpleGetItemPopup>(), "OnOkTap");
+			Tap(NewChild(Page<GetItemPopupController>(), "YesButton"), Page<GetItemPopupController>(), "OnYesTap");
+			// the campaign tweet popup: the typed tweet shows in its memo label; its OK and cancel
 			var tweet = Page<TweetPopupController>();
+			Tap(NewChild(tweet, "OkButton"), tweet, "OnOkTap");
+			Tap(NewChild(tweet, "NoButton"), tweet, "OnNoTap");
 			InputOn(Field<UIInput>(tweet, "m_Input"), Field<UILabel>(tweet, "m_MemoLabel"));
 			// the campaign code popup's OK button (it takes no tap while the code is empty)
 			var code = Page<CodeInputPopupController>();
@@ -60,6 +67,12 @@ namespace Player
 			}
 			Tabs(41, prefab, "m_EventToggle", "m_EventList", "m_NormalToggle", "m_NormalList", "m_MyToggle", "m_MyList");
 			Field<UIButton>(prefab, "m_deleteBtn").gameObject.AddComponent<UISprite>();	// the delete button's face
+			// its buttons: delete, the campaign screen, the history; each coupon's detail's OK, site and code buttons
+			Tap(Field<UIButton>(prefab, "m_deleteBtn").gameObject, prefab, "OnDeleteClick");
+			Tap(Field<UIButton>(prefab, "m_sceneBtn").gameObject, prefab, "OnCampaign");
+			Tap(NewChild(prefab, "HistoryButton"), prefab, "OnHistoryTap");
+			var detail = Field<CouponCellDetail>(cell.GetComponent<CouponCell>(), "m_Detail");
+			foreach (var b in new[] { "OK", "URL", "Code" }) Tap(Field<UIButton>(detail, "m_" + b + "Button").gameObject, detail, "OnClick" + b);
 		}
 
 		// the campaign screen: each list's table in its scroll view and its campaign cell (its colours open and entered,
@@ -82,6 +95,10 @@ namespace Player
 			NewChild<UIToggle>(prefab, "EventTab");	// the line-up's and the results' tabs
 			NewChild<UIToggle>(prefab, "MyTab");
 			Tabs(42, prefab, "EventTab", "m_EventList", "MyTab", "m_MyList");
+			// its history button; each campaign's detail's OK and site buttons
+			Tap(NewChild(prefab, "HistoryButton"), prefab, "OnHistoryTap");
+			var detail = Field<CampaignCellDetail>(row, "m_Detail");
+			foreach (var b in new[] { "OK", "URL" }) Tap(Field<UIButton>(detail, "m_" + b + "Button").gameObject, detail, "OnClick" + b);
 		}
 
 		// the museum: the picture list (its sliding view, the picture prefab with its piece sprites), the piece board with its
@@ -107,6 +124,11 @@ namespace Player
 			Link(board, "m_BoardPiecePrefab", piece);
 			Fill(prefab.gameObject, 4);
 			Tap(Field<EquipmentIconController>(board, "m_EquipmentIconController").gameObject, board, "OnClickEquip");
+			// the board's set and re-collect buttons; the picture's arrows, the picture opening its large view and that view closing
+			foreach (var b in new[] { "m_FitPieceBtn", "m_ReFitBtn" }) Tap(Field<UIButton>(board, b).gameObject, board, "OnFitPieceTap");
+			foreach (var b in new[] { "Left", "Right" }) Tap(Field<GameObject>(view, "m_" + b + "Arrow"), view, "On" + b + "ArrowTap");
+			Tap(NewChild(view, "ZoomButton"), view, "OpenZoom");
+			Tap(zoom, view, "CloseZoom");
 		}
 
 		// the catalogue quest screen: a list and a tab for each quest kind (beginners', regular, event), each list with its
@@ -116,6 +138,8 @@ namespace Player
 			var prefab = Page<CatalogQuestSceneController>();
 			var cell = Shelved("QuestCell", typeof(CatalogQuestCellController));
 			Fill(cell, 1);
+			Tap(Field<UIButton>(cell.GetComponent<CatalogQuestCellController>(), "m_Navigate").gameObject, cell.GetComponent<CatalogQuestCellController>(), "OnMoved");	// its way to the quest's screen
+			Tap(Field<UIButton>(cell.GetComponent<CatalogQuestCellController>(), "m_Item").gameObject, cell.GetComponent<CatalogQuestCellController>(), "OnIcon");	// its reward's icon
 			var empty = Shelved("EmptyCell");
 			var lists = new List<CatalogQuestList>();
 			var tabs = new List<UIToggle>();
