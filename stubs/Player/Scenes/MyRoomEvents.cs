@@ -301,6 +301,7 @@ namespace Player
 			}
 			Tap(NewChild(Field<MyRoomNicePopup>(ui, "m_NicePopup"), "OKButton"), Field<MyRoomNicePopup>(ui, "m_NicePopup"), "Hide");
 			foreach (var info in prefab.GetComponentsInChildren<MyRoomNiceInfoPopup>(true)) Tap(NewChild(info, "CloseButton"), info, "CancelButtonClick");
+			Tap(NewChild(room.m_FurnitureDataPopup, "CloseButton"), room.m_FurnitureDataPopup, "OnCloseButton");	// a boxed piece's details
 			// the popups: hidden until shown
 			foreach (var popup in prefab.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c is MyRoomOptionPopup || c is MyRoomNicePopup || c is MyRoomNiceInfoPopup || c is MyRoomSoldBoxOpenPopup || c is MyRoomItemBoxSortPopup || c is MyRoomSoldPopup || c is MyRoomSold3RarePopup).ToList())
 				popup.gameObject.SetActive(false);
