@@ -76,7 +76,6 @@ public class AvatarController : MonoBehaviour
 		int faceId = faces[index];
 		index = UnityEngine.Random.Range(0, bodys.Count);
 		int bodyId = bodys[index];
-		index = UnityEngine.Random.Range(0, foots.Count);
 		int footId = foots[index];
 
 		SetFace(faceId);
@@ -650,7 +649,6 @@ public class AvatarController : MonoBehaviour
 		LoadAvatar(set.HeadEquipment, set.BodyEquipment, set.FootEquipment);
 	}
 
-	// One of the player's own equipment sets, worn over the player's face and hair.
 	private void LoadAvatar(Equipment head, Equipment body, Equipment foot)
 	{
 		var avatar = ProfileModel.Instance.CurrentPlayer.Avatar;

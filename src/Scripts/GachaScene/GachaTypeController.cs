@@ -303,7 +303,7 @@ public class GachaTypeController : MonoBehaviour
 			SoundManager.Instance.PlaySE ("Sound/SE/se_btn_tap2");
 			ShareTexture.Instance.Clean();
 			System.GC.Collect();
-			NavigationHelper.Instance.Navigate (typeof(ZendeTra.TopSceneController), null);
+			NavigationHelper.Instance.Navigate (typeof(ZendeTra.TopSceneController));
 		}, null);
 	}
 

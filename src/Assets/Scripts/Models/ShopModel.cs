@@ -769,7 +769,7 @@ namespace Solnelix.Models
 		}
 
 
-		[UseApi("GET", "/api/shop/exchange/setitem_status")]
+		[UseApi("GET", "api/shop/exchange/setitem_status")]
 		private Operation<JsonResponse<SetItemStatusData>> ApiExchangeSetItemStatus() 
 		{
 			return ModelBase.CallApi().DeserializeAs<SetItemStatusData>();

@@ -362,7 +362,7 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView
                         GlobalUIController.Instance.EnableNaviShield(false);
                     });
                 }
-                else if (exchange.Result.Status == ShopModel.ItemExchangeStatusEnum.SOLNELIX_SHOP_ROOMITEM_NG_STATUS_NEED_ITEM_NOT_MATCH)
+                else if (exchange.Result.Status == ShopModel.ItemExchangeStatusEnum.SOLNELIX_SHOP_ROOMITEM_NG_STATUS_NO_ERROR)
                 {
                     PopUp.CreateCommonPrompt("エラー", "購入タイプが違います。", () =>
                     {

@@ -323,6 +323,7 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView
 
             var popupSetting = new NewCommonPopupSettings ( NewCommonPopupIcons.IconType.Equipment );
             popupSetting.Title = SR.ShopPopupChangeTitle;
+            popupSetting.Content = SR.ShopPopupChangeMsg ( furnitureData.avaterItemExchangeData.ItemEquipmentData.Name, ItemTypeData.GetItemData(101).name );
             popupSetting.Caption = "必要";
             popupSetting.Cost     = furnitureData.avaterItemExchangeData.ExchangeData.Price;
             popupSetting.Count = popupIconDatalist.Count;
@@ -341,7 +342,6 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView
                         popupSetting.Have     = 0;
                         break;
             }
-            popupSetting.Content = SR.ShopPopupChangeMsg ( furnitureData.avaterItemExchangeData.ItemEquipmentData.Name, ItemTypeData.GetItemData((int)popupSetting.CostType).name );
              
 
             popupSetting.AddButtons(SR.ShopChangeButton, NewCommonPopupButton.BGType.Attention);
