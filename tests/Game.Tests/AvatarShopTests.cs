@@ -249,6 +249,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RegistrationAvatarIsMadeByTheCreationPagesTabsAndCells()
+		{
+			var data = Data(m => ((JArray)m["avatar_visual"]).Add(new JObject { ["id"] = 3, ["name"] = "ロング", ["caption"] = "", ["rarity"] = 1, ["price"] = 0, ["item_type"] = 1, ["hiragana"] = "ろんぐ", ["is_default"] = 1 })); // a second haircut, with its art
+			var hairs = Path.Combine(data, "product", "Android", "Chara", "NewAtlas_s", "Hair_s");
+			File.Copy(Path.Combine(hairs, "1_s.assetbundle.json"), Path.Combine(hairs, "3_s.assetbundle.json"));
+			Boot(data);
+			Tap(Field<GameObject>(ToRegistration(), "m_InputContainer").transform.Find("Avatar"));
+			var page = Opened<ZendeTra.CreateAvatarSceneController>();
+			var doll = Field<AvatarController>(page, "m_AvatarController");
+			Assert.Equal("fronthair_1_s", Field<UISprite>(doll, "m_HairFront").spriteName); // the first of each
+			var tabs = page.GetComponentInChildren<CATabController>();
+			Tap(Field<BaseTabHeaderController[]>(tabs, "m_TabHeaders")[1]); // the hairs
+			Tap(Field<BaseListController[]>(tabs, "m_Lists")[1].GetComponentsInChildren<ZendeTra.CAItemController>().Single(c => c.ItemId == 3));
+			Until(() => Field<UISprite>(doll, "m_HairFront").spriteName == "fronthair_3_s", 5f); // once its art is loaded
+			Assert.Equal("f_2_s", Field<UISprite>(doll, "m_Face").spriteName);
+			Tap(Field<UIButton>(page, "m_OkBtn"));
+			Until(() => CurrentPage == typeof(ZendeTra.RegistrationScene), 10f);
+			Assert.Equal(new[] { "2", "3" }, new[] { "face", "hair" }.Select(PlayerPrefs.GetString)); // kept for registration
+		}
+
+		[Fact]
 		public void ClosetListsByTabAndSellsTwoWithThePopupsButRefusesProtectedOrWornItems()
 		{
 			AtHome(Items(Item(3, 1, 1, 1) + Item(4, 101) + Item(5, 201, 2))); // a protected hat (3), a spare shirt (4) and spare shoes (5)

@@ -38,6 +38,26 @@ namespace Player
 			marks.AddComponent<UITableViewCell>();
 			Parts<MarkController>(Field<UIGrid>(marks.AddComponent<MarksCellController>(), "_marksGrid"), "Mark", 4);
 
+			// avatar creation (registration's avatar button): the paper doll, four tabs (faces, hairs, tops, bottoms) of paged
+			// cells that put a part on, the page arrows, the zoom and OK buttons
+			var create = Page<ZendeTra.CreateAvatarSceneController>();
+			Rig(Field<AvatarController>(create, "m_AvatarController"));
+			var parts = NewChild<CATabController>(create, "Tabs");
+			var partLists = Parts<ZendeTra.CAListController>(parts, "List", 4);
+			foreach (var list in partLists)
+			{
+				Link(list, "m_ItemPrefab", Shelved("Item", typeof(ZendeTra.CAItemController), typeof(BoxCollider)));
+				Link(list, "m_PagePrefab", Shelved("Page", typeof(UIGrid)));
+				Field<GameObject>(list, "m_ScrollView").AddComponent<UICenterOnChild>();
+				Part<CAPagerController>(list, "m_PagerController");
+				Field<UIProgressBar>(list, "m_ScrollBar").value = 0f;
+			}
+			Link(parts, "m_TabHeaders", Parts<CATabHeaderController>(parts, "Tab", 4).Cast<BaseTabHeaderController>().ToArray());
+			Link(parts, "m_Lists", partLists.Cast<BaseListController>().ToArray());
+			Arrows(Field<ArrowController>(parts, "m_Arrow"));
+			Tap(Field<UIButton>(create, "m_OkBtn").gameObject, create, "OnOkTap");
+			Tap(Field<UISprite>(create, "m_ZoomButton").gameObject, create, "OnZoomTap");
+
 			// the items and pieces page
 			var items = Page<ZendeTra.MyItemAndPiecePage>();
 			items.EnteranceType = BasicGiftData.EnteranceType.FromMyItem;
@@ -128,9 +148,7 @@ namespace Player
 			}
 			Link(tab, "m_TabHeaders", Parts<ClosetTabHeaderController>(tab, "Tab", 4).Cast<BaseTabHeaderController>().ToArray());
 			Link(tab, "m_Lists", lists);
-			var arrow = Field<ArrowController>(tab, "_arrow"); // each arrow's button turning the page
-			Part<UIButton>(arrow, "m_PrevArrow").onClick.Add(new EventDelegate(arrow, "OnClickPrev"));
-			Part<UIButton>(arrow, "m_NextArrow").onClick.Add(new EventDelegate(arrow, "OnClickNext"));
+			Arrows(Field<ArrowController>(tab, "_arrow"));
 			var detail = NewChild<ClosetItemDetailController>(page, "ItemDetail");
 			Link(detail, "m_ItemCard", Parts<ClosetItemDisplayController>(detail, "m_ItemCard", 3));
 			Part<ClosetItemDisplayController>(detail, "m_SelectingItem");
@@ -138,6 +156,13 @@ namespace Player
 			Link(sell, "_selectedItem", Shelved("Selected", typeof(SelectedItemController)));
 			NewChild<UILabel>(Field<UIButton>(sell, "_soldButton"), "Label");
 			Link(sell, "_tabController", tab);
+		}
+
+		// page arrows: each arrow's button turning the page
+		static void Arrows(ArrowController arrow)
+		{
+			Part<UIButton>(arrow, "m_PrevArrow").onClick.Add(new EventDelegate(arrow, "OnClickPrev"));
+			Part<UIButton>(arrow, "m_NextArrow").onClick.Add(new EventDelegate(arrow, "OnClickNext"));
 		}
 
 		// power-up: the material list and its five slots, the preview, the curtain, the ring's item icon, the button

@@ -68,7 +68,7 @@ public class CATabController : BaseTabController
 		m_TabHeaders[0].ChangeToOn(true);
 
 		m_Lists[0].SetListType((int)CAItemType.Face);
-		m_Lists[0].Create(hairList, ITEM_PER_PAGE);
+		m_Lists[0].Create(faceList, ITEM_PER_PAGE);
 		m_Lists[0].Show(true);
 
 		var list = m_Lists[0] as CAListController;
@@ -76,7 +76,7 @@ public class CATabController : BaseTabController
 		list.onChange = OnChange;
 
 		m_Lists[1].SetListType((int)CAItemType.Hair);
-		m_Lists[1].Create(faceList, ITEM_PER_PAGE);
+		m_Lists[1].Create(hairList, ITEM_PER_PAGE);
 		m_Lists[1].Show(false);
 
 		list = m_Lists[1] as CAListController;
