@@ -20,9 +20,39 @@ namespace Game.Tests
 		static void AtHome(string dataDir = null)
 		{
 			BootToHome("Tester", dataDir);
-			Popup<CatalogQuestCompletedPopupController>().OnBackTap();
-			Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ReviewPopupTitle).OnClickButton2();
+			CloseHomePopups();
 			Until(() => !PopUp.IsAnyPopup(), 5f);
+		}
+
+		// a button of the scene's named after its handler (on the owner), tapped
+		static void Press(Component owner, string handler)
+		{
+			Tap(owner.transform.Find(handler));
+		}
+
+		// a common popup's yes, a new common popup's Nth button of its shown row
+		static void Yes(CommonPopupController popup)
+		{
+			Tap(Field<GameObject>(popup, "m_YesButton"));
+		}
+
+		static void Button(NewCommonPopupController popup, int n)
+		{
+			Tap(popup.GetComponentsInChildren<NewCommonPopupButton>().First(b => b.name == "Button" + n));
+		}
+
+		// the footer's shortcut popup, its button to a screen (Shop, Gacha, Museum: a new player's home hides their spots
+		// until the catalogue's tutorial is done); the footer's buttons (MyChara, Shortcut)
+		static void Shortcut(string name)
+		{
+			Footer("Shortcut");
+			Until(() => Find<GlobalUIShortcutPopupController>() != null && Find<GlobalUIShortcutPopupController>().IsActive, 5f);
+			Tap(Find<GlobalUIShortcutPopupController>().transform.Find(name));
+		}
+
+		static void Footer(string name)
+		{
+			Tap(GlobalUIController.Instance.transform.Find("m_UIGroup/m_BottomGroup/m_FooterGroup/" + name));
 		}
 
 		// the page a tap opened, once it is shown (the catalogue's reward popup that a page shows on arrival closed)
@@ -31,7 +61,7 @@ namespace Game.Tests
 			Until(() => CurrentPage == typeof(T) && !NavigationHelper.Instance.IsNavigating, 10f);
 			Run(1.5f);
 			var reward = Find<CatalogQuestCompletedPopupController>();
-			if (reward != null) reward.OnBackTap();
+			if (reward != null) Tap(reward.GetComponentsInChildren<UIButton>().Last());
 			Until(() => !PopUp.IsAnyPopup(), 5f);
 			return Find<T>();
 		}
@@ -39,7 +69,7 @@ namespace Game.Tests
 		// the footer's my character
 		static ZendeTra.MyCharaScene MyChara()
 		{
-			GlobalUIController.Instance.OnMyCharaButtonTap();
+			Footer("MyChara");
 			return Opened<ZendeTra.MyCharaScene>();
 		}
 
@@ -47,7 +77,7 @@ namespace Game.Tests
 		static BaseSelectSceneController BaseSelect(bool evolution)
 		{
 			var chara = MyChara();
-			if (evolution) chara.OnEvolButtonTap(); else chara.OnPowerUpButtonTap();
+			Press(chara, evolution ? "OnEvolButtonTap" : "OnPowerUpButtonTap");
 			var page = Opened<BaseSelectSceneController>();
 			Tab(page, 3);
 			return page;
@@ -55,14 +85,14 @@ namespace Game.Tests
 
 		static ZendeTra.CharaClosetSceneController Closet()
 		{
-			MyChara().OnClosetButtonTap();
+			Press(MyChara(), "OnClosetButtonTap");
 			return Opened<ZendeTra.CharaClosetSceneController>();
 		}
 
 		// a closet tab's header tapped: 0 hats, 1 tops, 2 shoes, 3 all
 		static void Tab(ZendeTra.CharaClosetSceneController page, int tab)
 		{
-			Field<BaseTabHeaderController[]>(Field<ClosetTabController>(page, "m_ClosetTabController"), "m_TabHeaders")[tab].SendMessage("OnClick");
+			Tap(Field<BaseTabHeaderController[]>(Field<ClosetTabController>(page, "m_ClosetTabController"), "m_TabHeaders")[tab]);
 			Run(0.5f);
 		}
 
@@ -71,23 +101,23 @@ namespace Game.Tests
 			return Object.FindObjectsOfType<ClosetItemController>().Single(c => c.IsVisible && c.EquipItem.Id == id);
 		}
 
-		// the hub's shop button, then the root's button for a tab (Diamond, Coin, Item, ItemSet, RoomItem, AvaterItem) tapped
+		// the shop, then the root's button for a tab (Diamond, Coin, Item, ItemSet, RoomItem, AvaterItem) tapped
 		static ZendeTra.ShopPage Shop(string tab = null)
 		{
-			Find<ZendeTra.TopSceneController>().OnShopTap();
+			Shortcut("Shop");
 			var shop = Opened<ZendeTra.ShopPage>();
 			Until(() => Find<ShopBannerController>().IsLoaded, 10f);
 			Run(3f); // the first visit's tutorial shown and closed
 			Until(() => !PopUp.IsAnyPopup(), 5f);
-			if (tab != null) Field<GameObject[]>(Find<ShopRootNavigation>(), "_buttonObjects").Single(b => b.name == tab).SendMessage("OnClick");
+			if (tab != null) Tap(Field<GameObject[]>(Find<ShopRootNavigation>(), "_buttonObjects").Single(b => b.name == tab));
 			Run(1f); // the tab pushed in
 			return shop;
 		}
 
-		// the hub's gacha button
+		// the gacha
 		static GachaTypeController Gacha()
 		{
-			Find<ZendeTra.TopSceneController>().OnGachaTap();
+			Shortcut("Gacha");
 			Opened<ZendeTra.GachaSceneController>();
 			return Find<GachaTypeController>();
 		}
@@ -157,21 +187,21 @@ namespace Game.Tests
 			Assert.Equal("2", Field<UILabel>(shown, "m_TechnicLabel").text);
 			Assert.Equal("よろしく", Field<UILabel>(Field<MarkInfoController>(shown, "m_AppealDetailCtrl"), "_markNameLabel").text);
 
-			page.OnMemoTap();
+			Press(page, "OnMemoTap");
 			var memo = Popup<ZendeTra.MemoEditPopupController>();
 			var input = Field<UIInput>(memo, "m_Input");
 			input.value = "よろしくね"; // typed onto the memo label
 			input.Submit();
-			memo.OnOkTap();
+			Press(memo, "OnOkTap");
 			Until(() => Field<UILabel>(shown, "m_Memo").text == "よろしくね", 5f);
 			Assert.Equal("よろしくね", ProfileModel.Instance.CurrentPlayer.BasicInfo.StatusMessage);
 
 			Until(() => Find<ZendeTra.MemoEditPopupController>() == null, 5f);
-			page.OnPlaytimeTap();
+			Press(page, "OnPlaytimeTap");
 			var playtime = Popup<ZendeTra.PlaytimeEditPopupController>();
 			var boxes = Field<System.Collections.Generic.List<RadioBoxController>>(Field<CheckBoxGroup>(playtime, "m_CheckBoxGroup"), "m_CheckBoxes");
-			Field<UIButton>(boxes[1], "m_Button").SendMessage("OnClick");
-			playtime.OnOkTap();
+			Tap(Field<UIButton>(boxes[1], "m_Button"));
+			Press(playtime, "OnOkTap");
 			Until(() => ProfileModel.Instance.CurrentPlayer.PlayTime.play_time1 == 2, 5f);
 			Assert.Equal("よる", Field<UILabel>(Field<PlaytimeItem[]>(shown, "m_PlaytimeItems")[0], "m_Label").text);
 		}
@@ -180,13 +210,13 @@ namespace Game.Tests
 		public void MyCharaMemoOverTwentyFourCharactersIsRefused()
 		{
 			AtHome();
-			MyChara().OnMemoTap();
+			Press(MyChara(), "OnMemoTap");
 			var memo = Popup<ZendeTra.MemoEditPopupController>();
 			var input = Field<UIInput>(memo, "m_Input");
 			input.value = new string('あ', 25);
 			input.Submit();
 			Assert.Equal("文字数オーバーです", Field<UILabel>(memo, "m_CountLabel").text);
-			memo.OnOkTap();
+			Press(memo, "OnOkTap");
 			var refused = Popup<CommonPopupController>(c => Field<UILabel>(c, "m_Title").text == "エラー");
 			Assert.Equal("ひとことコメントは最大24文字です。", Field<UILabel>(refused, "m_Content").text);
 			Run(1f);
@@ -199,11 +229,11 @@ namespace Game.Tests
 		{
 			AtHome();
 			var page = MyChara();
-			page.OnWantItemTap();
+			Press(page, "OnWantItemTap");
 			Popup<ZendeTra.WantedItemPopup>();
 			Func<PieceController> second = () => Object.FindObjectsOfType<PieceController>().FirstOrDefault(c => Field<PieceData>(c, "_pieceData")?.PieceInfo.Name == "ひまわり 2");
 			Until(() => second() != null, 5f);
-			second().SendMessage("OnClick");
+			Tap(second());
 			var display = Field<AvatarInforDisplayController>(page, "m_DisplayController");
 			Until(() => Field<UILabel>(display, "m_WantItem").text == "ひまわり 2", 5f);
 			Until(() => Find<ZendeTra.WantedItemPopup>() == null, 5f);
@@ -214,17 +244,17 @@ namespace Game.Tests
 		public void ProfileEditFromMyCharaChangesTheAppealMarkThroughItsPopup()
 		{
 			AtHome(Data("mypage.json", "\"appeal_mark_list\": []", "\"appeal_mark_list\": [{\"appeal_mark_id\": 1, \"is_new\": 0, \"story_id\": 0}, {\"appeal_mark_id\": 2, \"is_new\": 0, \"story_id\": 0}]")); // both marks earned
-			MyChara().OnEditButtonTap();
+			Press(MyChara(), "OnEditButtonTap");
 			var page = Opened<ZendeTra.ProfileEditSceneController>();
 			Assert.Equal("プレイヤー", Field<UILabel>(Field<AvatarInforDisplayController>(page, "m_DisplayController"), "m_AvatarName").text);
 
-			page.OnMarkTap();
+			Press(page, "OnMarkTap");
 			var popup = Popup<ZendeTra.AppearanceMarkPopup>();
 			Func<MarkController> second = () => Object.FindObjectsOfType<MarkController>().FirstOrDefault(m => Field<MarkData>(m, "_mData")?.MarkID == 2);
 			Until(() => second() != null, 5f);
-			second().SendMessage("OnClick");
+			Tap(second());
 			Assert.Equal("がんばろう", Field<UILabel>(popup.MarkInfoController, "_markNameLabel").text);
-			popup.OnNoTap(); // closing keeps the choice
+			Press(popup, "OnNoTap"); // closing keeps the choice
 			Until(() => ProfileModel.Instance.CurrentPlayer.BasicInfo.AppeaMarkID == 2, 5f);
 			Assert.Equal("appeal_2", Field<UISprite>(page, "m_Appeal").spriteName);
 		}
@@ -279,17 +309,17 @@ namespace Game.Tests
 			Tab(page, 3); // all
 			Assert.Equal(new[] { 1, 2, 3, 4, 5 }, shown());
 
-			page.OnSaleButtonTap();
+			Tap(Field<UIButton>(SoldOutDetailController.Instance, "_saleButton"));
 			var sell = SoldOutDetailController.Instance;
-			foreach (var id in new[] { 1, 2, 3, 4, 5 }) Cell(id).OnClick();
+			foreach (var id in new[] { 1, 2, 3, 4, 5 }) Tap(Cell(id));
 			Assert.Equal(new[] { 4, 5 }, sell.EquipmentsToBeSelling().Select(e => e.Id).OrderBy(i => i)); // protected and worn ones refused
-			Cell(5).OnClick(); // taken out
+			Tap(Cell(5)); // taken out
 			Assert.Equal(new[] { 4 }, sell.EquipmentsToBeSelling().Select(e => e.Id));
-			Cell(5).OnClick(); // and in again
+			Tap(Cell(5)); // and in again
 			Assert.Equal("20", Field<UILabel>(sell.SoldMonyController, "_moneyLabel").text);
 
-			sell.SaleButtonClicked();
-			Popup<ZendeTra.ClosetSellMultiPopup>().OnYesTap();
+			Tap(Field<UIButton>(sell, "_soldButton"));
+			Yes(Popup<ZendeTra.ClosetSellMultiPopup>());
 			Until(() => ProfileModel.Instance.CurrentPlayer.Equipments.Count() == 3, 5f);
 			Assert.Equal(new[] { 1, 2, 3 }, ProfileModel.Instance.CurrentPlayer.Equipments.Select(e => e.Id).OrderBy(i => i));
 			Assert.Equal(1020, ProfileModel.Instance.CurrentPlayer.BasicInfo.Coin); // the server's answer
@@ -302,11 +332,11 @@ namespace Game.Tests
 			AtHome(Items(Item(4, 101)));
 			var page = Closet();
 			Tab(page, 1); // tops
-			Cell(4).OnClick();
+			Tap(Cell(4));
 			var detail = ClosetItemDetailController.Instance;
 			Until(() => detail.IsShow, 5f);
-			detail.OnSaleTap();
-			Popup<ZendeTra.ClosetSellSinglePopup>().OnYesTap();
+			Tap(Field<UIButton>(detail, "m_SaleButton"));
+			Yes(Popup<ZendeTra.ClosetSellSinglePopup>());
 			Until(() => ProfileModel.Instance.CurrentPlayer.Equipments.Count() == 2, 5f);
 			Assert.Equal(1020, ProfileModel.Instance.CurrentPlayer.BasicInfo.Coin);
 		}
@@ -330,12 +360,12 @@ namespace Game.Tests
 			Assert.Empty(page(4)); // five page objects: the first four and the last
 
 			var next = Field<UIButton>(Field<ArrowController>(tab, "_arrow"), "m_NextArrow");
-			for (int i = 0; i < 4; i++) next.SendMessage("OnClick");
+			for (int i = 0; i < 4; i++) Tap(next);
 			Assert.Equal("5/7", pager.text);
 			Assert.Equal(Enumerable.Range(35, 8), page(4)); // filled on the way, by the pages left behind
 			Assert.Equal(Enumerable.Range(43, 8), page(5));
-			next.SendMessage("OnClick");
-			next.SendMessage("OnClick");
+			Tap(next);
+			Tap(next);
 			Assert.Equal("7/7", pager.text);
 			Assert.False(next.isEnabled); // no page after the last
 		}
@@ -348,16 +378,16 @@ namespace Game.Tests
 			File.WriteAllText(equip, File.ReadAllText(equip).Replace("\"body_user_avatar_equipment_id\": 1", "\"body_user_avatar_equipment_id\": 4"));
 			AtHome(data);
 			Tab(Closet(), 1); // tops
-			Cell(4).OnClick();
+			Tap(Cell(4));
 			var detail = ClosetItemDetailController.Instance;
 			Until(() => detail.IsShow, 5f);
-			detail.OnEquipTap();
+			Tap(Field<UIButton>(detail, "m_EquipmentButton"));
 			Until(() => ProfileModel.Instance.CurrentPlayer.Avatar.CurrentEquipmentSet.BodyEquipment.Id == 4, 5f);
 			Assert.Equal(4, Field<ClosetItemDisplayController[]>(detail, "m_ItemCard")[1].CurrentEquipment.Id); // the worn-top card
 
-			Cell(4).OnClick();
+			Tap(Cell(4));
 			Until(() => detail.IsShow, 5f);
-			Field<UIToggle>(detail, "m_ProtectedToggle").SendMessage("OnClick"); // protect it
+			Tap(Field<UIToggle>(detail, "m_ProtectedToggle")); // protect it
 			Until(() => ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Id == 4).IsProtected, 5f);
 			Assert.True(Field<UIToggle>(detail, "m_ProtectedToggle").value);
 		}
@@ -367,17 +397,17 @@ namespace Game.Tests
 		{
 			AtHome(Items(Item(3, 1, 1, 1))); // a protected hat
 			var page = Closet();
-			Cell(3).OnClick();
+			Tap(Cell(3));
 			var detail = ClosetItemDetailController.Instance;
 			Until(() => detail.IsShow, 5f);
 			Assert.True(Field<UIToggle>(detail, "m_ProtectedToggle").value);
-			Field<UIToggle>(detail, "m_ProtectedToggle").SendMessage("OnClick");
+			Tap(Field<UIToggle>(detail, "m_ProtectedToggle"));
 			Until(() => !ProfileModel.Instance.CurrentPlayer.Equipments.Single(e => e.Id == 3).IsProtected, 5f);
 			Assert.False(Field<GameObject>(Cell(3), "m_ProtectMark").activeSelf);
 
-			detail.OnCloseTap();
-			page.OnSaleButtonTap();
-			Cell(3).OnClick();
+			Press(detail, "OnCloseTap");
+			Tap(Field<UIButton>(SoldOutDetailController.Instance, "_saleButton"));
+			Tap(Cell(3));
 			Assert.Equal(new[] { 3 }, SoldOutDetailController.Instance.EquipmentsToBeSelling().Select(e => e.Id));
 		}
 
@@ -386,15 +416,15 @@ namespace Game.Tests
 		{
 			AtHome();
 			BaseSelect(false);
-			Cell(1).OnClick(); // the worn shirt
+			Tap(Cell(1)); // the worn shirt
 			var page = Opened<ZendeTra.PowerUpSceneController>();
-			Object.FindObjectsOfType<PowerUpMaterialItemController>().Single(m => m.IsListItem).OnClick(); // the seed into a slot
+			Tap(Object.FindObjectsOfType<PowerUpMaterialItemController>().Single(m => m.IsListItem)); // the seed into a slot
 			var info = Field<ItemUpInforDisplayController>(page, "m_InforDisplay");
 			Assert.Equal("10", Field<UILabel>(info, "m_CoinCost").text);
-			Field<PowerUpMaterialListController>(page, "m_MaterialList").OnOKTap(); // the material list closed
+			Press(Field<PowerUpMaterialListController>(page, "m_MaterialList"), "OnOKTap"); // the material list closed
 			Run(1f);
-			Field<GameObject>(page, "m_PowerUpBtn").SendMessage("OnClick");
-			Popup<ZendeTra.EvolutionConfirmPopup>().OnYesTap();
+			Tap(Field<GameObject>(page, "m_PowerUpBtn"));
+			Yes(Popup<ZendeTra.EvolutionConfirmPopup>());
 			Until(() => page.CurrentEquipment.Level == 2, 5f);
 			Run(1.5f); // the rings and the curtain, then the new values
 			Assert.Equal("2", Field<UILabel>(Field<ItemValueChangeDisplay>(info, "m_LvValue"), "m_ToValue").text);
@@ -413,14 +443,14 @@ namespace Game.Tests
 				Row(m, "avatar_equipment", 201)["useful_tag"] = "shoe, boot";
 			}));
 			BaseSelect(false);
-			Cell(2).OnClick(); // the shoes take only shoe or boot materials
+			Tap(Cell(2)); // the shoes take only shoe or boot materials
 			Opened<ZendeTra.PowerUpSceneController>();
 			Assert.Empty(Object.FindObjectsOfType<PowerUpMaterialItemController>().Where(m => m.IsListItem));
 
 			BaseSelect(false);
-			Cell(1).OnClick(); // the shirt takes any, and the seed's tag is its bonus
+			Tap(Cell(1)); // the shirt takes any, and the seed's tag is its bonus
 			var page = Opened<ZendeTra.PowerUpSceneController>();
-			Object.FindObjectsOfType<PowerUpMaterialItemController>().Single(m => m.IsListItem).OnClick();
+			Tap(Object.FindObjectsOfType<PowerUpMaterialItemController>().Single(m => m.IsListItem));
 			var info = Field<ItemUpInforDisplayController>(page, "m_InforDisplay");
 			Assert.Equal("2", Field<UILabel>(Field<ItemValueChangeDisplay>(info, "m_LvValue"), "m_ToValue").text); // 10 exp x 1.5 = 15: level 2 from 10
 			Assert.Equal("5 / 20", Field<UILabel>(info, "m_LvExp").text);
@@ -437,12 +467,12 @@ namespace Game.Tests
 			Assert.Equal(Color.white, lit(1));
 			Assert.Equal(Color.gray, lit(2)); // shoes have no evolution
 
-			Cell(1).OnClick(); // the worn shirt, at level 1
+			Tap(Cell(1)); // the worn shirt, at level 1
 			var page = Opened<ZendeTra.EvolutionSceneController>();
 			Assert.Equal(1, Field<Equipment>(page, "m_Equipment").Id);
 			var button = Field<GameObject>(page, "m_EvolpBtn");
 			Assert.False(button.GetComponent<UIButton>().isEnabled);
-			button.SendMessage("OnClick");
+			Tap(button);
 			Run(1f);
 			Assert.Null(Find<ZendeTra.EvolutionConfirmPopup>());
 		}
@@ -452,11 +482,11 @@ namespace Game.Tests
 		{
 			AtHome(Items(Item(4, 101, 10))); // a spare shirt at the top level
 			BaseSelect(true);
-			Cell(4).OnClick();
+			Tap(Cell(4));
 			var page = Opened<ZendeTra.EvolutionSceneController>();
 			Assert.Equal("100", Field<UILabel>(page, "m_CoinCost").text); // the shirt's evolution cost
-			Field<GameObject>(page, "m_EvolpBtn").SendMessage("OnClick");
-			Popup<ZendeTra.EvolutionConfirmPopup>().OnYesTap();
+			Tap(Field<GameObject>(page, "m_EvolpBtn"));
+			Yes(Popup<ZendeTra.EvolutionConfirmPopup>());
 			var result = Field<EvolResultPopup>(page, "m_Popup");
 			Until(() => result.IsShow, 30f); // after the ring and curtain show
 			Assert.Equal(new[] { 1, 2, 6 }, ProfileModel.Instance.CurrentPlayer.Equipments.Select(e => e.Id).OrderBy(i => i)); // the shirt became a hat
@@ -472,9 +502,9 @@ namespace Game.Tests
 			File.WriteAllText(userinfo, File.ReadAllText(userinfo).Replace("\"coin\": 1000", "\"coin\": 50")); // half the cost
 			AtHome(data);
 			BaseSelect(true);
-			Cell(4).OnClick();
+			Tap(Cell(4));
 			var page = Opened<ZendeTra.EvolutionSceneController>();
-			Field<GameObject>(page, "m_EvolpBtn").SendMessage("OnClick");
+			Tap(Field<GameObject>(page, "m_EvolpBtn"));
 			var refused = Popup<CommonPopupController>(c => Field<UILabel>(c, "m_Title").text == "進化できません");
 			Assert.Equal("進化に必要なコインが足りません", Field<UILabel>(refused, "m_Content").text);
 			Assert.Null(Find<ZendeTra.EvolutionConfirmPopup>());
@@ -485,17 +515,17 @@ namespace Game.Tests
 		public void MyItemsListTheMaterialsOpensTheirDetailAndSwitchesToPieces()
 		{
 			AtHome();
-			MyChara().OnItemButtonTap();
+			Press(MyChara(), "OnItemButtonTap");
 			var page = Opened<ZendeTra.MyItemAndPiecePage>();
 			Func<GameItemType, MyItemController> item = type => Object.FindObjectsOfType<MyItemController>().Single(c => Field<MyItemData>(c, "_myItemData")?.ItemType == type);
 			Assert.Equal("3", Field<UILabel>(item(GameItemType.CraftMaterial), "_numberLabel").text); // three seeds
 			Assert.Equal("1", Field<UILabel>(item(GameItemType.EvolutionMaterial), "_numberLabel").text);
-			item(GameItemType.CraftMaterial).SendMessage("OnClick");
+			Tap(item(GameItemType.CraftMaterial));
 			var detail = Popup<ZendeTra.ItemDetailPopup>();
 			Assert.Equal("3", Field<UILabel>(detail, "m_ItemNumberLabel").text);
 			Assert.Equal("きょうかのたね", Field<UILabel>(detail, "m_ItemNameLabel").text);
 
-			Field<UIToggle>(page, "_pieceButton").SendMessage("OnClick");
+			Tap(Field<UIToggle>(page, "_pieceButton"));
 			Assert.False(Field<ViewMyItemTableViewController>(page, "_myItemTableViewController").gameObject.activeSelf);
 			Assert.True(Field<PieceTableViewController>(page, "_pieceTableViewController").gameObject.activeSelf);
 		}
@@ -504,14 +534,14 @@ namespace Game.Tests
 		public void MyPiecesTabOpensTheDetailOfAHeldPiece()
 		{
 			AtHome(Data("userinfo.json", "\"user_paint_piece\": []", "\"user_paint_piece\": [{\"id\": 1, \"user_id\": 1, \"paint_piece_id\": 2, \"having_amount\": 3, \"is_set\": 0}]")); // three of the second sunflower piece
-			MyChara().OnItemButtonTap();
-			Field<UIToggle>(Opened<ZendeTra.MyItemAndPiecePage>(), "_pieceButton").SendMessage("OnClick");
+			Press(MyChara(), "OnItemButtonTap");
+			Tap(Field<UIToggle>(Opened<ZendeTra.MyItemAndPiecePage>(), "_pieceButton"));
 			Func<string, PieceController> piece = name => Object.FindObjectsOfType<PieceController>().FirstOrDefault(c => Field<PieceData>(c, "_pieceData")?.PieceInfo.Name == name);
 			Until(() => piece("ひまわり 2") != null, 5f);
-			piece("ひまわり 1").SendMessage("OnClick"); // none held: no detail
+			Tap(piece("ひまわり 1")); // none held: no detail
 			Run(0.5f);
 			Assert.Null(Find<ZendeTra.PieceDetailPopup>());
-			piece("ひまわり 2").SendMessage("OnClick");
+			Tap(piece("ひまわり 2"));
 			var detail = Popup<ZendeTra.PieceDetailPopup>();
 			Assert.Equal("ひまわり", Field<UILabel>(detail, "_paintNameLabel").text);
 			Assert.Equal("3", Field<UILabel>(detail, "_haveNumberLabel").text);
@@ -521,16 +551,16 @@ namespace Game.Tests
 		public void EquipmentDetailPopupShowsTheMuseumPaintingsRewardFromItsIcon()
 		{
 			AtHome();
-			Find<ZendeTra.TopSceneController>().OnMuseumTap();
+			Shortcut("Museum");
 			Opened<ZendeTra.MuseumSceneController>();
 			var board = Find<MuseumPieceBoardController>();
 			Until(() => Field<UILabel>(board, "m_RewardName").text == "ぼうし", 10f); // the sunflower painting's reward
-			Field<EquipmentIconController>(board, "m_EquipmentIconController").SendMessage("OnClick");
+			Tap(Field<EquipmentIconController>(board, "m_EquipmentIconController"));
 			var detail = Popup<ZendeTra.EquipmentDetailPopup>();
 			var card = Field<ClosetItemDisplayController>(detail, "_displayController");
 			Assert.Equal("ぼうし", Field<UILabel>(card, "m_ItemName").text);
 			Assert.Equal("タイムアップ", Field<UILabel>(card, "m_SkillName").text);
-			detail.OnYesTap();
+			Yes(detail);
 			Until(() => Find<ZendeTra.EquipmentDetailPopup>() == null, 5f);
 			Assert.True(Find<MuseumPictureViewController>().IsEnableScroll()); // the painting scrolls again
 		}
@@ -544,17 +574,13 @@ namespace Game.Tests
 			Func<int[]> shown = () => Field<GameObject>(tab.CurrentList, "m_ScrollView").GetComponentsInChildren<ClosetItemController>().Where(c => c.IsVisible).Select(c => c.EquipItem.Id).ToArray();
 			Assert.Equal(new[] { 1, 2, 4, 5 }, shown()); // by rarity, all alike: in the order got
 
-			page.OnSortButtonTap();
+			Press(page, "OnSortButtonTap");
 			var chooser = Field<AlertSortController>(Popup<AlertSortPopupController>(), "m_SortController");
 			Run(0.5f);
 			var keys = Field<System.Collections.Generic.List<UIToggle>>(chooser, "_sortToggles");
-			foreach (var key in keys) key.value = key == keys[(int)EquipmentSortOptions2.Level];
-			chooser.SortOrderChanged();
-			var directions = Field<System.Collections.Generic.List<UIToggle>>(chooser, "_aseDesSortToggles");
-			directions[0].value = false;
-			directions[1].value = true; // descending
-			chooser.AseDesOrderChanged();
-			chooser.ConfirmButtonClicked();
+			Tap(keys[(int)EquipmentSortOptions2.Level]);
+			Tap(Field<System.Collections.Generic.List<UIToggle>>(chooser, "_aseDesSortToggles")[1]); // descending
+			Press(chooser, "ConfirmButtonClicked");
 			Until(() => Find<AlertSortPopupController>() == null, 5f);
 			Run(0.5f);
 			Assert.Equal(new[] { 4, 5, 1, 2 }, shown()); // level 5, 2, then the level-1 pair in the order got
@@ -572,7 +598,7 @@ namespace Game.Tests
 			var premium = Field<PremiumNavItem>(Popup<PremiumLoginPopupController>(), "m_Premium");
 			Until(() => premium.IsLoaded, 10f);
 			Assert.Equal("Yahoo!プレミアム会員は毎月ダイヤがもらえます", Field<UILabel>(premium, "m_Message").text);
-			premium.OnClickLogin();
+			Tap(Field<NewCommonPopupButton>(premium, "m_LoginButton"));
 		}
 
 		[Fact]
@@ -581,7 +607,7 @@ namespace Game.Tests
 			PremiumLogin(Data("premium/is_show_monthly_check.json", "\"status\": 1", "\"status\": 0"), null);
 			var failed = Popup<CommonPopupController>(c => Field<UILabel>(c, "m_Title").text == "エラー");
 			Assert.Equal("ログインに失敗しました。", Field<UILabel>(failed, "m_Content").text);
-			failed.OnYesTap();
+			Yes(failed);
 			UntilHome();
 			Assert.Null(Find<PremiumLoginPopupController>());
 		}
@@ -592,7 +618,7 @@ namespace Game.Tests
 			PremiumLogin(Data("premium/is_show_monthly_check.json", "\"status\": 1", "\"status\": 0"), "yahoo-user-1");
 			var signed = Popup<CommonPopupController>(c => Field<UILabel>(c, "m_Title").text == Solnelix.SR.YPremiumLoginTitle);
 			Assert.Equal(Solnelix.SR.YPremiumLoginSuccess, Field<UILabel>(signed, "m_Content").text);
-			signed.OnYesTap();
+			Yes(signed);
 			var popup = Popup<PremiumPrivilegePopupController>();
 			var table = Field<NewCommonPopupTable>(popup, "m_Table");
 			Until(() => Field<UILabel>(table, "m_Message").text != "", 5f); // the gifts from the server
@@ -600,7 +626,7 @@ namespace Game.Tests
 			Assert.Equal(1, Field<GameObject>(Field<PremiumNavItemIcons>(table, "m_NowIcons"), "m_Parent").transform.childCount);
 			Assert.Equal(2, Field<GameObject>(Field<PremiumNavItemIcons>(table, "m_NextIcons"), "m_Parent").transform.childCount);
 			Run(1f);
-			popup.OnBackTap(); // its close button, then the offer closes and the home opens
+			Press(popup, "OnBackTap"); // its close button, then the offer closes and the home opens
 			UntilHome();
 			Assert.Null(Find<PremiumLoginPopupController>());
 		}
@@ -614,7 +640,7 @@ namespace Game.Tests
 			Assert.False(Field<GameObject>(shop, "_roomItemNavGameObject").activeInHierarchy); // the tap did nothing
 			var shown = Find<ShopBannerController>();
 			Assert.Equal(new[] { "banner_0000" }, Field<GameObject>(shown, "m_BannerBase").GetComponentsInChildren<CouponBanner>().Select(b => b.name));
-			shown.OnBanner(); // a banner with no page to go to: its popup
+			Tap(Field<GameObject>(shown, "m_BannerBase").GetComponentsInChildren<CouponBanner>().Single()); // a banner with no page to go to: its popup
 			var popup = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == "アバターセール");
 			Assert.Equal("アバターアイテムがお得！", Message(popup));
 		}
@@ -634,14 +660,14 @@ namespace Game.Tests
 			Assert.Equal("10", diamonds.text);
 
 			// the store's stand-in answers unpaid: no receipt, nothing bought
-			Field<UIButton>(cell, "_buyButton").SendMessage("OnClick");
+			Tap(Field<UIButton>(cell, "_buyButton"));
 			Until(() => log().Contains("[ERR:r]ShopInvalidReceipt"), 10f);
 			Until(() => !shop.IsPopup, 5f);
 			Assert.Equal(10, ProfileModel.Instance.CurrentPlayer.BasicInfo.TotalDiamond);
 
 			// over the month's limit for the player's age group: the server's check stops it before the store
 			File.WriteAllText(Path.Combine(data, "api", "market", "check.json"), "{\"error_code\": 0, \"result\": {\"ok\": 0}}");
-			Field<UIButton>(cell, "_buyButton").SendMessage("OnClick");
+			Tap(Field<UIButton>(cell, "_buyButton"));
 			Until(() => log().Contains("[ERR:r]ShopReachPurchaseLimit"), 10f);
 			Until(() => !shop.IsPopup, 5f);
 			Assert.Equal("10", diamonds.text);
@@ -658,19 +684,19 @@ namespace Game.Tests
 			Shop("Diamond");
 			var age = Popup<ZendeTra.NewShopAgeConfirmPopup>();
 			Assert.DoesNotContain(Object.FindObjectsOfType<DiamondCellController>(), c => Field<UILabel>(c, "_msgLabel_1").text == "10"); // no packs yet
-			Field<UIButton>(age, "_monthBtn").SendMessage("OnClick");
+			Tap(Field<UIButton>(age, "_monthBtn"));
 			Func<YearMonthCellController> april = () => Object.FindObjectsOfType<YearMonthCellController>().FirstOrDefault(c => Field<UILabel>(c, "_numberLabel").text == "4");
 			Until(() => april() != null, 5f);
 			Run(0.1f);
-			Field<UISprite>(april(), "_bgSprite").SendMessage("OnClick");
+			Tap(Field<UISprite>(april(), "_bgSprite"));
 			Until(() => Find<ZendeTra.YearMonthListPopup>() == null, 5f);
 			Assert.Equal("4", Field<UILabel>(age, "_monthLabel").text);
 
 			File.WriteAllText(list, signed); // the server has the birth date once it is signed
-			age.OnFinsihClick();
+			Press(age, "OnFinsihClick");
 			var confirm = Popup<ZendeTra.YearMonthConfirmPopup>();
 			Assert.Equal(Solnelix.SR.ShopPopupAgeInputConfirmMsg(1990, 4), Field<UILabel>(confirm, "m_Content").text);
-			confirm.OnYesTap();
+			Yes(confirm);
 			Until(() => Object.FindObjectsOfType<DiamondCellController>().Any(c => Field<UILabel>(c, "_msgLabel_1").text == "10"), 10f);
 			Assert.False(ShopModel.Instance.NeedEnterBirthDate);
 		}
@@ -685,10 +711,10 @@ namespace Game.Tests
 			Assert.Equal("1000", Field<UILabel>(cell, "_msgLabel_1").text);
 			Assert.Equal("1", Field<UILabel>(cell, "_moneyNumberLabel").text); // for one diamond
 
-			Field<UIButton>(cell, "_buyButton").SendMessage("OnClick");
+			Tap(Field<UIButton>(cell, "_buyButton"));
 			var confirm = Popup<ZendeTra.ShopChangePopupController>();
 			Assert.Equal(Solnelix.SR.ShopPopupChangeMsg("1000コイン", "ダイヤ"), Field<UILabel>(confirm, "m_Content").text);
-			confirm.OnYesTap();
+			Yes(confirm);
 			var done = Popup<ZendeTra.ShopChangeSuccessPopupController>();
 			Assert.Equal(Solnelix.SR.ShopPopupChangeCoinFinishMsg(1000), Field<UILabel>(done, "m_Content").text);
 			Assert.Equal("2000", Field<UILabel>(shop, "_coinLabel").text); // the server's answer
@@ -704,18 +730,18 @@ namespace Game.Tests
 			Until(() => cell("アバター所持枠+5") != null && cell("スタミナかいふく") != null, 10f);
 			Assert.Equal("10", Field<UILabel>(cell("アバター所持枠+5"), "_moneyNumberLabel").text);
 
-			Field<UIButton>(cell("アバター所持枠+5"), "_buyButton").SendMessage("OnClick"); // all ten diamonds
-			Popup<ZendeTra.ShopChangePopupController>().OnYesTap();
+			Tap(Field<UIButton>(cell("アバター所持枠+5"), "_buyButton")); // all ten diamonds
+			Yes(Popup<ZendeTra.ShopChangePopupController>());
 			var limit = Popup<ZendeTra.ShopChangeLimitPopupController>();
 			Assert.Equal(Solnelix.SR.ShopPopupChangeFinishMsg("アバター所持枠+5", 5) + "\n" + Solnelix.SR.ShopPopupChangeFinishHaveItemLimit + " 55", Field<UILabel>(limit, "m_Content").text);
 			Assert.Equal(55, ProfileModel.Instance.CurrentPlayer.BasicInfo.EquipmentCapacity);
-			limit.OnYesTap();
+			Yes(limit);
 			Until(() => !shop.IsPopup && Find<ZendeTra.ShopChangeLimitPopupController>() == null, 5f);
 
-			Field<UIButton>(cell("スタミナかいふく"), "_buyButton").SendMessage("OnClick"); // 5 diamonds, none left
+			Tap(Field<UIButton>(cell("スタミナかいふく"), "_buyButton")); // 5 diamonds, none left
 			var refused = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupDiamondNotEnoughTitle);
 			Assert.Null(Find<ZendeTra.ShopChangePopupController>());
-			refused.OnClickButton1(); // to the diamond tab
+			Button(refused, 1); // to the diamond tab
 			Until(() => Object.FindObjectsOfType<DiamondTableViewController>().Any(d => d.gameObject.activeInHierarchy), 5f);
 		}
 
@@ -728,12 +754,12 @@ namespace Game.Tests
 			Until(() => cell() != null, 10f);
 			Assert.Equal("1日 0/1個まで", Field<UILabel>(cell(), "_DayCountLabel").text);
 
-			Field<UIButton>(cell(), "_buyButton").SendMessage("OnClick"); // 10 diamonds of 10
-			Popup<ZendeTra.ShopChangePopupController>().OnYesTap();
+			Tap(Field<UIButton>(cell(), "_buyButton")); // 10 diamonds of 10
+			Yes(Popup<ZendeTra.ShopChangePopupController>());
 			var done = Popup<ZendeTra.ShopChangeSuccessPopupController>();
 			Assert.Equal(Solnelix.SR.ShopPopupChangeFinishMsg("スターターセット", 1), Field<UILabel>(done, "m_Content").text);
 			Assert.Equal("0", Field<UILabel>(shop, "_diamondLabel").text);
-			done.OnYesTap();
+			Yes(done);
 			Until(() => Field<UILabel>(cell(), "_DayCountLabel").text == "1日 1/1個まで", 5f);
 			Assert.False(Field<UIButton>(cell(), "_buyButton").isEnabled); // no more today
 		}
@@ -752,14 +778,14 @@ namespace Game.Tests
 			var shop = Shop("AvaterItem");
 			var detail = ShownItem("500"); // the first item, the hat, selected
 			Assert.Equal("0", Field<UILabel>(detail, "_haveCountLabel").text);
-			Field<UIButton>(detail, "_buyButton").SendMessage("OnClick");
+			Tap(Field<UIButton>(detail, "_buyButton"));
 			var confirm = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupChangeTitle);
 			Assert.Equal(Solnelix.SR.ShopPopupChangeMsg("ぼうし", "コイン"), Message(confirm));
 			Assert.Equal("icon_frame_01", Field<UISprite>(confirm.GetComponentInChildren<EquipmentIconController>(), "m_Background").spriteName); // the hat's icon
-			confirm.OnClickButton1();
+			Button(confirm, 1);
 			var done = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupChangeFinishTitle); // after the server's OK
 			Assert.Equal(Solnelix.SR.ShopPopupChangeFinishMsg("ぼうし", 1), Message(done));
-			done.OnClickButton1();
+			Button(done, 1);
 			Until(() => !shop.IsPopup, 5f);
 		}
 
@@ -769,19 +795,19 @@ namespace Game.Tests
 			AtHome(Data("userinfo.json", "\"avatar_equipment_capacity\": 50", "\"avatar_equipment_capacity\": 2"));
 			var shop = Shop("AvaterItem");
 			ShownItem("500");
-			Object.FindObjectsOfType<AvaterItemCellController>().Single(c => c.avaterItemExchangeData != null && c.avaterItemExchangeData.ExchangeData.Id == 2).OnClick(); // the shirt
-			Field<UIButton>(ShownItem("5000"), "_buyButton").SendMessage("OnClick"); // 5000 coins of 1000
+			Tap(Object.FindObjectsOfType<AvaterItemCellController>().Single(c => c.avaterItemExchangeData != null && c.avaterItemExchangeData.ExchangeData.Id == 2)); // the shirt
+			Tap(Field<UIButton>(ShownItem("5000"), "_buyButton")); // 5000 coins of 1000
 			var refused = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupDiamondNotEnoughTitle);
 			Assert.Equal("コインが不足しています。\nコイン交換に移動しますか？", Message(refused));
-			refused.OnClickButton2();
+			Button(refused, 2);
 			Until(() => !shop.IsPopup, 5f);
 
-			Object.FindObjectsOfType<AvaterItemCellController>().Single(c => c.avaterItemExchangeData != null && c.avaterItemExchangeData.ExchangeData.Id == 1).OnClick(); // the hat: coins enough, no room
-			Field<UIButton>(ShownItem("500"), "_buyButton").SendMessage("OnClick");
+			Tap(Object.FindObjectsOfType<AvaterItemCellController>().Single(c => c.avaterItemExchangeData != null && c.avaterItemExchangeData.ExchangeData.Id == 1)); // the hat: coins enough, no room
+			Tap(Field<UIButton>(ShownItem("500"), "_buyButton"));
 			var full = Popup<ShopItemMaxPopupController>();
 			Run(0.5f);
 			Assert.Equal("所持数2 / 所持枠2", Field<UILabel>(full, "_count").text);
-			full.OnSellButton();
+			Press(full, "OnSellButton");
 			Until(() => CurrentPage == typeof(ZendeTra.CharaClosetSceneController) && !NavigationHelper.Instance.IsNavigating, 10f);
 			Assert.Equal(2, ProfileModel.Instance.CurrentPlayer.Equipments.Count());
 		}
@@ -801,10 +827,10 @@ namespace Game.Tests
 			var detail = ShownRoomItem();
 			Assert.Equal("2", Field<UILabel>(detail, "_haveCountLabel").text); // two in the room already
 
-			Field<UIButton>(detail, "_buyButton").SendMessage("OnClick");
+			Tap(Field<UIButton>(detail, "_buyButton"));
 			var confirm = Popup<ZendeTra.ShopChangePopupController>();
 			Assert.Equal(Solnelix.SR.ShopPopupChangeMsg("テーブル", "コイン"), Field<UILabel>(confirm, "m_Content").text);
-			confirm.OnYesTap();
+			Yes(confirm);
 			var done = Popup<ZendeTra.ShopChangeSuccessPopupController>(); // after the server's OK
 			Assert.Equal(Solnelix.SR.ShopPopupChangeFinishHaveItemMsg("テーブル"), Field<UILabel>(done, "m_Content").text);
 		}
@@ -814,13 +840,13 @@ namespace Game.Tests
 		{
 			AtHome(Data("userinfo.json", "\"room_item_capacity\": 50", "\"room_item_capacity\": 2")); // the two tables fill it
 			Shop("RoomItem");
-			Field<UIButton>(ShownRoomItem(), "_buyButton").SendMessage("OnClick"); // coins enough, no room
+			Tap(Field<UIButton>(ShownRoomItem(), "_buyButton")); // coins enough, no room
 			var full = Popup<ShopItemMaxPopupController>();
 			Until(() => Field<UILabel>(full, "_count").text != "", 5f);
 			Assert.Equal("[e90b0b]ルームアイテム所持枠がいっぱいです。[-]", Field<UILabel>(full, "_content").text);
 			Assert.Equal("所持数2 / 所持枠2", Field<UILabel>(full, "_count").text);
 			Assert.Null(Find<ZendeTra.ShopChangePopupController>());
-			full.OnSellButton(); // to the room, to sell
+			Press(full, "OnSellButton"); // to the room, to sell
 			Until(() => CurrentPage == typeof(MyRoomSceneController), 10f);
 		}
 
@@ -847,10 +873,10 @@ namespace Game.Tests
 			Assert.Equal("10", Field<UILabel>(PriceButton("10連ガチャ"), "m_Price").text);
 			Assert.Equal("ノーマルガチャ", Field<UILabel>(type, "m_Title").text);
 
-			one.OnClick();
+			Tap(one);
 			var confirm = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == "ノーマルガチャ"); // the confirm, titled with the chassis
 			Assert.Equal("1回ガチャを回しますか？", Message(confirm));
-			confirm.OnClickButton1();
+			Button(confirm, 1);
 			var result = Field<GachaResultController>(type, "m_ResultCtrl");
 			var description = Field<GachaResultDescriptionMastar>(result, "m_DescriptionGrp");
 			var item = Field<GachaResultEquipmentDescription>(description, "m_EquipmentDescriptionGrp");
@@ -862,7 +888,7 @@ namespace Game.Tests
 			Assert.False(Field<GachaGateEffectController>(Field<GachaEffectController>(type, "m_EffectCtrl"), "m_GateCtrl").gameObject.activeSelf); // no gate for it
 			Assert.Equal(new[] { 1, 2, 3 }, ProfileModel.Instance.CurrentPlayer.Equipments.Select(e => e.Id).OrderBy(i => i));
 			Assert.Equal(0, ProfileModel.Instance.CurrentPlayer.BasicInfo.TotalDiamond);
-			Popup<CatalogQuestCompletedPopupController>().OnBackTap(); // the catalogue's check after the draw (the server's canned quest)
+			Tap(Popup<CatalogQuestCompletedPopupController>().GetComponentsInChildren<UIButton>().Last()); // the catalogue's check after the draw (the server's canned quest)
 			Until(() => Field<GameObject>(result, "m_UIGroup").activeInHierarchy, 10f); // then the buttons to draw again
 			Assert.Contains(Field<GachaButtonSet>(result, "m_ButtonSet").GetComponentsInChildren<GachaPriceButton>(), b => Field<UILabel>(b, "m_Name").text == "1回ガチャ");
 		}
@@ -877,30 +903,27 @@ namespace Game.Tests
 			draw["result"]["user_avatar_equipment"] = new JArray(ids.Select(id => new JObject { ["id"] = id, ["avatar_equipment_id"] = id == 3 ? 1 : 101, ["lv"] = 1, ["exp"] = 0, ["is_protected"] = 0 }));
 			File.WriteAllText(Path.Combine(data, "api", "gacha", "draw.json"), draw.ToString());
 			AtHome(data);
-			GlobalUIController.Instance.OnShortcutButtonTap(); // the header's shortcut popup, its gacha button
-			Until(() => Find<GlobalUIShortcutPopupController>().IsActive, 5f);
-			Find<GlobalUIShortcutPopupController>().OnGachaTap();
-			Opened<ZendeTra.GachaSceneController>();
-			PriceButton("10連ガチャ").OnClick();
-			Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == "ノーマルガチャ").OnClickButton1();
+			Gacha();
+			Tap(PriceButton("10連ガチャ"));
+			Button(Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == "ノーマルガチャ"), 1);
 
 			var type = Find<GachaTypeController>();
 			var gate = Field<GachaGateEffectController>(Field<GachaEffectController>(type, "m_EffectCtrl"), "m_GateCtrl");
 			Until(() => gate.gameObject.activeSelf, 10f); // the high-rare capsule passes a gate
+			var result = Field<GachaResultController>(type, "m_ResultCtrl");
 			var chain = Field<GachaChainEffectController>(Field<GachaEffectController>(type, "m_EffectCtrl"), "m_ChainCtrl");
 			Until(() => Field<bool>(chain, "m_WaitToFinish"), 10f);
-			chain.SendMessage("OnChainTopAnimEnd"); // the chain clip's event at its end
-			var result = Field<GachaResultController>(type, "m_ResultCtrl");
-			Assert.Equal(CapsuleType.HighRare, GachaResultController.MainCapsule);
-			Assert.Equal(9, result.m_SubCapsule.Count); // nine capsules drop beside it
+			Until(() => GachaResultController.MainCapsule == CapsuleType.HighRare && result.m_SubCapsule.Count == 9, 5f); // the chain clip's end: on to the capsules
 			var description = Field<GachaResultDescriptionMastar>(result, "m_DescriptionGrp");
 			var name = Field<UILabel>(Field<GachaResultEquipmentDescription>(description, "m_EquipmentDescriptionGrp"), "m_ItemName");
 			Until(() => name.text == "Tシャツ", 15f);
-			for (int i = 0; i < 9; i++) { Until(() => !description.m_IsBusy, 5f); description.NextNewEquipment(); Run(1f); } // a tap for each next item
+			var next = Field<BoxCollider>(description, "m_BackgroundCollider"); // a tap on the background for each next item
+			for (int i = 0; i < 9; i++) { Until(() => next.enabled && next.gameObject.activeInHierarchy, 5f); Tap(next); Run(1f); }
 			Assert.Equal("ぼうし", name.text);
 			Assert.Equal("txt_gacha_result_03", Field<UISprite>(Field<GachaResultTextController>(description, "m_TextCtrl"), "m_Text").spriteName);
 
-			description.NextNewEquipment(); // then all ten in the grid, the hat marked new
+			Until(() => next.enabled && next.gameObject.activeInHierarchy, 5f);
+			Tap(next); // then all ten in the grid, the hat marked new
 			Run(1f);
 			Assert.Equal(10, description.m_GridItems.Count(g => g.gameObject.activeSelf));
 			Assert.Equal(new[] { true }.Concat(Enumerable.Repeat(false, 9)), description.m_GridItems.Select(g => Field<GameObject>(g, "m_New").activeSelf));
@@ -914,12 +937,12 @@ namespace Game.Tests
 			var type = Gacha();
 			PriceButton("1回ガチャ");
 			Assert.True(Field<GameObject>(type, "m_PercentBtn").activeSelf); // a diamond gacha shows its rates
-			type.OnPercentBtnTap();
+			Tap(Field<GameObject>(type, "m_PercentBtn"));
 			var popup = Popup<ZendeTra.PercentPopupController>();
 			Until(() => Field<UILabel>(popup, "m_List").text != "", 5f);
 			Assert.Equal("★ ぼうし 100%", Field<UILabel>(popup, "m_List").text);
 			Assert.Equal("1回ガチャ", Field<UILabel>(popup, "m_Title").text);
-			popup.OnCloseTap();
+			Press(popup, "OnCloseTap");
 			Until(() => Find<ZendeTra.PercentPopupController>() == null, 5f);
 		}
 
@@ -928,9 +951,9 @@ namespace Game.Tests
 		{
 			AtHome(GachaData(5)); // half a draw
 			Gacha();
-			PriceButton("1回ガチャ").OnClick();
+			Tap(PriceButton("1回ガチャ"));
 			var shortage = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupDiamondNotEnoughTitle);
-			shortage.OnClickButton1();
+			Button(shortage, 1);
 			Until(() => CurrentPage == typeof(ZendeTra.ShopPage) && !NavigationHelper.Instance.IsNavigating, 10f);
 			Assert.Equal(2, ProfileModel.Instance.CurrentPlayer.Equipments.Count()); // nothing drawn
 			Assert.Equal(5, ProfileModel.Instance.CurrentPlayer.BasicInfo.TotalDiamond);
@@ -946,7 +969,7 @@ namespace Game.Tests
 			Gacha();
 			var discount = PriceButton("1回ガチャ");
 			Assert.Equal("5", Field<UILabel>(discount, "m_Price").text);
-			discount.OnClick(); // 5 of the 10 diamonds, but none of them paid
+			Tap(discount); // 5 of the 10 diamonds, but none of them paid
 			Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ShopPopupDiamondNotEnoughTitle);
 			Assert.DoesNotContain(Object.FindObjectsOfType<NewCommonPopupController>(), p => Field<UILabel>(p, "m_Title").text == "ノーマルガチャ"); // no confirm
 			Assert.Equal(10, ProfileModel.Instance.CurrentPlayer.BasicInfo.TotalDiamond);
@@ -957,13 +980,13 @@ namespace Game.Tests
 		{
 			AtHome(Data("userinfo.json", "\"avatar_equipment_capacity\": 50", "\"avatar_equipment_capacity\": 2")); // the shirt and the shoes fill it
 			Gacha();
-			PriceButton("1回ガチャ").OnClick();
+			Tap(PriceButton("1回ガチャ"));
 			var full = Popup<ShopItemMaxPopupController>();
 			Run(0.5f);
 			Assert.Equal("[e90b0b]アバター所持枠がいっぱいです。[-]", Field<UILabel>(full, "_content").text);
 			Assert.Equal("所持数2 / 所持枠2", Field<UILabel>(full, "_count").text);
 			Assert.Null(Find<NewCommonPopupController>()); // no confirm: nothing drawn
-			full.OnSellButton();
+			Press(full, "OnSellButton");
 			Until(() => CurrentPage == typeof(ZendeTra.CharaClosetSceneController) && !NavigationHelper.Instance.IsNavigating, 10f);
 			Assert.Equal(10, ProfileModel.Instance.CurrentPlayer.BasicInfo.TotalDiamond);
 		}
@@ -988,7 +1011,7 @@ namespace Game.Tests
 			Assert.Equal("ノーマルガチャ", Field<UILabel>(type, "m_Title").text);
 			Assert.True(Field<GameObject>(type, "m_RightArrowBtn").activeSelf); // another chassis to the right
 
-			type.NextType();
+			Tap(Field<GameObject>(type, "m_RightArrowBtn"));
 			Assert.Equal("200", Field<UILabel>(PriceButton("フレンド1回"), "m_Price").text);
 			Assert.Equal("フレンドガチャ", Field<UILabel>(type, "m_Title").text);
 			Assert.Equal("フレンドポイントで回せる", Field<UILabel>(type, "m_Text").text);
@@ -1030,10 +1053,10 @@ namespace Game.Tests
 			Until(() => Field<GameObject>(button, "m_Base").activeSelf, 5f); // not yet watched today: offered
 			Assert.Equal("icon_dia", Field<UISprite>(button, "m_IconType").spriteName);
 
-			button.OnClick();
+			Tap(button);
 			var offer = Popup<NewCommonPopupController>(p => Field<UILabel>(p, "m_Title").text == Solnelix.SR.ADSTitle);
 			Assert.Equal(string.Format(Solnelix.SR.ADSMsg, "ダイヤ"), Message(offer));
-			offer.OnClickButton1(); // watch: registered with the server, then the ad plays to its end
+			Button(offer, 1); // watch: registered with the server, then the ad plays to its end
 			Until(() => !Field<GameObject>(button, "m_Base").activeSelf, 5f);
 		}
 	}

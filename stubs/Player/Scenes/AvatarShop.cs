@@ -17,24 +17,32 @@ namespace Player
 			// my character and profile edit: the status display (appeal mark, paper doll, worn items, play times)
 			Display(Field<AvatarInforDisplayController>(Page<ZendeTra.MyCharaScene>(), "m_DisplayController"));
 			Display(Field<AvatarInforDisplayController>(Page<ZendeTra.ProfileEditSceneController>(), "m_DisplayController"));
+			// their buttons: my character's to the closet, power-up, evolution, profile edit, mission level and items, and the
+			// edits of both pages (memo, wanted item, play time, appeal mark)
+			Buttons(Page<ZendeTra.MyCharaScene>(), "OnClosetButtonTap", "OnPowerUpButtonTap", "OnEvolButtonTap", "OnEditButtonTap", "OnLevelButtonTap", "OnItemButtonTap", "OnMemoTap", "OnWantItemTap", "OnPlaytimeTap");
+			Buttons(Page<ZendeTra.ProfileEditSceneController>(), "OnMemoTap", "OnWantItemTap", "OnPlaytimeTap", "OnMarkTap");
 
 			// the memo typed onto the popup's memo label, each edit counted
 			var memo = Page<ZendeTra.MemoEditPopupController>();
 			var input = InputOn(Field<UIInput>(memo, "m_Input"), Field<UILabel>(memo, "m_MemoLabel"));
 			input.onChange.Add(new EventDelegate(memo, "OnMemoLabelChange"));
+			Buttons(memo, "OnOkTap");
 
 			// the play-time popup's two choices (day, night)
 			var times = Field<CheckBoxGroup>(Page<ZendeTra.PlaytimeEditPopupController>(), "m_CheckBoxGroup");
 			Link(times, "m_CheckBoxes", Parts<RadioBoxController>(times, "m_CheckBox", 2).ToList());
+			Buttons(Page<ZendeTra.PlaytimeEditPopupController>(), "OnOkTap");
 
 			// the wanted-item popup: the pieces, a tap choosing one
 			var wanted = Page<ZendeTra.WantedItemPopup>();
 			wanted.EnteranceType = BasicGiftData.EnteranceType.FromWantedItem;
 			ItemTable(wanted);
 			PieceTable(wanted);
+			Buttons(wanted, "OnNoTap", "OnCancelClick");
 
 			// the appeal-mark popup: rows of four marks
 			var marks = CellPrefab(Field<MarksTableView>(Page<ZendeTra.AppearanceMarkPopup>(), "_marksTableViewController"), "_prefabTableViewCell");
+			Buttons(Page<ZendeTra.AppearanceMarkPopup>(), "OnNoTap");
 			marks.AddComponent<UITableViewCell>();
 			Parts<MarkController>(Field<UIGrid>(marks.AddComponent<MarksCellController>(), "_marksGrid"), "Mark", 4);
 
@@ -70,6 +78,10 @@ namespace Player
 			var sort = Field<AlertSortController>(Page<AlertSortPopupController>(), "m_SortController"); // nine keys, then up and down
 			Link(sort, "_sortToggles", Parts<UIToggle>(sort, "Key", 9).ToList());
 			Link(sort, "_aseDesSortToggles", Parts<UIToggle>(sort, "Direction", 2).ToList());
+			foreach (var key in Field<System.Collections.Generic.List<UIToggle>>(sort, "_sortToggles")) { key.group = 1; key.onChange.Add(new EventDelegate(sort, "SortOrderChanged")); }
+			foreach (var way in Field<System.Collections.Generic.List<UIToggle>>(sort, "_aseDesSortToggles")) { way.group = 2; way.onChange.Add(new EventDelegate(sort, "AseDesOrderChanged")); }
+			Buttons(sort, "ConfirmButtonClicked");
+			Buttons(Page<AlertSortPopupController>(), "OnBackTap");
 
 			PowerUp();
 			Evolution();
@@ -85,6 +97,7 @@ namespace Player
 			foreach (var b in new[] { "m_LoginButton:OnClickLogin", "m_RegistButton:OnClickRegist" })
 				Field<NewCommonPopupButton>(offer, b.Split(':')[0]).gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(offer, b.Split(':')[1]));
 
+			Buttons(Page<PremiumPrivilegePopupController>(), "OnBackTap"); // the privilege popup's close button
 			// the premium privilege popup: its table the privilege panel, each row's icons (equipment, -, game item)
 			var premium = Part<PremiumPrivilegePopupTable>(Page<PremiumPrivilegePopupController>(), "m_Table");
 			foreach (var row in new[] { "m_NowIcons", "m_NextIcons" })
@@ -116,7 +129,9 @@ namespace Player
 		// a pieces table: the cells of each paint and the piece they hold
 		static void PieceTable(Component owner)
 		{
-			var cell = CellPrefab(Part<PieceTableViewController>(owner, "_pieceTableViewController"), "_prefabTableViewCell");
+			var table = Part<PieceTableViewController>(owner, "_pieceTableViewController");
+			Set(table, "_isCellTouchable", true); // a piece tapped for its detail or to be chosen
+			var cell = CellPrefab(table, "_prefabTableViewCell");
 			cell.AddComponent<UITableViewCell>();
 			var piece = CellPrefab(cell.AddComponent<PieceCellController>(), "_prefabGift");
 			piece.AddComponent<PieceController>();
@@ -149,13 +164,26 @@ namespace Player
 			Link(tab, "m_TabHeaders", Parts<ClosetTabHeaderController>(tab, "Tab", 4).Cast<BaseTabHeaderController>().ToArray());
 			Link(tab, "m_Lists", lists);
 			Arrows(Field<ArrowController>(tab, "_arrow"));
+			Buttons(page, "OnSortButtonTap");
 			var detail = NewChild<ClosetItemDetailController>(page, "ItemDetail");
+			foreach (var b in new[] { "m_EquipmentButton:OnEquipTap", "m_UnEquipmentButton:OnUnEquipTap", "m_SaleButton:OnSaleTap", "m_PowerUpButton:OnPowerUpTap", "m_EvolButton:OnEvolTap" })
+				Tap(Field<UIButton>(detail, b.Split(':')[0]).gameObject, detail, b.Split(':')[1]);
+			Buttons(detail, "OnCloseTap");
 			Link(detail, "m_ItemCard", Parts<ClosetItemDisplayController>(detail, "m_ItemCard", 3));
 			Part<ClosetItemDisplayController>(detail, "m_SelectingItem");
 			var sell = NewChild<SoldOutDetailController>(page, "SoldOutDetail");
 			Link(sell, "_selectedItem", Shelved("Selected", typeof(SelectedItemController)));
 			NewChild<UILabel>(Field<UIButton>(sell, "_soldButton"), "Label");
 			Link(sell, "_tabController", tab);
+			Tap(Field<UIButton>(sell, "_saleButton").gameObject, page, "OnSaleButtonTap"); // the page's sale button opening the box
+			Tap(Field<UIButton>(sell, "_soldButton").gameObject, sell, "SaleButtonClicked"); // the box's sell button
+			Buttons(sell, "OnCloseTap");
+		}
+
+		// buttons of the scene's, each a new child of the owner named after its handler, a tap calling it
+		static void Buttons(MonoBehaviour owner, params string[] handlers)
+		{
+			foreach (var handler in handlers) Tap(NewChild(owner.transform, handler), owner, handler);
 		}
 
 		// page arrows: each arrow's button turning the page
@@ -176,6 +204,7 @@ namespace Player
 			Link(slots, "m_ListController", list);
 			Link(slots, "m_InforDisplay", Part<ItemUpInforDisplayController>(scene, "m_InforDisplay"));
 			Link(list, "m_SlotController", slots);
+			Buttons(list, "OnOKTap");
 			var material = Shelved("Material", typeof(PowerUpMaterialItemController));
 			Link(material.GetComponent<PowerUpMaterialItemController>(), "m_SlotController", null); // given by the list
 			Link(list, "m_MaterialPrefab", material);
@@ -250,6 +279,8 @@ namespace Player
 				return Tap(button, shop, "On" + tab + "Click");
 			}).ToArray());
 
+			Buttons(Page<ZendeTra.NewShopAgeConfirmPopup>(), "OnFinsihClick");
+			Buttons(Page<ShopItemMaxPopupController>(), "OnBuyButton", "OnSellButton", "OnBackTap");
 			var months = CellPrefab(Field<YearMonthTableView>(Page<ZendeTra.YearMonthListPopup>(), "_yearMonthViewController"), "_prefabTableViewCell");
 			months.AddComponent<UITableViewCell>();
 			months.AddComponent<YearMonthCellController>();
@@ -298,6 +329,24 @@ namespace Player
 			Link(pager, "m_PagerPrefab", Shelved("Page", typeof(UISprite)));
 			Link(type, "m_Center", Field<UIScrollView>(type, "m_ScrollView").gameObject.AddComponent<UICenterOnChildExt>());
 			NewChild<CMVideoButton>(scene, "CMVideoButton");
+
+			// the page's buttons: the rates, the arrows to the other chassis, the skip of the effect, the result's back; a tap
+			// on the result's background shows the next item
+			Tap(Field<GameObject>(type, "m_PercentBtn"), type, "OnPercentBtnTap");
+			Tap(Field<GameObject>(type, "m_RightArrowBtn"), type, "NextType");
+			Tap(Field<GameObject>(type, "m_LeftArrowBtn"), type, "PrevType");
+			Tap(Field<GameObject>(effect, "m_SkipButton"), effect, "OnSkipTap");
+			Tap(NewChild(Field<GameObject>(result, "m_UIGroup").transform, "Back"), result, "OnBackTap");
+			Tap(Field<BoxCollider>(description, "m_BackgroundCollider").gameObject, description, "NextNewEquipment");
+			var rates = Page<ZendeTra.PercentPopupController>();
+			Buttons(rates, "OnCloseTap");
+			// the chain's top clip on the chain itself, its event at its end calling the chain back (a second: longer than
+			// the wait before the chain is told to finish)
+			var chain = Field<GachaChainEffectController>(effect, "m_ChainCtrl");
+			var top = chain.gameObject.AddComponent<Animation>();
+			top.clip = new AnimationClip { name = "ChainTopAnim", length = 1f };
+			top.clip.AddEvent(new AnimationEvent { functionName = "OnChainTopAnimEnd", time = 1f });
+			Link(chain, "m_TopAnim", top);
 		}
 
 		// a cell prefab that the scene's table holds: its placeholder kept, on an inactive shelf as an asset is off the screen
