@@ -256,7 +256,9 @@ namespace Game.Tests
 			Assert.Equal("がんばろう", Field<UILabel>(popup.MarkInfoController, "_markNameLabel").text);
 			Press(popup, "OnNoTap"); // closing keeps the choice
 			Until(() => ProfileModel.Instance.CurrentPlayer.BasicInfo.AppeaMarkID == 2, 5f);
-			Assert.Equal("appeal_2", Field<UISprite>(page, "m_Appeal").spriteName);
+			var panel = Field<AvatarInforDisplayController>(page, "m_DisplayController"); // the status panel shows it
+			Assert.Equal("appeal_2", Field<UISprite>(panel, "m_Appeal").spriteName);
+			Assert.Equal("がんばろう", Field<UILabel>(Field<MarkInfoController>(panel, "m_AppealDetailCtrl"), "_markNameLabel").text);
 		}
 
 		[Fact]
@@ -424,7 +426,9 @@ namespace Game.Tests
 			Press(Field<PowerUpMaterialListController>(page, "m_MaterialList"), "OnOKTap"); // the material list closed
 			Run(1f);
 			Tap(Field<GameObject>(page, "m_PowerUpBtn"));
-			Yes(Popup<ZendeTra.EvolutionConfirmPopup>());
+			var confirm = Popup<ZendeTra.EvolutionConfirmPopup>();
+			Assert.Equal("10", Field<UILabel>(confirm, "m_CoinNumberLabel").text); // the cost
+			Yes(confirm);
 			Until(() => page.CurrentEquipment.Level == 2, 5f);
 			Run(1.5f); // the rings and the curtain, then the new values
 			Assert.Equal("2", Field<UILabel>(Field<ItemValueChangeDisplay>(info, "m_LvValue"), "m_ToValue").text);

@@ -17,6 +17,8 @@ namespace Player
 			// my character and profile edit: the status display (appeal mark, paper doll, worn items, play times)
 			Display(Field<AvatarInforDisplayController>(Page<ZendeTra.MyCharaScene>(), "m_DisplayController"));
 			Display(Field<AvatarInforDisplayController>(Page<ZendeTra.ProfileEditSceneController>(), "m_DisplayController"));
+			var profile = Page<ZendeTra.ProfileEditSceneController>(); // its appeal mark: the status panel's
+			Link(profile, "m_Appeal", Field<UISprite>(Field<AvatarInforDisplayController>(profile, "m_DisplayController"), "m_Appeal"));
 			// their buttons: my character's to the closet, power-up, evolution, profile edit, mission level and items, and the
 			// edits of both pages (memo, wanted item, play time, appeal mark)
 			Buttons(Page<ZendeTra.MyCharaScene>(), "OnClosetButtonTap", "OnPowerUpButtonTap", "OnEvolButtonTap", "OnEditButtonTap", "OnLevelButtonTap", "OnItemButtonTap", "OnMemoTap", "OnWantItemTap", "OnPlaytimeTap");
@@ -203,6 +205,7 @@ namespace Player
 			foreach (var slot in Field<PowerUpMaterialItemController[]>(slots, "m_Slots")) Link(slot, "m_SlotController", slots);
 			Link(slots, "m_ListController", list);
 			Link(slots, "m_InforDisplay", Part<ItemUpInforDisplayController>(scene, "m_InforDisplay"));
+			Link(scene, "m_CoinCostLabel", Field<UILabel>(Field<ItemUpInforDisplayController>(scene, "m_InforDisplay"), "m_CoinCost")); // the cost the preview shows, which the confirm shows
 			Link(list, "m_SlotController", slots);
 			Buttons(list, "OnOKTap");
 			var material = Shelved("Material", typeof(PowerUpMaterialItemController));

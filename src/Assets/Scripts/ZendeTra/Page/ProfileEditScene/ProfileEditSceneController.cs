@@ -114,6 +114,7 @@ namespace ZendeTra
 			}
 			m_Appeal.atlas = GlobalUIController.Instance.GetAppealMarkAtlas();
 			m_Appeal.spriteName = "appeal_" + data.MarkID;
+			m_DisplayController.GetComponentInChildren<MarkInfoController>(true).UpdateInfo(data);
 		}
 	}
 }
