@@ -223,6 +223,7 @@ namespace Player
 		{
 			var scene = Page<ZendeTra.EvolutionSceneController>();
 			var result = Part<EvolResultPopup>(scene, "m_Popup");
+			Buttons(result, "OnCloseTap");
 			Part<ClosetItemDisplayController>(result, "m_Source");
 			Part<ClosetItemDisplayController>(result, "m_Destination");
 			var ring = Part<EvolRingController>(scene, "m_RingController");
@@ -283,6 +284,7 @@ namespace Player
 			}).ToArray());
 
 			Buttons(Page<ZendeTra.NewShopAgeConfirmPopup>(), "OnFinsihClick");
+			Buttons(Page<ZendeTra.CommonCompliancePopup>(), "OnCloseTap"); // the compliance text's close
 			Buttons(Page<ShopItemMaxPopupController>(), "OnBuyButton", "OnSellButton", "OnBackTap");
 			var months = CellPrefab(Field<YearMonthTableView>(Page<ZendeTra.YearMonthListPopup>(), "_yearMonthViewController"), "_prefabTableViewCell");
 			months.AddComponent<UITableViewCell>();
