@@ -299,6 +299,7 @@ namespace Game.Tests
 			Tap(Field<UIButton>(page, "m_OkBtn"));
 			Until(() => CurrentPage == typeof(ZendeTra.RegistrationScene), 10f);
 			Assert.Equal(new[] { "2", "3" }, new[] { "face", "hair" }.Select(PlayerPrefs.GetString)); // kept for registration
+			Until(() => Field<UISprite>(Field<AvatarController>(Find<ZendeTra.RegistrationScene>(), "m_AvatarController"), "m_HairFront").spriteName == "fronthair_3_s", 5f); // and drawn there
 		}
 
 		[Fact]

@@ -192,7 +192,8 @@ namespace Beltelio.UI
                 page.SetParent(transform);
                 page.IsTransiting = true;
                 page.gameObject.SetActive(true);
-                page.OnNavigatedTos(args);
+                // the page navigated to is told the page it came from (RegistrationScene reads it)
+                page.OnNavigatedTos(new NavigationEventArgs(page.transform, mode, current != null ? current.GetType() : null, parameter, transition, args.Uri));
 
                 if (transition != null)
                 {
