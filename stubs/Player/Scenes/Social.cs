@@ -16,6 +16,7 @@ namespace Player
 			Gifts();
 			Ranking();
 			Circle();
+			Hub();
 		}
 
 		// the chat: its log and its object in the boot scene (the log first, as the chat finds it awake), a line's avatar
@@ -81,18 +82,23 @@ namespace Player
 			Link(pager, "m_PagerPrefab", Shelved("Pager", typeof(UISprite)));
 		}
 
-		// the profile popup: the appeal mark's detail, the avatars' rigs, the three play-time rows and the head, body and
-		// foot icons, each with its own widgets
+		// the profile popup: its buttons, the appeal mark's detail, the avatars' rigs, the three play-time rows and the head,
+		// body and foot icons, each with its own widgets
 		static void Profile()
 		{
 			var popup = Page<ZendeTra.AvatarInforPopupController>();
+			foreach (var b in new[] { "Yell:OnYellTap", "Request:OnAddFriendTap", "Present:OnPresentTap", "Chat:OnChatTap", "RoomJump:OnRoomJumpTap", "NG:OnNGTap", "MyRoom:OnMyRoomTap", "Group:OnGroupTap", "Circle:CirclePromotion" })
+				Tap(Field<UIButton>(popup, "m_" + b.Split(':')[0] + "Button").gameObject, popup, b.Split(':')[1]);
 			foreach (var mark in popup.GetComponentsInChildren<MarkInfoController>(true)) Fill(mark.gameObject, 1);
 			foreach (var avatar in popup.GetComponentsInChildren<AvatarController>(true)) Rig(avatar);
 			var display = popup.GetComponentInChildren<AvatarInforDisplayController>(true);
 			Set(display, "m_PlaytimeItems", Rows<PlaytimeItem>(display, 3));
 			Set(display, "m_ItemIcons", Rows<EquipmentIconController>(display, 3));
-			// the game levels: pages of five plants in a centred grid
+			// the game levels: pages of five plants in a centred grid, the pager's arrows
 			var levels = Field<GameLevelPageController>(popup, "m_GameLevel");
+			var arrows = Child<ArrowController>(levels, "m_Arrow");
+			Child<UIButton>(arrows, "m_PrevArrow");
+			Child<UIButton>(arrows, "m_NextArrow");
 			var page = Shelved("GameLevelPage", typeof(AvatarInfoGamePlantPage)).GetComponent<AvatarInfoGamePlantPage>();
 			Set(page, "m_GameLevel", Rows<AvatarInfoGamePlant>(page, 5));
 			Set(Field<Teldanor.UIPrefabReference>(levels, "m_Prefabs"), "m_Prefabs", new[] { page.gameObject });
@@ -112,10 +118,14 @@ namespace Player
 			}).ToArray();
 		}
 
-		// the friends page: the friend, request and search tables with their cells and empty lines
+		// the friends page: its tabs, search, edit and delete buttons, the friend, request and search tables with their cells
+		// and empty lines
 		static void Friends()
 		{
 			var page = Page<ZendeTra.FriendListPage>();
+			foreach (var b in new[] { "FriendTab:OnFriendTabClick", "RequestTab:OnRequestTabClick", "SearchTab:OnSearchTabClick", "SearchButton:OnSearchButtonClick", "EditButton:OnEditButtonClick" })
+				Tap(NewChild(page.transform, b.Split(':')[0]), page, b.Split(':')[1]);
+			Tap(Field<GameObject>(page, "m_DeleteButton"), page, "OnDeleteButtonClick");
 			var friends = Field<FriendTableViewController>(page, "m_FriendTable");
 			Link(friends, "_prefabTableViewCell", FriendCell<FriendCellController>());
 			Link(friends, "_prefabEmptyImgTableViewCell", Prefab("FriendEmptyCell", typeof(FriendEmptyCellController)));
@@ -142,7 +152,7 @@ namespace Player
 
 		// the gift page a profile opens for a present: its piece list with the header row, the painting's row and the piece,
 		// its item list's row and item;
-		// the gift box's table and the receive popups' item cells
+		// the gift box's table (a row tapped to receive it) and its receive-all button, the receive popups' item cells
 		static void Gifts()
 		{
 			var send = Page<ZendeTra.SendGiftPage>();
@@ -155,16 +165,21 @@ namespace Player
 			var items = Prefab("ItemRow", typeof(UITableViewCell), typeof(MyItemCellController));
 			Link(items.GetComponent<MyItemCellController>(), "_prefabGift", Shelved("Item", typeof(BoxCollider), typeof(MyItemController)));
 			Link(Field<ViewMyItemTableViewController>(send, "_myItemTableViewController"), "_prefabTableViewCell", items);
+			var box = Page<ZendeTra.GiftBoxPage>();
+			Link(Field<GiftItemTableView>(box, "m_Table"), "_prefabTableViewCell", Shelved("GiftBoxCell", typeof(BoxCollider), typeof(GiftItemCellController)));
+			Tap(Field<UIButton>(box, "m_ReceiveAllButton").gameObject, box, "OnReceiveAllClick");
 			var cell = Shelved("GiftItemCell", typeof(GiftItemCellController));
-			Link(Field<GiftItemTableView>(Page<ZendeTra.GiftBoxPage>(), "m_Table"), "_prefabTableViewCell", cell);
 			Link(Page<ZendeTra.MaintenanceReceiveSinglePopup>(), "m_ItemGameObject", cell);
 			Link(Field<GiftItemTableView>(Page<ZendeTra.MaintenanceReceiveAllPopup>(), "_giftItemTableViewController"), "_prefabTableViewCell", cell);
 		}
 
-		// the ranking page's three lists, each as the ranking prefab has it: the table it fills and its cell prefabs (a
-		// reward page with its rank line and item cells, the top and other rows, the three empty lines)
+		// the ranking page's tabs and next-game button; its three lists, each as the ranking prefab has it: the table it fills
+		// and its cell prefabs (a reward page with its rank line and item cells, the top and other rows with the player's
+		// icon opening their profile, the three empty lines)
 		static void Ranking()
 		{
+			foreach (var b in new[] { "HighTab:OnHighTabClick", "TotalTab:OnTotalTabClick", "RewardTab:OnRewardTabClick", "NextGame:OnNextGameClick" })
+				Tap(NewChild(Page<RankingSceneController>().transform, b.Split(':')[0]), Page<RankingSceneController>(), b.Split(':')[1]);
 			foreach (var name in new[] { "m_HighList", "m_TotalList", "m_RewardList" })
 			{
 				var list = Field<RankingList>(Page<RankingSceneController>(), name);
@@ -176,21 +191,38 @@ namespace Player
 				Field<GameObject>(page, "m_Parent").AddComponent<UITable>();
 				var items = new[] { Shelved("RewardRank", typeof(RankingRewardRank)), Shelved("RewardItem", typeof(GiftItemCellController)) };
 				Set(Field<Teldanor.UIPrefabReference>(page, "m_Prefabs"), "m_Prefabs", items);
-				var rows = new[] { reward, Shelved("HighCell", typeof(RankingCellController)), Shelved("LowCell", typeof(RankingCellController)),
-					Shelved("Empty"), Shelved("EmptyList"), Shelved("EmptyFriend") };
+				var rows = new[] { reward, RankCell("HighCell"), RankCell("LowCell"), Shelved("Empty"), Shelved("EmptyList"), Shelved("EmptyFriend") };
 				Set(Field<Teldanor.UIPrefabReference>(list, "m_Prefabs"), "m_Prefabs", rows);
 			}
 		}
 
-		// the circle page: its menu and info items, the panels it pushes (input, recommend, search, members, settings,
-		// invitations) each as its prefab has it, the back button; the policy and join pickers
+		static GameObject RankCell(string name)
+		{
+			var cell = Shelved(name, typeof(RankingCellController)).GetComponent<RankingCellController>();
+			Tap(Field<AvatarIconController>(cell, "_userIcon").gameObject, cell, "OnAvatarIconClick");
+			return cell.gameObject;
+		}
+
+		// the communication hub's buttons to the friends and the talk list
+		static void Hub()
+		{
+			var hub = Page<ZendeTra.ComuSceneController>();
+			Tap(NewChild(hub.transform, "FriendList"), hub, "OnFriendListBtnTap");
+			Tap(NewChild(hub.transform, "TalkList"), hub, "OnTalkListBtnTap");
+		}
+
+		// the circle page: its menu and info items with their buttons, the panels it pushes (input, recommend, search, members, settings,
+		// invitations) each as its prefab has it with its buttons, the back button; the policy and join pickers
 		static void Circle()
 		{
 			var page = Page<CircleSceneController>();
 			foreach (var item in new[] { "CircleMenuNavItem", "CircleInfoNavItem", "CircleInvitationNavItem" }) Field<UINavigationItem>(page, item).gameObject.SetActive(false);
-			Field<UINavigationItem>(page, "CircleMenuNavItem").gameObject.AddComponent<CircleMenuController>();
+			CircleMenu(Field<UINavigationItem>(page, "CircleMenuNavItem").gameObject.AddComponent<CircleMenuController>());
 			var info = Field<UINavigationItem>(page, "CircleInfoNavItem").gameObject.AddComponent<CircleInfoController>();
 			Link(info, "m_NewsCellPrefab", Shelved("CircleNewsCell", typeof(CircleTopNewsCellController)));
+			Tap(NewChild(info.transform, "MemberButton"), info, "OnMemberClick");
+			Tap(Field<GameObject>(info, "m_RequestButton"), info, "OnRequestListClick");
+			Tap(NewChild(info.transform, "SettingButton"), info, "OnSettingClick");
 			Tap(Field<GameObject>(page, "m_NavigateBackButton"), page, "NavigatePageBack");
 			var items = Field<object>(page, "m_NavItems");
 
@@ -202,9 +234,9 @@ namespace Player
 				Link(count, "m_TextInput", t.AddComponent<UIInput>());
 				if (row == "CircleComment") Set(count, "m_MaxCount", 60);
 			}
-			Find(input, "PolicyEdit").AddComponent<CirclePolicyEdit>();
-			Find(input, "RequestEdit").AddComponent<CircleRequestEdit>();
-			Find(input, "OKButton").AddComponent<UILabel>();
+			Tap(Find(input, "PolicyEdit"), Find(input, "PolicyEdit").AddComponent<CirclePolicyEdit>(), "OnChangePolicyButton");
+			Tap(Find(input, "RequestEdit"), Find(input, "RequestEdit").AddComponent<CircleRequestEdit>(), "OnChangePolicyButton");
+			Tap(Find(input, "OKButton"), input.GetComponent<CircleInputController>(), "OnOKClick").AddComponent<UILabel>();
 			Link(items, "CircleInputNavItem", input);
 
 			foreach (var list in new[] { "CircleRecommendNavItem", "CircleSearchNavItem", "CircleInviteNavItem" })
@@ -213,7 +245,10 @@ namespace Player
 				var go = CirclePanel(list, type);
 				var panel = go.GetComponent(type);
 				Field<Component>(panel, "m_TableList").gameObject.AddComponent<UIScrollView>();
-				Link(panel, "m_CircleCell", Shelved("CircleCell", typeof(CircleCellInfo)));
+				var cell = Shelved("CircleCell", typeof(CircleCellInfo)).GetComponent<CircleCellInfo>();
+				Tap(Field<UIButton>(cell, "m_RequestButton").gameObject, cell, "OnRequestClick");
+				Tap(NewChild(Field<GameObject>(cell, "m_Invitation").transform, "NgButton"), cell, "OnNgClick");
+				Link(panel, "m_CircleCell", cell.gameObject);
 				if (panel is CircleInvitationController) PageLabel(((CircleInvitationController)panel).m_PageSet);
 				Link(items, list, go);
 			}
@@ -223,18 +258,37 @@ namespace Player
 			memberList.m_UITable.gameObject.AddComponent<UIScrollView>();
 			PageLabel(memberList.m_PageSet);
 			memberList.m_DeleteButton.AddComponent<UILabel>();
+			Tap(memberList.m_DeleteButton, memberList, "DeleteMemberClick");
+			Tap(memberList.m_EditButton.gameObject, memberList, "OnEditButtonClick");
 			Link(memberList, "m_CircleMemberCellPrefab", FriendCell<CircleMemberCellController>());
 			memberList.m_CircleMemberCellPrefab.AddComponent<UITableViewCell>();
 			Link(memberList, "m_CircleReqestCellPrefab", FriendCell<CircleRequestCellController>());
 			Link(memberList, "m_EmptyRequestCell", Shelved("EmptyRequest"));
 			Link(items, "CircleMemberNavItem", members);
-			Link(items, "CircleSettingNavItem", CirclePanel("CircleSettingNavItem", typeof(CircleSettingController)));
-			Link(items, "CircleMenuNavItem", CirclePanel("CircleMenuNavItem", typeof(CircleMenuController)));
+			var setting = CirclePanel("CircleSettingNavItem", typeof(CircleSettingController)).GetComponent<CircleSettingController>();
+			Tap(setting.m_CircleOption.gameObject, setting, "OnEditCircleOption");
+			Tap(NewChild(setting.transform, "LeaveButton"), setting, "OnCircleLeave");
+			Tap(NewChild(setting.transform, "SearchButton"), setting, "OnCircleSearch");
+			Link(items, "CircleSettingNavItem", setting.gameObject);
+			var menu = CirclePanel("CircleMenuNavItem", typeof(CircleMenuController));
+			CircleMenu(menu.GetComponent<CircleMenuController>());
+			Link(items, "CircleMenuNavItem", menu);
 
 			// the policy/join picker popup: a toggle under a parent named for each choice, "None" last
 			var picker = Page<CirclePolicySelectPopupController>();
 			Set(picker, "m_PolicyToggles", Toggles(picker, new[] { "Waiwai", "Mattari", "MyPace", "Gattsuri", "None" }, 1));
 			Set(picker, "m_RequestToggles", Toggles(picker, new[] { "Auto", "Judge", "No", "None" }, 2));
+			Tap(Field<UIButton>(picker, "m_OkButton").gameObject, picker, "OnBackTap");
+		}
+
+		// the circle menu's buttons in its grid: search, recommend, create (hidden for a member), invitations
+		static void CircleMenu(CircleMenuController menu)
+		{
+			var grid = Field<UIGrid>(menu, "m_Grid").transform;
+			Tap(NewChild(grid, "SearchButton"), menu, "OnSearchCleck");
+			Tap(NewChild(grid, "RecommendButton"), menu, "OnRecommendCleck");
+			Tap(Field<GameObject>(menu, "CircleCreateButton"), menu, "OnCreateCleck").transform.SetParent(grid, false);
+			Tap(NewChild(grid, "InviteButton"), menu, "OnInviteClick");
 		}
 
 		// a circle panel's prefab: a navigation item carrying its controller

@@ -38,6 +38,9 @@ namespace ZendeTra {
 				m_Empty.SetActive(GiftDataList.Count == 0);
 				m_ReceiveAllButton.isEnabled = GiftDataList.Count > 0;
 				m_Table.ReloadData(GiftDataList);
+				foreach (var cell in m_Table.GetComponentsInChildren<UITableViewCell>()) {
+					cell.onTouched = OnReceiveClick;
+				}
 			});
 		}
 

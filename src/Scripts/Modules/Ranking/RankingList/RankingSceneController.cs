@@ -120,6 +120,11 @@ public class RankingSceneController : TorlaNorPage
 		}
 	}
 
+	public void OnHighTabClick()
+	{
+		OnTabSelect(RankType.HIGH);
+	}
+
 	public void OnTotalTabClick()
 	{
 		OnTabSelect(RankType.TOTAL);
