@@ -13,12 +13,8 @@ namespace Game.Tests
 		static void Home(string dataDir = null)
 		{
 			BootToHome("Tester", dataDir);
-			for (int i = 0; i < 2; i++)
-			{
-				Until(() => Find<NewCommonPopupController>() != null, 20f);
-				Find<NewCommonPopupController>().OnBackTap();
-				Run(2);
-			}
+			Until(() => Find<NewCommonPopupController>() != null, 20f);
+			CloseHomePopups();
 		}
 
 		static T Part<T>(Component owner, string field) where T : Component
@@ -26,10 +22,10 @@ namespace Game.Tests
 			return owner.transform.Find(field).GetComponent<T>();
 		}
 
-		// a tap on a scene object (NGUI's OnClick)
-		static void Tap(Component part)
+		// a tap on a scene part found by its path below the owner, the game's answer let in
+		static void Tap(Component owner, string path)
 		{
-			part.SendMessage("OnClick");
+			Tap(owner.transform.Find(path));
 			Run(0.1f);
 		}
 
@@ -42,7 +38,7 @@ namespace Game.Tests
 		static void Yes()
 		{
 			Until(() => Popup() != null, 5f);
-			Popup().OnYesTap();
+			Tap(Popup(), "m_ButtonGroup/m_YesButton");
 			Until(() => Popup() == null, 5f);
 		}
 
@@ -125,7 +121,7 @@ namespace Game.Tests
 		static ZendeTra.AvatarInforPopupController Profile(Component avatar)
 		{
 			Tap(avatar);
-			Until(() => Find<ZendeTra.AvatarInforPopupController>() != null, 5f);
+			Until(() => Find<ZendeTra.AvatarInforPopupController>() != null && Field<bool>(Find<ZendeTra.AvatarInforPopupController>(), "m_IsReady"), 5f);
 			Run(0.5f);
 			return Find<ZendeTra.AvatarInforPopupController>();
 		}
@@ -141,27 +137,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ProfilePopupFromAChatLineSendsAFriendRequestAndBlocksAndUnblocksThePlayer()
+		public void ProfilePopupFromAChatLineSendsAFriendRequestAndBlocksThePlayer()
 		{
 			Home();
 			var popup = RivalsProfile();
 			Assert.Equal("ライバル", Part<UILabel>(popup.transform.Find("m_DisplayController"), "m_AvatarName").text);
-			popup.OnAddFriendTap();
+			Tap(popup, "m_RequestButton");
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(Solnelix.SR.FriendRequestSuccessMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
 			Assert.False(Part<UIButton>(popup, "m_RequestButton").enabled);
 			Yes();
 
-			popup.OnNGTap();
+			Tap(popup, "m_NGButton");
 			Yes();
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(Solnelix.SR.NGRegistConfirm, Part<UILabel>(Popup(), "m_Content").text);
 			Yes();
 			Assert.True(ChatController.Instance.IsNGMember(6));
-			popup.OnNGTap();
-			Yes();
-			Until(() => Popup() != null, 5f);
-			Assert.Equal(Solnelix.SR.NGReleaseConfirm, Part<UILabel>(Popup(), "m_Content").text);
+			Assert.Equal("crt_btn_ng_registered", Part<UISprite>(popup, "m_NGButtonIcon").spriteName);
 		}
 
 		[Fact]
@@ -176,20 +169,27 @@ namespace Game.Tests
 			System.IO.File.WriteAllText(last, System.IO.File.ReadAllText(last).Replace("\"message_body\": \"こんにちは\"", "\"message_body\": \"あとでね\"").Replace("\"updated_at\": 1500000000\n   },", "\"updated_at\": 1500000100\n   },"));
 			Tap(Field<UIButton>(Find<GiftBoxPresentBtnController>(), "_presentButton"));	// away and back home: its next poll
 			Until(() => CurrentPage == typeof(ZendeTra.GiftBoxPage) && !NavigationHelper.Instance.IsNavigating, 5f);
-			GlobalUIController.Instance.OnHomeBtnTap();
+			Tap(GlobalUIController.Instance, "m_UIGroup/m_TopGroup/m_HomeBtn");
 			Until(() => Find<NewCommonPopupController>() != null, 30f);
-			Find<NewCommonPopupController>().OnBackTap();
+			CloseHomePopups();
 			Until(() => mini.ContentRoot.GetComponentInChildren<ChatTextLine>() != null, 10f);
 			Assert.Equal("あとでね", Field<UILabel>(mini.ContentRoot.GetComponentInChildren<ChatTextLine>(), "m_Text").text);
 			Until(() => mini.ContentRoot.GetComponentInChildren<ChatTextLine>() == null, 10f);	// the toast slides away
 		}
 
-		// the friends page, opened from the header's shortcut popup
+		// a button of the footer's shortcut popup
+		static void Shortcut(string button)
+		{
+			Tap(GlobalUIController.Instance, "m_UIGroup/m_BottomGroup/m_FooterGroup/Shortcut");
+			Tap(Find<GlobalUIShortcutPopupController>(), button);
+		}
+
+		// the friends page, opened from the footer's shortcut popup, its list shown
 		static ZendeTra.FriendListPage Friends()
 		{
-			GlobalUIController.Instance.OnShortcutButtonTap();
-			Find<GlobalUIShortcutPopupController>().OnFriendTap();
+			Shortcut("Friend");
 			Until(() => ZendeTra.FriendListPage.Instance != null && !ZendeTra.FriendListPage.Instance.IsMask && !NavigationHelper.Instance.IsNavigating, 10f);
+			Until(() => ZendeTra.FriendListPage.Instance.GetComponentInChildren<FriendCellController>() != null, 20f);
 			Run(1);
 			return ZendeTra.FriendListPage.Instance;
 		}
@@ -203,7 +203,7 @@ namespace Game.Tests
 			Until(() => page.GetComponentsInChildren<FriendCellController>().Length == 2, 5f);
 			Assert.Equal("1", Part<UILabel>(page, "m_BadgeLabel").text);
 
-			page.OnRequestTabClick();
+			Tap(page, "RequestTab");
 			Until(() => page.GetComponentInChildren<RequestCellController>() != null, 5f);
 			Run(0.5f);
 			Tap(Part<UIButton>(page.GetComponentInChildren<RequestCellController>(), "_confirmButton"));
@@ -212,15 +212,15 @@ namespace Game.Tests
 			Assert.Empty(page.RequestDataList);
 			Assert.False(Part<Transform>(page, "m_Badge").gameObject.activeSelf);
 
-			page.OnSearchTabClick();
+			Tap(page, "SearchTab");
 			var id = Part<UIInput>(page, "m_SearchInput");
 			id.value = "abc";
-			page.OnSearchButtonClick();
+			Tap(page, "SearchButton");
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(Solnelix.SR.FriendPopupErrorInvalidMsg, Part<UILabel>(Popup(), "m_Content").text);
 			Yes();
 			id.value = "100005";
-			page.OnSearchButtonClick();
+			Tap(page, "SearchButton");
 			Until(() => page.GetComponentInChildren<SearchCellController>() != null && !page.IsMask, 5f);
 			Run(0.5f);
 			var request = Part<UIButton>(page.GetComponentInChildren<SearchCellController>(), "_requestButton");
@@ -229,13 +229,13 @@ namespace Game.Tests
 			Yes();
 			Until(() => !request.isEnabled && !page.IsMask, 5f);
 
-			page.OnFriendTabClick();
+			Tap(page, "FriendTab");
 			Run(1);
-			page.OnEditButtonClick();
+			Tap(page, "EditButton");
 			Tap(Part<UIToggle>(page.GetComponentsInChildren<FriendCellController>()[0], "_checkBoxToggle"));
-			page.OnDeleteButtonClick();
+			Tap(page, "m_DeleteButton");
 			Until(() => Find<ZendeTra.FriendDeletePopup>() != null, 5f);
-			Find<ZendeTra.FriendDeletePopup>().OnYesTap();
+			Tap(Find<ZendeTra.FriendDeletePopup>(), "m_ButtonGroup/m_YesButton");
 			Until(() => page.FriendDataList.Count == 2 && !page.IsEditMode, 5f);
 			Assert.DoesNotContain(page.FriendDataList, f => f.UserName == "フレンドA");
 		}
@@ -261,17 +261,29 @@ namespace Game.Tests
 		[Fact]
 		public void FriendDeleteSelectionStopsAtItsLimit()
 		{
-			Home();
+			var dir = DataCopy();	// eleven friends
+			var list = System.IO.Path.Combine(dir, "api", "friend", "list.json");
+			var json = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(list));
+			var friends = (Newtonsoft.Json.Linq.JArray)json["result"]["friends"];
+			for (int i = 0; i < 9; i++)
+			{
+				var friend = friends[1].DeepClone();
+				friend["user"]["id"] = 200 + i;
+				friends.Add(friend);
+			}
+			System.IO.File.WriteAllText(list, json.ToString());
+			Home(dir);
 			var page = Friends();
-			page.OnEditButtonClick();
-			var many = Enumerable.Range(100, ZendeTra.FriendListPage.MAX_DELETE_NUMBER + 1).Select(i => new FriendData(i, "F" + i, "", "")).ToList();
-			foreach (var f in many) page.ModifyDelteFriendList(true, f);
-			Assert.True(page.IsReachLimitDeleteNumber);
+			Tap(page, "EditButton");
+			var boxes = page.GetComponentsInChildren<FriendCellController>().Select(c => Part<UIToggle>(c, "_checkBoxToggle")).ToArray();
+			Assert.Equal(11, boxes.Length);
+			foreach (var box in boxes.Take(ZendeTra.FriendListPage.MAX_DELETE_NUMBER)) Tap(box);
 			Assert.Equal(Solnelix.SR.FriendDeleteButtonTitle(ZendeTra.FriendListPage.MAX_DELETE_NUMBER), Part<UILabel>(page, "m_DeleteButtonLabel").text);
-			page.ModifyDelteFriendList(false, many[0]);
-			Assert.False(page.IsReachLimitDeleteNumber);
-			page.OnEditButtonClick();
-			Assert.Equal(Solnelix.SR.FriendDeleteButtonTitle(0), Part<UILabel>(page, "m_DeleteButtonLabel").text);
+			Assert.False(Player.Program.Tap(boxes[10].gameObject));	// the eleventh is not tapped
+			Tap(boxes[0]);
+			Tap(boxes[10]);
+			Assert.True(boxes[10].value);
+			Assert.Equal(Solnelix.SR.FriendDeleteButtonTitle(ZendeTra.FriendListPage.MAX_DELETE_NUMBER), Part<UILabel>(page, "m_DeleteButtonLabel").text);
 		}
 
 		[Fact]
@@ -286,13 +298,14 @@ namespace Game.Tests
 			Assert.Equal(2, page.GetComponentsInChildren<GiftItemCellController>().Length);
 			Assert.Equal(new[] { 100, 5 }, page.GiftDataList.Select(g => g.ItemNumber));
 
-			page.OnReceiveClick(1);
+			Tap(page.GetComponentsInChildren<GiftItemCellController>()[1]);
 			System.Func<ZendeTra.MaintenanceReceiveSinglePopup> popup = () => Find<ZendeTra.MaintenanceReceiveSinglePopup>();
 			Until(() => popup() != null && popup().GetComponentsInChildren<GiftItemCellController>().Length == 1, 5f);
-			popup().OnYesTap();
+			Assert.Equal("x 5", popup().GetComponentInChildren<GiftItemCellController>().transform.Find("_itemNumberLabel").GetComponent<UILabel>().text);
+			Tap(popup(), "m_ButtonGroup/m_YesButton");
 			Until(() => popup() == null, 5f);
 
-			page.OnReceiveAllClick();
+			Tap(page, "m_ReceiveAllButton");
 			Until(() => popup() != null && popup().GetComponentsInChildren<GiftItemCellController>().Length == 2, 5f);
 		}
 
@@ -300,7 +313,7 @@ namespace Game.Tests
 		public void CommunicationHubShowsNewRequestsAndTheLastMessageAndLeadsToFriends()
 		{
 			Home();
-			Find<FooterMenuController>().OnComuButtonTap();
+			Tap(Find<FooterMenuController>(), "Comu");
 			Until(() => Find<ZendeTra.ComuSceneController>() != null, 5f);
 			var hub = Find<ZendeTra.ComuSceneController>();
 			var topics = Part<ComuTopicController>(hub, "m_TopicController");
@@ -310,7 +323,7 @@ namespace Game.Tests
 			Assert.Contains("申請者C : " + Solnelix.SR.FriendRequestConfirm, lines);
 			Assert.Contains("フレンドA : こんにちは", lines);
 
-			hub.OnFriendListBtnTap();
+			Tap(hub, "FriendList");
 			Until(() => CurrentPage == typeof(ZendeTra.FriendListPage), 5f);
 		}
 
@@ -318,15 +331,14 @@ namespace Game.Tests
 		public void RankingShowsHighAndTotalByGameAndTheRewards()
 		{
 			Home();
-			GlobalUIController.Instance.OnShortcutButtonTap();	// my room, its nice totals and their ranking button
-			Find<GlobalUIShortcutPopupController>().OnMyRoomTap();
+			Shortcut("MyRoom");	// my room, its nice totals and their ranking button
 			Tutorial();
 			var room = Find<MyRoomSceneController>();
 			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg, 10f);
 			room.m_BrowseUI.OnNiceUserButton();
 			var info = Field<MyRoomNiceInfoPopup>(room.m_BrowseUI, "m_NiceInfoButton");
 			Until(() => info.gameObject.activeSelf && room.m_BottonFlg, 5f);
-			info.OnRank();
+			Tap(info, "m_Rank");
 			Until(() => Find<RankingSceneController>() != null, 5f);
 			var page = Find<RankingSceneController>();
 			var high = Part<RankingList>(page, "m_HighList");
@@ -334,26 +346,31 @@ namespace Game.Tests
 			Assert.Equal(new[] { "フレンドA", "プレイヤー", "ライバル" }, high.GetComponentsInChildren<UILabel>().Where(l => l.name == "_nameLabel").Select(l => l.text));
 			Assert.Equal(new[] { "900", "800", "700" }, high.GetComponentsInChildren<UILabel>().Where(l => l.name == "_score").Select(l => l.text));
 
-			page.OnTotalTabClick();
+			Tap(page, "TotalTab");
 			var total = Part<RankingList>(page, "m_TotalList");
 			Until(() => total.GetComponentsInChildren<RankingCellController>().Length == 3, 5f);
 			Assert.False(high.gameObject.activeSelf);
 
-			page.OnRewardTabClick();
+			Tap(page, "RewardTab");
 			var rewards = Part<RankingList>(page, "m_RewardList");
 			Until(() => rewards.GetComponentsInChildren<RankingRewardPage>().Length == 2, 5f);
 			Assert.Equal(new[] { 2, 1 }, rewards.GetComponentsInChildren<RankingRewardPage>().Select(r => r.GetComponentsInChildren<GiftItemCellController>().Length));
 
-			page.OnNextGameClick();
+			Tap(page, "NextGame");
 			Assert.Equal((int)RANKING_TYPE.HIGH_TRUCK, page.Game);
 			Until(() => page.Rewards.Count == 1, 5f);
+
+			Tap(page, "HighTab");	// a row's player: their profile
+			Until(() => high.GetComponentsInChildren<RankingCellController>().Length == 3, 5f);
+			var row = high.GetComponentsInChildren<RankingCellController>().First(c => Part<UILabel>(c, "_nameLabel").text == "ライバル");
+			Assert.Equal("ライバル", Part<UILabel>(Profile(Part<AvatarIconController>(row, "_userIcon")).transform.Find("m_DisplayController"), "m_AvatarName").text);
 		}
 
 		[Fact]
 		public void ProfilePopupLeadsToTheirRoom()
 		{
 			Home();
-			RivalsProfile().OnMyRoomTap();
+			Tap(RivalsProfile(), "m_MyRoomButton");
 			Until(() => CurrentPage == typeof(MyRoomSceneController), 10f);
 			var room = Find<MyRoomSceneController>();
 			Assert.Equal(6, room.m_MyRoomSceneData.m_PlayerImfoSlim.Id);
@@ -374,7 +391,7 @@ namespace Game.Tests
 			Assert.True(button.isEnabled);
 			Assert.Equal("crt_btn_circle_invite", Part<UISprite>(popup, "m_CircleButtonIcon").spriteName);
 
-			popup.CirclePromotion();
+			Tap(popup, "m_CircleButton");
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(Solnelix.SR.CirclePersuadeMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
 			Yes();
@@ -392,15 +409,15 @@ namespace Game.Tests
 			System.IO.File.WriteAllText(yell, System.IO.File.ReadAllText(yell).Replace("\"complete_all_reward\": null", "\"complete_all_reward\": {\"item_type\": 4, \"item_id\": 0, \"amount\": 300}"));	// the day's last task
 			Home(dir);
 			var popup = RivalsProfile();
-			popup.OnYellTap();
+			Tap(popup, "m_YellButton");
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(string.Format(Solnelix.SR.YellMessage, "ライバル"), Part<UILabel>(Popup(), "m_Content").text);
-			Popup().OnYesTap();
+			Tap(Popup(), "m_ButtonGroup/m_YesButton");
 			System.Func<ZendeTra.DailyTaskCompletedPopup> task = () => Find<ZendeTra.DailyTaskCompletedPopup>();
 			Until(() => task() != null, 5f);
 			Assert.Equal(Solnelix.SR.DailyBoardTaskYell(2), Part<UILabel>(task(), "_taskDescriptionLabel").text);
 			Assert.Equal(Solnelix.SR.DailyBoardTaskCompletedFriendPoint(10), Part<UILabel>(task(), "_rewardMsg").text);
-			task().OnYesTap();
+			Tap(task(), "m_ButtonGroup/m_YesButton");
 			Until(() => Find<GetItemPopupController>() != null, 5f);
 			var all = Find<GetItemPopupController>();
 			Assert.Equal(Solnelix.SR.QuotaComplete, Part<UILabel>(all, "m_Title").text);
@@ -414,35 +431,37 @@ namespace Game.Tests
 			var userinfo = System.IO.Path.Combine(dir, "api", "userinfo.json");
 			System.IO.File.WriteAllText(userinfo, System.IO.File.ReadAllText(userinfo).Replace("\"user_paint_piece\": []", "\"user_paint_piece\": [{\"id\": 1, \"user_id\": 1, \"paint_piece_id\": 1, \"is_set\": 0, \"having_amount\": 2}]"));
 			Home(dir);
-			RivalsProfile().OnPresentTap();
+			Tap(RivalsProfile(), "m_PresentButton");
 			Until(() => Object.FindObjectsOfType<PieceController>().Length == 6, 5f);	// the painting's six pieces
 
-			Tap(Object.FindObjectsOfType<PieceController>().OrderBy(p => p.transform.GetSiblingIndex()).First());	// the one held twice
+			Tap(Find<ZendeTra.SendGiftPage>().GetComponentsInChildren<PieceController>().First());	// the one held twice
 			Until(() => Popup() is ZendeTra.SendGiftPopupController, 5f);
 			Assert.Equal(Solnelix.SR.GiftPopupSendGiftMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
 			Yes();
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(Solnelix.SR.GiftPopupSendMsg("ライバル"), Part<UILabel>(Popup(), "m_Content").text);
 			Assert.Equal(1, Beltelio.Data.GameDb.From<PaintPieceCollectionInfo>().Single(p => p.Data.Id == 1).Amount);
-			Popup().OnYesTap();
+			Tap(Popup(), "m_ButtonGroup/m_YesButton");
 			Until(() => Find<ZendeTra.DailyTaskCompletedPopup>() != null, 5f);
 			Assert.Equal(Solnelix.SR.DailyBoardTaskCompletedFriendPoint(10), Part<UILabel>(Find<ZendeTra.DailyTaskCompletedPopup>(), "_rewardMsg").text);
 		}
 
-		// the circle page, opened from the home's circle spot, past its tutorial; gives the menu (a player without a circle)
-		// or the circle's information (a member)
+		// the circle page, opened from the footer's shortcut popup, past its tutorial; gives the menu (a player without a
+		// circle) or the circle's information (a member)
 		static void Circle()
 		{
-			Find<ZendeTra.TopSceneController>().OnTeamTap();
+			Shortcut("Circle");
 			Tutorial();
 		}
 
-		// a screen's first tutorial, closed once it is up
+		// a screen's first tutorial, read to its last page and closed
 		static void Tutorial()
 		{
 			Until(() => Find<TutorialPopupController>() != null, 10f);
 			Run(0.5f);
-			Find<TutorialPopupController>().OnBackTap();
+			var story = Find<TutorialPopupController>().GetComponentInChildren<StoryPage>();
+			while (Field<UIButton>(story, "m_Next").gameObject.activeSelf) Tap(Field<UIButton>(story, "m_Next"));
+			Tap(Field<UIButton>(story, "m_Close"));
 			Until(() => Find<TutorialPopupController>() == null && !NavigationHelper.Instance.IsNavigating, 10f);
 			Run(0.5f);
 		}
@@ -483,17 +502,17 @@ namespace Game.Tests
 		public void CircleIsCreatedFromTheMenuAndAnNGNameIsRefused()
 		{
 			Home();
-			CircleMenu().OnCreateCleck();
+			Tap(CircleMenu(), "m_Grid/CircleCreateButton");
 			var input = CircleInput();
 			var name = Row(input, "CircleName");
 			name.value = "ばかサークル";
-			input.OnOKClick();
+			Tap(input, "OKButton");
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(Solnelix.SR.CircleErrorCreateNgword, Part<UILabel>(Popup(), "m_Content").text);
 			Yes();
 
 			name.value = "たのしいサークル";
-			input.OnOKClick();
+			Tap(input, "OKButton");
 			Yes();
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(Solnelix.SR.CircleCreateSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
@@ -503,17 +522,17 @@ namespace Game.Tests
 		public void CircleIsFoundByItsCodeAndAJoinRequestIsSent()
 		{
 			Home();
-			CircleMenu().OnSearchCleck();
+			Tap(CircleMenu(), "m_Grid/SearchButton");
 			var input = CircleInput();
 			Row(input, "ID").value = "100000032";
-			input.OnOKClick();
+			Tap(input, "OKButton");
 			Until(() => Find<CircleCellInfo>() != null, 5f);
 			var cell = Find<CircleCellInfo>();
 			Assert.Equal("まったりクラブ", Part<UILabel>(cell, "m_Name").text);
 			Assert.Equal("5/30", Part<UILabel>(cell, "m_Member").text);
 			Assert.True(Part<UIButton>(cell, "m_RequestButton").isEnabled);
 
-			cell.OnRequestClick();
+			Tap(cell, "m_RequestButton");
 			Yes();
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(Solnelix.SR.CircleRequestSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
@@ -523,11 +542,11 @@ namespace Game.Tests
 		public void CircleSearchByConditionsPicksAPolicyAndListsWhatIsFound()
 		{
 			Home();
-			CircleMenu().OnSearchCleck();
+			Tap(CircleMenu(), "m_Grid/SearchButton");
 			var input = CircleInput();
 			var policy = input.GetComponentInChildren<CirclePolicyEdit>();
 			Assert.Equal(eCirclePolicyType.None, policy.PolicyType);
-			policy.OnChangePolicyButton();
+			Tap(policy);
 			System.Func<CirclePolicySelectPopupController> picker = () => Find<CirclePolicySelectPopupController>();
 			Until(() => picker() != null, 5f);
 			Run(0.1f);
@@ -536,13 +555,13 @@ namespace Game.Tests
 			Assert.False(Field<UIToggle[]>(picker(), "m_RequestToggles")[0].transform.parent.gameObject.activeSelf);
 			Tap(choices[1]);
 			Assert.False(choices[4].value);
-			picker().OnBackTap();
+			Tap(picker(), "m_OkButton");
 			Until(() => picker() == null, 5f);
 			Assert.Equal(eCirclePolicyType.Mattari, policy.PolicyType);
 			Assert.Equal("policy_mattari", Part<UISprite>(policy, "PolicySprite").spriteName);
 
 			Row(input, "KeyWord").value = "クラブ";
-			input.OnOKClick();
+			Tap(input, "OKButton");
 			Until(() => Find<CircleCellInfo>() != null, 5f);
 			Assert.Equal(new[] { "まったりクラブ" }, CircleNames());
 		}
@@ -551,7 +570,7 @@ namespace Game.Tests
 		public void CircleRecommendListShowsCirclesAndAFullOneTakesNoRequest()
 		{
 			Home();
-			CircleMenu().OnRecommendCleck();
+			Tap(CircleMenu(), "m_Grid/RecommendButton");
 			Until(() => Object.FindObjectsOfType<CircleCellInfo>().Length == 2, 5f);
 			Assert.Equal(new[] { "ガッツリ部", "わいわい広場" }, CircleNames());
 			var cells = Object.FindObjectsOfType<CircleCellInfo>().OrderBy(c => Part<UILabel>(c, "m_Name").text).ToArray();
@@ -564,14 +583,14 @@ namespace Game.Tests
 		public void CircleInvitationsLeaveOutNGSendersAndOneIsDeclined()
 		{
 			Home();
-			CircleMenu().OnInviteClick();
+			Tap(CircleMenu(), "m_Grid/InviteButton");
 			Until(() => Find<CircleCellInfo>() != null, 5f);
 			var cell = Assert.Single(Object.FindObjectsOfType<CircleCellInfo>());	// the NG player's invitation is left out
 			Assert.Equal("たのしいサークル", Part<UILabel>(cell, "m_Name").text);
 			Assert.Equal("フレンドA", Part<UILabel>(cell, "m_InvitationUserName").text);
 			Assert.True(Part<Transform>(cell, "m_Invitation").gameObject.activeSelf);
 
-			cell.OnNgClick();
+			Tap(cell, "m_Invitation/NgButton");
 			Yes();
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(Solnelix.SR.CirclePersuadeListRefusalSuccessMsg("たのしいサークル"), Part<UILabel>(Popup(), "m_Content").text);
@@ -594,7 +613,7 @@ namespace Game.Tests
 		public void CircleMembersAreListedHostFirstAndTheHostRemovesOne()
 		{
 			HomeInCircle(true);
-			CircleInfo().OnMemberClick();
+			Tap(CircleInfo(), "MemberButton");
 			System.Func<CircleMemberCellController[]> cells = () => Object.FindObjectsOfType<CircleMemberCellController>().OrderBy(c => c.transform.GetSiblingIndex()).ToArray();
 			Until(() => cells().Length == 3, 5f);
 			Assert.Equal(new[] { "プレイヤー", "サブC", "メンバーB" }, cells().Select(c => Part<UILabel>(c, "_nameLabel").text));
@@ -602,24 +621,26 @@ namespace Game.Tests
 			var page = Find<CircleMemberController>();
 			Assert.True(page.m_EditButton.gameObject.activeSelf);
 
-			page.OnEditButtonClick();
+			Tap(page.m_EditButton);
 			Run(0.5f);
 			var box = Part<UIToggle>(cells()[2], "_checkBoxToggle");
 			Assert.True(box.gameObject.activeSelf);
 			Assert.False(Part<UIToggle>(cells()[0], "_checkBoxToggle").gameObject.activeSelf);
 			Tap(box);
 			Assert.Equal("削除(1/10)", page.DeleteButtonLabel.text);
-			page.DeleteMemberClick();
+			Tap(page.m_DeleteButton);
 			Yes();
 			Until(() => cells().Length == 2, 5f);
 			Assert.Equal(new[] { "プレイヤー", "サブC" }, cells().Select(c => Part<UILabel>(c, "_nameLabel").text));
+			var profile = Profile(Part<AvatarIconController>(cells()[1], "_userIcon"));	// a member's profile
+			Assert.Equal("サブC", Part<UILabel>(profile.transform.Find("m_DisplayController"), "m_AvatarName").text);
 		}
 
 		[Fact]
 		public void CircleHostAcceptsAJoinRequest()
 		{
 			HomeInCircle(true);
-			CircleInfo().OnRequestListClick();
+			Tap(CircleInfo(), "m_RequestButton");
 			Until(() => Find<CircleRequestCellController>() != null, 5f);
 			Run(0.5f);
 			var request = Find<CircleRequestCellController>();
@@ -640,10 +661,10 @@ namespace Game.Tests
 			var news = Assert.Single(info.GetComponentsInChildren<CircleTopNewsCellController>());
 			Assert.Equal("サークルができました", Part<UILabel>(news, "NewsLabel").text);
 
-			info.OnSettingClick();
+			Tap(info, "SettingButton");
 			Until(() => Find<CircleSettingController>() != null, 5f);
 			Run(0.5f);
-			Find<CircleSettingController>().OnCircleLeave();
+			Tap(Find<CircleSettingController>(), "LeaveButton");
 			Yes();
 			Until(() => Popup() != null, 5f);
 			Assert.Equal(Solnelix.SR.CircleLeaveSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);

@@ -158,6 +158,7 @@ namespace Player
 			var send = Page<ZendeTra.SendGiftPage>();
 			send.EnteranceType = BasicGiftData.EnteranceType.FromSendGiftPage;
 			var pieces = Field<PieceTableViewController>(send, "_pieceTableViewController");
+			Set(pieces, "_isCellTouchable", true);	// a piece tapped to send it
 			Link(pieces, "_prefabGiftTypeCell", Prefab("GiftTypeCell", typeof(UITableViewCell)));
 			var row = Prefab("PieceRow", typeof(UITableViewCell), typeof(PieceCellController));
 			Link(row.GetComponent<PieceCellController>(), "_prefabGift", Shelved("Piece", typeof(BoxCollider), typeof(PieceController)));
