@@ -8,8 +8,5 @@ namespace Solnelix.Models
 		public NewsCollection()
 		{
 		}
-
-		[JsonProperty("admin_news")]
-		public SchoolNewsItem[] SchoolNews { get; private set; }
 	}
 }
