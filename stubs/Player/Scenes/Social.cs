@@ -212,8 +212,9 @@ namespace Player
 			Tap(NewChild(hub.transform, "TalkList"), hub, "OnTalkListBtnTap");
 		}
 
-		// the circle page: its menu and info items with their buttons, the panels it pushes (input, recommend, search, members, settings,
-		// invitations) each as its prefab has it with its buttons, the back button; the policy and join pickers
+		// the circle page: its menu and info items with their buttons, the panels it pushes (input, recommend, search,
+		// members, settings, invitations) each as its prefab has it with its buttons, the back button; the policy and join
+		// pickers
 		static void Circle()
 		{
 			var page = Page<CircleSceneController>();
