@@ -637,6 +637,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CircleHostEditsItsCommentFromTheSettings()
+		{
+			HomeInCircle(true);
+			Tap(CircleInfo(), "SettingButton");
+			Until(() => Find<CircleSettingController>() != null, 5f);
+			Run(0.5f);
+			Tap(Find<CircleSettingController>().m_CircleOption);
+			var input = CircleInput();
+			Assert.Equal("たのしいサークル", Row(input, "CircleName").value);
+			Row(input, "CircleComment").value = "みんなでわいわい";
+			Tap(input, "OKButton");
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal(Solnelix.SR.CircleEditSuccessMsg, Part<UILabel>(Popup(), "m_Content").text);
+		}
+
+		[Fact]
 		public void CircleHostAcceptsAJoinRequest()
 		{
 			HomeInCircle(true);
