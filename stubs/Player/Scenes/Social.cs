@@ -17,6 +17,7 @@ namespace Player
 			Ranking();
 			Circle();
 			Hub();
+			NGList();
 		}
 
 		// the chat: its log and its object in the boot scene (the log first, as the chat finds it awake), a line's avatar
@@ -202,6 +203,16 @@ namespace Player
 			var cell = Shelved(name, typeof(RankingCellController)).GetComponent<RankingCellController>();
 			Tap(Field<AvatarIconController>(cell, "_userIcon").gameObject, cell, "OnAvatarIconClick");
 			return cell.gameObject;
+		}
+
+		// the menu's NG list item: its table, its cells (as the friend cells) with their unlock buttons and empty lines
+		static void NGList()
+		{
+			var list = NavItem("Menu/NGListNavItem", typeof(NGListTableViewController)).GetComponent<NGListTableViewController>();
+			var cell = FriendCell<NGListCellController>();
+			Tap(NewChild(cell.transform, "UnlockButton"), cell.GetComponent<NGListCellController>(), "OnUnlock");
+			Link(list, "_prefabTableViewCell", cell);
+			Link(list, "_prefabEmptyImgTableViewCell", Prefab("FriendEmptyCell", typeof(FriendEmptyCellController)));
 		}
 
 		// the communication hub's buttons to the friends and the talk list
