@@ -90,6 +90,7 @@ namespace Player
 			var popup = Page<ZendeTra.AvatarInforPopupController>();
 			foreach (var b in new[] { "Yell:OnYellTap", "Request:OnAddFriendTap", "Present:OnPresentTap", "Chat:OnChatTap", "RoomJump:OnRoomJumpTap", "NG:OnNGTap", "MyRoom:OnMyRoomTap", "Group:OnGroupTap", "Circle:CirclePromotion" })
 				Tap(Field<UIButton>(popup, "m_" + b.Split(':')[0] + "Button").gameObject, popup, b.Split(':')[1]);
+			Tap(NewChild(Field<GameObject>(popup, "m_Content").transform, "CloseButton"), popup, "OnBackTap");
 			foreach (var mark in popup.GetComponentsInChildren<MarkInfoController>(true)) Fill(mark.gameObject, 1);
 			foreach (var avatar in popup.GetComponentsInChildren<AvatarController>(true)) Rig(avatar);
 			var display = popup.GetComponentInChildren<AvatarInforDisplayController>(true);
