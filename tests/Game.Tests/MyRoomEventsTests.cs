@@ -231,7 +231,7 @@ namespace Game.Tests
 			Until(() => Find<ZendeTra.AvatarInforPopupController>() != null && Calls("api/room/receive_visitor") == 1);
 			var profile = Find<ZendeTra.AvatarInforPopupController>();
 			Until(() => Field<UISprite>(profile, "m_MyRoomButtonIcon").spriteName == "crt_btn_myroom");
-			profile.OnMyRoomTap();
+			Tap(Field<UIButton>(profile, "m_MyRoomButton"));
 			MyRoomSceneController theirs = null;
 			Until(() => (theirs = Find<MyRoomSceneController>()) != room && theirs != null && theirs.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && theirs.m_BottonFlg);
 			Assert.False(theirs.m_IsMyRoom);

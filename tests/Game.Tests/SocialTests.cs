@@ -158,6 +158,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheMenusNGListUnblocksAPlayer()
+		{
+			Home();
+			Tap(Field<GameObject[]>(GlobalUIController.Instance, "m_Buttons").First(b => b.name == "Menu"));
+			Until(() => Find<MainMenuTableViewController>() != null && !NavigationHelper.Instance.IsNavigating, 5f);
+			Run(0.1f);
+			Tap(Object.FindObjectsOfType<MainMenuCellController>().First(c => Field<UISprite>(c, "_iconSprite").spriteName == "icon_ng"));
+			Until(() => Find<NGListCellController>() != null, 5f);
+			Assert.True(ChatController.Instance.IsNGMember(9));	// the list's players, blocked in the chat
+			Tap(Find<NGListCellController>(), "UnlockButton");
+			Yes();
+			Until(() => Popup() != null, 5f);
+			Assert.Equal("NG解除しました。", Part<UILabel>(Popup(), "m_Content").text);
+			Yes();
+			Assert.False(ChatController.Instance.IsNGMember(9));
+		}
+
+		[Fact]
 		public void ANewFriendMessageIsToldOnTheHomeScreenByTheMiniChat()
 		{
 			var dir = DataCopy();
@@ -335,7 +353,7 @@ namespace Game.Tests
 			Tutorial();
 			var room = Find<MyRoomSceneController>();
 			Until(() => room.m_Mode == MyRoomSceneController.MyRoomMode.BROWSE && room.m_BottonFlg, 10f);
-			room.m_BrowseUI.OnNiceUserButton();
+			Tap(room.m_BrowseUI.transform.Find("m_MyBrowseUI/NiceUserButton"));
 			var info = Field<MyRoomNiceInfoPopup>(room.m_BrowseUI, "m_NiceInfoButton");
 			Until(() => info.gameObject.activeSelf && room.m_BottonFlg, 5f);
 			Tap(info, "m_Rank");
