@@ -15,6 +15,15 @@ namespace Player
 			handle.transform.SetParent(scene.transform, false);
 			handle.AddComponent<MissionModelHandle>();
 
+			// the home's matching button (a class being matched) opens the mission screen on it
+			Tap(Field<TopSceneMatching>(Page<TopSceneController>(), "m_MatchingButton").gameObject, Page<TopSceneController>(), "OnMatchingTap");
+			// the medicine popups' buy, shop and close buttons (stamina, skill recovery)
+			foreach (var medicine in new MedicinePopup[] { Page<StaminaRecoveryPopupController>(), Page<SkillRecoveryPopupController>() })
+			{
+				Tap(Field<GameObject>(medicine, "m_BuyButton"), medicine, "OnUseMedicineTap");
+				Tap(Field<GameObject>(medicine, "m_ShopButton"), medicine, "OnShopTap");
+				Tap(NewChild(Field<GameObject>(medicine, "m_Base").transform, "Close"), medicine, "OnCloseTap");
+			}
 			MissionScreen(Page<MissionSceneController2>());
 			ResultPanel(Page<MissionSceneController2>());
 			Daifugo(Page<DaifugoSceneController>());
@@ -27,19 +36,27 @@ namespace Player
 		// the mission screen (the navigation opens MissionSceneController as its subclass MissionSceneController2)
 		static void MissionScreen(MissionSceneController screen)
 		{
-			// the class wheel: one item a class (magical word, truck, slot, daifugo, bingo, pac-pac, yokai), its scrolling panel
+			// the class wheel: one item a class (magical word, truck, slot, daifugo, bingo, pac-pac, yokai) on its rim, a page's
+			// width apart (the wheel turns an item a page, the item of the page on top), a tap on it opening its class; its arrows
 			var circle = Field<CircleMissionController>(screen, "m_ListMinigameCtrl");
 			foreach (Transform child in circle.transform.Cast<Transform>().ToArray()) child.SetParent(circle.transform.parent, false);
+			float radius = Screen.width, turn = 2f * (float)System.Math.Asin(0.5f * Screen.width / radius);
+			Field<GameObject>(circle, "_centerMissionObject").transform.localPosition = new Vector3(0f, radius, 0f);
 			for (int i = 0; i < 7; i++)
 			{
 				var item = new GameObject("Class" + i);
 				item.transform.SetParent(circle.transform, false);
+				item.transform.localPosition = new Vector3(radius * Mathf.Sin((i - 1) * turn), radius * Mathf.Cos((i - 1) * turn), 0f);
 				item.AddComponent<UISprite>();
+				item.AddComponent<BoxCollider>();
+				Tap(item, circle, "OnClickMinigameItem");
 				Field<UISprite>(item.AddComponent<MissionStateController>(), "_titleSprite").gameObject.AddComponent<TweenScale>();
 			}
-			// (the panel scrolls a screen's width a class, the second class in the middle at first; a page for each class)
+			Tap(Field<UIButton>(circle, "_leftArrow").gameObject, circle, "LeftButtonClicked");
+			Tap(Field<UIButton>(circle, "_rightArrow").gameObject, circle, "RightButtonClicked");
+			// (the panel scrolls a screen's width a class, sideways, the second class in the middle at first; a page for each class)
 			var slider = Field<UIPanel>(circle, "_sliderPanel").gameObject;
-			slider.AddComponent<UIScrollView>();
+			slider.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Horizontal;
 			slider.AddComponent<UICenterOnChild>();
 			for (int i = 0; i < 7; i++)
 			{
@@ -48,8 +65,11 @@ namespace Player
 				page.transform.localPosition = new Vector3((i - 1) * Screen.width, 0f, 0f);
 			}
 
-			// the matching: its time counter's digits, the four player slots
+			// the matching: its ready button (the brown button under its label) and back button, its time counter's digits, the
+			// four player slots
 			var matching = Field<MissionMatchingController>(screen, "m_MatchingController");
+			Tap(Field<UISprite>(matching, "m_ReadyBack").gameObject, matching, "OnReadyTap");
+			Tap(Field<GameObject>(matching, "m_BackButton"), matching, "OnBackTap");
 			var counter = Field<TimeDisplayController>(matching, "m_TimeCounter");
 			Child<UIGrid>(counter, "m_Grid");
 			Set(counter, "m_NumberPrefab", Digit());
@@ -67,8 +87,11 @@ namespace Player
 			Set(Field<MissionCharaAvatar>(screen, "m_Charas"), "m_CharaPrefab", chara);
 			Set(Field<MissionCharaAvatar>(matching, "m_Charas"), "m_CharaPrefab", chara);
 
-			// the class's mission list: its item prefab, scroll view and bar
+			// the class's mission list: its item prefab, scroll view and bar; the class's close button, the detail's start and back
 			var classes = Field<MinigameClassController>(screen, "m_ClassController");
+			Tap(NewChild(Field<GameObject>(classes, "m_Root").transform, "Close"), classes, "OnCloseTap");
+			Tap(NewChild(Field<GameObject>(classes, "m_DetailObject").transform, "Start"), classes, "OnStartTap");
+			Tap(NewChild(Field<GameObject>(classes, "m_DetailObject").transform, "Back"), classes, "OnDetailBackTap");
 			var list = Field<MissionListController>(classes, "m_MissionList");
 			var missionItem = Shelved("MissionItem", typeof(MissonItemController));
 			Set(missionItem.GetComponent<MissonItemController>(), "m_Widget", missionItem.transform.Find("m_Widget").gameObject.AddComponent<UISprite>());
@@ -101,7 +124,14 @@ namespace Player
 			panel.GetComponentInChildren<MissionResultStatisticsController>(true).gameObject.AddComponent<UIWidget>();
 			var addFriend = panel.GetComponentInChildren<MissionAddFriendController>(true);
 			addFriend.gameObject.AddComponent<UIWidget>();
-			foreach (var item in panel.GetComponentsInChildren<MissionAddFriendItem>(true)) Set(item, "m_MissionAddFriendController", addFriend);
+			// (its next button; a mate's thanks toggle and friend request button)
+			Tap(Field<GameObject>(panel.GetComponent<MissionResultController>(), "m_NextButton"), panel.GetComponent<MissionResultController>(), "OnNextTap");
+			foreach (var item in panel.GetComponentsInChildren<MissionAddFriendItem>(true))
+			{
+				Set(item, "m_MissionAddFriendController", addFriend);
+				Field<UIToggle>(item, "m_ThankToggle").onChange.Add(new EventDelegate(item, "OnThanksClick"));
+				Tap(Field<UIButton>(item, "m_AddFriendButton").gameObject, item, "SendFriendRequest");
+			}
 			foreach (var n in panel.GetComponentsInChildren<NumberDisplayController>(true)) Set(n, "m_NumberPrefab", Digit());
 			var quota = panel.GetComponentInChildren<MissionQuotaController>(true);
 			var quotaItem = Prefab("QuotaItem", typeof(QuotaItemController), typeof(Animation));
@@ -177,6 +207,7 @@ namespace Player
 			banner.AddComponent<UIGrid>();
 			banner.AddComponent<UICenterOnChild>();
 			Fill(popup.gameObject, 8);
+			Tap(NewChild(popup.transform, "Back"), popup, "OnBackTap");
 			foreach (var a in popup.GetComponentsInChildren<AvatarController>(true)) Rig(a);
 			var cell = Prefab("ThankCell", typeof(GameLevelCellController));
 			Fill(cell, 6);
@@ -197,6 +228,16 @@ namespace Player
 			if (skills is SkillUI) Link(Child<SkillDescriptionPopup>(skills, "m_DescriptionPopup"), "m_HUDCtrl", hud);
 			Fill(hud.gameObject, 6);
 			Field<UIButton>(skills, "m_RecoverButton").gameObject.AddComponent<BoxCollider>();
+			// (the retire button, the recovery button, the skill description's use, close and shield)
+			Tap(Field<Collider>(hud, "m_RetireButtonColl").gameObject, hud, "OnRetire");
+			Tap(Field<UIButton>(skills, "m_RecoverButton").gameObject, skills, "RecoverySkillTap");
+			if (skills is SkillUI)
+			{
+				var description = Field<SkillDescriptionPopup>(skills, "m_DescriptionPopup");
+				Tap(Field<UIButton>(description, "m_ActiveBtn").gameObject, description, "OnActiveTap");
+				Tap(Field<GameObject>(description, "m_CloseBtn"), description, "OnCloseTap");
+				Tap(Field<UISprite>(description, "m_Shadow").gameObject, description, "OnShieldTap");
+			}
 			var cutIn = Shelved("SkillCutIn", typeof(SkillCutInController));
 			Fill(cutIn, 6);
 			Animations(cutIn);
