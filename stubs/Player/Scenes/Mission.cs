@@ -162,6 +162,7 @@ namespace Player
 			Fill(status, 6);
 			Set(page.m_Define, "m_PlayerStatusPrefab", status);
 			var card = Shelved("Card", typeof(CardBase));
+			OwnCollider(card.GetComponent<CardBase>());
 			Fill(card, 6);
 			Set(page.m_Desk, "m_CardPrefab", card);
 			// (the parts that hold one of the page's own objects: the characters, the desk's effects)
@@ -170,6 +171,7 @@ namespace Player
 			Link(Child<DaifugoResultController>(page, "m_ResultCtrl"), "m_EffectCtrl", effects);
 			Link(Child<DaifugoEvolEffect>(effects, "m_EvolEffect"), "m_EvolWarning", Child<EvolutionWarningEffect>(effects, "m_EvolWarning"));
 			Fill(page.gameObject, 8);
+			OwnCollider(Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn"));
 			GameFrame(page, page.m_Define);
 			// the battle cut-in: the losers' balloon prefab, the winner's name label
 			var battle = Field<DaifugoCutInController>(page, "m_BattleCtrl");
@@ -233,6 +235,7 @@ namespace Player
 			Tap(Field<UIButton>(skills, "m_RecoverButton").gameObject, skills, "RecoverySkillTap");
 			if (skills is SkillUI)
 			{
+				foreach (var button in Field<SkillButton[]>(skills, "m_SkillButtons")) OwnCollider(button);
 				var description = Field<SkillDescriptionPopup>(skills, "m_DescriptionPopup");
 				Tap(Field<UIButton>(description, "m_ActiveBtn").gameObject, description, "OnActiveTap");
 				Tap(Field<GameObject>(description, "m_CloseBtn"), description, "OnCloseTap");
@@ -262,6 +265,12 @@ namespace Player
 				if (t.GetComponent<Animation>() == null) t.gameObject.AddComponent<Animation>();
 			foreach (var g in root.GetComponentsInChildren<MiniGameHPGauge>(true))
 				if (Field<GameObject>(g, "m_HPGaugeEffect").GetComponent<ParticleSystem>() == null) Field<GameObject>(g, "m_HPGaugeEffect").AddComponent<ParticleSystem>();
+		}
+
+		// a part that a tap goes to: its collider field is its own collider (off, it refuses the tap), its blank placeholder gone
+		static void OwnCollider(Component part)
+		{
+			Link(part, "m_BoxCollider", part.GetComponent<BoxCollider>() ?? part.gameObject.AddComponent<BoxCollider>());
 		}
 
 		// the sprite-digit prefab of the scenes' number displays

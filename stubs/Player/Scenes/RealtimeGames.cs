@@ -109,6 +109,9 @@ namespace Player
 			if ((c is StoneButton || c is UIButton) && c.GetComponent<BoxCollider>() == null) c.gameObject.AddComponent<BoxCollider>();
 			if (c is MFFogController && c.GetComponent<UIWidget>() == null) c.gameObject.AddComponent<UISprite>();
 			if (c.GetComponent<Animation>() == null) c.gameObject.AddComponent<Animation>();
+			// (the parts a tap goes to: a quiz type item, a decide button, a ball or cell, a reel's item, a skill button)
+			if (c is MinigameQuestionTypeItemBase || c is FireDecideButton || c is Bingo.BingoBlockController || c is SlotReelItemController || c is SkillButton) OwnCollider(c);
+			if (c is MinigameQuestionTypeItemBase) Tap(c.gameObject, (MonoBehaviour)c, "OnTap");
 			wiring.Add(c.GetType());
 			try { WireFields(c, depth, seen); } finally { wiring.RemoveAt(wiring.Count - 1); }
 			if (c is SlotQuestionDisplay)
