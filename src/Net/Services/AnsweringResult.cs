@@ -9,5 +9,8 @@ namespace Solnelix.Net.Services
         Right = 1,
         Delete = 2,
         Continue = 3,
+        // TurnBasedMiniGame の判定の呼び名
+        Correct = Right,
+        Incorrect = Wrong,
     }
 }

@@ -242,7 +242,7 @@ namespace Solnelix.MiniGames
 
             using (StartUpdateState(data.State))
             {
-                DataContext.LastAnswerResult = e.IsCorrect ? AnsweringResult.Right : AnsweringResult.Wrong;
+                DataContext.LastAnswerResult = e.IsCorrect ? AnsweringResult.Correct : AnsweringResult.Incorrect;
 
                 if (DataContext.IsCurrentPlayersTurn)
                 {

@@ -1143,10 +1143,10 @@ public class SlotQuizController : MiniGameMultiSceneBase
 
         var toRemove = m_RemoveQueue.Dequeue();
 
-        StartCoroutine(m_ReelCtrls[toRemove.x].FromServerRemoveItem(toRemove.y, (i) =>
+        m_ReelCtrls[toRemove.x].FromServerRemoveItem(toRemove.y, (i) =>
         {
             m_EraseEffects[i].Show();
-        }));
+        });
     }
 
     public override void ButtonEnable(bool l_flg)

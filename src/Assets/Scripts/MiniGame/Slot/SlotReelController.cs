@@ -197,8 +197,19 @@ public class SlotReelController : MonoBehaviour
         }
     }
 
-    /// <summary>スキルで選択肢をひとつ消す</summary>
+    /// <summary>スキルで選択肢をひとつ消す（呼ばれた時点で自分で走らせ、待つ側には消し終わるまで待つ列挙を返す）</summary>
     public IEnumerator FromServerRemoveItem(int index, Action<int> onErase)
+    {
+        var removing = StartCoroutine(IRemoveItem(index, onErase));
+        return IWait(removing);
+    }
+
+    private IEnumerator IWait(Coroutine removing)
+    {
+        yield return removing;
+    }
+
+    private IEnumerator IRemoveItem(int index, Action<int> onErase)
     {
         if (index < 0 || index >= m_Items.Count) yield break;
         IsRemoving = true;
