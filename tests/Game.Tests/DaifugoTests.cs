@@ -109,11 +109,11 @@ namespace Game.Tests
 			var hand = page.m_Desk.m_PlayerCards[0];
 			Until(() => hand.Count == 14 && hand[2].m_Card.IsUse, 60f);
 			Assert.Equal(CardNumber.C9, page.m_Desk.OnDeskCards.Number);
-			Assert.Equal(new[] { false, false, true }, hand.Take(3).Select(c => Field<BoxCollider>(c, "m_BoxCollider").enabled).ToArray());
+			Assert.False(Player.Program.Tap(hand[0].gameObject) || Player.Program.Tap(hand[1].gameObject));
 			Assert.Equal(Color.gray, Field<UISprite>(hand[0], "m_CardSprite").color);
 			Assert.Equal("キミの番だ！", Field<UILabel>(page.m_TurnManager.m_TurnPlate, "m_NameLabel").text);
-			hand[2].SendMessage("OnClick");
-			Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn").SendMessage("OnClick");
+			Tap(hand[2]);
+			Tap(Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn"));
 			Until(() => page.m_Desk.OnDeskCards.GlobalID == 0);
 			Assert.Contains("<- ChooseCard(work1=20002, work2=-1, work3=-1, work4=-1)", Printed);
 			Assert.Equal(CardNumber.CK, page.m_Desk.OnDeskCards.Number);
@@ -138,11 +138,11 @@ namespace Game.Tests
 			Until(() => hand.Count == 14 && hand[1].m_Card.IsUse, 60f);
 			Assert.Equal(new[] { false, true, true, false }, Usable(hand, 4));
 			var decide = Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn");
-			hand[1].SendMessage("OnClick");
+			Tap(hand[1]);
 			Assert.True(Field<bool>(decide, "m_IsPassMode"));
-			hand[2].SendMessage("OnClick");
+			Tap(hand[2]);
 			Assert.False(Field<bool>(decide, "m_IsPassMode"));
-			decide.SendMessage("OnClick");
+			Tap(decide);
 			Until(() => page.m_Desk.OnDeskCards.GlobalID == 0);
 			Assert.Contains("<- ChooseCard(work1=20001, work2=2, work3=-1, work4=-1)", Printed);
 			Assert.Equal(new object[] { 2, CardNumber.C9 }, new object[] { page.m_Desk.OnDeskCards.Pair, page.m_Desk.OnDeskCards.Number });
@@ -159,13 +159,13 @@ namespace Game.Tests
 				Plays("ChooseCard", 0, State(new { playerCardCount = new[] { 2, 2, 2, 2 }, starterPlayer = 0, special_Stairs = true }), 0, 1, 2)));
 			var hand = page.m_Desk.m_PlayerCards[0];
 			Until(() => hand.Count == 14 && hand[4].m_Card.IsUse, 60f);
-			hand[0].SendMessage("OnClick");
+			Tap(hand[0]);
 			Assert.Equal(new[] { true, true, false, false, false }, Usable(hand, 5));
-			hand[1].SendMessage("OnClick");
+			Tap(hand[1]);
 			Assert.Equal(SelectState.STAIRS, page.m_Desk.SelectStairs(page.m_TurnManager.m_SelectedCards));
 			Assert.Equal(new[] { true, true, true, false, false }, Usable(hand, 5));
-			hand[2].SendMessage("OnClick");
-			Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn").SendMessage("OnClick");
+			Tap(hand[2]);
+			Tap(Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn"));
 			Until(() => page.m_Desk.OnDeskCards.GlobalID == 0);
 			Assert.Contains("<- ChooseCard(work1=10000, work2=1, work3=2, work4=-1)", Printed);
 			Assert.Equal(new object[] { 3, CardType.Spades, CardNumber.C7 }, new object[] { page.m_Desk.OnDeskCards.Pair, page.m_Desk.OnDeskCards.Type, page.m_Desk.OnDeskCards.Number });
@@ -188,7 +188,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { false, false }, Usable(page.m_Desk.m_PlayerCards[0], 2));
 			var decide = Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn");
 			Assert.True(Field<bool>(decide, "m_IsPassMode"));
-			decide.SendMessage("OnClick");
+			Tap(decide);
 			Until(() => Printed.Contains("<- ChooseCard(work1=30099, work2=-1, work3=-1, work4=-1)"));
 			Until(() => Printed.Contains("BroadcastChooseCardResult"));
 			Assert.Equal(CardNumber.C9, page.m_Desk.OnDeskCards.Number);
@@ -232,7 +232,7 @@ namespace Game.Tests
 		}
 
 		// skills: player 3's tie to the hearts shows its cut-in and the tie's hearts, and leaves only hearts to play on its
-		// five; then the own recovery (the HUD's use-skill handler) is sent, its cut-in shows and the gauge fills 70 -> 100
+		// five; then the own recovery is used (its button, the description's use button), its cut-in shows and the gauge fills 70 -> 100
 		[Fact]
 		public void SkillsShowTheirCutInsAndTakeEffect()
 		{
@@ -255,7 +255,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { false, true, false }, Usable(hand, 3));
 			var gauge = page.m_Define.m_PlayerStatus[0].m_HPGauge;
 			Assert.Equal(70, gauge.GetHp());
-			page.SendUseSkill(0);
+			MissionTests.UseSkill(page.m_Define, 0);
 			Until(() => shown().EndsWith("Player 1 ライフアップ"));
 			Assert.Contains("<- UseSkill(skillIndex=0)", Printed);
 			Until(() => gauge.GetHp() == 100 && gauge.EndDraw());
@@ -279,8 +279,8 @@ namespace Game.Tests
 				RoundEnd(State(new { players = Hp(100, 80, 60, 60), playerCardCount = new[] { 0, 1, 2, 2 }, starterPlayer = 0, bornusDamage = new[] { 2, 0, 0, 0 } }))));
 			var hand = page.m_Desk.m_PlayerCards[0];
 			Until(() => hand.Count == 14 && hand[0].m_Card.IsUse, 60f);
-			hand[0].SendMessage("OnClick");
-			Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn").SendMessage("OnClick");
+			Tap(hand[0]);
+			Tap(Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn"));
 			var bonus = Field<DaifugoBonusController>(page.m_Desk, "m_BonusCtrl");
 			Until(() => Field<UILabel[]>(bonus, "m_PointLabel")[0].text == "2");
 			Assert.Equal(0.2f, Field<UIProgressBar[]>(bonus, "m_ProgressBar")[0].value, 3);

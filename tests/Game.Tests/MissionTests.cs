@@ -13,14 +13,16 @@ namespace Game.Tests
 	// matching, the time warp to the game, the frame the games share, the result back on the mission screen
 	public class MissionTests : Play
 	{
-		// from the program's start as a new player: the home's popups closed, the home's mission button, the mission screen
-		// ready (its own catalogue quest popup closed)
+		// from the program's start as a new player: the home's popups closed, the footer's shortcut and its mission button
+		// (a new player's home hides its spots), the mission screen ready (its own catalogue quest popup closed)
 		internal static MissionSceneController ToMissionScreen(string data = null)
 		{
 			ToHome(data);
-			Find<TopSceneController>().OnMissionTap();
-			Until(() => MissionSceneController.Instance != null && typeof(MissionSceneController).IsAssignableFrom(CurrentPage), 20f);
-			Close<CatalogQuestCompletedPopupController>(p => p.OnBackTap());
+			Tap(Field<Transform>(GlobalUIController.Instance, "m_FooterGroup").Find("Shortcut"));
+			Run(1);
+			Tap(GlobalUIController.Instance.GetComponentInChildren<GlobalUIShortcutPopupController>().transform.Find("Mission"));
+			Until(() => typeof(MissionSceneController).IsAssignableFrom(CurrentPage) && MissionSceneController.Instance != null, 20f);
+			Close<CatalogQuestCompletedPopupController>();
 			Until(() => MissionSceneController.Instance.IsBackEnable, 20f);
 			return MissionSceneController.Instance;
 		}
@@ -31,10 +33,11 @@ namespace Game.Tests
 			CloseHomePopups();
 		}
 
-		static void Close<T>(Action<T> close) where T : PopupBase
+		// a popup closed by its last button
+		static void Close<T>() where T : PopupBase
 		{
 			Until(() => Find<T>() != null, 20f);
-			close(Find<T>());
+			Tap(Find<T>().GetComponentsInChildren<UIButton>().Last());
 			Until(() => Find<T>() == null, 10f);
 		}
 
@@ -42,7 +45,7 @@ namespace Game.Tests
 		internal static MissonItemController[] OpenClass(MissionSceneController scene, MiniGameType type)
 		{
 			var wheel = TurnTo(scene, type);
-			wheel.OnClickMinigameItem();
+			Tap(wheel.transform.GetChild(Field<int>(wheel, "_currPageIndex") - Field<int>(wheel, "_minPageIndex")));
 			Run(1);
 			return Field<System.Collections.Generic.List<MissonItemController>>(Field<MissionListController>(Classes(scene), "m_MissionList"), "m_Items").ToArray();
 		}
@@ -53,8 +56,7 @@ namespace Game.Tests
 			var page = Field<System.Collections.Generic.List<ClassData>>(scene, "m_ListClassData").FindIndex(c => c.MiniGameType == type) + Field<int>(wheel, "_minPageIndex");
 			while (Field<int>(wheel, "_currPageIndex") != page)
 			{
-				if (Field<int>(wheel, "_currPageIndex") < page) wheel.RightButtonClicked();
-				else wheel.LeftButtonClicked();
+				Tap(Field<UIButton>(wheel, Field<int>(wheel, "_currPageIndex") < page ? "_rightArrow" : "_leftArrow"));
 				Until(() => !Field<bool>(wheel, "_isLockPrevNextButton"), 10f);
 			}
 			return wheel;
@@ -68,9 +70,41 @@ namespace Game.Tests
 		// a mission of the open class tapped (its detail opens) and started
 		internal static void Start(MissionSceneController scene, MissonItemController item)
 		{
-			Field<UIButton>(item, "m_Button").SendMessage("OnClick");
+			Tap(Field<UIButton>(item, "m_Button"));
 			Run(1);
-			Classes(scene).OnStartTap();
+			Tap(Detail(scene, "Start"));
+		}
+
+		// a button of the mission's detail (start, back)
+		static Transform Detail(MissionSceneController scene, string button)
+		{
+			return Field<GameObject>(Classes(scene), "m_DetailObject").transform.Find(button);
+		}
+
+		// the matching's ready button, once the team is in
+		internal static void Ready(MissionSceneController scene)
+		{
+			var matching = Field<MissionMatchingController>(scene, "m_MatchingController");
+			Until(() => Field<GameObject>(matching, "m_BackButton").activeSelf, 10f);
+			Tap(Field<UISprite>(matching, "m_ReadyBack"));
+		}
+
+		// a button tapped once the game shows it with its collider on, as a player waits for it
+		internal static void TapShown(Component button)
+		{
+			var collider = button.GetComponent<Collider>();
+			Until(() => button.gameObject.activeInHierarchy && (collider == null || collider.enabled), 30f);
+			Tap(button);
+		}
+
+		// a skill of the game's HUD used, once it lights: its button, then its description's use button
+		internal static void UseSkill(MiniGameDefineBase define, int index)
+		{
+			var skills = Field<SkillUI>(Field<MinigameHUDBase>(define, "m_MinigameHUD"), "m_Skill");
+			var button = Field<SkillButton[]>(skills, "m_SkillButtons")[index];
+			Until(() => button.IsActive, 30f);
+			Tap(button);
+			Tap(Field<UIButton>(Field<SkillDescriptionPopup>(skills, "m_DescriptionPopup"), "m_ActiveBtn"));
 		}
 
 		// the shipped data with the player's stamina
@@ -102,7 +136,7 @@ namespace Game.Tests
 			ToHome(null);
 			var top = Find<TopSceneController>();
 			Until(() => Field<UISprite>(Field<TopSceneMatching>(top, "m_MatchingButton"), "m_Icon").spriteName == "msn_icon_daifugomsn", 20f);
-			top.OnMatchingTap();
+			Tap(Field<TopSceneMatching>(top, "m_MatchingButton"));
 			Until(() => MissionSceneController.Instance != null && typeof(MissionSceneController).IsAssignableFrom(CurrentPage), 20f);
 			Until(() => Field<UILabel>(Field<MissionLevelController>(MissionSceneController.Instance, "m_MissionLevelController"), "m_GameName").text == "大富豪", 20f);
 		}
@@ -113,19 +147,19 @@ namespace Game.Tests
 			var scene = ToMissionScreen();
 			var item = OpenClass(scene, MiniGameType.DAIFUGO)[0];
 			var classes = Classes(scene);
-			Field<UIButton>(item, "m_Button").SendMessage("OnClick");
+			Tap(Field<UIButton>(item, "m_Button"));
 			Run(1);
 			var detail = Field<GameObject>(classes, "m_DetailObject");
 			Assert.True(detail.activeSelf && classes.IsSelected);
 			Assert.Equal("はじめての大富豪", Field<UILabel>(classes, "m_DetailName").text);
-			classes.OnDetailBackTap();
+			Tap(Detail(scene, "Back"));
 			Run(1);
 			Assert.False(detail.activeSelf || classes.IsSelected);
 			// the list takes a tap again
-			Field<UIButton>(item, "m_Button").SendMessage("OnClick");
+			Tap(Field<UIButton>(item, "m_Button"));
 			Run(1);
 			Assert.True(detail.activeSelf);
-			classes.OnCloseTap();
+			Tap(Field<GameObject>(classes, "m_Root").transform.Find("Close"));
 			Assert.False(Field<GameObject>(classes, "m_Root").activeSelf || detail.activeSelf);
 			Assert.True(Field<GameObject>(scene, "m_Cursor").activeSelf);
 		}
@@ -138,12 +172,12 @@ namespace Game.Tests
 			Until(() => Find<StaminaRecoveryPopupController>() != null, 5f);
 			Assert.Null(MissionModel.Instance.CurrentTeam);
 			// the medicine costs five of the player's ten diamonds
-			Find<StaminaRecoveryPopupController>().OnUseMedicineTap();
+			Tap(Field<GameObject>(Find<StaminaRecoveryPopupController>(), "m_BuyButton"));
 			Until(() => Find<StaminaRecoveryPopupController>() == null, 10f);
 			Assert.Equal(50, ProfileModel.Instance.CurrentPlayer.BasicInfo.CurrentStamina);
 			Assert.Equal(5, ProfileModel.Instance.CurrentPlayer.BasicInfo.FreeDiamond);
 			Assert.Equal("50/50", Field<UILabel>(Field<StaminaDisplayer>(scene, "m_StaminaObj"), "m_GaugeLabel").text);
-			Classes(scene).OnStartTap();
+			Tap(Detail(scene, "Start"));
 			Until(() => MissionModel.Instance.CurrentTeam != null, 5f);
 		}
 
@@ -155,7 +189,7 @@ namespace Game.Tests
 			var matching = Field<MissionMatchingController>(scene, "m_MatchingController");
 			Until(() => Field<GameObject>(matching, "m_BackButton").activeSelf, 10f);
 			Assert.NotNull(MissionModel.Instance.CurrentTeam);
-			matching.OnBackTap();
+			Tap(Field<GameObject>(matching, "m_BackButton"));
 			Until(() => MissionModel.Instance.CurrentTeam == null && !Field<GameObject>(matching, "m_SlotGrp").activeSelf, 10f);
 			Assert.Contains("/api/mission/break -> ", Printed);
 			Assert.True(Field<GameObject>(matching, "m_Statmina").activeSelf);
@@ -167,9 +201,7 @@ namespace Game.Tests
 		{
 			var scene = ToMissionScreen(data);
 			Start(scene, OpenClass(scene, MiniGameType.DAIFUGO)[0]);
-			var matching = Field<MissionMatchingController>(scene, "m_MatchingController");
-			Until(() => Field<GameObject>(matching, "m_BackButton").activeSelf, 10f);
-			matching.OnReadyTap();
+			Ready(scene);
 			Until(() => CurrentPage == typeof(TimeWarpSceneController), 20f);
 			Until(() => CurrentPage == typeof(DaifugoSceneController), 10f);
 			return DaifugoSceneController.Instance;
@@ -180,8 +212,8 @@ namespace Game.Tests
 		{
 			var hand = page.m_Desk.m_PlayerCards[0];
 			Until(() => page.m_RecvData.IsCurrentPlayersTurn && hand.Any(c => c.m_Card.Player == 0 && c.m_Card.IsUse), 60f);
-			foreach (var p in places) hand[p].SendMessage("OnClick");
-			Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn").SendMessage("OnClick");
+			foreach (var p in places) Tap(hand[p]);
+			Tap(Field<DaifugoDecideButton>(page.m_TurnManager, "m_DecideBtn"));
 			Until(() => page == null || page.m_RecvData == null || !page.m_RecvData.IsCurrentPlayersTurn, 30f);
 		}
 
@@ -245,7 +277,7 @@ namespace Game.Tests
 			Assert.Equal(30, Field<int>(statistics, "m_PlayerCoin"));
 			var rewards = Field<System.Collections.Generic.List<MissionGetItemController>>(Field<MissionGetItemBoardController>(statistics, "m_GetItemBoard"), "m_GetItems");
 			Assert.Equal(new[] { "_icon_item_game_dia", "icon_item_game_02" }, rewards.Select(g => Field<UISprite>(g, "m_IconSprite").spriteName).ToArray());
-			result.OnNextTap();
+			Tap(Field<GameObject>(result, "m_NextButton"));
 			// the normas in their order, the cleared one stamped; the class's experience up to level 2
 			var quota = Field<MissionQuotaController>(result, "m_Quota");
 			Until(() => quota.gameObject.activeSelf && !statistics.gameObject.activeSelf, 30f);
@@ -256,16 +288,16 @@ namespace Game.Tests
 			Assert.Equal(new[] { "1かいクリアする", "スコア1000いじょう", "1いになる" }, normas.Select(i => Field<UILabel>(i, "m_Title").text).ToArray());
 			Assert.Equal(new[] { true, false, false }, normas.Select(i => i.IsFinish).ToArray());
 			Assert.Equal("2", exp.text);
-			result.OnNextTap();
+			Tap(Field<GameObject>(result, "m_NextButton"));
 			// the mates: the friend marked, the other with the request button; a thanks chosen is sent with the next button
 			var addFriend = Field<MissionAddFriendController>(result, "m_AddFriend");
 			Until(() => addFriend.gameObject.activeSelf && Field<bool>(result, "m_WaitNext"), 30f);
 			var mates = Field<MissionAddFriendItem[]>(addFriend, "m_Friends");
 			Assert.Equal(new[] { "フレンドA", "ライバル" }, mates.Take(2).Select(m => Field<UILabel>(m, "m_PlayerName").text).ToArray());
 			Assert.Equal(new[] { "icon_friend", "btn_request" }, mates.Take(2).Select(m => Field<UISprite>(m, "m_FriendIcon").spriteName).ToArray());
-			Field<UIToggle>(mates[1], "m_ThankToggle").value = true;
-			mates[1].OnThanksClick();
-			result.OnNextTap();
+			Run(1);
+			Tap(Field<UIToggle>(mates[1], "m_ThankToggle"));
+			Tap(Field<GameObject>(result, "m_NextButton"));
 			// the mission list back: the stamina, the wheel's camera
 			Until(() => result == null, 30f);
 			Assert.Contains("/api/thanks/send -> ", Printed);
@@ -338,10 +370,10 @@ namespace Game.Tests
 			Assert.False(button.UseSkill());
 			page.m_Define.NowCommunicationShow(false);
 			// the button opens its description, whose active button uses it: the server's broadcast shows the cut-in
-			button.SendMessage("OnClick");
+			Tap(button);
 			var description = Field<SkillDescriptionPopup>(skills, "m_DescriptionPopup");
 			Assert.Equal("のぞき見", Field<UILabel>(description, "m_SkillName").text);
-			description.OnActiveTap();
+			Tap(Field<UIButton>(description, "m_ActiveBtn"));
 			var cutInBase = Field<GameObject>(skills, "m_CutInBase");
 			Until(() => cutInBase.GetComponentInChildren<SkillCutInController>() != null, 10f);
 			var cutIn = cutInBase.GetComponentInChildren<SkillCutInController>();
@@ -352,9 +384,9 @@ namespace Game.Tests
 			Until(() => recover.enabled, 30f);
 			Assert.Equal("1", Field<UILabel>(button, "m_RemainLabel").text);
 			Assert.Equal(10, ProfileModel.Instance.CurrentPlayer.BasicInfo.FreeDiamond);
-			skills.RecoverySkillTap();
+			Tap(recover);
 			Until(() => Find<SkillRecoveryPopupController>() != null, 5f);
-			Find<SkillRecoveryPopupController>().OnUseMedicineTap();
+			Tap(Field<GameObject>(Find<SkillRecoveryPopupController>(), "m_BuyButton"));
 			Until(() => ProfileModel.Instance.CurrentPlayer.BasicInfo.FreeDiamond == 5 && Find<SkillRecoveryPopupController>() == null, 10f);
 		}
 
@@ -389,16 +421,16 @@ namespace Game.Tests
 			// each player's HP gauge
 			Assert.Equal(new[] { 80, 100, 100, 100 }, page.m_Define.m_PlayerStatus.Select(p => p.m_HPGauge.GetHp()).ToArray());
 			// the retire button asks first; going on closes the popup and gives the buttons back
-			hud.OnRetire();
+			Tap(Field<Collider>(hud, "m_RetireButtonColl"));
 			Until(() => Find<QuitMiniGamePopupController>() != null, 5f);
 			Assert.False(hud.IsBotton());
-			Find<QuitMiniGamePopupController>().btnContinue.SendMessage("OnClick");
+			Tap(Find<QuitMiniGamePopupController>().btnContinue);
 			Until(() => Find<QuitMiniGamePopupController>() == null, 5f);
 			Assert.True(hud.IsBotton());
 			// giving up leaves the room and the mission, back to the mission screen
-			hud.OnRetire();
+			Tap(Field<Collider>(hud, "m_RetireButtonColl"));
 			Until(() => Find<QuitMiniGamePopupController>() != null, 5f);
-			Find<QuitMiniGamePopupController>().btnGiveup.SendMessage("OnClick");
+			Tap(Find<QuitMiniGamePopupController>().btnGiveup);
 			Until(() => typeof(MissionSceneController).IsAssignableFrom(CurrentPage) && MissionSceneController.Instance != null, 30f);
 			Assert.Null(MissionModel.Instance.CurrentTeam);
 			Assert.Null(Solnelix.MiniGames.MiniGame.Current);
@@ -446,23 +478,23 @@ namespace Game.Tests
 		public void MyCharactersLevelButtonShowsEachClassAndATapOpensItsLevelPopup()
 		{
 			ToHome(null);
-			GlobalUIController.Instance.OnMyCharaButtonTap();
+			Tap(Field<Transform>(GlobalUIController.Instance, "m_FooterGroup").Find("MyChara"));
 			Until(() => CurrentPage == typeof(MyCharaScene), 20f);
 			Run(2);
-			Find<MyCharaScene>().OnLevelButtonTap();
+			Tap(Find<MyCharaScene>().transform.Find("LevelButton"));
 			Until(() => CurrentPage == typeof(GameLevelSceneController) && Field<bool>(Find<GameLevelSceneController>(), "m_IsReady"), 20f);
 			var shown = Find<GameLevelSceneController>();
 			var sets = Field<GameObject>(Field<GameLevelPageController>(shown, "m_GameLevel"), "m_BannerBase").GetComponentsInChildren<GamePlantSet>();
 			var classes = Field<System.Collections.Generic.List<ClassData>>(shown, "m_data");
 			Assert.Equal(classes.Select(c => c.Name), sets.Select(p => Field<UILabel>(p, "m_Title").text));
 			// the plant of the class the player has played: its level popup with the player's rank and who thanked the player
-			sets[classes.FindIndex(c => c.Mastery != null)].OnClick();
+			Tap(sets[classes.FindIndex(c => c.Mastery != null)]);
 			Until(() => Find<GameLevelPopupController>() != null, 10f);
 			var popup = Find<GameLevelPopupController>();
 			Assert.Equal("2", Field<UILabel>(Field<GameLevelController>(popup, "m_GameLevelController"), "_rankNum").text);
 			var thanks = Field<GameObject>(Field<GameLevelInfoController>(popup, "m_DisplayController"), "_thankBase").GetComponentsInChildren<GameLevelCellController>(true);
 			Assert.Equal(new[] { "フレンドB" }, thanks.Select(c => Field<UILabel>(c, "_nameLabel").text).ToArray());
-			popup.OnBackTap();
+			Tap(popup.transform.Find("Back"));
 			Until(() => Find<GameLevelPopupController>() == null, 5f);
 		}
 	}

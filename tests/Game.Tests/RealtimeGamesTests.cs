@@ -29,9 +29,7 @@ namespace Game.Tests
 		{
 			var scene = MissionTests.ToMissionScreen(data);
 			MissionTests.Start(scene, MissionTests.OpenClass(scene, type)[0]);
-			var matching = Field<MissionMatchingController>(scene, "m_MatchingController");
-			Until(() => Field<GameObject>(matching, "m_BackButton").activeSelf, 10f);
-			matching.OnReadyTap();
+			MissionTests.Ready(scene);
 			Until(() => CurrentPage == typeof(T), 60f);
 			return Find<T>();
 		}
@@ -85,6 +83,13 @@ namespace Game.Tests
 			return new JObject { { "after", after }, { "send", new JArray(send) } };
 		}
 
+		// my turn's quiz type tapped (the type select's item at that place)
+		static void ChooseQuiz(Component page, int index)
+		{
+			var display = Field<Component>(page, "m_QuestionTypeDisplay");
+			MissionTests.TapShown((Component)((System.Collections.IList)Field<object>(display, display is TruckQuestionTypeSelectController ? "m_TypeItems" : "m_Items"))[index]);
+		}
+
 		// the question the game's HUD shows
 		static string Question(MiniGameMultiDefine define)
 		{
@@ -101,11 +106,11 @@ namespace Game.Tests
 			Until(() => Field<bool>(result, "m_WaitNext"), 30f);
 			Assert.True(Field<MissionResultStatisticsController>(result, "m_Statistics").gameObject.activeSelf);
 			Assert.Equal(score, Field<MissionResult>(result, "m_Result").Score);
-			result.OnNextTap();
+			Tap(Field<GameObject>(result, "m_NextButton"));
 			var quota = Field<MissionQuotaController>(result, "m_Quota");
 			Until(() => quota.gameObject.activeSelf && Field<bool>(result, "m_WaitNext"), 30f);
 			Assert.Equal(normas, Field<System.Collections.Generic.List<QuotaItemController>>(quota, "m_Items").Select(i => Field<UILabel>(i, "m_Title").text));
-			result.OnNextTap();
+			Tap(Field<GameObject>(result, "m_NextButton"));
 			Until(() => result == null, 30f);
 			Assert.True(Field<StaminaDisplayer>(mission, "m_StaminaObj").gameObject.activeSelf);
 		}
@@ -135,7 +140,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "circleblock_b", "circleblock_a", "circleblock_c" }, balls.Select(b => Field<UISprite>(b, "m_MainSprite").spriteName));
 			Assert.Equal(new[] { 4, 5, 6 }, Bingo.BingoRuleController.Instance.Boards[0][1]);
 			// my turn: a tap on the first ball (5), sent with the turn and echoed by the server without it
-			Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0].SendMessage("OnClick");
+			Tap(Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0]);
 			Until(() => Bingo.BingoRuleController.Instance.ReachCount[0] == 2, 30f);
 			Assert.Contains("<- ChoseAnswer(index=10000)", Printed);
 			Assert.Contains("-> AnswerChosen index=0 userIndex=0 correct=1", Printed);
@@ -177,7 +182,7 @@ namespace Game.Tests
 			var selection = Field<Bingo.BingoSelectionController>(page, "m_SelectionCtrl");
 			Until(() => Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items") != null && page.m_RecvData.Selections != null && !page.m_Define.Get_NowCommunication(), 60f);
 			Run(1);
-			Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0].SendMessage("OnClick");
+			Tap(Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0]);
 			Until(() => Bingo.BingoRuleController.Instance.BingoCount[0] == 2, 60f);
 			var castles = Field<Bingo.BingoPlayerCastleController[]>(Field<Bingo.BingoBattleController>(page, "m_BattleCtrl"), "m_Castles");
 			Func<int, Bingo.BingoPlayerCastleController> castle = g => castles.Single(c => c.m_Globalid == g);
@@ -217,7 +222,7 @@ namespace Game.Tests
 			var opponents = Field<Bingo.BingoCharacterController>(page, "m_CharaCtrl").Opponents;
 			Func<Bingo.BingoCardBase, bool> shown = card => Field<Bingo.BingoBlockController[][]>(card, "m_Blocks").SelectMany(b => b).All(b => Field<Component>(b, "m_Number").gameObject.activeSelf);
 			Assert.DoesNotContain(opponents, o => shown(o));
-			page.SendUseSkill(0);
+			MissionTests.UseSkill(page.m_Define, 0);
 			Until(() => Find<SkillCutInController>() != null, 10f);
 			Assert.Equal("カンニング", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
 			Until(() => opponents.All(o => o.My_XRay_Count == 1), 10f);
@@ -226,7 +231,7 @@ namespace Game.Tests
 			Run(3);
 			Until(() => !page.m_Define.Get_NowCommunication(), 10f);
 			Assert.Equal(0, page.m_RecvData.CurrentPlayer.State.SkillCounts[0]);
-			Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0].SendMessage("OnClick");
+			Tap(Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0]);
 			Until(() => Bingo.BingoRuleController.Instance.ReachCount[0] == 2, 30f);
 			ToResult(1200, "1かいクリアする", "スコア1000いじょう", "1いになる");
 		}
@@ -250,14 +255,14 @@ namespace Game.Tests
 			}));
 			var selection = Field<Bingo.BingoSelectionController>(page, "m_SelectionCtrl");
 			Until(() => Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items") != null && page.m_RecvData.Selections != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendUseSkill(0);
+			MissionTests.UseSkill(page.m_Define, 0);
 			Until(() => Find<SkillCutInController>() != null, 10f);
 			Assert.Equal("ディフェンダー", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
 			// the skill done, my turn's balls again
 			Run(3);
 			Until(() => !page.m_Define.Get_NowCommunication(), 10f);
 			Assert.Equal(1, page.m_RecvData.CurrentPlayer.State.SkillState[0]);
-			Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0].SendMessage("OnClick");
+			Tap(Field<Bingo.BingoSelectionItemController[]>(selection, "m_Items")[0]);
 			Until(() => Bingo.BingoRuleController.Instance.BingoCount[1] == 1, 60f);
 			var castles = Field<Bingo.BingoPlayerCastleController[]>(Field<Bingo.BingoBattleController>(page, "m_BattleCtrl"), "m_Castles");
 			Func<int, Bingo.BingoPlayerCastleController> castle = g => castles.Single(c => c.m_Globalid == g);
@@ -278,7 +283,7 @@ namespace Game.Tests
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			// my turn: the first quiz type's tap deals its letters: 2 letters, 1 change; the task names the word to change
 			var typeItems = Field<FireQuestionTypeItemController[]>(Field<FireQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_Items");
-			typeItems[0].SendMessage("OnTap");
+			MissionTests.TapShown(typeItems[0]);
 			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
 			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
 			Assert.Equal("2", Field<UILabel>(typeItems[0], "m_LetterNumber").text);
@@ -290,8 +295,8 @@ namespace Game.Tests
 			var skills = Field<SkillUI>(Field<MinigameHUDBase>(page.m_Define, "m_MinigameHUD"), "m_Skill");
 			var skill = Field<SkillButton[]>(skills, "m_SkillButtons")[0];
 			Until(() => skill.IsActive, 10f);
-			skill.SendMessage("OnClick");
-			Field<SkillDescriptionPopup>(skills, "m_DescriptionPopup").OnActiveTap();
+			Tap(skill);
+			Tap(Field<UIButton>(Field<SkillDescriptionPopup>(skills, "m_DescriptionPopup"), "m_ActiveBtn"));
 			Until(() => Find<SkillCutInController>() != null, 10f);
 			Assert.Equal("チェンジ", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
 			Until(() => letters[2].Data.Text == "ツ" && !page.m_Define.Get_NowCommunication(), 10f);
@@ -306,7 +311,7 @@ namespace Game.Tests
 			Until(() => Printed.Contains("-> AnswerChosen index=102 userIndex=0"), 10f);
 			Assert.Contains("<- ChoseAnswer(index=10102)", Printed);
 			Run(1);
-			Field<FireDecideButton>(page, "m_OKButton").SendMessage("OnClick");
+			Tap(Field<FireDecideButton>(page, "m_OKButton"));
 			Until(() => data().Score == 100, 30f);
 			Until(() => Field<UILabel>(Field<FireAnswerDisplayer>(page, "m_AnswerDisplay"), "m_Label").text == "ミカ", 10f);
 			var team = Field<FireTeamController>(page, "m_TeamCtrl");
@@ -318,10 +323,10 @@ namespace Game.Tests
 			Until(() => data().Score == 200 && data().TeamCombo == 2, 60f);
 			// my turn: the second type's three letters and two changes; OK at once: not a word, the answerer marked wrong
 			Until(() => data().AvailableQuizTypes != null && data().AnswererIndex == 0 && !page.m_Define.Get_NowCommunication(), 60f);
-			typeItems[1].SendMessage("OnTap");
+			MissionTests.TapShown(typeItems[1]);
 			Until(() => letters.GetHandString() == "カメラ" && Field<UILabel>(page, "m_ExchangeCount").text == "[ffffff]2[-]", 30f);
 			Run(1);
-			Field<FireDecideButton>(page, "m_OKButton").SendMessage("OnClick");
+			Tap(Field<FireDecideButton>(page, "m_OKButton"));
 			Until(() => data().LastAnswerResult == Solnelix.Net.Services.AnsweringResult.Wrong && data().TeamTotalQuestion == 3, 30f);
 			Until(() => mark() == "img_wrong", 10f);
 			Assert.Equal(200, data().Score);
@@ -334,7 +339,7 @@ namespace Game.Tests
 			var page = ToGame<MagicalFireSceneController>(MiniGameType.MagicalWord, MatchData("magicalfire", match => EndAfter((JArray)match["steps"], 4)));
 			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(0);
+			ChooseQuiz(page, 0);
 			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
 			Until(() => letters.GetHandString() == "ミス" && Field<UILabel>(page, "m_ExchangeCount").text == "[ffffff]1[-]", 30f);
 			Run(1);
@@ -342,11 +347,11 @@ namespace Game.Tests
 			Assert.Equal("スミ", letters.GetHandString());
 			Assert.Equal("[ff502e]0[-]", Field<UILabel>(page, "m_ExchangeCount").text);
 			// the reset button (its -2 echoed): the hand as dealt and its change again
-			Field<FireDecideButton>(page, "m_ResetButton").SendMessage("OnClick");
+			Tap(Field<FireDecideButton>(page, "m_ResetButton"));
 			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
 			Assert.Equal("[ffffff]1[-]", Field<UILabel>(page, "m_ExchangeCount").text);
 			Assert.Contains("-> AnswerChosen index=-2 userIndex=0", Printed);
-			Field<FireDecideButton>(page, "m_OKButton").SendMessage("OnClick");
+			MissionTests.TapShown(Field<FireDecideButton>(page, "m_OKButton"));
 			Until(() => data().Score == 100, 30f);
 			ToResult(200, "1かいクリアする", "スコア100いじょう", "1いになる");
 		}
@@ -367,11 +372,11 @@ namespace Game.Tests
 			}));
 			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(0);
+			ChooseQuiz(page, 0);
 			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
 			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
 			Run(1);
-			page.SendUseSkill(0);
+			MissionTests.UseSkill(page.m_Define, 0);
 			Until(() => Field<FireAutoCorrectEffect>(page, "m_AutoCorrectEffect").gameObject.activeSelf && Find<SkillCutInController>() != null, 10f);
 			Assert.Equal("ヘルプ", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
 			Assert.Equal(SkillEffectType.WORD_Help, page.LastSkillEffect);
@@ -407,11 +412,11 @@ namespace Game.Tests
 			}));
 			Func<Solnelix.MiniGames.MagicalFireData> data = () => Field<Solnelix.MiniGames.MagicalFireData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(0);
+			ChooseQuiz(page, 0);
 			var letters = Field<FireLetterListController>(page, "m_LetterListCtrl");
 			Until(() => letters.GetHandString() == "ミス" && !page.m_Define.Get_NowCommunication(), 30f);
 			Run(1);
-			Field<FireDecideButton>(page, "m_OKButton").SendMessage("OnClick");
+			Tap(Field<FireDecideButton>(page, "m_OKButton"));
 			Until(() => data().Score == 400 && data().TeamTotalQuestion == 4, 60f);
 			var perfect = Field<FirePerfectEffect>(page, "m_PerfectEffect");
 			Until(() => perfect.gameObject.activeSelf && Field<UILabel>(perfect, "m_ComboLabel").text == "4", 10f);
@@ -426,29 +431,29 @@ namespace Game.Tests
 			var types = Field<System.Collections.Generic.List<TruckQuestionTypeItemController>>(Field<TruckQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_TypeItems");
 			var shield = Field<GameObject>(page, "m_Shield");
 			Func<bool> ready = () => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication() && !shield.activeSelf;
-			Action<StoneButton> tap = button => { button.SendMessage("OnClick"); Until(() => !page.m_Define.Get_NowCommunication() && !shield.activeSelf, 10f); Run(1); };
+			Action<StoneButton> tap = button => { Tap(button); Until(() => !page.m_Define.Get_NowCommunication() && !shield.activeSelf, 10f); Run(1); };
 			// my turn: the first type's one-choice question; my erase skill breaks the third stone, my tap on 東京 is right
 			Until(ready, 60f);
-			types[0].SendMessage("OnTap");
+			MissionTests.TapShown(types[0]);
 			var one = Field<TruckOneChoiceController>(page, "m_OneChoice");
 			Until(() => page.GetCurrentActiveSelection() == 4 && !shield.activeSelf, 30f);
 			Run(1);
 			var stones = Field<System.Collections.Generic.List<TruckBaseChoiceItemController>>(one, "m_Items");
 			var skills = Field<SkillUI>(Field<MinigameHUDBase>(page.m_Define, "m_MinigameHUD"), "m_Skill");
-			Field<SkillButton[]>(skills, "m_SkillButtons")[0].SendMessage("OnClick");
-			Field<SkillDescriptionPopup>(skills, "m_DescriptionPopup").OnActiveTap();
+			Tap(Field<SkillButton[]>(skills, "m_SkillButtons")[0]);
+			Tap(Field<UIButton>(Field<SkillDescriptionPopup>(skills, "m_DescriptionPopup"), "m_ActiveBtn"));
 			Until(() => Find<SkillCutInController>() != null && page.GetCurrentActiveSelection() == 3, 10f);
 			Assert.Equal("イレース", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
 			Assert.False(stones[2].gameObject.activeSelf);
 			Until(() => !page.m_Define.Get_NowCommunication(), 10f);
 			Assert.Equal("東京", Field<UILabel>(stones[1], "m_Label").text);
-			Field<StoneButton>(stones[1], "m_StoneButton").SendMessage("OnClick");
+			Tap(Field<StoneButton>(stones[1], "m_StoneButton"));
 			Until(() => page.m_RecvData.Distance == 150f, 30f);
 			Assert.Equal("img_right", Field<UISprite>(stones[1], "m_AnswerResult").spriteName);
 			Assert.Equal(2f, page.RailSpeed);
 			// my turn: the word ふ○さ○ typed from four letters: か, taken back, じ, ん, then OK
 			Until(ready, 30f);
-			types[1].SendMessage("OnTap");
+			MissionTests.TapShown(types[1]);
 			var word = Field<TruckInputWordController>(page, "m_InputWord");
 			Until(() => page.GetCurrentActiveSelection() == 4 && !shield.activeSelf, 30f);
 			Run(1);
@@ -463,7 +468,7 @@ namespace Game.Tests
 			tap(Field<StoneButton>(letters[1], "m_StoneButton"));
 			tap(Field<StoneButton>(letters[0], "m_StoneButton"));
 			Assert.Equal(new[] { "ふ", "[99ff00]じ[-]", "さ", "[99ff00]ん[-]" }, shown());
-			Field<StoneButton>(word, "m_OkBtn").SendMessage("OnClick");
+			Tap(Field<StoneButton>(word, "m_OkBtn"));
 			Until(() => page.m_RecvData.Distance == 300f, 30f);
 			Assert.Equal("ふじさん", Field<UILabel>(page.answerDisplayController, "m_CorrectAnswer").text);
 			// each tap sent with its turn (3) in the ten-thousands, the delete and the submit negated
@@ -477,7 +482,7 @@ namespace Game.Tests
 			Assert.Equal(1f, page.RailSpeed);
 			// my turn: several choices; each right pick marked, the second ends the question
 			Until(ready, 60f);
-			types[2].SendMessage("OnTap");
+			MissionTests.TapShown(types[2]);
 			var multi = Field<TruckMultiChoiceController>(page, "m_MultiChoice");
 			Until(() => page.GetCurrentActiveSelection() == 4 && !shield.activeSelf, 30f);
 			Run(1);
@@ -485,7 +490,7 @@ namespace Game.Tests
 			Assert.Equal("2", Field<UILabel>(multi, "m_CountRemainLabel").text);
 			tap(Field<StoneButton>(items[1], "m_StoneButton"));
 			Assert.Equal("img_right", Field<UISprite>(items[1], "m_AnswerResult").spriteName);
-			Field<StoneButton>(items[3], "m_StoneButton").SendMessage("OnClick");
+			Tap(Field<StoneButton>(items[3], "m_StoneButton"));
 			Until(() => page.m_RecvData.Distance == 520f, 30f);
 			Assert.Equal(new[] { 1, 3 }, page.m_RecvData.SelectedAnswers);
 			Assert.Equal("織田信長と武田信玄", Field<UILabel>(page.answerDisplayController, "m_DescriptMultiChoice").text);
@@ -505,10 +510,10 @@ namespace Game.Tests
 				OnMySkill(match, 3, new JObject { { "type", "AnswerChosen" }, { "index", 1 }, { "userIndex", 99 }, { "correct", 1 } });
 			}));
 			Until(() => page.m_RecvData != null && page.m_RecvData.AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(0);
+			ChooseQuiz(page, 0);
 			Until(() => page.GetCurrentActiveSelection() == 4, 30f);
 			Run(1);
-			page.SendUseSkill(0);
+			MissionTests.UseSkill(page.m_Define, 0);
 			var effect = Field<TruckAutoCorrectEffect>(page, "m_AutoCorrectEffect");
 			Until(() => effect.gameObject.activeSelf && Find<SkillCutInController>() != null, 10f);
 			Assert.Equal("オートコレクト", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
@@ -528,7 +533,7 @@ namespace Game.Tests
 			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
 			// my turn: the second quiz type's tap; I hold the first and third reels
-			Field<System.Collections.Generic.List<MinigameQuestionTypeItemBase>>(Field<SlotQuestionTypeSelectController>(page, "m_QuestionTypeDisplay"), "m_Items")[1].SendMessage("OnTap");
+			ChooseQuiz(page, 1);
 			var reels = Field<System.Collections.Generic.List<SlotReelController>>(page, "m_ReelCtrls");
 			Until(() => data().Quiz != null && !page.m_Define.Get_NowCommunication(), 30f);
 			Run(2);
@@ -538,25 +543,25 @@ namespace Game.Tests
 			var skill = Field<SkillButton[]>(skills, "m_SkillButtons")[0];
 			Until(() => skill.IsActive, 10f);
 			Assert.Equal("2", Field<UILabel>(skill, "m_RemainLabel").text);
-			skill.SendMessage("OnClick");
-			Field<SkillDescriptionPopup>(skills, "m_DescriptionPopup").OnActiveTap();
+			Tap(skill);
+			Tap(Field<UIButton>(Field<SkillDescriptionPopup>(skills, "m_DescriptionPopup"), "m_ActiveBtn"));
 			Until(() => Find<SkillCutInController>() != null, 10f);
 			Assert.Equal("イレース", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
 			var items = Field<System.Collections.Generic.List<SlotReelItemController>>(reels[0], "m_Items");
 			Until(() => !items[3].IsUse() && !page.Shield.activeSelf, 10f);
 			Assert.Equal("1", Field<UILabel>(skill, "m_RemainLabel").text);
 			// the reel's down button rolls it one item on; the items shrink with their distance from the centre
-			Field<GameObject[]>(reels[0], "m_Buttons")[1].SendMessage("OnClick");
+			Tap(Field<GameObject[]>(reels[0], "m_Buttons")[1]);
 			Run(1);
 			Assert.Equal(new[] { 0.8f, 1f, 0.8f, 0.65f }, items.Select(it => it.transform.localScale.x));
 			// a tap on 春 stops my first reel there (the server echoes it); the others' reels stop on their picks
-			items[1].SendMessage("OnClick");
+			Tap(items[1]);
 			Until(() => data().SelectedAnswers[0] == 1 && reels[0].GetCurrentSelected() == 1, 10f);
 			Assert.Contains("-> AnswerChosen index=1 userIndex=0 correct=3", Printed);
 			Until(() => reels[1].GetCurrentSelected() == 1 && reels[3].GetCurrentSelected() == 2, 10f);
 			Run(2);
 			// my third reel stopped on 秋: 春夏秋冬, every reel right, the team's chain scores
-			Field<System.Collections.Generic.List<SlotReelItemController>>(reels[2], "m_Items")[0].SendMessage("OnClick");
+			Tap(Field<System.Collections.Generic.List<SlotReelItemController>>(reels[2], "m_Items")[0]);
 			Until(() => data().Score == 40, 30f);
 			Assert.Equal(Solnelix.Net.Services.AnsweringResult.Right, data().LastAnswerResult);
 			var marks = Field<UISprite[]>(Field<SlotSelectionController>(page, "m_SelectionCtrl"), "m_AnswerResultMarks");
@@ -590,22 +595,22 @@ namespace Game.Tests
 			}));
 			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(1);
+			ChooseQuiz(page, 1);
 			var reels = Field<System.Collections.Generic.List<SlotReelController>>(page, "m_ReelCtrls");
 			Until(() => data().Quiz != null && !page.m_Define.Get_NowCommunication(), 30f);
 			Run(2);
 			// a tap on my first reel's third item stops it there, a second tap on it lets it go
 			var items = Field<System.Collections.Generic.List<SlotReelItemController>>(reels[0], "m_Items");
-			items[2].SendMessage("OnClick");
+			Tap(items[2]);
 			Until(() => data().SelectedAnswers[0] == 2, 10f);
 			Run(2);
-			items[2].SendMessage("OnClick");
+			Tap(items[2]);
 			Until(() => data().SelectedAnswers[0] == -1 && reels[0].GetCurrentSelected() == -1, 10f);
 			Run(2);
-			items[1].SendMessage("OnClick");
+			Tap(items[1]);
 			Until(() => reels[0].GetCurrentSelected() == 1 && reels[1].GetCurrentSelected() == 1 && reels[3].GetCurrentSelected() == 2, 10f);
 			Run(2);
-			Field<System.Collections.Generic.List<SlotReelItemController>>(reels[2], "m_Items")[2].SendMessage("OnClick");
+			Tap(Field<System.Collections.Generic.List<SlotReelItemController>>(reels[2], "m_Items")[2]);
 			Until(() => data().Score == 30, 30f);
 			Assert.Equal(new[] { true, true, false, true }, data().ResultPerReel);
 			var marks = Field<UISprite[]>(Field<SlotSelectionController>(page, "m_SelectionCtrl"), "m_AnswerResultMarks");
@@ -628,10 +633,10 @@ namespace Game.Tests
 			}));
 			Func<Solnelix.MiniGames.ChainSlotData> data = () => Field<Solnelix.MiniGames.ChainSlotData>(page, "m_RecvData");
 			Until(() => data() != null && data().AvailableQuizTypes != null && !page.m_Define.Get_NowCommunication(), 60f);
-			page.SendChooseQuiz(1);
+			ChooseQuiz(page, 1);
 			Until(() => data().Quiz != null && !page.m_Define.Get_NowCommunication(), 30f);
 			Run(2);
-			page.SendUseSkill(0);
+			MissionTests.UseSkill(page.m_Define, 0);
 			var effect = Field<SlotAutoCorrectEffect>(page, "m_AutoCorrectEffect");
 			Until(() => effect.gameObject.activeSelf && Find<SkillCutInController>() != null, 10f);
 			Assert.Equal("オートコレクト", Field<UILabel>(Find<SkillCutInController>(), "m_SkillName").text);
