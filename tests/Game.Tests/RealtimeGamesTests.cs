@@ -46,17 +46,16 @@ namespace Game.Tests
 				}
 		}
 
-		// a letter pressed by the finger, dragged onto another (`over` checked there) and let go
+		// a letter pressed by the finger, dragged onto another (`over` checked there) and let go, as typed in the Player
 		static void Drag(FireLetterController letter, FireLetterController onto, Action over = null)
 		{
 			Vector3 from = UICamera.currentCamera.WorldToScreenPoint(letter.transform.position);
 			Vector3 to = UICamera.currentCamera.WorldToScreenPoint(onto.transform.position) + new Vector3(20f, -20f);
-			Input.mousePosition = from;
-			Input.mouseHeld = true;
+			Type(FormattableString.Invariant($"press {from.x} {from.y}"));
 			Run(0.1f);
-			for (int i = 1; i <= 5; i++) { Input.mousePosition = Vector3.Lerp(from, to, i / 5f); Run(0.1f); }
+			Type(FormattableString.Invariant($"move {to.x} {to.y} 0.5"));
 			if (over != null) over();
-			Input.mouseHeld = false;
+			Type("release");
 			Run(0.1f);
 		}
 
