@@ -19,8 +19,9 @@ namespace Game.Tests
 		{
 			ToHome(data);
 			Tap(Field<Transform>(GlobalUIController.Instance, "m_FooterGroup").Find("Shortcut"));
-			Run(1);
-			Tap(GlobalUIController.Instance.GetComponentInChildren<GlobalUIShortcutPopupController>().transform.Find("Mission"));
+			var mission = GlobalUIController.Instance.GetComponentInChildren<GlobalUIShortcutPopupController>(true).transform.Find("Mission");
+			Until(() => mission.gameObject.activeInHierarchy, 5f);
+			Tap(mission);
 			Until(() => typeof(MissionSceneController).IsAssignableFrom(CurrentPage) && MissionSceneController.Instance != null, 20f);
 			Close<CatalogQuestCompletedPopupController>();
 			Until(() => MissionSceneController.Instance.IsBackEnable, 20f);
