@@ -482,7 +482,7 @@ namespace Game.Tests
 			Tap(Field<Transform>(GlobalUIController.Instance, "m_FooterGroup").Find("MyChara"));
 			Until(() => CurrentPage == typeof(MyCharaScene), 20f);
 			Run(2);
-			Tap(Find<MyCharaScene>().transform.Find("LevelButton"));
+			Tap(Find<MyCharaScene>().transform.Find("OnLevelButtonTap"));
 			Until(() => CurrentPage == typeof(GameLevelSceneController) && Field<bool>(Find<GameLevelSceneController>(), "m_IsReady"), 20f);
 			var shown = Find<GameLevelSceneController>();
 			var sets = Field<GameObject>(Field<GameLevelPageController>(shown, "m_GameLevel"), "m_BannerBase").GetComponentsInChildren<GamePlantSet>();

@@ -28,8 +28,6 @@ namespace Player
 			ResultPanel(Page<MissionSceneController2>());
 			Daifugo(Page<DaifugoSceneController>());
 			GameLevels(Page<GameLevelSceneController>(), Page<GameLevelPopupController>());
-			// (my character's level button, which opens the game-level page)
-			Tap(NewChild(Page<MyCharaScene>().transform, "LevelButton"), Page<MyCharaScene>(), "OnLevelButtonTap");
 			// the frame of the other games' pages (their own parts are their areas')
 			foreach (var page in new Component[] { Page<MagicalFireSceneController>(), Page<SlotQuizController>(), Page<Bingo.BingoQuizSceneController>(), Page<TruckQuizController>(), Page<PacmanController>(), Page<YokaiSweeperController>() })
 				GameFrame(page, Field<MiniGameDefineBase>(page, "m_Define"));
