@@ -185,7 +185,7 @@ namespace Player
 		// buttons of the scene's, each a new child of the owner named after its handler, a tap calling it
 		static void Buttons(MonoBehaviour owner, params string[] handlers)
 		{
-			foreach (var handler in handlers) Tap(NewChild(owner.transform, handler), owner, handler);
+			Taps(owner.gameObject, owner, handlers.Select(h => h + ":" + h).ToArray());
 		}
 
 		// page arrows: each arrow's button turning the page
