@@ -178,7 +178,8 @@ namespace Player
 			var sb = new StringBuilder();
 			var page = NavigationHelper.Instance != null ? NavigationHelper.Instance.CurrentSceneType : null;
 			sb.AppendLine("page: " + (page != null ? page.FullName : "(none)"));
-			foreach (var root in Engine.Roots) Show(root.transform, root.name, sb);
+			var roots = Engine.Roots.Select(r => r.transform).ToList();
+			foreach (var root in roots) Show(root, Step(root, roots), sb);
 			return sb.ToString().TrimEnd();
 		}
 
@@ -199,11 +200,15 @@ namespace Player
 			var bar = t.GetComponent<UIProgressBar>();
 			if (bar != null) sb.Append(" bar=").Append(bar.value.ToString("0.##", CultureInfo.InvariantCulture));
 			sb.AppendLine();
-			for (int i = 0; i < t.childCount; i++)
-			{
-				var c = t.GetChild(i);
-				Show(c, path + "/" + c.name, sb);
-			}
+			var children = Enumerable.Range(0, t.childCount).Select(t.GetChild).ToList();
+			foreach (var c in children) Show(c, path + "/" + Step(c, children), sb);
+		}
+
+		// an object's step in a path: its name, with [N] where the name repeats among its siblings (as Target reads it)
+		static string Step(Transform t, System.Collections.Generic.List<Transform> siblings)
+		{
+			var named = siblings.Where(s => s.name == t.name).ToList();
+			return named.Count > 1 ? t.name + "[" + named.IndexOf(t) + "]" : t.name;
 		}
 	}
 }

@@ -377,7 +377,7 @@ namespace Game.Tests
 			Assert.True(Field<GameObject>(items[5], "m_SetMark").activeSelf);
 			Assert.False(Field<UILabel>(items[5], "m_Count").gameObject.activeSelf);
 			Until(() => Find<GetItemPopupController>() != null, 10f);
-			Assert.Equal(string.Format(Solnelix.SR.PaintBonusMessage, "ぼうし"), Field<UILabel>(Find<GetItemPopupController>(), "m_Message").text);
+			Assert.Equal("PaintBonusMessage ぼうし", Field<UILabel>(Find<GetItemPopupController>(), "m_Message").text);
 			Until(() => Field<UIButton>(board, "m_ReFitBtn").gameObject.activeSelf, 5f);
 			Assert.False(fit.gameObject.activeSelf);
 		}

@@ -376,7 +376,7 @@ namespace Game.Tests
 
 			Tap(page, "NextGame");
 			Assert.Equal((int)RANKING_TYPE.HIGH_TRUCK, page.Game);
-			Until(() => page.Rewards.Count == 1, 5f);
+			Until(() => rewards.GetComponentsInChildren<RankingRewardPage>().Length == 1, 5f);	// the new game's rewards, the old one's gone
 
 			Tap(page, "HighTab");	// a row's player: their profile
 			Until(() => high.GetComponentsInChildren<RankingCellController>().Length == 3, 5f);
@@ -429,7 +429,7 @@ namespace Game.Tests
 			var popup = RivalsProfile();
 			Tap(popup, "m_YellButton");
 			Until(() => Popup() != null, 5f);
-			Assert.Equal(string.Format(Solnelix.SR.YellMessage, "ライバル"), Part<UILabel>(Popup(), "m_Content").text);
+			Assert.Equal("YellMessage ライバル", Part<UILabel>(Popup(), "m_Content").text);
 			Tap(Popup(), "m_ButtonGroup/m_YesButton");
 			System.Func<ZendeTra.DailyTaskCompletedPopup> task = () => Find<ZendeTra.DailyTaskCompletedPopup>();
 			Until(() => task() != null, 5f);

@@ -102,6 +102,7 @@ public class RankingSceneController : TorlaNorPage
 			Rewards = op.Success && op.Result != null && op.Result.reward_list != null
 				? RankReward.FromContents(op.Result.reward_list, game)
 				: new List<RankReward>();
+			m_RewardList.ClearReward();
 			m_RewardList.InitList(Scene, RankType.REWARD, mini, false, Rewards, 1, high, m_Friends, null, 0);
 		});
 		OnTabSelect(CurrentType);
