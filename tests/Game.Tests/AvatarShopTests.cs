@@ -176,6 +176,12 @@ namespace Game.Tests
 			return Field<UILabel>(Field<NewCommonPopupTable>(popup, "m_Table"), "m_Message").text;
 		}
 
+		// the items and pieces tabs of a page or popup: the items' on, the pieces' on, the items' table shown, the pieces'
+		static bool[] Tabs(Component page)
+		{
+			return new[] { Field<UIToggle>(page, "_myItemButton").value, Field<UIToggle>(page, "_pieceButton").value, Field<ViewMyItemTableViewController>(page, "_myItemTableViewController").gameObject.activeSelf, Field<PieceTableViewController>(page, "_pieceTableViewController").gameObject.activeSelf };
+		}
+
 		[Fact]
 		public void MyCharaShowsTheStatusAndEditsMemoAndPlayTime()
 		{
@@ -201,6 +207,7 @@ namespace Game.Tests
 			var playtime = Popup<ZendeTra.PlaytimeEditPopupController>();
 			var boxes = Field<System.Collections.Generic.List<RadioBoxController>>(Field<CheckBoxGroup>(playtime, "m_CheckBoxGroup"), "m_CheckBoxes");
 			Tap(Field<UIButton>(boxes[1], "m_Button"));
+			Assert.Equal(new[] { "あさ", "よる" }, boxes.Select(b => Field<UILabel>(b, "m_Label").text)); // the choices' names
 			Press(playtime, "OnOkTap");
 			Until(() => ProfileModel.Instance.CurrentPlayer.PlayTime.play_time1 == 2, 5f);
 			Assert.Equal("よる", Field<UILabel>(Field<PlaytimeItem[]>(shown, "m_PlaytimeItems")[0], "m_Label").text);
@@ -230,9 +237,13 @@ namespace Game.Tests
 			AtHome();
 			var page = MyChara();
 			Press(page, "OnWantItemTap");
-			Popup<ZendeTra.WantedItemPopup>();
+			var popup = Popup<ZendeTra.WantedItemPopup>();
 			Func<PieceController> second = () => Object.FindObjectsOfType<PieceController>().FirstOrDefault(c => Field<PieceData>(c, "_pieceData")?.PieceInfo.Name == "ひまわり 2");
 			Until(() => second() != null, 5f);
+			Assert.Equal(new[] { false, true, false, true }, Tabs(popup)); // the pieces' tab on, their table alone
+			Tap(Field<UIToggle>(popup, "_myItemButton"));
+			Assert.Equal(new[] { true, false, true, false }, Tabs(popup));
+			Tap(Field<UIToggle>(popup, "_pieceButton"));
 			Tap(second());
 			var display = Field<AvatarInforDisplayController>(page, "m_DisplayController");
 			Until(() => Field<UILabel>(display, "m_WantItem").text == "ひまわり 2", 5f);
@@ -522,6 +533,7 @@ namespace Game.Tests
 			AtHome();
 			Press(MyChara(), "OnItemButtonTap");
 			var page = Opened<ZendeTra.MyItemAndPiecePage>();
+			Assert.Equal(new[] { true, false, true, false }, Tabs(page)); // the items' tab on, their table alone
 			Func<GameItemType, MyItemController> item = type => Object.FindObjectsOfType<MyItemController>().Single(c => Field<MyItemData>(c, "_myItemData")?.ItemType == type);
 			Assert.Equal("3", Field<UILabel>(item(GameItemType.CraftMaterial), "_numberLabel").text); // three seeds
 			Assert.Equal("1", Field<UILabel>(item(GameItemType.EvolutionMaterial), "_numberLabel").text);
@@ -531,8 +543,7 @@ namespace Game.Tests
 			Assert.Equal("きょうかのたね", Field<UILabel>(detail, "m_ItemNameLabel").text);
 
 			Tap(Field<UIToggle>(page, "_pieceButton"));
-			Assert.False(Field<ViewMyItemTableViewController>(page, "_myItemTableViewController").gameObject.activeSelf);
-			Assert.True(Field<PieceTableViewController>(page, "_pieceTableViewController").gameObject.activeSelf);
+			Assert.Equal(new[] { false, true, false, true }, Tabs(page));
 		}
 
 		[Fact]

@@ -30,9 +30,11 @@ namespace Player
 			input.onChange.Add(new EventDelegate(memo, "OnMemoLabelChange"));
 			Buttons(memo, "OnOkTap");
 
-			// the play-time popup's two choices (day, night)
+			// the play-time popup's two choices (day, night), each its play time's icon and name on its label
 			var times = Field<CheckBoxGroup>(Page<ZendeTra.PlaytimeEditPopupController>(), "m_CheckBoxGroup");
-			Link(times, "m_CheckBoxes", Parts<RadioBoxController>(times, "m_CheckBox", 2).ToList());
+			var choices = Parts<RadioBoxController>(times, "m_CheckBox", 2);
+			Link(times, "m_CheckBoxes", choices.ToList());
+			Link(Page<ZendeTra.PlaytimeEditPopupController>(), "m_Playtime", choices.Select(c => { var time = c.gameObject.AddComponent<PlaytimeItem>(); Link(time, "m_Label", Field<UILabel>(c, "m_Label")); return time; }).ToList());
 			Buttons(Page<ZendeTra.PlaytimeEditPopupController>(), "OnOkTap");
 
 			// the wanted-item popup: the pieces, a tap choosing one
@@ -40,6 +42,9 @@ namespace Player
 			wanted.EnteranceType = BasicGiftData.EnteranceType.FromWantedItem;
 			ItemTable(wanted);
 			PieceTable(wanted);
+			// its tabs: the pieces' on, their table alone shown (SendGiftPage.Start shows them by its first tab's handler); the items'
+			// table shown by a tap on their tab (the popup's code joins no tab)
+			Tabs(45, wanted, "_pieceButton", "_pieceTableViewController", "_myItemButton", "_myItemTableViewController");
 			Buttons(wanted, "OnNoTap", "OnCancelClick");
 
 			// the appeal-mark popup: rows of four marks
@@ -73,6 +78,10 @@ namespace Player
 			items.EnteranceType = BasicGiftData.EnteranceType.FromMyItem;
 			ItemTable(items);
 			PieceTable(items);
+			// its tabs: the items' on, their table alone shown (the page switches the tables on a tab tap)
+			foreach (var tab in new[] { "_myItemButton", "_pieceButton" }) Field<UIToggle>(items, tab).group = 44;
+			Field<UIToggle>(items, "_myItemButton").startsActive = true;
+			Field<PieceTableViewController>(items, "_pieceTableViewController").gameObject.SetActive(false);
 
 			// the closet and base select
 			Closet(Page<ZendeTra.CharaClosetSceneController>());
