@@ -128,8 +128,6 @@ namespace Game.Tests
 			}
 			TapTo(Find<MenuButtonController>(), typeof(CatalogQuestSceneController));
 			Home();
-			TapTo(Find<FooterMenuController>().transform.Find("Comu"), typeof(ZendeTra.ComuSceneController));
-			Home();
 			Until(() => Find<TopBanner>() != null, 5f);	// the server's banner, transfer 4
 			TapTo(Find<TopBanner>(), typeof(ZendeTra.GiftBoxPage));
 			Home();

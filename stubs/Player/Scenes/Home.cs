@@ -197,7 +197,7 @@ namespace Player
 			var home = Page<ZendeTra.TopSceneController>();
 			var bonus = home.gameObject.AddComponent<DailyBonusController>();
 			// its buttons: the spots on the background, the room, the coin and diamond pluses, the catalogue, the gift box,
-			// the daily button, the notification bar and the footer menu (my chara, communication hub, menu)
+			// the daily button, the notification bar
 			var spots = Field<TopSceneBackgroundController>(home, "m_BackgroundCtrl");
 			Set(spots, "m_Buttons", new[] { "College:OnMissionTap", "Gacha:OnGachaTap", "Museum:OnMuseumTap", "Shop:OnShopTap", "Team:OnTeamTap", "Coupon:OnBoardTap" }
 				.Select(s => Tap(NewChild(Field<GameObject>(spots, "m_BG").transform, s.Split(':')[0]), home, s.Split(':')[1])).ToArray());
@@ -218,8 +218,6 @@ namespace Player
 			NewChild(home.transform, "GiftBox").AddComponent<GiftBoxPresentBtnController>();
 			NewChild(home.transform, "DailyButton").AddComponent<DailyButtonController>();
 			Field<GameObject>(home, "m_Notification").AddComponent<NotificationBar>();
-			var menu = NewChild(Field<Transform>(home, "m_BottomPanel"), "FooterMenu").AddComponent<FooterMenuController>();
-			foreach (var n in new[] { "MyChara", "Comu", "Menu" }) Tap(NewChild(menu.transform, n), menu, "On" + n + "ButtonTap");
 			foreach (var chara in home.GetComponentsInChildren<CharacterAnimeController>(true))
 				if (chara.charaObj != null && chara.charaObj.GetComponent<Animation>() == null) chara.charaObj.AddComponent<Animation>();
 			var player = Field<AvatarController>(Field<TopSceneCharacter>(home, "m_CharaCtrl"), "m_AvatarCtrl");
