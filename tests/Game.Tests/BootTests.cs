@@ -267,26 +267,26 @@ namespace Game.Tests
 		[Fact]
 		public void RoomSelectListsTheRoomsAndMovesToAnother()
 		{
-			var data = DataCopy();
-			var rooms = Path.Combine(data, "api", "lobby", "room_list.json");
-			File.WriteAllText(rooms, File.ReadAllText(rooms).Replace("  ]", "  ,{\"id\": 2, \"world_id\": 1, \"room_id\": 2, \"room_name\": \"ロビー2\", \"friend_num\": 0, \"host\": \"127.0.0.1\", \"amenity\": 1}]"));
-			BootToHome(dataDir: data);
+			BootToHome();
 			CloseHomePopups();
 			var button = Field<UIButton>(Find<ZendeTra.TopSceneController>(), "m_RoomButton");
 			Until(() => button.isEnabled, 5f);
 			Tap(button);
 			Until(() => Find<RoomSelectSceneController>() != null && Find<RoomSelectSceneController>().GetComponentsInChildren<RoomCell>().Length == 2, 5f);
-			var shown = Find<RoomSelectSceneController>().GetComponentsInChildren<RoomCell>().ToList();
-			Assert.Equal(new[] { "ロビー1", "ロビー2" }, shown.Select(c => Field<UILabel>(c, "m_RoomName").text));
+			var page = Find<RoomSelectSceneController>();
+			System.Func<string[]> shown = () => page.GetComponentsInChildren<RoomCell>().Select(c => Field<UILabel>(c, "m_RoomName").text).ToArray();
+			Assert.Equal(new[] { "ロビー1", "ロビー2" }, shown());
 
 			Until(() => !NavigationHelper.Instance.IsNavigating, 2f);
-			Tap(shown[1]);
+			Tap(page.GetComponentsInChildren<WorldButton>().Single(w => w.WorldNo == 2));	// the second world's tab lists its rooms
+			Assert.Equal(new[] { "ロビー3" }, shown());
+			Tap(page.GetComponentInChildren<RoomCell>());
 			Until(() => Find<CommonPopupController>() != null, 2f);
-			Assert.Equal(Solnelix.SR.RoomChoiceMsg("ロビー2"), Field<UILabel>(Find<CommonPopupController>(), "m_Content").text);
+			Assert.Equal(Solnelix.SR.RoomChoiceMsg("ロビー3"), Field<UILabel>(Find<CommonPopupController>(), "m_Content").text);
 			Tap(Field<GameObject>(Find<CommonPopupController>(), "m_YesButton"));
 			UntilHome();
-			Assert.Equal(2, Solnelix.Net.NetworkSettings.LobbyRoomNumber);
-			Assert.Equal(2, PlayerPrefs.GetInt("RoomNumber"));
+			Assert.Equal(3, Solnelix.Net.NetworkSettings.LobbyRoomNumber);
+			Assert.Equal(3, PlayerPrefs.GetInt("RoomNumber"));
 		}
 
 		[Fact]

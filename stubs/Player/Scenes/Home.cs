@@ -151,9 +151,13 @@ namespace Player
 			Taps(roomSelect.gameObject, roomSelect, "Back:OnBackBtnTap");
 			var world = Field<WorldSelect>(roomSelect, "m_WorldSelect");
 			var worlds = Shelved("WorldButtonPage", typeof(WorldButtonPage));
-			var tab = NewChild(worlds.transform, "World").AddComponent<UIToggle>();
-			tab.group = 1;	// the world tabs: one chosen, a tap on it keeps it
-			Set(worlds.GetComponent<WorldButtonPage>(), "m_Buttons", new System.Collections.Generic.List<WorldButton> { tab.gameObject.AddComponent<WorldButton>() });
+			// the world tabs, as many as a page sets (WorldButtonPage.PageSet, 5): one chosen, a tap on it keeps it
+			Set(worlds.GetComponent<WorldButtonPage>(), "m_Buttons", Enumerable.Range(1, 5).Select(i =>
+			{
+				var tab = NewChild(worlds.transform, "World" + i).AddComponent<UIToggle>();
+				tab.group = 1;
+				return tab.gameObject.AddComponent<WorldButton>();
+			}).ToList());
 			Link(world, "m_Prefab", worlds);
 			Field<GameObject>(world, "m_BannerBase").AddComponent<UIGrid>().gameObject.AddComponent<UICenterOnChild>();
 			var rooms = Field<RoomListTable>(world, "m_RoomListTable");
