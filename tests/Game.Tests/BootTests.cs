@@ -244,9 +244,22 @@ namespace Game.Tests
 
 			var device = Row<ChangeDeviceTableViewController>(table, "icon_device");
 			Run(0.5f);
-			Tap(Field<UITableView>(device, "_tableView").GetComponentsInChildren<BaseMenuCellController>().Last());
+			var rows = Field<UITableView>(device, "_tableView").GetComponentsInChildren<BaseMenuCellController>();
+			Tap(rows.Last());
 			Until(() => Find<CommonPopupController>() != null, 2f);
 			Assert.Equal(Solnelix.SR.YIDRegistTitle, Field<UILabel>(Find<CommonPopupController>(), "m_Title").text);
+			Tap(Field<GameObject>(Find<CommonPopupController>(), "m_NoButton"));
+			Until(() => Find<CommonPopupController>() == null, 2f);
+
+			// the password row: its issue button shows the ID and password the server issues, copied by the copy button
+			Tap(rows[2]);
+			Until(() => Find<PasswordSendCellController>() != null && !ZendeTra.MenuPage.Instance.MainNavigation.IsAnimating, 3f);
+			var password = Find<PasswordSendCellController>();
+			Tap(password.transform.Find("Issue"));
+			Until(() => Field<UIInput>(password, "_pwdInput").value == "PASS1234", 5f);
+			Assert.Equal("12345", Field<UIInput>(password, "_userIDInput").value);
+			Tap(password.transform.Find("Copy"));
+			Assert.Equal(Solnelix.SR.MenuDataTransferPwdPublishMailMsg("12345", "PASS1234"), GUIUtility.systemCopyBuffer);
 		}
 
 		[Fact]

@@ -108,11 +108,11 @@ namespace Player
 			CellPrefab(NavItem("Menu/CampaignCpdeTableViewController").GetComponent<BaseMenuTableViewController>(), typeof(CampaignCodeCellController));
 			CellPrefab(NavItem("Menu/ChangeDeviceTableViewController").GetComponent<BaseMenuTableViewController>(), typeof(BaseMenuCellController));
 			NavItem("Menu/LongTextNavItemController");
-			// the transfer's send button, the issued password's copy and mail buttons
+			// the transfer's send button, the password's issue button and the issued password's copy and mail buttons
 			var send = NavItem("Menu/DataMigrationNavItem", typeof(DataMigrationCellController));
 			Taps(send, send.GetComponent<DataMigrationCellController>(), "Send:OnSendClick");
 			var password = NavItem("Menu/PasswordSendNavItem", typeof(PasswordSendCellController));
-			Taps(password, password.GetComponent<PasswordSendCellController>(), "Copy:OnCopyClick", "Mail:OnMailClick");
+			Taps(password, password.GetComponent<PasswordSendCellController>(), "Issue:UpdateCellData", "Copy:OnCopyClick", "Mail:OnMailClick");
 			var help = NavItem("Menu/HelpMenuTableViewController").GetComponent<HelpMenuTableViewController>();
 			CellPrefab(help, typeof(HelpCellController), "_prefabHelpTitleCell");
 			var faq = NavItem(null, typeof(FAQNavItem));
