@@ -108,11 +108,11 @@ namespace Player
 			CellPrefab(NavItem("Menu/CampaignCpdeTableViewController").GetComponent<BaseMenuTableViewController>(), typeof(CampaignCodeCellController));
 			CellPrefab(NavItem("Menu/ChangeDeviceTableViewController").GetComponent<BaseMenuTableViewController>(), typeof(BaseMenuCellController));
 			NavItem("Menu/LongTextNavItemController");
-			// the transfer's send button, the issued password's copy and mail buttons
+			// the transfer's send button, the password's issue button and the issued password's copy and mail buttons
 			var send = NavItem("Menu/DataMigrationNavItem", typeof(DataMigrationCellController));
 			Taps(send, send.GetComponent<DataMigrationCellController>(), "Send:OnSendClick");
 			var password = NavItem("Menu/PasswordSendNavItem", typeof(PasswordSendCellController));
-			Taps(password, password.GetComponent<PasswordSendCellController>(), "Copy:OnCopyClick", "Mail:OnMailClick");
+			Taps(password, password.GetComponent<PasswordSendCellController>(), "Issue:UpdateCellData", "Copy:OnCopyClick", "Mail:OnMailClick");
 			var help = NavItem("Menu/HelpMenuTableViewController").GetComponent<HelpMenuTableViewController>();
 			CellPrefab(help, typeof(HelpCellController), "_prefabHelpTitleCell");
 			var faq = NavItem(null, typeof(FAQNavItem));
@@ -151,9 +151,13 @@ namespace Player
 			Taps(roomSelect.gameObject, roomSelect, "Back:OnBackBtnTap");
 			var world = Field<WorldSelect>(roomSelect, "m_WorldSelect");
 			var worlds = Shelved("WorldButtonPage", typeof(WorldButtonPage));
-			var tab = NewChild(worlds.transform, "World").AddComponent<UIToggle>();
-			tab.group = 1;	// the world tabs: one chosen, a tap on it keeps it
-			Set(worlds.GetComponent<WorldButtonPage>(), "m_Buttons", new System.Collections.Generic.List<WorldButton> { tab.gameObject.AddComponent<WorldButton>() });
+			// the world tabs, as many as a page sets (WorldButtonPage.PageSet, 5): one chosen, a tap on it keeps it
+			Set(worlds.GetComponent<WorldButtonPage>(), "m_Buttons", Enumerable.Range(1, 5).Select(i =>
+			{
+				var tab = NewChild(worlds.transform, "World" + i).AddComponent<UIToggle>();
+				tab.group = 1;
+				return tab.gameObject.AddComponent<WorldButton>();
+			}).ToList());
 			Link(world, "m_Prefab", worlds);
 			Field<GameObject>(world, "m_BannerBase").AddComponent<UIGrid>().gameObject.AddComponent<UICenterOnChild>();
 			var rooms = Field<RoomListTable>(world, "m_RoomListTable");
@@ -197,7 +201,7 @@ namespace Player
 			var home = Page<ZendeTra.TopSceneController>();
 			var bonus = home.gameObject.AddComponent<DailyBonusController>();
 			// its buttons: the spots on the background, the room, the coin and diamond pluses, the catalogue, the gift box,
-			// the daily button, the notification bar and the footer menu (my chara, communication hub, menu)
+			// the daily button, the notification bar
 			var spots = Field<TopSceneBackgroundController>(home, "m_BackgroundCtrl");
 			Set(spots, "m_Buttons", new[] { "College:OnMissionTap", "Gacha:OnGachaTap", "Museum:OnMuseumTap", "Shop:OnShopTap", "Team:OnTeamTap", "Coupon:OnBoardTap" }
 				.Select(s => Tap(NewChild(Field<GameObject>(spots, "m_BG").transform, s.Split(':')[0]), home, s.Split(':')[1])).ToArray());
@@ -218,8 +222,6 @@ namespace Player
 			NewChild(home.transform, "GiftBox").AddComponent<GiftBoxPresentBtnController>();
 			NewChild(home.transform, "DailyButton").AddComponent<DailyButtonController>();
 			Field<GameObject>(home, "m_Notification").AddComponent<NotificationBar>();
-			var menu = NewChild(Field<Transform>(home, "m_BottomPanel"), "FooterMenu").AddComponent<FooterMenuController>();
-			foreach (var n in new[] { "MyChara", "Comu", "Menu" }) Tap(NewChild(menu.transform, n), menu, "On" + n + "ButtonTap");
 			foreach (var chara in home.GetComponentsInChildren<CharacterAnimeController>(true))
 				if (chara.charaObj != null && chara.charaObj.GetComponent<Animation>() == null) chara.charaObj.AddComponent<Animation>();
 			var player = Field<AvatarController>(Field<TopSceneCharacter>(home, "m_CharaCtrl"), "m_AvatarCtrl");
