@@ -328,21 +328,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CommunicationHubShowsNewRequestsAndTheLastMessageAndLeadsToFriends()
+		public void CommunicationPopupTellsOfANewRequestAndLeadsToFriendsAndBackToTheTalk()
 		{
 			Home();
-			Tap(Find<FooterMenuController>(), "Comu");
-			Until(() => Find<ZendeTra.ComuSceneController>() != null, 5f);
-			var hub = Find<ZendeTra.ComuSceneController>();
-			var topics = Part<ComuTopicController>(hub, "m_TopicController");
-			Until(() => topics.Topics != null && topics.Topics.Count == 2, 5f);
-			Run(0.5f);
-			var lines = Part<UITable>(topics, "m_Table").GetComponentsInChildren<UILabel>().Select(l => l.text).ToList();
-			Assert.Contains("申請者C : " + Solnelix.SR.FriendRequestConfirm, lines);
-			Assert.Contains("フレンドA : こんにちは", lines);
+			Tap(GlobalUIController.Instance, "m_UIGroup/m_BottomGroup/m_FooterGroup/Comu");
+			var popup = Find<GlobalUICommuPopupController>();
+			Assert.True(Field<GameObject>(popup, "m_FriendNotice").activeSelf);	// 申請者C's request
+			Tap(popup, "Friend");
+			Until(() => CurrentPage == typeof(ZendeTra.FriendListPage) && !NavigationHelper.Instance.IsNavigating, 5f);
 
-			Tap(hub, "FriendList");
-			Until(() => CurrentPage == typeof(ZendeTra.FriendListPage), 5f);
+			Tap(GlobalUIController.Instance, "m_UIGroup/m_BottomGroup/m_FooterGroup/Comu");
+			Tap(popup, "Talk");
+			Until(() => CurrentPage == typeof(ZendeTra.TopSceneController), 5f);
 		}
 
 		[Fact]

@@ -16,7 +16,6 @@ namespace Player
 			Gifts();
 			Ranking();
 			Circle();
-			Hub();
 			NGList();
 		}
 
@@ -214,14 +213,6 @@ namespace Player
 			Tap(NewChild(cell.transform, "UnlockButton"), cell.GetComponent<NGListCellController>(), "OnUnlock");
 			Link(list, "_prefabTableViewCell", cell);
 			Link(list, "_prefabEmptyImgTableViewCell", Prefab("FriendEmptyCell", typeof(FriendEmptyCellController)));
-		}
-
-		// the communication hub's buttons to the friends and the talk list
-		static void Hub()
-		{
-			var hub = Page<ZendeTra.ComuSceneController>();
-			Tap(NewChild(hub.transform, "FriendList"), hub, "OnFriendListBtnTap");
-			Tap(NewChild(hub.transform, "TalkList"), hub, "OnTalkListBtnTap");
 		}
 
 		// the circle page: its menu and info items with their buttons, the panels it pushes (input, recommend, search,
