@@ -257,7 +257,7 @@ namespace Game.Tests
 			Makeover(room, 2);
 			var table = Find<MyRoomOnFloorFurniture>();	// the placed table (it can turn)
 			var menu = room.m_Room.m_MakeoverFurnitureUI;
-			Tap(table);
+			TapFloor(room, table.transform.localPosition.x - 45, table.transform.localPosition.y - 45);	// the finger on its corner
 			Until(() => menu.gameObject.activeSelf && room.m_BottonFlg);
 			Tap(Field<UIButton>(menu, "m_RotationButton"));
 			Until(() => !menu.gameObject.activeSelf && room.m_BottonFlg);
@@ -385,29 +385,29 @@ namespace Game.Tests
 			Makeover(room, 2);
 			var table = Find<MyRoomOnFloorFurniture>();
 			var puter = room.m_Room.m_IsPuter;
-			var at = OnScreen(room, table.transform.localPosition.x, table.transform.localPosition.y);	// the finger on the table
+			var at = OnScreen(room, table.transform.localPosition.x + 45, table.transform.localPosition.y + 45);	// the finger on the table's corner
 			Press(at);
 			Move(at + new Vector3(0, 10, 0));	// lifted
 			Assert.Same(room.m_Room.m_MoveoverPanel.transform, table.transform.parent);
-			Move(OnScreen(room, 300, -900));
+			Move(OnScreen(room, 345, -855));	// the table over (300, -900)
 			Assert.Equal(OnFurnitureState.MOVE_OKAREA, puter.m_Mode);	// over the floor
 			Assert.Equal("set_mark_ok", Field<UISprite>(puter, "m_Sprite").spriteName);
-			Move(OnScreen(room, 300, -200));
+			Move(OnScreen(room, 345, -155));
 			Assert.Equal(OnFurnitureState.MOVE_BUTAREA, puter.m_Mode);	// over the wall: no place for a table
 			Assert.Equal("set_mark_no", Field<UISprite>(puter, "m_Sprite").spriteName);
 
 			Release();	// let go
 			Until(() => puter.m_Mode == OnFurnitureState.WAIT && room.m_BottonFlg);
 			Assert.Same(room.m_Room.m_FurnitureParent[1].transform, table.transform.parent);
-			Assert.True(Vector3.Distance(new Vector3(300, -MyRoomSceneController.ROOM_BOUNDARY_Y, 0), table.transform.localPosition) < 0.01f);	// the nearest place on the floor
+			Assert.True(Vector3.Distance(new Vector3(300, -MyRoomSceneController.ROOM_BOUNDARY_Y + 50, 0), table.transform.localPosition) < 0.01f);	// the nearest place on the floor: its feet (50 below) on the floor's edge
 			Tap(Button(room, "m_MakeoverUI/OKButton"));
 			Browsing(room);
 			var saved = Data(room).Get_MyFurnitureData(12);
-			Assert.Equal(new[] { 300, -400 }, new[] { saved.Pos_X, saved.Pos_Y });
+			Assert.Equal(new[] { 300, -350 }, new[] { saved.Pos_X, saved.Pos_Y });
 
 			var box = Makeover(room, 2);	// lifted again and let go over the item box below the room: back in the box
 			table = Find<MyRoomOnFloorFurniture>();
-			at = OnScreen(room, 300, -400);
+			at = OnScreen(room, 255, -395);	// its other corner
 			Press(at);
 			Move(at - new Vector3(0, 10, 0));
 			Move(OnScreen(room, 300, -1150));
