@@ -590,6 +590,7 @@ namespace Game.Tests
 			var room = VisitRandomRoom(mine);
 			var owner = room.m_Caretaker;
 			Assert.True(owner.gameObject.activeInHierarchy);
+			Assert.False(Player.Program.Tap(Field<UIButton>(room.m_BrowseUI, "m_MakeoverButton").gameObject));	// no makeover in another's room
 			Assert.Equal("検索D", Field<UILabel>(Field<CharaInfo>(owner, "m_Info"), "_name").text);
 
 			TapFloor(room, 600, -900);	// my avatar walks off to a corner

@@ -278,10 +278,11 @@ namespace Player
 			// the nice totals and the option), the makeover UI's (OK, close, sell) and the box's sort, the makeover menu's turn
 			// and delete, the option and sort popups' do and back, the sold box's sale and back and its popups' two buttons
 			var ui = prefab.m_BrowseUI;
+			var mine = Field<GameObject>(ui, "m_MyBrowseUI").transform;	// my own room's part (hidden in another's): the makeover button among it
+			Field<UIButton>(ui, "m_MakeoverButton").transform.SetParent(mine, false);
 			Tap(Field<UIButton>(ui, "m_MakeoverButton").gameObject, prefab, "OnMakeoverButton");
 			foreach (var b in new[] { "RandomRoom", "FriendRandomRoom", "CircleRandomRoom", "Profile", "Nice" }) Tap(Field<UIButton>(ui, "m_" + b + "Button").gameObject, ui, "On" + b + "Button");
 			Tap(NewChild(ui, "MyRoomButton"), ui, "OnMyRoomButton");
-			var mine = Field<GameObject>(ui, "m_MyBrowseUI").transform;
 			Tap(NewChild(mine, "NiceUserButton"), ui, "OnNiceUserButton");
 			Tap(NewChild(mine, "OptionButton"), prefab, "OnOptionButton");
 			foreach (var b in new[] { "OK", "Close", "Sold" }) Tap(NewChild(Field<GameObject>(prefab, "m_MakeoverUI").transform, b + "Button"), prefab, "On" + b + "Button");
