@@ -152,6 +152,8 @@ namespace Game.Tests
 			var room = MyRoom(dir);
 			Assert.Equal(new[] { 61, 61 }, room.m_Room.m_FurnitureParent[(int)Solnelix.Models.FurniturePanelType.WINDOW].GetComponentsInChildren<MyRoomAllOnFurnitureBase>(true).Select(w => w.m_MyFurniture.Id));	// one window, in both frames
 			var box = Makeover(room, 6);
+			var camera = Field<Camera>(room.m_Room, "m_Camera");	// the box's cells (two lines) within the screen, whole
+			Assert.All(box.m_ItemFurniture, i => { var at = camera.WorldToScreenPoint(i.transform.position); Assert.InRange(at.x, 60, 580); Assert.InRange(at.y, 60, 568); });
 			DragFromBox(room, box, 11, 300, -900);	// a table onto the floor
 			DragFromBox(room, box, 21, 300, -200);	// the clock onto the wall
 			DragFromBox(room, box, 71, -300, -900);	// the rug onto the floor

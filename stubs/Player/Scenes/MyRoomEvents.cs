@@ -196,7 +196,10 @@ namespace Player
 			var prefab = Page<MyRoomSceneController>();
 			var box = Field<MyRoomItemBoxController>(prefab, "m_ItemBox");
 			box.transform.localPosition = new Vector3(0, -400, 0);	// below the room
-			Link(box, "m_PagePrefab", Shelved("BoxPage", typeof(UIGrid)));
+			var page = Shelved("BoxPage", typeof(UIGrid));	// a page of 8 pieces, a screen wide (the pages stand 640 apart): 2 lines of 4
+			page.GetComponent<UIGrid>().maxPerLine = 4;
+			page.GetComponent<UIGrid>().cellWidth = page.GetComponent<UIGrid>().cellHeight = 160;
+			Link(box, "m_PagePrefab", page);
 			var item = Shelved("BoxItem", typeof(MyRoomItemFurniture), typeof(UIDragScrollView), typeof(BoxCollider));	// a piece in the box, its tap area
 			item.GetComponent<BoxCollider>().size = new Vector3(120, 120, 1);
 			Link(box, "m_ItemPrefab", item);
@@ -212,7 +215,8 @@ namespace Player
 			room.m_ScaleSlider.onChange.Add(new EventDelegate(room, "SetScale"));	// the zoom slider
 			Fill(prefab.gameObject, 4);
 
-			var scroll = Field<GameObject>(box, "m_ScrollView");	// the box's pages, one in the middle
+			var scroll = Field<GameObject>(box, "m_ScrollView");	// the box's pages, one in the middle (its first cell on the left, its lines in the box)
+			scroll.transform.localPosition = new Vector3(-240, 80, 0);
 			scroll.AddComponent<UIScrollView>();
 			scroll.AddComponent<UICenterOnChild>();
 			var category = Field<MyRoomMainCateGory>(box, "m_Select");	// the box's categories and their toggle prefab
