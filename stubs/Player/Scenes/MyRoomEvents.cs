@@ -196,7 +196,10 @@ namespace Player
 			var prefab = Page<MyRoomSceneController>();
 			var box = Field<MyRoomItemBoxController>(prefab, "m_ItemBox");
 			box.transform.localPosition = new Vector3(0, -400, 0);	// below the room
-			Link(box, "m_PagePrefab", Shelved("BoxPage", typeof(UIGrid)));
+			var page = Shelved("BoxPage", typeof(UIGrid));	// a page of 8 pieces, a screen wide (the pages stand 640 apart): 2 lines of 4
+			page.GetComponent<UIGrid>().maxPerLine = 4;
+			page.GetComponent<UIGrid>().cellWidth = page.GetComponent<UIGrid>().cellHeight = 160;
+			Link(box, "m_PagePrefab", page);
 			var item = Shelved("BoxItem", typeof(MyRoomItemFurniture), typeof(UIDragScrollView), typeof(BoxCollider));	// a piece in the box, its tap area
 			item.GetComponent<BoxCollider>().size = new Vector3(120, 120, 1);
 			Link(box, "m_ItemPrefab", item);
@@ -212,7 +215,8 @@ namespace Player
 			room.m_ScaleSlider.onChange.Add(new EventDelegate(room, "SetScale"));	// the zoom slider
 			Fill(prefab.gameObject, 4);
 
-			var scroll = Field<GameObject>(box, "m_ScrollView");	// the box's pages, one in the middle
+			var scroll = Field<GameObject>(box, "m_ScrollView");	// the box's pages, one in the middle (its first cell on the left, its lines in the box)
+			scroll.transform.localPosition = new Vector3(-240, 80, 0);
 			scroll.AddComponent<UIScrollView>();
 			scroll.AddComponent<UICenterOnChild>();
 			var category = Field<MyRoomMainCateGory>(box, "m_Select");	// the box's categories and their toggle prefab
@@ -278,10 +282,11 @@ namespace Player
 			// the nice totals and the option), the makeover UI's (OK, close, sell) and the box's sort, the makeover menu's turn
 			// and delete, the option and sort popups' do and back, the sold box's sale and back and its popups' two buttons
 			var ui = prefab.m_BrowseUI;
+			var mine = Field<GameObject>(ui, "m_MyBrowseUI").transform;	// my own room's part (hidden in another's): the makeover button among it
+			Field<UIButton>(ui, "m_MakeoverButton").transform.SetParent(mine, false);
 			Tap(Field<UIButton>(ui, "m_MakeoverButton").gameObject, prefab, "OnMakeoverButton");
 			foreach (var b in new[] { "RandomRoom", "FriendRandomRoom", "CircleRandomRoom", "Profile", "Nice" }) Tap(Field<UIButton>(ui, "m_" + b + "Button").gameObject, ui, "On" + b + "Button");
 			Tap(NewChild(ui, "MyRoomButton"), ui, "OnMyRoomButton");
-			var mine = Field<GameObject>(ui, "m_MyBrowseUI").transform;
 			Tap(NewChild(mine, "NiceUserButton"), ui, "OnNiceUserButton");
 			Tap(NewChild(mine, "OptionButton"), prefab, "OnOptionButton");
 			foreach (var b in new[] { "OK", "Close", "Sold" }) Tap(NewChild(Field<GameObject>(prefab, "m_MakeoverUI").transform, b + "Button"), prefab, "On" + b + "Button");
