@@ -151,8 +151,8 @@ namespace Player
 			Taps(roomSelect.gameObject, roomSelect, "Back:OnBackBtnTap");
 			var world = Field<WorldSelect>(roomSelect, "m_WorldSelect");
 			var worlds = Shelved("WorldButtonPage", typeof(WorldButtonPage));
-			// the world tabs, as many as a page sets (WorldButtonPage.PageSet, 5): one chosen, a tap on it keeps it
-			Set(worlds.GetComponent<WorldButtonPage>(), "m_Buttons", Enumerable.Range(1, 5).Select(i =>
+			// the world tabs, as many as a page sets (WorldButtonPage.PageSet): one chosen, a tap on it keeps it
+			Set(worlds.GetComponent<WorldButtonPage>(), "m_Buttons", Enumerable.Range(1, WorldButtonPage.PageSet).Select(i =>
 			{
 				var tab = NewChild(worlds.transform, "World" + i).AddComponent<UIToggle>();
 				tab.group = 1;
