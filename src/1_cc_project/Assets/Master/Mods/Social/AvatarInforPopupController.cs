@@ -732,6 +732,11 @@ namespace ZendeTra
 				                        message, 
 				                        ()=>{
 					NGListModel.Instance.Remove(m_PlayerInfoSlim.Id).OnCompleted((Operation<NGResult> result) => {
+						if (result.Result == null)
+						{
+							m_IsPopup = false;
+							return;
+						}
 
 						NGResult ng = result.Result;
 						
@@ -757,6 +762,11 @@ namespace ZendeTra
 				                        message, 
 				                        ()=>{
 					NGListModel.Instance.Regist(m_PlayerInfoSlim.Id).OnCompleted((Operation<NGResult> result) => {
+						if (result.Result == null)
+						{
+							m_IsPopup = false;
+							return;
+						}
 						NGResult ng = result.Result;
 						NGListTableViewController.CreateNGListPopup( messageTitle ,
 						                                             done,
