@@ -29,7 +29,8 @@ namespace UnityEngine
 		}
 		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 		public Object[] LoadAllAssets() { return new[] { mainAsset }; }
-		public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest(LoadAsset(name, typeof(GameObject))); }
+		public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(GameObject)); }
+		public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest(LoadAsset(name, type)); }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 

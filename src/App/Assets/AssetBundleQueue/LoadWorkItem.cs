@@ -269,7 +269,19 @@ namespace Beltelio.Assets
 
 			Object asset = null;
 
-			if (unload)
+			if (!abOnly)
+			{
+				AssetBundleRequest request = assetBundle.LoadAssetAsync(AssetName, AssetType);
+				while (!request.isDone)
+				{
+					Progress = (1.0f + request.progress) / phaseCount;
+					yield return null;
+				}
+				asset = request.asset;
+			}
+
+			AssetBundle tracked;
+			if (unload && !(reference.TryGetAssetBundle(assetBundleName, out tracked) && object.ReferenceEquals(tracked, assetBundle)))
 			{
 				assetBundle.Unload(false);
 				assetBundle = null;
