@@ -156,13 +156,21 @@ namespace Beltelio.Assets
 					for (int i = _schedulerIndex; i < _jobs.Count; ++i)
 					{
 						Job.Release(_jobs[i]);
+						++_loadedCount;
 					}
+
+					_schedulerIndex = _jobs.Count;
+					break;
 				}
 
 				Job job = _jobs[_schedulerIndex];
 				if (!job.WorkItem.CancellationToken.IsCancellationRequested)
 				{
 					yield return Job.Run(job);
+				}
+				else
+				{
+					++_loadedCount;
 				}
 
 				++_schedulerIndex;
