@@ -96,7 +96,10 @@ namespace Beltelio.Collections
 					{
 						IEnumerator routine = routineEnumerator.Current;
 						if (routine == null)
+						{
+							_Workers++;
 							continue;
+						}
 
 						runningCount++;
 						ScriptRunner.StartCoroutine(routine.ContinueWith(() =>
@@ -127,6 +130,7 @@ namespace Beltelio.Collections
 		public struct Lock
 		{
 			private readonly string _name;
+			private bool _acquired;
 
 			public Lock(string name)
 			{
@@ -139,15 +143,12 @@ namespace Beltelio.Collections
 					_Locks = new HashSet<string>();
 				}
 
-				if (!_Locks.Contains(_name))
-				{
-					_Locks.Add(_name);
-				}
+				_acquired = _Locks.Add(_name);
 			}
 			
 			public bool IsAcquired
 			{
-				get { return _Locks.Contains(_name); }
+				get { return _acquired || (_acquired = _Locks.Add(_name)); }
 			}
 
 			public IEnumerator Acquire()
