@@ -79,8 +79,9 @@ public class ClosetListController : BaseListController {
         movePage.gameObject.name = "Page_" + (moveToIndex + 1);
         var copyEquipments = movePage.GetComponentsInChildren<ClosetItemController>(true);
         var startIndex = moveToIndex * 8;
-        var fitEquipments = this.GetSyncEquipmentsWithOrder(_sortOrder).GetRange(startIndex, 8);
-        for (var i = 0; i < copyEquipments.Length; i++) {
+        var allEquipments = this.GetSyncEquipmentsWithOrder(_sortOrder);
+        var fitEquipments = allEquipments.GetRange(startIndex, Mathf.Min(8, allEquipments.Count - startIndex));
+        for (var i = 0; i < copyEquipments.Length && i < fitEquipments.Count; i++) {
             var item = copyEquipments[i];
             var equipment = fitEquipments[i];
             item.SetItem(equipment, SoldOutDetailController.Instance.IsShow, false);

@@ -99,8 +99,9 @@ public class BaseSelectListController : BaseListController
 
 		int itemCount = _closetTabController.ItemPerPage;
 		int startIndex = moveToIndex * itemCount;
-		List<Equipment> equipments = GetSyncEquipmentsWithOrder(_sortOrder).GetRange(startIndex, itemCount);
-		int count = items.Length;
+		List<Equipment> allEquipments = GetSyncEquipmentsWithOrder(_sortOrder);
+		List<Equipment> equipments = allEquipments.GetRange(startIndex, Mathf.Min(itemCount, allEquipments.Count - startIndex));
+		int count = Mathf.Min(items.Length, equipments.Count);
 
 		for (int i = 0; i < count; i++) {
 			ClosetItemController item = items [i];
