@@ -291,6 +291,11 @@ namespace Game.Tests
 			Assert.Equal(new[] { "ロビー1", "ロビー2" }, shown());
 
 			Until(() => !NavigationHelper.Instance.IsNavigating, 2f);
+			Tap(page.GetComponentsInChildren<RoomCell>()[0]);	// the room the player is in: confirmed, the page stays with its back key on
+			Until(() => Find<CommonPopupController>() != null, 2f);
+			Tap(Field<GameObject>(Find<CommonPopupController>(), "m_YesButton"));
+			Until(() => Find<CommonPopupController>() == null, 2f);
+			Assert.True(GlobalUIController.Instance.EnableBackKey);
 			Tap(page.GetComponentsInChildren<WorldButton>().Single(w => w.WorldNo == 2));	// the second world's tab lists its rooms
 			Assert.Equal(new[] { "ロビー3" }, shown());
 			Tap(page.GetComponentInChildren<RoomCell>());

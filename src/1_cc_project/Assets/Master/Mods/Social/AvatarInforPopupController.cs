@@ -675,7 +675,7 @@ namespace ZendeTra
 
 					if(!result.Success)
 					{
-
+						return;
 					}
 					LobbyRoomEnable rooms = result.Result;
 					if(rooms.enable == 0)

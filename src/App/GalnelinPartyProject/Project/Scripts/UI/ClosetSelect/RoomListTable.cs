@@ -116,6 +116,7 @@ public class RoomListTable : MonoBehaviour {
 		if (Solnelix.Net.NetworkSettings.LobbyRoomNumber == roomNo)
 		{
 			m_IsPopup = false;
+			GlobalUIController.Instance.EnableBackKey = true;
 			Debug.Log ("Same Room : " + roomNo.ToString ());
 			return;
 		}
@@ -126,6 +127,9 @@ public class RoomListTable : MonoBehaviour {
 
 			if (!result.Success) {
 				GlobalUIController.Instance.EnableNaviShield (false);
+				m_IsPopup = false;
+				GlobalUIController.Instance.EnableBackKey = true;
+				return;
 			}
 
 			LobbyRoomEnable ret = result.Result;
