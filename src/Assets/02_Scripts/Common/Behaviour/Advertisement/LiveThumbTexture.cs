@@ -449,6 +449,7 @@ public class LiveThumbTexture : MonoBehaviour
 	{
 		if (m_Shooting)
 		{
+			m_Shooting = false;
 			StartCoroutine(TakeScreenShot());
 		}
 	}
