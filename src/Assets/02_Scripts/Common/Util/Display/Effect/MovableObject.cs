@@ -107,7 +107,9 @@ public class MovableObject : MonoBehaviour
 		{
 			m_TimeCount = m_MoveTime;
 			IsArrived = true;
+			m_Trans.localPosition = m_SourcePoint + m_Distance;
 			OnArrived ();
+			return;
 		}
 		m_Trans.localPosition = m_SourcePoint + m_Distance * m_TimeCount / m_MoveTime;
 	}
@@ -123,6 +125,7 @@ public class MovableObject : MonoBehaviour
 		{
 			// 0秒か、移動なしならアニメーションはしない
 			IsArrived = true;
+			OnArrived ();
 			return false;
 		}
 		return true;
