@@ -187,7 +187,7 @@ namespace Beltelio.Practices.ServiceLocation
                 {
                     _implementationTable.Add(interfaceType, classType);
 
-                    _constructors.Add(classType, GetConstructor(classType));
+                    _constructors[classType] = GetConstructor(classType);
                 }
                 else if (_implementationTable[interfaceType] != classType)
                 {
@@ -269,7 +269,7 @@ namespace Beltelio.Practices.ServiceLocation
                     _implementationTable.Add(classType, null);
                 }
 
-                _constructors.Add(classType, GetConstructor(classType));
+                _constructors[classType] = GetConstructor(classType);
 
                 RegisterFactory(classType);
 
