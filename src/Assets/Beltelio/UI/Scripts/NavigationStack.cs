@@ -139,7 +139,7 @@ namespace Beltelio.UI
             {
                 int index = _isBack ? 0 : _parent._currentIndex + 1;
                 int result = _parent._entries.IndexOf(item, index, Count);
-                if (!_isBack)
+                if (!_isBack && result != -1)
                 {
                     result -= _parent._currentIndex + 1;
                 }
