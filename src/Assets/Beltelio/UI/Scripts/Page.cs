@@ -142,7 +142,7 @@ namespace Beltelio.UI
             
             if (Application.platform == RuntimePlatform.Android)
             {
-                if (Input.GetKey(KeyCode.Escape))
+                if (Input.GetKeyDown(KeyCode.Escape))
                 {
                     OnBackButtonPressed();
                 }
@@ -233,6 +233,11 @@ namespace Beltelio.UI
         protected virtual void OnDestory()
         {
             RemoveFromNewPages();
+        }
+
+        private void OnDestroy()
+        {
+            OnDestory();
         }
 
         private void RemoveFromNewPages()
