@@ -49,7 +49,8 @@ namespace Beltelio.UI
 
         internal new void SetPage(Page page)
         {
-            base.SetPage(page as TPage);
+            Content = page as TPage;
+            base.SetPage(Content);
         }
 
         #endregion Methods
