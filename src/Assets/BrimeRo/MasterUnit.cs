@@ -1909,7 +1909,7 @@ namespace BrimeRo {
         {
             this.LogMethod(addr);
             // Send back result
-            this.GetInterface_TurnBasedQuiz(addr).Send_QueryHealthCheckTurnBasedQuizResult();
+            this.GetInterface_Handshake(addr).Send_QueryHealthCheckHandshakeResult();
         } 
         #endregion
         
