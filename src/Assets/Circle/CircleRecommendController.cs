@@ -42,6 +42,10 @@ public class CircleRecommendController : NaviItemBase {
 				{
 					CreateList(op.Result.CircleList);			
 				}
+				else
+				{
+					CircleSceneController.Instance.UsePageBackButton = true;
+				}
 			});
 
 	}
