@@ -269,6 +269,10 @@ public class CircleSceneController : TorlaNorPage
                         // 初期化
                         navgationItem.GetComponent<CircleMemberController>().SetData(CircleMemberController.eMemberMode.Request);
                     }
+                    else
+                    {
+                        NavigatePageBack();
+                    }
                 });
 
                 
