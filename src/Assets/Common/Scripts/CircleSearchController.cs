@@ -68,6 +68,10 @@ public class CircleSearchController : NaviItemBase
                         StartCoroutine(CreateList(null));
                     }
                 }
+                else
+                {
+                    CircleSceneController.Instance.UsePageBackButton = true;
+                }
             });
         }
         else
@@ -86,6 +90,10 @@ public class CircleSearchController : NaviItemBase
                     {
                         StartCoroutine(CreateList(null));
                     }
+                }
+                else
+                {
+                    CircleSceneController.Instance.UsePageBackButton = true;
                 }
             });
 
