@@ -137,11 +137,14 @@ public class TruckQuizTeamController : MinigameTeamBaseController
             this.ApplyNewCharacterOrder();
         }
 
-        for (int l = 0; l < 4; l++)
+        else
         {
-            int teamIndex = thisRoundRunners[l];
-            TeamMember member = currentTeam.Members[teamIndex];
-            this.m_Characters[l].SetData(teamIndex, member.PlayerInfo.Id);
+            for (int l = 0; l < 4; l++)
+            {
+                int teamIndex = thisRoundRunners[l];
+                TeamMember member = currentTeam.Members[teamIndex];
+                this.m_Characters[l].SetData(teamIndex, member.PlayerInfo.Id);
+            }
         }
 
         this.HasPlayerDisconnect = false;
