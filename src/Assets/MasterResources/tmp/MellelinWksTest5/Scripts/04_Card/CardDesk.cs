@@ -688,7 +688,7 @@ public class CardDesk : MonoBehaviour
         resultSheaf.Type = CardType.NotUse;
         resultSheaf.Pair = 0;
 
-        if (DaifugoSceneController.Instance.m_RecvData.Special_Stairs == true && select[2] != -1)
+        if (DaifugoSceneController.Instance.m_RecvData.Special_Stairs == true && select[2] != -1 && select[2] != 99)
         {
             resultSheaf = Update_CardSheaf_Stairs(a_AnswerGlobalId, resultSheaf, select);
         }
@@ -1156,15 +1156,6 @@ public class CardDesk : MonoBehaviour
         //何枚以上なら終了するやつ
         if (a_select.Pair == 0)
         {
-            if (l_Num)
-            {
-                l_FoundNumberStart--;
-            }
-            else
-            {
-                l_FoundNumberStart++;
-            }
-
             for (int t = 1; t <= 4; t++)
             {
                 for (int i = l_FoundNumberStart; i < 13 && i >= 0; i += l_FoundSlide)
