@@ -141,7 +141,6 @@ namespace ZendeTra
 
 						m_CostLabel.text = coinChange.RequiredDiamond.ToString();
 
-                        m_IconSprite.atlas.name = "ShopPageAtlas";
 						m_IconSprite.spriteName = CoinCellController.CoinIconSpriteName(coinChange.Id);
 					}
 					m_IconSprite.MakePixelPerfect();
