@@ -117,7 +117,7 @@ public class EquipmentIconController : MonoBehaviour
         m_RarityBar.spriteName = "icon_star_0" + data.Rarity;
         m_RarityBar.enabled = true;
 
-        switch (data.SkillData.UsableMiniGame)
+        switch (data.SkillData != null ? (MiniGameType?)data.SkillData.UsableMiniGame : null)
         {
             case MiniGameType.ChainSlot:
             case MiniGameType.TruckRunner:
