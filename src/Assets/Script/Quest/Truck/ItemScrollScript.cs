@@ -74,7 +74,7 @@ public class ItemScrollScript : MonoBehaviour
                     n = i_cnt - 1;
                 }
 
-                pos.x = lstObject[n].transform.localPosition.x + bkgrWidth - m_Speed;
+                pos.x = lstObject[n].transform.localPosition.x + bkgrWidth - (i_cnt == 0 ? m_Speed : 0f);
             }
 
             obj.transform.localPosition = pos;
