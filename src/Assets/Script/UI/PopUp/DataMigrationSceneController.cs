@@ -93,6 +93,7 @@ public class DataMigrationSceneController : TorlaNorPage
         }
         else
         {
+            m_Data.Clear();
             RecordScoreData dataDia = new RecordScoreData(res.point.diamond, res.rank.ConvStrToNum(TakeOverRank.Type.DIAMOND));
             m_Data.Add(dataDia);
             RecordScoreData dataFri = new RecordScoreData(res.point.friend_point, res.rank.ConvStrToNum(TakeOverRank.Type.FRIEND));
