@@ -352,10 +352,12 @@ public class MonsterMove : MonoBehaviour {
 					} else if (defPosY < pacPosY) {
 						if (exitDir.Contains ("up")) {
 							moveDirAnim = 3;
+							return moveDirAnim;
 						}
 					} else {
 						if (exitDir.Contains ("down")) {
 							moveDirAnim = 4;
+							return moveDirAnim;
 						}
 					}
 				}
@@ -451,10 +453,12 @@ public class MonsterMove : MonoBehaviour {
 					} else if (defPosY < pacPosY) {
 						if (exitDir.Contains ("up")) {
 							moveDirAnim = 3;
+							return moveDirAnim;
 						}
 					} else {
 						if (exitDir.Contains ("down")) {
 							moveDirAnim = 4;
+							return moveDirAnim;
 						}
 					}
 				}
@@ -493,10 +497,12 @@ public class MonsterMove : MonoBehaviour {
 					} else if (defPosY < pacPosY) {
 						if (exitDir.Contains ("up")) {
 							moveDirAnim = 3;
+							return moveDirAnim;
 						}
 					} else {
 						if (exitDir.Contains ("down")) {
 							moveDirAnim = 4;
+							return moveDirAnim;
 						}
 					}
 				}
