@@ -352,7 +352,7 @@ public class AvatarInforDisplayController : MonoBehaviour {
 	}
 
 	public void SetPlayTime(PlayTime times) {
-		if (times == null) {
+		if (times == null && m_PlaytimeItems.Length > 0) {
 			// プレイ時間がない場合は初期化
 			SetPlayTime (0, 0);
 			SetPlayTime (1, 0);
