@@ -70,7 +70,7 @@ public class WorldSelect : BannerController
         }
 
         int room_index = 0;
-        for (int i = 0; i < total_page; i++)
+        for (int i = 0; room_index < m_WorldList.Count; i++)
         {
             GameObject banner = NGUITools.AddChild(m_BannerBase, m_Prefab);
             banner.name = BannerBase + i.ToString("000");
@@ -93,6 +93,7 @@ public class WorldSelect : BannerController
             bool ret = page.SetData(list, current_world);
 
             m_banner.Add(banner);
+            total_page = i + 1;
         }
 
         m_max = total_page;
