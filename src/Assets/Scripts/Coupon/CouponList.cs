@@ -557,6 +557,7 @@ public class CouponList : MonoBehaviour {
 		case CouponData.CouponState.stockout:
 		case CouponData.CouponState.expire:
 			callback = DeleteCurrentCoupon;
+			m_Delete = null;
 			if(m_Delete == null) {
 				m_Delete = new List<CouponData>();
 				m_Delete.Add(coupon);
@@ -980,11 +981,12 @@ public class CouponList : MonoBehaviour {
 					CreateCouponDeletePopup(done);
 				}
 				else {
-					CreateErrorPopup(m_Current.Type, error);
+					CreateErrorPopup(m_Delete[0].Type, error);
 				}
 			}).OnCompleted(result => {
 				if(!result.Success) {
 					GlobalUIController.Instance.EnableNaviShield(false);
+					ClosePopup(0);
 				}
 
 
