@@ -180,6 +180,9 @@ public class NGListTableViewController : FriendTableViewBasicController
 			() => {
 				NGListModel.Instance.Remove(basic.PlayerID).OnCompleted(
 					result => {
+						if (!result.Success) {
+							return;
+						}
 						var model = result.Result;
 						CreateNGListPopup(title,done,(NG_STATUS)model.status, () =>{
 							ResetList();
