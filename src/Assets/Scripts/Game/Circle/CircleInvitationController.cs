@@ -145,7 +145,11 @@ public class CircleInvitationController : NaviItemBase {
             return;
         }
 
-        NGListModel.Instance.GetNGUserIDList().ContinueWith(result => {
+        NGListModel.Instance.GetNGUserIDList().OnCompleted(result => {
+            if (!result.Success) {
+                CircleSceneController.Instance.UsePageBackButton = true;
+                return;
+            }
             _ngUserList = result.Result.NgIDs;
             if(callback != null) {
                 callback();
