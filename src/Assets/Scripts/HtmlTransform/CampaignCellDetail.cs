@@ -144,15 +144,13 @@ public class CampaignCellDetail : MonoBehaviour
     {
         if(m_TextScroll != null)
         {
-            if(m_TextScroll.shouldMoveVertically == false)
+            bool move = m_TextScroll.shouldMoveVertically;
+            m_TextScroll.enabled = move;
+            m_TextScroll.verticalScrollBar.gameObject.SetActive(move);
+            BoxCollider c = m_Detail.GetComponent<BoxCollider>();
+            if(c != null)
             {
-                m_TextScroll.enabled = false;
-                m_TextScroll.verticalScrollBar.gameObject.SetActive(false);
-                BoxCollider c = m_Detail.GetComponent<BoxCollider>();
-                if(c != null)
-                {
-                    c.enabled = false;
-                }
+                c.enabled = move;
             }
         }
         m_CheckLength = true;

@@ -224,16 +224,14 @@ public class CouponCellDetail : MonoBehaviour
     {
         if (m_TextScroll != null)
         {
-            if (m_TextScroll.shouldMoveVertically == false)
-            {
-                m_TextScroll.enabled = false;
-                m_TextScroll.verticalScrollBar.gameObject.SetActive(false);
+            bool move = m_TextScroll.shouldMoveVertically;
+            m_TextScroll.enabled = move;
+            m_TextScroll.verticalScrollBar.gameObject.SetActive(move);
 
-                var collider = m_Detail.GetComponent<BoxCollider>();
-                if (collider != null)
-                {
-                    collider.enabled = false;
-                }
+            var collider = m_Detail.GetComponent<BoxCollider>();
+            if (collider != null)
+            {
+                collider.enabled = move;
             }
         }
 
