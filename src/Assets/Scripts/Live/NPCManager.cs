@@ -703,6 +703,12 @@ public class NPCManager : MonoBehaviour
 			string path = string.Empty;
 			string comment = string.Empty;
 
+			// 顔の設定がない = 先生なのでパーツは不要
+			if (npclist[i].Face == null)
+			{
+				continue;
+			}
+
 			// 顔
 			path = Utilities.GetFacePath(npclist[i].Face.Id);
 			comment = npclist[i].Face.Id.ToString();
@@ -765,6 +771,11 @@ public class NPCManager : MonoBehaviour
 				{
 					loop = LiveTexture.Instance.AvatarLimit;
 				}
+				int names = list.Where(n => n.Id >= 100 && n.Id < 124).Select(n => n.Name).Distinct().Count();
+				if (loop > names)
+				{
+					loop = names;
+				}
 				
 				Dictionary<string, NpcData> dup = new Dictionary<string, NpcData>();
 				for (int i = 0; i < loop; i++)
@@ -794,7 +805,7 @@ public class NPCManager : MonoBehaviour
 						{
 							continue;
 						}
-					}while(nd != null && (dup.Count > 0 && dup.ContainsKey(nd.Name)));
+					}while(nd == null || dup.ContainsKey(nd.Name));
 					dup.Add(nd.Name, nd);
 					avatarCtrl.LoadAvatar(nd, false);
 					avatarCtrl.Refresh();
