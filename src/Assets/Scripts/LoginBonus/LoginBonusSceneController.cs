@@ -166,6 +166,8 @@ public class LoginBonusSceneController : TorlaNorPage
 		if (m_NetworkError)
 		{
 			m_Phase = 100;
+			m_Mode = 40;
+			isInit = true;
 		}
 		else
 		{
