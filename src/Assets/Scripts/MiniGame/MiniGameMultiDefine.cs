@@ -263,14 +263,17 @@ public abstract class MiniGameMultiDefine : MiniGameDefineBase
 	{
 		m_MinigameHUD.End();
 		PopUp.CloseAll();
-		if( m_GuideController == null ){ return; }
-		m_GuideController.InitResultAnim();
-		m_GuideController.ShowResultAnim( onFinish );
+		if( m_GuideController != null )
+		{
+			m_GuideController.InitResultAnim();
+			m_GuideController.ShowResultAnim( onFinish );
+		}
 		if( SoundManager.Instance != null )
 		{
 			SoundManager.Instance.PlaySE( "Sound/SE/se_timeOver" );
 			SoundManager.Instance.StopBGM();
 		}
+		if( m_GuideController == null && onFinish != null ){ onFinish(); }
 	}
 
 	public override void End()
