@@ -56,7 +56,7 @@ public abstract class MinigameHUDBase : MonoBehaviour
 	public void End()
 	{
 		BottonFlg( false, true );
-		m_Skill.End();
+		if( m_Skill != null ){ m_Skill.End(); }
 	}
 	
 	public void OnRetire()
