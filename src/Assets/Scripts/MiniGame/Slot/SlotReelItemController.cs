@@ -8,6 +8,8 @@ public class SlotReelItemController : MonoBehaviour
 
     private const int DEPTH_DELTA = 10;
 
+    private bool m_DepthRaised;
+
     #region IN_PCHCVIEW
 
     [SerializeField]
@@ -176,9 +178,13 @@ public class SlotReelItemController : MonoBehaviour
             return;
         }
 
-        m_Border.depth += DEPTH_DELTA;
-        m_Background.depth += DEPTH_DELTA;
-        m_Content.depth += DEPTH_DELTA;
+        if (!m_DepthRaised)
+        {
+            m_Border.depth += DEPTH_DELTA;
+            m_Background.depth += DEPTH_DELTA;
+            m_Content.depth += DEPTH_DELTA;
+            m_DepthRaised = true;
+        }
 
         if (IsMyHandle && ! IsSelected)
         {
@@ -188,12 +194,16 @@ public class SlotReelItemController : MonoBehaviour
 
     public void MoveOutCenter()
     {
-        if (m_Anim.isPlaying)
+        if (m_DepthRaised)
         {
             m_Border.depth -= DEPTH_DELTA;
             m_Background.depth -= DEPTH_DELTA;
             m_Content.depth -= DEPTH_DELTA;
+            m_DepthRaised = false;
+        }
 
+        if (m_Anim.isPlaying)
+        {
             StopAnimation(FOCUS_ANIMATION);
         }
     }
