@@ -83,7 +83,7 @@ public class TaskCellController : MonoBehaviour
         _numeratorLabel.text = numerator.ToString();
         _denominatorLabel.text = string.Format("/ {0}", denominator);
 
-        _rewardTransform.gameObject.SetActive(numerator < denominator);
+        _rewardTransform.gameObject.SetActive(numerator < denominator && taskInfoData.RewardType != Solnelix.Models.GameItemType.Equipment);
 
         // 達成済みのチェック表示
         _doneTransform.gameObject.SetActive(numerator >= denominator);
