@@ -298,6 +298,7 @@ namespace ZendeTra
 						switch(ord)
 						{
 						case RankingOrderContent.Order.NOT:
+							scene = RankingSceneController.RankScene.None;
 							break;
 						case RankingOrderContent.Order.NOW:
 							scene = RankingSceneController.RankScene.Normal;
