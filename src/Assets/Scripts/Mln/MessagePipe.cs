@@ -54,7 +54,7 @@ namespace Solnelix.Net.Mln
 		internal Beltelio.Operation<TResponse> ReadResponse<TResponse>()
 			where TResponse : NetworkResponse
 		{
-			if (!_lock && _responses.Count != 0)
+			if (!_lock && _responses.Count != 0 && typeof(TResponse) == _responses.First.Value.GetType())
 			{
 				Dbg.Assert(typeof(TResponse) == _responses.First.Value.GetType(), "Response type should match.");
 
