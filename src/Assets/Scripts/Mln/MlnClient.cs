@@ -302,6 +302,9 @@ namespace Solnelix.Net.Mln
 
 			Debug.Log("[MLN:g]Registered Process Unit Successfully / PU登録完了");
 
+			_connectedAddress = address;
+			_connectedPort = port;
+
 			Debug.Log("[MLN:g]Connected to Server Successfully / 接続完了");
 		}
 
