@@ -162,6 +162,8 @@ public class ResourceManager : MonoBehaviour
 					fTime = Time.realtimeSinceStartup;
 					www.Dispose();
 					www = null;
+					m_RequestList.Add(cTarget);
+					m_RequestList.RemoveAt(reqIndex);
 					continue;
 				}
 
@@ -169,6 +171,8 @@ public class ResourceManager : MonoBehaviour
 				if (www.error != null)
 				{
 					Debug.LogError ("AssetBundle Error" + www.error + "(" + m_RequestList[reqIndex].path + ")");
+					m_RequestList.Add(cTarget);
+					m_RequestList.RemoveAt(reqIndex);
 
 					// リソース開放
 					www.Dispose();
@@ -239,7 +243,7 @@ public class ResourceManager : MonoBehaviour
 				}
 				else
 				{
-					iii--;
+					Debug.LogError("AssetBundle Error : no object (" + m_RequestList[reqIndex].path + ")");
 				}
 
 				// 一定時間以上かかっていたら、一旦まつ
@@ -337,6 +341,8 @@ public class ResourceManager : MonoBehaviour
 					fTime = Time.realtimeSinceStartup;
 					www.Dispose();
 					www = null;
+					m_DownLoadList.Add(m_DownLoadList[reqIndex]);
+					m_DownLoadList.RemoveAt(reqIndex);
 
 					continue;
 				}
@@ -344,6 +350,8 @@ public class ResourceManager : MonoBehaviour
 				if(www.error != null )
 				{
 					// 失敗の時はリストを戻す
+					m_DownLoadList.Add(m_DownLoadList[reqIndex]);
+					m_DownLoadList.RemoveAt(reqIndex);
 					www.Dispose();
 					www = null;
 
@@ -453,7 +461,7 @@ public class ResourceManager : MonoBehaviour
 		{
 			if( cTarget.resourceId == resourceId )
 			{
-				m_RequestList.Remove(cTarget);
+				m_ResourceList.Remove(cTarget);
 				break;
 			}
 		}
