@@ -92,6 +92,7 @@ namespace Com.Soft.Samurai.Oosouji
         {
 
             if (_targetSkillId == SkillEffectType.None) {
+                _isPlayFlag = false;
                 return;
             }
 
@@ -120,8 +121,6 @@ namespace Com.Soft.Samurai.Oosouji
             default:
                 return;
             }
-
-            MainGameController.InstanceAsync (SingletonMonoBehaviourFast<GameResourceManager>.Instance.GetResourcePrefab (instanceSkillEffectResourcePath), new Vector3 (0, 0, 0), Quaternion.identity, InstanceSkillEffectCallback);
 
             _skillEffectGameObject = (GameObject)Instantiate (SingletonMonoBehaviourFast<GameResourceManager>.Instance.GetResourcePrefab (instanceSkillEffectResourcePath), new Vector3 (0, 0, 0), Quaternion.identity);
             _skillEffectGameObject.transform.SetParent (this.transform, false);
