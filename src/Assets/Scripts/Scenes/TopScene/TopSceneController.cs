@@ -452,10 +452,7 @@ namespace ZendeTra
                 {
                     m_NetworkError = true;
                 }
-                else
-                {
-                    done = true;
-                }
+                done = true;
                 Debug.Log("GetTurnDate done.");
             });
 
@@ -522,10 +519,7 @@ namespace ZendeTra
                 {
                     m_NetworkError = true;
                 }
-                else
-                {
-                    done = true;
-                }
+                done = true;
                 Debug.Log("GetNewComp done.");
             });
 
@@ -593,6 +587,10 @@ namespace ZendeTra
                     SetRoom();
                     SetWorker();
                     if (OnBadgeUpdateEvent != null) OnBadgeUpdateEvent();
+                }
+                else
+                {
+                    m_IsReadyRoom = true;
                 }
                 m_IsReadyMyPage = true;
                 Debug.LogWarning("MyPage Ready!");
