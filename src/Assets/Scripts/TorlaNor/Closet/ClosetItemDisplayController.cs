@@ -118,7 +118,7 @@ public class ClosetItemDisplayController : MonoBehaviour
         {
             string showLevel = Level == Data.MaxLevel ? "MAX" : Level.ToString();
             m_SkillLevel.text = showLevel;
-            if(Level == Data.MaxLevel)
+            if(Level == Data.MaxLevel && m_SkillMaxLevel != null)
             {
                 m_SkillMaxLevel.gameObject.SetActive(false);
             }
