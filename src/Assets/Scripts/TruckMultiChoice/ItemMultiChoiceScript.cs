@@ -29,6 +29,7 @@ public class ItemMultiChoiceScript : TruckBaseChoiceItemController
     {
         base.Init(index, label, onSelectItem);
         m_AnswerResult.enabled = false;
+        m_IsSelected = false;
     }
 
     public override void Select(TruckRunnerData data)
