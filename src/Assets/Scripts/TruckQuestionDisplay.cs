@@ -48,7 +48,7 @@ public class TruckQuestionDisplay : MonoBehaviour
     {
         if(rate >= 0.0f)
         {
-            m_CorrectRate.text = string.Format("{0:.2}%", rate);
+            m_CorrectRate.text = string.Format("{0:0.00}%", rate);
         }
         else
         {
