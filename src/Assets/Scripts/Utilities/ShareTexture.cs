@@ -142,6 +142,7 @@ public class ShareTexture : MonoBehaviour {
 		}
 		else
 		{
+			_refCount[avatar.Face.Id] = 1;
 			atlases.Add(ua);
 		}
 
@@ -165,6 +166,7 @@ public class ShareTexture : MonoBehaviour {
 		}
 		else
 		{
+			_refCount[avatar.Haircut.Id] = 1;
 			atlases.Add(ua);
 		}
 
@@ -568,7 +570,7 @@ public class ShareTexture : MonoBehaviour {
 
 		this.CheckSubtractRef(foot, 410000, footPath, ref atlases,  ref spList);
 
-		this.CheckSubtractRef(head, 210000, hatPath, ref atlases,  ref spList);
+		this.CheckSubtractRef(head, 0, hatPath, ref atlases,  ref spList);
 
 		this.CheckSubtractRef(face, facePath, ref atlases);
 		
