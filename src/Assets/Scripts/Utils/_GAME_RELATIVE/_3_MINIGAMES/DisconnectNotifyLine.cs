@@ -111,7 +111,7 @@ public class DisconnectNotifyLine : MonoBehaviour
 		else
 		{
 			this.m_OutCount = -1;
-			a_EndAction = null;
+			this.m_EndAction = null;
 		}
 		this.m_PopupFlg = true;
 		base.gameObject.SetActive(true);
