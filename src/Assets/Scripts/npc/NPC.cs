@@ -127,7 +127,7 @@ public class NPC : MonoBehaviour
             yield break;
         }
 
-        if (m_NowAnim != "StandAnime" || IsWalk)
+        while (m_NowAnim != "StandAnime" || IsWalk)
         {
             yield return null;
         }
@@ -136,7 +136,7 @@ public class NPC : MonoBehaviour
 
         yield return new WaitForSeconds(UnityEngine.Random.Range(3, 7));
 
-        if (m_NowAnim != "StandAnime" || IsWalk)
+        while (m_NowAnim != "StandAnime" || IsWalk)
         {
             yield return null;
         }
