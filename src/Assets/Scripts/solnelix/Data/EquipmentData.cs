@@ -125,25 +125,25 @@ namespace Solnelix.Models
 		internal int GetTechniqueForLevel(int level)
 		{
 			return _techniqueMin + ((_techniqueMax - _techniqueMin)*(level - 1)
-									/ (MaxLevel - 1));
+									/ Math.Max(MaxLevel - 1, 1));
 		}
 
 		internal int GetPowerForLevel(int level)
 		{
 			return _powerMin + ((_powerMax - _powerMin)*(level - 1)
-								/ (MaxLevel - 1));
+								/ Math.Max(MaxLevel - 1, 1));
 		}
 
 		internal int GetLuckForLevel(int level)
 		{
 			return _luckMin + ((_luckMax - _luckMin)*(level - 1)
-							   / (MaxLevel - 1));
+							   / Math.Max(MaxLevel - 1, 1));
 		}
 
 		internal int GetHpForLevel(int level)
 		{
 			return _hpMin + ((_hpMax - _hpMin)*(level - 1)
-							 / (MaxLevel - 1));
+							 / Math.Max(MaxLevel - 1, 1));
 		}
 	}
 }
