@@ -160,8 +160,11 @@ namespace Solnelix.Models
             return ModelBase.CallApi(content)
                 .DeserializeAs<MatchingResult>(resp =>
                     {
-                        CurrentTeam.Members = resp.Result.TeamMemberActors;
-                        CurrentTeam.SetMatchingDeadline(resp.Result.DeadlineTimeEpoch);
+                        if (resp.ErrorCode == 0)
+                        {
+                            CurrentTeam.Members = resp.Result.TeamMemberActors;
+                            CurrentTeam.SetMatchingDeadline(resp.Result.DeadlineTimeEpoch);
+                        }
                     })
                 .Select(op => Tuple.Create(op.IsMatchingCompleted));
         }
@@ -179,7 +182,10 @@ namespace Solnelix.Models
             return ModelBase.CallApi(content)
                 .DeserializeAs<MatchingResult>(resp =>
                     {
-                        CurrentTeam.Members = resp.Result.TeamMemberActors;
+                        if (resp.ErrorCode == 0)
+                        {
+                            CurrentTeam.Members = resp.Result.TeamMemberActors;
+                        }
                     })
                 .Select(op => Tuple.Create(op.IsMatchingCompleted));
         }
@@ -197,7 +203,10 @@ namespace Solnelix.Models
             return ModelBase.CallApi(content)
                 .DeserializeAs<MatchingResult>(resp =>
                     {
-                        CurrentTeam.Members = resp.Result.TeamMemberActors;
+                        if (resp.ErrorCode == 0)
+                        {
+                            CurrentTeam.Members = resp.Result.TeamMemberActors;
+                        }
                     })
                 .Select(op => Tuple.Create(op.IsMatchingCompleted));
         }
@@ -215,7 +224,10 @@ namespace Solnelix.Models
             return ModelBase.CallApi(content)
                 .DeserializeAs<MatchingResult>(resp =>
                     {
-                        CurrentTeam.Members = resp.Result.TeamMemberActors;
+                        if (resp.ErrorCode == 0)
+                        {
+                            CurrentTeam.Members = resp.Result.TeamMemberActors;
+                        }
                     })
                 .Select(op => Tuple.Create(op.IsMatchingCompleted));
         }
