@@ -231,6 +231,12 @@ public class MuseumPieceBoardController : MonoBehaviour
                         IEnumerator cor = IFitPiece();
                         StartCoroutine( cor );
                     }
+                } ).OnCompleted( result =>
+                {
+                    if( result.Success == false )
+                    {
+                        m_PictureView.EnableScroll( true );
+                    }
                 } );
             }
         }
@@ -267,6 +273,13 @@ public class MuseumPieceBoardController : MonoBehaviour
                     }
 
                     StartCoroutine( ResetPicture() );
+                } ).OnCompleted( result =>
+                {
+                    if( result.Success == false )
+                    {
+                        m_ReFitBtn.enabled      = true;
+                        m_PictureView.EnableScroll( true );
+                    }
                 } );
             };
             
