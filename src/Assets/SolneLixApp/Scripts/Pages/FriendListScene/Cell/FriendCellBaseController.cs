@@ -240,6 +240,9 @@ public class FriendCellBaseController:MonoBehaviour
 	private void EnterEditModeWithoutAnimate(Action afterAction,int width, bool isEditMode)
 	{
 		_backgroundSprite.SetDimensions (width, (int)_backgroundSprite.localSize.y);
+		if (afterAction != null) {
+			afterAction ();
+		}
 	}
 		
 	private IEnumerator PlayAnimate(Action afterAction, int width, bool isEditMode)
