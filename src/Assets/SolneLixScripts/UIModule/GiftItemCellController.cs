@@ -30,7 +30,10 @@ public class GiftItemCellController : MonoBehaviour
         }
         else if (gData.gift.ItemType == GameItemType.RoomItem)
         {
-            m_FurnitureIconController.gameObject.SetActive(true);
+            if (m_FurnitureIconController != null)
+            {
+                m_FurnitureIconController.gameObject.SetActive(true);
+            }
         }                                 
         else
         {
@@ -102,7 +105,10 @@ public class GiftItemCellController : MonoBehaviour
         }
         else if (gData.gift.ItemType == GameItemType.RoomItem)
         {
-            m_FurnitureIconController.Set(gData.gift.GetItemDataAs<FurnitureData>(), false);
+            if (m_FurnitureIconController != null)
+            {
+                m_FurnitureIconController.Set(gData.gift.GetItemDataAs<FurnitureData>(), false);
+            }
         }
     }
 
