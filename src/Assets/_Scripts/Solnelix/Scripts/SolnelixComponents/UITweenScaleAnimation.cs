@@ -70,7 +70,7 @@ namespace ZendeTra
             var setPosition = this.gameObject.transform.localPosition;
             if (m_AnimationMode == AnimationMode.returnObject)
             {
-                transform.localPosition=new Vector3(transform.localScale.x-xValue,transform.localScale.y-yValue,0);
+                transform.localScale=new Vector3(transform.localScale.x-xValue,transform.localScale.y-yValue,0);
             }
             else if (m_AnimationMode == AnimationMode.moveObject)
             {
