@@ -161,7 +161,7 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView
                 page.transform.localPosition = new Vector3((640 * i), 0.0f, 0.0f);
                 yield return 0;
             }
-            _arrow.SetValue(0, pageCount, false);
+            if (_arrow != null) _arrow.SetValue(0, pageCount, false);
             OnSelectItem(_roomItemCellList[0].FurnitureData);
             OnChange(NowPageNum);
             LoadingLite.Hide();
@@ -281,6 +281,7 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView
                     break;
                 default:
                     isMoneyCheck = false;
+                    ZendeTra.ShopPage.Instance.IsPopup = false;
                     break;
             }
 

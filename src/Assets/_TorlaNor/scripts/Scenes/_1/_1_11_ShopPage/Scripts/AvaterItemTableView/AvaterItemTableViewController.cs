@@ -168,7 +168,7 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView
                 yield return 0;
             }
 
-            _arrow.SetValue(0, pageCount);
+            if (_arrow != null) _arrow.SetValue(0, pageCount);
 
             OnSelectItem(_roomItemCellList[0].avaterItemExchangeData);
             OnChange(NowPageNum);
@@ -285,6 +285,7 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView
                         break;
                     default:
                         isMoneyCheck = false;
+                        ZendeTra.ShopPage.Instance.IsPopup = false;
                         break;
             }
 
@@ -424,6 +425,7 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.AvaterItemTableView
                 }
                 else
                 {
+                        ZendeTra.ShopPage.Instance.IsPopup = false;
                         GlobalUIController.Instance.SetNaviShieldLock( false );
                         GlobalUIController.Instance.EnableNaviShield( false );
                 }
