@@ -13,7 +13,7 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : dt; } private set { dt = value; } }
 		public static float unscaledDeltaTime { get; private set; } = UnityStandIn.Engine.FrameTime;
 		public static float timeScale { get; set; } = 1f;
-		internal static float fixedDeltaTime = 0.02f;
+		public static float fixedDeltaTime { get; internal set; } = 0.02f;
 		internal static bool inFixed;
 		public static int frameCount { get; private set; }
 

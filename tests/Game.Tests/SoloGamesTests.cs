@@ -517,6 +517,8 @@ namespace Game.Tests
 			var tiles = Spelling(field, Answers(field)[0]);
 			Trace(tiles);
 			Assert.Equal("quiz_correct", Mark());
+			Run(4f); // the bomb's five seconds counted in game time, not a frame's time each physics step
+			Assert.Equal("quiz_correct", Mark());
 			Until(() => Mark() == "time_up", 10f);
 			Assert.Equal(FieldStatus.Hiding, field.Status);
 			Run(0.2f);

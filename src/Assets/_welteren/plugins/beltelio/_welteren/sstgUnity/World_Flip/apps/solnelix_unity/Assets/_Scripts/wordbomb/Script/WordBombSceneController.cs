@@ -26,6 +26,6 @@ public class WordBombSceneController : SSController
 
     public void FixedUpdate()
     {
-        TimerManager.Update(RealTime.deltaTime);
+        TimerManager.Update(Time.fixedDeltaTime);
     }
 }
