@@ -104,6 +104,9 @@ public class MiniChatController : MonoBehaviour {
                     m_PollingFriendLastMessageTime = CircleResKey;
                 }
                 if (Callback != null) Callback();
+            } else {
+                m_PallingState = false;
+                if (Callback != null) Callback();
             }
         });
     }
