@@ -218,29 +218,37 @@ public class CircleMissionController : MonoBehaviour
         switch (gameType)
         {
         case MiniGameType.TruckRunner:
+            MoveToPage(0, spring);
             break;
         case MiniGameType.MagicalWord:
-            NextOrPrevPage(false, 1, spring);
+            MoveToPage(-1, spring);
             break;
         case MiniGameType.ChainSlot:
-            NextOrPrevPage(true, 1, spring);
+            MoveToPage(1, spring);
             break;
         case MiniGameType.DAIFUGO:
-            NextOrPrevPage(true, 2, spring);
+            MoveToPage(2, spring);
             break;
         case MiniGameType.BINGO:
-            NextOrPrevPage(true, 3, spring);
+            MoveToPage(3, spring);
             break;
         case MiniGameType.PACMAN:
-            NextOrPrevPage(true, 4, spring);
+            MoveToPage(4, spring);
             break;
         case MiniGameType.YOKAI:
-            NextOrPrevPage(true, 5, spring);
+            MoveToPage(5, spring);
             break;
 
         default:
             break;
         }
+    }
+
+    private void MoveToPage(int pageIndex, float spring)
+    {
+        int delta = pageIndex - _currPageIndex;
+        if (delta != 0)
+            NextOrPrevPage(delta > 0, Math.Abs(delta), spring);
     }
 
     private void NextOrPrevPage(bool isJumpToNext, int rotateFactor = 1, float spring = 10.0f)
