@@ -84,6 +84,7 @@ public class CurrentTurnDisplayController : MonoBehaviour
     {
         if(immediate)
         {
+            m_ShowFlg = true; 
             gameObject.SetActive(true);
             return;
         }
