@@ -305,7 +305,7 @@ public class FireLetterController : MonoBehaviour
 	/// <param name="delaySecond">投げるまでの遅延時間（秒）</param>
 	public void DoThrow(float delaySecond)
 	{
-		Vector3 pos = Transform.InverseTransformPoint(new Vector3(0, 0.8f));
+		Vector3 pos = Transform.parent != null ? Transform.parent.InverseTransformPoint(new Vector3(0, 0.8f)) : new Vector3(0, 0.8f);
 		HOTween.To(Transform, 0.3f, new TweenParms().
 			Prop("localPosition", pos)
 			.Ease(EaseType.Linear)
