@@ -21,6 +21,7 @@ public class NewCommonPopupController : PopupBase {
     protected int m_Index;
     protected Action<int> OnSelect;
     protected Action<int> OnFinished;
+    private bool m_Closing;
 
     public override void Config(int baseCameraDepth, Vector3 position)
     {
@@ -91,6 +92,7 @@ public class NewCommonPopupController : PopupBase {
         }
 
         m_Index = -1;
+        m_Closing = false;
     }
 
     // Use this for initialization
@@ -121,6 +123,11 @@ public class NewCommonPopupController : PopupBase {
 
     public void OnBackTap()
     {
+        if (m_Closing)
+        {
+            return;
+        }
+        m_Closing = true;
         // 閉じるSE
         SoundManager.Instance.PlaySE("Sound/SE/se_btn_cancel");
         HOTween.To(m_Base.transform, 0.3f, new TweenParms().Prop("localScale", Vector3.zero)
