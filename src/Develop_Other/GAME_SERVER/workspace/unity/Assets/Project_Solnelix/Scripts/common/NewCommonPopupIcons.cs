@@ -554,7 +554,7 @@ public class NewCommonPopupIcons : MonoBehaviour {
                 }
                 else
                 {
-                    resourceKey = dat["IconName"] as List<string>;
+                    resourceKey = dat.ContainsKey("IconName") ? dat["IconName"] as List<string> : null;
                 }
 
                 if (resourceKey == null)
@@ -597,7 +597,7 @@ public class NewCommonPopupIcons : MonoBehaviour {
                 keyAtlas = m_Coupon;
                 break;
             case IconType.PlayerBanner:
-                SetAvatar(ico, i, iconData);
+                SetAvatar(ico, i, iconData != null ? iconData : obj);
                 break;
             case IconType.Equipment:
                 if (iconData != null)
@@ -653,7 +653,7 @@ public class NewCommonPopupIcons : MonoBehaviour {
             }
 
             UIButton ep = ico.GetComponent<UIButton>();
-            if (ep != null)
+            if (ep != null && iconData != null)
             {
                 NewCommonPopupIconDetail detail = NGUITools.AddMissingComponent<NewCommonPopupIconDetail>(ico);
                 detail.SetData(ep, iconData[i], keyAtlas);
