@@ -115,6 +115,7 @@ namespace Beltelio.Net.Http.Filters
 		IEnumerator GetResponse(HttpRequestMessage request, WWW www, CancellationToken ct)
 		{
 			ct.Register(() => { www.Dispose(); });
+			try {
 
 			float startTime = Time.realtimeSinceStartup;
 
@@ -153,7 +154,11 @@ namespace Beltelio.Net.Http.Filters
 				}
 			}
 
+			_pendingRequests.Remove(ct);
 			yield return response;
+			} finally {
+				_pendingRequests.Remove(ct);
+			}
 		}
 
 		static HeaderDictionary GetHeaders(HttpRequestMessage request)
