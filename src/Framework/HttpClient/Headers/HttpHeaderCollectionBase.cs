@@ -28,7 +28,7 @@ namespace Beltelio.Net.Http.Headers
 
 		void ICollection<KeyValuePair<string, string>>.CopyTo(KeyValuePair<string, string>[] array, int arrayIndex)
 		{
-			foreach (var key in _headers.Keys) {
+			foreach (var key in new List<string>(_headers.Keys)) {
 				Sync(key);
 			}
 
@@ -90,6 +90,9 @@ namespace Beltelio.Net.Http.Headers
 
 		public void Clear()
 		{
+			foreach (var key in _headers.Keys) {
+				_headers.Cache.Remove(key);
+			}
 			_headers.Clear();
 		}
 
@@ -105,6 +108,7 @@ namespace Beltelio.Net.Http.Headers
 
 		public bool Remove(string key)
 		{
+			_headers.Cache.Remove(key);
 			return _headers.Remove(key);
 		}
 
