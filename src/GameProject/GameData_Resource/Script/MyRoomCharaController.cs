@@ -139,7 +139,7 @@ public class MyRoomCharaController : MonoBehaviour
 		case MYROOM_ACTION.IMPORTANT_ACTION://重要行動中
 			return false;
 		case MYROOM_ACTION.ROOMITEMACTION_START:
-			if( a_NewMode != MYROOM_ACTION.ROOMITEMACTION_WAIT ){
+			if( (a_NewMode != MYROOM_ACTION.ROOMITEMACTION_WAIT) && (a_NewMode != MYROOM_ACTION.ROOMITEMACTION_END) ){
 				RoomItemActionEnd_Start();
 				return false;
 			}
