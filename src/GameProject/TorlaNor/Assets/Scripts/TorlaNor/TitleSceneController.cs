@@ -299,6 +299,7 @@ namespace ZendeTra
                 if (!result.Success)
                 {
                     LoadingController.Instance.HideBigLoading();
+                    _isClicked = false;
                 }
             }).AsCoroutine();
         }
