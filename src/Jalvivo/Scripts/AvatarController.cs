@@ -526,7 +526,7 @@ public class AvatarController : MonoBehaviour
 				PlayerPrefs.SetString("top", m_BodyTop.atlas.name.Substring(0, m_BodyTop.atlas.name.LastIndexOf('_')));
 			else
 				PlayerPrefs.SetString("top", 310000.ToString());
-			if( null != m_BodyBottom.atlas)
+			if( null != m_LegLeft.atlas)
 				PlayerPrefs.SetString("bottom", m_LegLeft.atlas.name.Substring(0, m_LegLeft.atlas.name.LastIndexOf('_')));
 			else
 				PlayerPrefs.SetString("bottom", 410000.ToString());
@@ -539,7 +539,7 @@ public class AvatarController : MonoBehaviour
 				PlayerPrefs.SetString("top", m_BodyTop.atlas.name);
 			else
 				PlayerPrefs.SetString("top", 310000.ToString());
-			if( null != m_BodyBottom.atlas)
+			if( null != m_LegLeft.atlas)
 				PlayerPrefs.SetString("bottom", m_LegLeft.atlas.name);
 			else
 				PlayerPrefs.SetString("bottom", 410000.ToString());
@@ -1292,5 +1292,6 @@ public class AvatarController : MonoBehaviour
 				Debug.Log(gameObject.name+" : AvatarController:Release("+key+":"+m_LoadName[key]+")");
 			}
 		}
+		m_LoadName.Clear();
 	}
 }
