@@ -413,7 +413,10 @@ public class MyRoomItemBoxController : BaseListController
 
     private void OnChange(int current, int max)
     {
-        m_arrow.SetValue(current, max, false);
+        if (m_arrow != null)
+        {
+            m_arrow.SetValue(current, max, false);
+        }
     }
 
     public void OnClickPrev()
