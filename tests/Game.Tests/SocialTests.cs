@@ -378,7 +378,14 @@ namespace Game.Tests
 			Tap(page, "HighTab");	// a row's player: their profile
 			Until(() => high.GetComponentsInChildren<RankingCellController>().Length == 3, 5f);
 			var row = high.GetComponentsInChildren<RankingCellController>().First(c => Part<UILabel>(c, "_nameLabel").text == "ライバル");
-			Assert.Equal("ライバル", Part<UILabel>(Profile(Part<AvatarIconController>(row, "_userIcon")).transform.Find("m_DisplayController"), "m_AvatarName").text);
+			var profile = Profile(Part<AvatarIconController>(row, "_userIcon"));
+			Assert.Equal("ライバル", Part<UILabel>(profile.transform.Find("m_DisplayController"), "m_AvatarName").text);
+
+			Tap(profile, "m_Content/CloseButton");	// back to my room: the navigation's callback that raised the shield is not run again
+			Until(() => Find<ZendeTra.AvatarInforPopupController>() == null, 5f);
+			Tap(Field<Transform>(GlobalUIController.Instance, "m_BackBtn"));
+			Until(() => CurrentPage == typeof(MyRoomSceneController) && !NavigationHelper.Instance.IsNavigating, 10f);
+			Assert.False(Field<GameObject>(GlobalUIController.Instance, "m_NaviShield").activeSelf);
 		}
 
 		[Fact]

@@ -175,9 +175,12 @@ public class NavigationHelper
 		m_OnNavigating = false;
 		GlobalUIController.Instance.EnableNaviShield(false);
 
-		if (m_Callback != null)
+		Action callback = m_Callback;
+		m_Callback = null;
+
+		if (callback != null)
 		{
-			m_Callback();
+			callback();
 		}
 
 		if (m_ClearHistory)
