@@ -107,6 +107,7 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts
 
         private void OnEnable()
         {
+            if (_saleIconObject == null || _newIconObject == null) return;
             if (_newIconObject.activeInHierarchy && _saleIconObject.activeInHierarchy)
             {
                 StartCoroutine(AnimEnumerator());
