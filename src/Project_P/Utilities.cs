@@ -466,9 +466,9 @@ public class Utilities
         else if (changeQuantity < 0)
         {
             // 例えば、[0, 1, 2, 3] を [0, 1] にするためには、[2, 3] を非表示にする必要がある。
-            for (int i = newQuantity; i < currentList.Count; ++i)
+            for (int i = 0; i < currentList.Count; ++i)
             {
-                currentList[i].gameObject.SetActive(false);
+                currentList[i].gameObject.SetActive(i < newQuantity);
             }
         }
         else
