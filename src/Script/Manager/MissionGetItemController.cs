@@ -37,7 +37,14 @@ public class MissionGetItemBoardController : MonoBehaviour
 		if (m_GetItems == null)
 			m_GetItems = new System.Collections.Generic.List<MissionGetItemController>();
 		else
+		{
+			foreach (var old in m_GetItems)
+			{
+				if (old != null)
+					Destroy(old.gameObject);
+			}
 			m_GetItems.Clear();
+		}
 
 		if (m_Widget == null)
 		{
@@ -314,6 +321,11 @@ public class MissionGetItemController : MonoBehaviour
 
 	public void Open()
 	{
+        if (m_myItemData == null)
+        {
+            m_Anim.Play("OpenBoxAnim");
+            return;
+        }
         switch (m_myItemData.ItemType)
 		{
 		case GameItemType.Equipment:
