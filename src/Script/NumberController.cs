@@ -62,6 +62,15 @@ public class NumberController : MonoBehaviour {
 			Init();	
 		}
 
+		for(int i = 0; i < _children.Count; ++i)
+		{
+			HOTween.Kill(_children[i]);
+		}
+		if(_unit!=null)
+		{
+			HOTween.Kill(_unit);
+		}
+
 		string str = number.ToString();
 		int startIndex = 0;
 		if(str.Length>_children.Count)
@@ -97,6 +106,7 @@ public class NumberController : MonoBehaviour {
 		{
 			foreach(var item in _relativeObject)
 			{
+				HOTween.Kill(item);
 				item.gameObject.SetActive(true);
 				item.alpha = 1;
 			}
@@ -166,6 +176,10 @@ public class NumberController : MonoBehaviour {
 				if(i+1 < _children.Count)
 				{
 					x += (_children[i].width/2 + _children[i+1].width/2);
+				}
+				else if(_unit!=null)
+				{
+					x += (_children[i].width/2 + _unit.width/2);
 				}
 			}
 			
