@@ -273,6 +273,7 @@ public class MyRoomSceneController : ZendeTra.TorlaNorPage
             {
                 SoundManager.Instance.PlaySE("Sound/SE/se_btn_cancel", 1.0f, false);
             }
+            m_BottonFlg = true;
             return;
         }
 
@@ -320,6 +321,7 @@ public class MyRoomSceneController : ZendeTra.TorlaNorPage
             {
                 SoundManager.Instance.PlaySE("Sound/SE/se_btn_cancel", 1.0f, false);
             }
+            m_BottonFlg = true;
             return;
         }
 
