@@ -90,8 +90,12 @@ namespace Beltelio.Assets
 
                 if(_useCache && _sCacheProvider.Contains(_assetBundleName, _version))
                 {
-                    Complete(null, dlLock);
-                    yield break;
+                    Result = _sCacheProvider.Load(_assetBundleName);
+                    if(Result != null)
+                    {
+                        Complete(null, dlLock);
+                        yield break;
+                    }
                 }
                 
                 _www = new WWW(_url);
