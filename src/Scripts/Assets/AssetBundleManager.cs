@@ -96,6 +96,11 @@ namespace Beltelio.Assets
                     if(op.Success)
                     {
                         UpdateLocalReferenceCounts<TAsset>(assetBundleName, assetName, options);
+                        if(_disposed)
+                        {
+                            _disposed = false;
+                            UnloadAssets();
+                        }
                     }
                 });
                 return task;
@@ -447,9 +452,13 @@ namespace Beltelio.Assets
                     }
                 }
 
+                targetAsset = assetBundle.LoadAsset<TAsset>(assetName);
                 if(ReferenceEquals(null, targetAsset))
                 {
-                    assetBundle.Unload(true);
+                    if(!_Refs.ContainsAssetBundle(assetBundleName))
+                    {
+                        assetBundle.Unload(true);
+                    }
                     return null;
                 }
             }
