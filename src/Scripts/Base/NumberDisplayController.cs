@@ -41,7 +41,7 @@ public class NumberDisplayController : MonoBehaviour
 
         CheckCurrentObject(num);
 
-        float duration = (num - CurrentValue) * 1.0f / 500;
+        float duration = Math.Abs(num - CurrentValue) * 1.0f / 500;
 
         HOTween.To(this, duration, new TweenParms()
             .Prop("CurrentValue", num)
