@@ -3,5 +3,5 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
-	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Unknown = 42 }
+	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 }

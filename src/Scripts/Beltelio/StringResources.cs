@@ -82,7 +82,7 @@ namespace Beltelio
                 return null;
             }
 
-            string csv = this.Encoding.GetString(textAsset.bytes);
+            string csv = this.Encoding.GetString(textAsset.bytes).TrimStart('\uFEFF');
 			return ParseLanguageDictionary(csv);
 		}
 
@@ -206,6 +206,8 @@ namespace Beltelio
 					return "ja-JP";
 
 				case SystemLanguage.Chinese:
+				case SystemLanguage.ChineseSimplified:
+				case SystemLanguage.ChineseTraditional:
 					return "zh-CN";
 
 				case SystemLanguage.English:
