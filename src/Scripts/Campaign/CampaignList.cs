@@ -474,7 +474,7 @@ public class CampaignList : MonoBehaviour
 		case CouponData.CouponState.stockout:
 		case CouponData.CouponState.expire:
 			m_Current = null;
-			return;
+			break;
 		}
 		int point = CampaignSceneController.Instance.MyPoint;
 		CampaignPopups.CreateEntry( coupon, num, point, count, list, bridge );

@@ -538,7 +538,7 @@ public class CouponList : MonoBehaviour {
 		case CouponData.CouponState.stockout:
 		case CouponData.CouponState.expire:
 			m_Current = null;
-			return;
+			break;
 		}
 
 		CouponPopups.CreateGet(coupon, num, count, list, callback);
