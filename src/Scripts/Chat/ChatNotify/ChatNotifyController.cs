@@ -240,11 +240,16 @@ public class ChatNotifyController : MonoBehaviour
     private void DeactiveAll()
     {
         Sequence s = new Sequence();
-        for (int i = 0; i < m_ActiveLines.Count; i++)
+        List<ChatBaseLine> lines = new List<ChatBaseLine>(m_ActiveLines);
+        for (int i = 0; i < lines.Count; i++)
         {
+            ChatBaseLine line = lines[i];
             s.AppendCallback(delegate
             {
-                DeactiveLine(m_ActiveLines[0]);
+                if (m_ActiveLines.Count > 0 && m_ActiveLines[0] == line)
+                {
+                    DeactiveLine(line);
+                }
             });
             s.AppendInterval(0.2f);
         }
