@@ -57,6 +57,7 @@ public class NewCommonPopupTable : MonoBehaviour {
 			m_Icons.SetActive(false);
 		}
 		else {
+			m_Icons.SetActive(true);
 			NewCommonPopupIcons icons = m_Icons.GetComponent< NewCommonPopupIcons >();
 			if (icons != null) {
 				icons.SetData(settings.Icon, settings.Count, data);
