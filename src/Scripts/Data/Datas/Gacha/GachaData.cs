@@ -133,7 +133,7 @@ namespace Solnelix.Models
                 {
                     return b.WithinTimeWindow && b.ChassisType_Id == this.ChassisType_Id;
                 }).ToList().AsReadOnly();
-                return groups[0];
+                return groups.FirstOrDefault();
             }
         }
     }

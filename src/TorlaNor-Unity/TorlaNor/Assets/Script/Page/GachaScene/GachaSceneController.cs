@@ -156,6 +156,10 @@ namespace ZendeTra
             {
                 Solnelix.Models.GachaGroupData data = groupData[i];
                 Solnelix.Models.GachaChassisData c = data.Chassis;
+                if (c == null)
+                {
+                    continue;
+                }
                 //チュートリアルでは通常ガチャを表示させない
                 //通常では、チュートリアルガチャを表示させない
                 if (m_IsRookie == (c.ChassisType_Id != 700000000))
