@@ -239,7 +239,7 @@ public class MissionMatchingController : MonoBehaviour
 
         if(LiveThumbTexture.Instance.IsRunning())
         {
-            LiveThumbTexture.Instance.QueueFinish = () =>
+            LiveThumbTexture.Instance.QueueFinish += () =>
                 {
                     m_Charas.AddNewMember(m_Team.Members[index].Appearance, () =>
                         {
