@@ -124,7 +124,10 @@ public class GachaTypeController : MonoBehaviour
 		for(int index = 0; index < m_ChassisData.Count; ++index)
 		{
 			if(m_ChassisData[index].AssetPrefabName == null)
+			{
+				m_GachaChassisLoader.Add(null);
 				continue;
+			}
 			
 			string resStr = "GachaChassis/" + m_ChassisData[index].AssetPrefabName;
 			SLoadObj res = ResourceManager.Instance.LoadRequestStr( resStr, string.Empty, EResDataType.ASSET_BUNDLE, false );
