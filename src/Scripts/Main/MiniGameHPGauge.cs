@@ -120,8 +120,6 @@ public class MiniGameHPGauge : MonoBehaviour
 		m_HPLabel.color = new Color(1f, 1f, 1f, 1f);
 		
 		m_NowHp = a_hp;
-		m_DrawHp = m_NowHp;
-		m_OldHp = m_NowHp;
 		if (m_NowHp < 0)
 		{
 			m_NowHp = 0;
@@ -130,6 +128,11 @@ public class MiniGameHPGauge : MonoBehaviour
 		{
 			m_NowHp = m_MaxHp;
 		}
+		m_DrawHp = m_NowHp;
+		m_OldHp = m_NowHp;
+		m_HPLabel.text = m_DrawHp.ToString( "0" );
+		m_DrawGauge.value =( float )m_DrawHp / m_MaxHp;
+		m_OldGauge.value =( float )m_OldHp / m_MaxHp;
 	}
 
 	/// <summary>
@@ -164,9 +167,9 @@ public class MiniGameHPGauge : MonoBehaviour
 			range = 1;
 		}
 
-		if( hp + range / 2 < m_NowHp )
+		if( hp + Mathf.Max( range / 2, 1 ) < m_NowHp )
 		{
-			hp += range / 2;
+			hp += Mathf.Max( range / 2, 1 );
 		}
 		else if( hp - range > m_NowHp )
 		{
