@@ -53,7 +53,7 @@ public class RankingRewardPage : MonoBehaviour
 		rank.SetData(reward.start, reward.end);
 
 		// 自分の順位に枠
-		if( myRank >= reward.start && myRank <= reward.end )
+		if( myRank >= reward.start && ( reward.end < 0 || myRank <= reward.end ) )
 		{
 			m_Border.SetActive(true);
 		}
