@@ -189,9 +189,8 @@ namespace Solnelix.MiniGames
 
         private void HandleUpdateGameState(object sender, UpdatedGameStateEventArgs e)
         {
-            using (var update = StartUpdateState(e.Json))
+            using (StartUpdateState(e.Json))
             {
-                OnGameStateUpdated(update.NewState);
             }
         }
 
