@@ -374,6 +374,7 @@ namespace TorlaNor.Scenes._1._1_11_ShopPage.Scripts.RoomItemTableView
                 }
                 else
                 {
+                    ZendeTra.ShopPage.Instance.IsPopup = false;
                     GlobalUIController.Instance.SetNaviShieldLock(false);
                     GlobalUIController.Instance.EnableNaviShield(false);
                 }
