@@ -111,6 +111,7 @@ public class VersionChecker {
         {
             if(req_file.list[i].path == diff.path)
             {
+                req_file.list[i] = diff;
                 isAdd = false;
                 break;
             }
