@@ -14,6 +14,6 @@ public class SpritePagerController : BasePagerController
 
     public override void Set(int current)
     {
-        m_PageLabel.text = string.Format("{0}/{1}", current, m_PageCount);
+        m_PageLabel.text = string.Format("{0}/{1}", current + 1, m_PageCount);
     }
 }
