@@ -149,7 +149,7 @@ namespace Solnelix.Models
                     .Reduce(_ => Operation<JsonResponse>.Fault(new WebException("Server Error")));
             }
 
-            if (resp.DataVersion > VersionContext.Current.LatestDataVersion)
+            if (resp.DataVersion > VersionContext.Current.DataVersion)
             {
                 return SolnelixErrorContext
                     .PostError(Error.NeedUpdate)
