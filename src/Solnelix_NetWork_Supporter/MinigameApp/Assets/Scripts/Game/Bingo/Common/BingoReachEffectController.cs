@@ -21,7 +21,7 @@ namespace Bingo
 		
 		public bool IsPlay()
 		{
-			return gameObject.GetComponent<Animation>().IsPlaying(m_Animation);
+			return gameObject.GetComponent<Animation>()!=null && gameObject.GetComponent<Animation>().IsPlaying(m_Animation);
 		}
 	}
 }
