@@ -641,9 +641,9 @@ public class SlotQuizController : MiniGameMultiSceneBase
         m_Define.SleepAllSkill();
 
         //担当するリールがあるかどうか、自分のだったらAdd
-        UpdateMyListPlayer(data);
+        UpdateMyListPlayer(m_RecvData);
 
-        m_TeamCtrl.InitTeam(data);
+        m_TeamCtrl.InitTeam(m_RecvData);
 
         //画面のリセット
         m_AnswerDisplay.HideAnswer();
@@ -1143,10 +1143,10 @@ public class SlotQuizController : MiniGameMultiSceneBase
 
         var toRemove = m_RemoveQueue.Dequeue();
 
-        m_ReelCtrls[toRemove.x].FromServerRemoveItem(toRemove.y, (i) =>
+        StartCoroutine(m_ReelCtrls[toRemove.x].FromServerRemoveItem(toRemove.y, (i) =>
         {
             m_EraseEffects[i].Show();
-        });
+        }));
     }
 
     public override void ButtonEnable(bool l_flg)
