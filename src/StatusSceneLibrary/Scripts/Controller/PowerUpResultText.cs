@@ -46,6 +46,7 @@ public class PowerUpResultText : MonoBehaviour {
             break;
 
         case ItemUpResult.BigSuccess:
+            m_Plus1.gameObject.SetActive(true);
             m_Plus1.spriteName = "txt_result04";
             m_Plus1.MakePixelPerfect();
             m_Plus2.gameObject.SetActive(false);
@@ -53,6 +54,8 @@ public class PowerUpResultText : MonoBehaviour {
             break;
 
         case ItemUpResult.DBigSuccess:
+            m_Plus1.gameObject.SetActive(true);
+            m_Plus2.gameObject.SetActive(true);
             m_Plus1.spriteName = "txt_result04";
             m_Plus1.MakePixelPerfect();
             m_Plus2.spriteName = "txt_result04";
@@ -62,6 +65,7 @@ public class PowerUpResultText : MonoBehaviour {
             break;
 
         case ItemUpResult.SuperSuccess:
+            m_Plus1.gameObject.SetActive(true);
             m_Plus1.spriteName = "txt_result05";
             m_Plus1.MakePixelPerfect();
             m_Plus2.gameObject.SetActive(false);
