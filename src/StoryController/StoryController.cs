@@ -59,6 +59,9 @@ public class StoryController : MonoBehaviour {
 		if (m_Loader == null) {
 			m_Loader = new Dictionary<int, SLoadObj>();
 		}
+		else {
+			m_Loader.Clear();
+		}
 		// ストーリーのデータ取得
 		m_Data = StoryFlagData.GetStoryData(index);
 		// 絵を読み込み予約
@@ -80,6 +83,18 @@ public class StoryController : MonoBehaviour {
 			}
 			speakers.Add(data.npc_id);
 		}
+		if (m_Speakers != null) {
+			foreach(SpeakerData s in m_Speakers.Values) {
+				if (s.Obj != null) {
+					Destroy(s.Obj);
+				}
+			}
+			m_Speakers.Clear();
+		}
+		if (m_Avatar != null) {
+			m_Avatar.Clear();
+		}
+		m_SpeakerIndex = -1;
 		SetTeachers(speakers);
 
 		// 画面遷移関連
