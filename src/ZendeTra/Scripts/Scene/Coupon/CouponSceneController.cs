@@ -689,6 +689,13 @@ public class CouponSceneController : ZendeTra.TorlaNorPage
             } ).OnCompleted(
                 (result) => {
                     if (!result.Success) {
+                        if( m_MyCoupon == null ) {
+                            m_MyCoupon = new List<CouponData>();
+                        }
+                        if( m_DeleteCoupon == null ) {
+                            m_DeleteCoupon = new List<CouponData>();
+                        }
+                        GlobalUIController.Instance.EnableNaviShield (false);
                     }
                     Debug.Log("GetCouponMyList done.");
                     m_IsReadyMine = true;
