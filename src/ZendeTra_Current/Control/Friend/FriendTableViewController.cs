@@ -143,7 +143,7 @@ public class FriendTableViewController : FriendTableViewBasicController
 
     protected override void CellForRowWillBeKilledControl(UITableView tableView, int rowIndex)
     {
-        UITableViewCell cell = tableView.CellForRow(rowIndex + 1);
+        UITableViewCell cell = tableView.CellForRow(rowIndex);
         if (cell != null && cell.GetComponent<FriendCellController>() != null)
         {
             cell.GetComponent<FriendCellController>().RegisterEditEvent(this, false);

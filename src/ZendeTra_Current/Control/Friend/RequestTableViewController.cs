@@ -216,7 +216,7 @@ public class RequestTableViewController : FriendTableViewBasicController
         {
             return;
         }
-        UITableViewCell cell = tableView.CellForRow(rowIndex + 1);
+        UITableViewCell cell = tableView.CellForRow(rowIndex);
         if (cell != null && cell.GetComponent<RequestCellController>() != null)
         {
             cell.GetComponent<RequestCellController>().RegisterEditEvent(this, false);
