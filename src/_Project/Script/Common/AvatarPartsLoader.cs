@@ -313,6 +313,7 @@ public class AvatarPartsLoader : MonoBehaviour
 				Release (key);
 			}
 			m_Loader.Clear ();
+			m_LoadCounter.Clear ();
 		}
 
 		Resources.UnloadUnusedAssets ();
