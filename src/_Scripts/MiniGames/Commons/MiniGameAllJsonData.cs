@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 
 namespace Solnelix.MiniGames
 {
-    [JsonObject(MemberSerialization.OptIn)]
+    [JsonObject(MemberSerialization.OptOut)]
     public class GamePlayer
     {
         public GamePlayer(GamePlayerData avatar, PlayerStateData state)
