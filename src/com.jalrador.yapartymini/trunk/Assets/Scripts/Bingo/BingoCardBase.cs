@@ -171,7 +171,7 @@ namespace Bingo
 		/// </summary>
 		public void Close()
 		{
-			for (int k = 0; k < 3; ++k) // 縦
+			for (int k = 0; m_Blocks != null && k < 3; ++k) // 縦
 			{
 				for (int l = 0; l < 3; ++l) // 横
 				{
