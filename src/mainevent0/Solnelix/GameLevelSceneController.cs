@@ -141,7 +141,7 @@ public class GameLevelSceneController : global::ZendeTra.TorlaNorPage
                                     }
                                 }
                             }
-                            else if (!m_Rank.ContainsKey(type)) {
+                            if (!m_Rank.ContainsKey(type)) {
                                 m_Rank.Add(type, -1);
                             }
                             break;
