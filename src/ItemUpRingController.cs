@@ -72,7 +72,7 @@ public class ItemUpRingController : MonoBehaviour
 		this.m_FullLight.alpha = 1f;
 		this.m_FullLight.gameObject.SetActive(true);
 		HOTween.To(
-			(object) transform,
+			transform,
 			this.FlashTime,
 			new TweenParms()
 			.Prop("localScale", Vector3.one * 3f)
@@ -80,7 +80,7 @@ public class ItemUpRingController : MonoBehaviour
 			.OnComplete(this.HideFullLight)
 		);
 		HOTween.To(
-			(object) this.m_FullLight,
+			this.m_FullLight,
 			this.FlashTime,
 			new TweenParms()
 			.Prop("alpha", 0)
@@ -95,7 +95,7 @@ public class ItemUpRingController : MonoBehaviour
 		this.m_FullLight.alpha = 1f;
 		this.m_FullLight.gameObject.SetActive(true);
 		HOTween.To(
-			(object)transform,
+			transform,
 			this.m_LevelUpFlashTime,
 			new TweenParms()
 			.Prop("localScale", Vector3.one * 3f)
@@ -132,7 +132,7 @@ public class ItemUpRingController : MonoBehaviour
 		var transform = this.m_ItemIconController.transform;
 		transform.localScale = Vector3.one * 3f;
 		HOTween.To(
-			(object) transform,
+			transform,
 			this.m_GetNewItemTime,
 			new TweenParms()
 			.Prop("localScale", Vector3.one)
@@ -148,7 +148,7 @@ public class ItemUpRingController : MonoBehaviour
 	protected void LightOn(UISprite sprite)
 	{
 		HOTween.To(
-			(object)sprite,
+			sprite,
 			this.m_OnOffTime,
 			new TweenParms()
 			.Prop("alpha", 1)
@@ -158,7 +158,7 @@ public class ItemUpRingController : MonoBehaviour
 	protected void LightOff(UISprite sprite)
 	{
 		HOTween.To(
-			(object)sprite,
+			sprite,
 			this.m_OnOffTime,
 			new TweenParms()
 			.Prop("alpha", 0)
@@ -168,7 +168,7 @@ public class ItemUpRingController : MonoBehaviour
 	protected void Accel(TweenRotation tween, float endDuration)
 	{
 		HOTween.To(
-			(object) tween,
+			tween,
 			this.m_AccelTime,
 			new TweenParms()
 			.Prop("duration", endDuration)
@@ -178,7 +178,7 @@ public class ItemUpRingController : MonoBehaviour
 	protected void Decel(TweenRotation tween, float endDuration)
 	{
 		HOTween.To(
-			(object) tween,
+			tween,
 			this.m_DecelTime,
 			new TweenParms()
 			.Prop("duration", endDuration)
@@ -192,7 +192,7 @@ public class ItemUpRingController : MonoBehaviour
 	protected void FillExp(float value, float time)
 	{
 		HOTween.To(
-			(object) this.m_Exp,
+			this.m_Exp,
 			time,
 			new TweenParms()
 			.Prop("fillAmount", value)

@@ -107,7 +107,7 @@ namespace Bingo
 					block.name = string.Format("{0}-{1}", i, j);
 					BingoBlockController ctrl = block.GetComponent<BingoBlockController>();
 					ctrl.Init(m_LocalIndex, (BlockType)(i), j + 5);
-					block.transform.localPosition = new Vector3((float)x, (float)y, 0);
+					block.transform.localPosition = new Vector3(x, y, 0);
 					m_Blocks[i][j] = ctrl;
 
 					y -= (cellHeight);

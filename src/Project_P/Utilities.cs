@@ -216,7 +216,7 @@ public class Utilities
         //Face(顔) (Emotion_Normal)
         {
             path = GetFacePath(faceId);
-            UIAtlas faceAtlas = (UIAtlas)Resources.Load<UIAtlas>(path);
+            UIAtlas faceAtlas = Resources.Load<UIAtlas>(path);
             if (faceAtlas != null)
             {
                 atlasList.Add(faceAtlas);
@@ -230,7 +230,7 @@ public class Utilities
         //Hair(髪)
         {
             path = GetHairPath(hairId);
-            UIAtlas hairAtlas = (UIAtlas)Resources.Load<UIAtlas>(path);
+            UIAtlas hairAtlas = Resources.Load<UIAtlas>(path);
             if (hairAtlas != null)
             {
                 atlasList.Add(hairAtlas);
@@ -244,7 +244,7 @@ public class Utilities
         //BodyTop(体装備-上)
         {
             path = GetBodyEquipmentPath(topBodyId);
-            UIAtlas bodyAtlas = (UIAtlas)Resources.Load<UIAtlas>(path);
+            UIAtlas bodyAtlas = Resources.Load<UIAtlas>(path);
             if (bodyAtlas != null)
             {
                 atlasList.Add(bodyAtlas);
@@ -258,7 +258,7 @@ public class Utilities
         //BodyBottom(体装備-下)
         {
             path = GetFootEquipmentPath(bottomBodyId);
-            UIAtlas bootAtlas = (UIAtlas)Resources.Load<UIAtlas>(path);
+            UIAtlas bootAtlas = Resources.Load<UIAtlas>(path);
             if (bootAtlas != null)
             {
                 atlasList.Add(bootAtlas);
@@ -273,7 +273,7 @@ public class Utilities
         if (hatId != 0)
         {
             path = GetHeadEquipmentPath(hatId);
-            atlasList.Add((UIAtlas)Resources.Load<UIAtlas>(path));
+            atlasList.Add(Resources.Load<UIAtlas>(path));
         }
         return atlasList;
     }

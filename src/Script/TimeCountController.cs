@@ -139,8 +139,8 @@ public class TimeCountController : MonoBehaviour
             }
             SetImageNumber(number / 10, timeSpriteList[1]);
             SetImageNumber(number % 10, timeSpriteList[2]);
-            timeSpriteList[1].transform.localPosition = new Vector3((float)(-spriteWidth / 2), 0, 0);
-            timeSpriteList[2].transform.localPosition = new Vector3((float)(spriteWidth / 2), 0, 0);
+            timeSpriteList[1].transform.localPosition = new Vector3(-spriteWidth / 2, 0, 0);
+            timeSpriteList[2].transform.localPosition = new Vector3(spriteWidth / 2, 0, 0);
         }
         else if (number >= 100 && number < 1000)
         {
@@ -164,9 +164,9 @@ public class TimeCountController : MonoBehaviour
             SetImageNumber(ten / 10, timeSpriteList[1]);
             SetImageNumber(ten % 10, timeSpriteList[2]);
 
-            timeSpriteList[0].transform.localPosition = new Vector3((float)-spriteWidth, 0, 0);
-            timeSpriteList[1].transform.localPosition = new Vector3((float)0, 0, 0);
-            timeSpriteList[2].transform.localPosition = new Vector3((float)spriteWidth, 0, 0);
+            timeSpriteList[0].transform.localPosition = new Vector3(-spriteWidth, 0, 0);
+            timeSpriteList[1].transform.localPosition = new Vector3(0, 0, 0);
+            timeSpriteList[2].transform.localPosition = new Vector3(spriteWidth, 0, 0);
         }
     }
 

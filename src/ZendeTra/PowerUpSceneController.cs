@@ -365,7 +365,7 @@ namespace ZendeTra
 				var type = powerUp.Result.Item1;
 				this.m_Equipment = powerUp.Result.Item2;
 				var afterLevel = this.m_Equipment.Level;
-				this.m_LevelUpTime = (float)(afterLevel - beforeLevel) + (float)this.m_Equipment.CurrentExperience / this.m_Equipment.NextLevelExperience;
+				this.m_LevelUpTime = (afterLevel - beforeLevel) + (float)this.m_Equipment.CurrentExperience / this.m_Equipment.NextLevelExperience;
 				this.m_LevelUp = afterLevel - beforeLevel;
 				switch (type)
 				{

@@ -29,8 +29,8 @@ namespace UnityEngine
 		public static int Range(int min, int max)
 		{
 			if (min == max) return min;
-			if (min < max) return (int)(min + (long)(Next() % (uint)((long)max - min)));
-			return (int)(min - (long)(Next() % (uint)((long)min - max)));
+			if (min < max) return (int)(min + (Next() % (uint)((long)max - min)));
+			return (int)(min - (Next() % (uint)((long)min - max)));
 		}
 	}
 }

@@ -48,7 +48,7 @@ namespace UnityEngine
 			{
 				var p = Prefab(mb.FullName);
 				var c = p.AddComponent(mb);
-				return typeof(Component).IsAssignableFrom(type) ? (Object)c : p;
+				return typeof(Component).IsAssignableFrom(type) ? c : p;
 			}
 			if (type == typeof(Object) || type == typeof(GameObject)) return Prefab(last);
 			if (type.IsAbstract) return null;

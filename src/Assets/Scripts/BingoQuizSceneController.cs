@@ -146,7 +146,7 @@ namespace Bingo
             Debug.Log("【通信:受信シーン】初期化");
             m_RecvData = data;
 
-            ((MiniGameMultiDefine)m_Define).Load_PlayerIcon(data.Players, null);
+            m_Define.Load_PlayerIcon(data.Players, null);
 
             m_Define.ShowPlayers(m_RecvData.CurrentPlayerIndex, m_RecvData,a_Minigame);
 

@@ -48,6 +48,6 @@ public class MyRoomNiceHistoryCellController : MonoBehaviour {
 			SoundManager.Instance.PlaySE( "Sound/SE/se_btn_tap" );
 		}
 
-		PopUp.CreateAvatarInforPopup((Solnelix.Models.BasicProfile)m_data);
+		PopUp.CreateAvatarInforPopup(m_data);
 	}
 }

@@ -664,7 +664,7 @@ public class GachaTypeController : MonoBehaviour
 
 	public void NextType()
 	{
-		if ((UnityEngine.Object)SoundManager.Instance != (UnityEngine.Object)null)
+		if (SoundManager.Instance != null)
 		{
 			SoundManager.Instance.PlaySE("Sound/SE/se_select");
 		}
@@ -684,7 +684,7 @@ public class GachaTypeController : MonoBehaviour
 
 	public void PrevType()
 	{
-		if ((UnityEngine.Object)SoundManager.Instance != (UnityEngine.Object)null)
+		if (SoundManager.Instance != null)
 		{
 			SoundManager.Instance.PlaySE("Sound/SE/se_select");
 		}
@@ -761,7 +761,7 @@ public class GachaTypeController : MonoBehaviour
 
 	public void OnPercentBtnTap()
 	{
-		if ((UnityEngine.Object)SoundManager.Instance != (UnityEngine.Object)null)
+		if (SoundManager.Instance != null)
 		{
 			SoundManager.Instance.PlaySE("Sound/SE/se_btn_tap");
 		}
@@ -980,7 +980,7 @@ public class GachaTypeController : MonoBehaviour
 		if(!m_IsTextureSet)
 			return;
 
-		if ((UnityEngine.Object)SoundManager.Instance != (UnityEngine.Object)null)
+		if (SoundManager.Instance != null)
 		{
 			SoundManager.Instance.PlaySE("Sound/SE/se_btn_tap");
 		}

@@ -670,7 +670,7 @@ public class MagicalFireSceneController : MiniGameMultiSceneBase
 		if (LastSkillEffect == SkillEffectType.WORD_Change)
 		{
 			// スキル文字変更はそっこう
-			this.m_LetterExchangeCountOrginal = (int)this.m_RecvData.Quiz.QuizType.Difficulty >> 0x0010;
+			this.m_LetterExchangeCountOrginal = this.m_RecvData.Quiz.QuizType.Difficulty >> 0x0010;
 			this.SetExchangeCountLabel(this.m_LetterExchangeCountOrginal);
 			this.m_LetterListCtrl.ChangeBySkill(this.m_LetterListData);
 			this.m_LetterListDataBackup.Copy(this.m_LetterListData);
@@ -705,7 +705,7 @@ public class MagicalFireSceneController : MiniGameMultiSceneBase
 			}
 
 			//回答フェーズの表示を開始
-			this.m_LetterExchangeCountOrginal = (int)this.m_RecvData.Quiz.QuizType.Difficulty >> 0x0010;
+			this.m_LetterExchangeCountOrginal = this.m_RecvData.Quiz.QuizType.Difficulty >> 0x0010;
 			this.SetExchangeCountLabel(this.m_LetterExchangeCountOrginal);
 			this.m_Background.AnswerMode();
 

@@ -209,7 +209,7 @@ namespace Beltelio.Assets
 				_itemProgress = totalProgress / count;
 			}
 			
-			_totalProgress = (float)_loadedCount / (float)_jobs.Count + _itemProgress * ((float)_loadingJobIndices.Count / (float)_jobs.Count);
+			_totalProgress = (float)_loadedCount / _jobs.Count + _itemProgress * ((float)_loadingJobIndices.Count / _jobs.Count);
 		}
 
 		private struct Job

@@ -93,9 +93,9 @@ public class PacmanController : MiniGameSingleSceneBase {
 	private void setPassiveSkill(SkillData skill) {
 		if (skill == null) { return; }
 		if (skill.EffectType == SkillEffectType.PACMAN_SPEED) {
-			skillController.setPassiveSkill(skill.Id, 6001, (int)skill.Parameter);
+			skillController.setPassiveSkill(skill.Id, 6001, skill.Parameter);
 		} else if (skill.EffectType == SkillEffectType.PACMAN_TIME) {
-			skillController.setPassiveSkill(skill.Id, 6002, (int)skill.Parameter);
+			skillController.setPassiveSkill(skill.Id, 6002, skill.Parameter);
 		}
 	}
 

@@ -23,7 +23,7 @@ public class LifeAndTime : MonoBehaviour
 		{
 			this.m_LifeObj[i] = NGUITools.AddChild(this.m_LifeMaster, this.m_LifePrefub);
 			this.m_LifeObj[i].transform.parent = this.m_LifeMaster.transform;
-			this.m_LifeObj[i].transform.localPosition = new Vector3((float)(40 * i), 0f, 0f);
+			this.m_LifeObj[i].transform.localPosition = new Vector3(40 * i, 0f, 0f);
 		}
 		this.SetLife(a_LifeMax);
 	}

@@ -34,7 +34,7 @@ public class PacmanSkillController : MonoBehaviour {
 		switch(type){
 		//--------------パクパク速さアップ--------------
 		case 6001:
-			GetComponent<PacmanMove>().setSkillSpeed((float)param / 100f);		//速さを上げるスキルでパクパクの速さを上昇させる
+			GetComponent<PacmanMove>().setSkillSpeed(param / 100f);		//速さを上げるスキルでパクパクの速さを上昇させる
 			break;
 		//--------------パクパク制限時間アップ--------------
 		case 6002:
@@ -115,7 +115,7 @@ public class PacmanSkillController : MonoBehaviour {
 	private void skillPointUp(int param){
 		pacmanSkillScr[0].setSkillFlg(true);
 		createCookieScr.setScaleCookie(256f);										//62cookieのscaleを4pacに設定
-		pointUpCookieMagnification = (float)param / 100f;
+		pointUpCookieMagnification = param / 100f;
 	}
 	//スキルスクリプトのスキルフラグをtrueに & スキル発動中にモンスターの動きを遅くなる設定にする
 	private void skillMonsterSpdDown(){

@@ -76,7 +76,7 @@ public class CalendarController : MonoBehaviour
 			m_Days.Add (DayType.Tomorrow);
 		}
 
-		int lines = Mathf.CeilToInt ((float)m_Days.Count / (float)m_Grid.maxPerLine);
+		int lines = Mathf.CeilToInt ((float)m_Days.Count / m_Grid.maxPerLine);
 
 		int fill = lines * m_Grid.maxPerLine;
 		int size = m_Days.Count;

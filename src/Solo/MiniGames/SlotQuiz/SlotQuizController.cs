@@ -276,7 +276,7 @@ public class SlotQuizController : MiniGameMultiSceneBase
 
         m_TeamCtrl.InitTeam(data);
 
-        ((MiniGameMultiDefine)m_Define).Load_PlayerIcon(MissionModel.Instance.CurrentTeam.Members, null);
+        m_Define.Load_PlayerIcon(MissionModel.Instance.CurrentTeam.Members, null);
         m_Define.ShowPlayers(data.CurrentPlayerIndex, data, a_Minigame);
 
         m_ConnectStartFlg = true;

@@ -94,7 +94,7 @@ namespace Solnelix.MiniGames
         {
             get
             {
-                return (float) SelfCorrect / (float) SelfTotalQuestion;
+                return (float) SelfCorrect / SelfTotalQuestion;
             }
         }
 
@@ -102,7 +102,7 @@ namespace Solnelix.MiniGames
         {
             get
             {
-                return (float) TeamCorrect / (float) TeamTotalQuestion;
+                return (float) TeamCorrect / TeamTotalQuestion;
             }
         }
 

@@ -80,7 +80,7 @@ public class CircleInvitationController : NaviItemBase {
         //招待拒否成功
         int page = m_PageSet.Page;
         m_CircleList.RemoveAll(x => x.InvitationID == InvitationId);
-        m_PageSet.PageMax = Mathf.CeilToInt((float)m_CircleList.Count / (float)PageListMax);
+        m_PageSet.PageMax = Mathf.CeilToInt((float)m_CircleList.Count / PageListMax);
         if (page >= m_PageSet.PageMax) {
             page--;
         }
@@ -117,7 +117,7 @@ public class CircleInvitationController : NaviItemBase {
                     }
 
                     m_PageSet.gameObject.SetActive(true);
-                    m_PageSet.PageMax = Mathf.CeilToInt((float)m_CircleList.Count / (float)PageListMax);
+                    m_PageSet.PageMax = Mathf.CeilToInt((float)m_CircleList.Count / PageListMax);
                     m_PageSet.InitPage(0, m_PageSet.PageMax);
                     SetData();
                 } else {

@@ -124,7 +124,7 @@ public class MinigameHUD_Question : MonoBehaviour {
 		}
 		else
 		{
-			m_PhaseTime.value = (float)m_NowSecond/ (float)m_MaxSecond;
+			m_PhaseTime.value = (float)m_NowSecond/ m_MaxSecond;
 		}
 	}
 }

@@ -345,7 +345,7 @@ public class RankingList : PagingListBase
 					}
 				}
 				
-				GameObject cell = CreateCell((int)line, m_RankType.ToString() + "_empty");
+				GameObject cell = CreateCell(line, m_RankType.ToString() + "_empty");
 			
 				m_List.Add(null);
 			}
@@ -368,7 +368,7 @@ public class RankingList : PagingListBase
 					}
 				}
 				
-				GameObject cell = CreateCell((int)line, m_RankType.ToString() + "_empty");
+				GameObject cell = CreateCell(line, m_RankType.ToString() + "_empty");
 			
 				m_List.Add(null);
 			}
@@ -449,7 +449,7 @@ public class RankingList : PagingListBase
 				// ゼロページ
 				int line = 3;
 				
-				GameObject cell = CreateCell((int)line, "reward_empty");
+				GameObject cell = CreateCell(line, "reward_empty");
 				
 				RankingRewardPage rewardPage = null;
 				m_RewardTable.Add(rewardPage);

@@ -32,7 +32,7 @@ namespace Solnelix.MiniGames
             GlobalID = data.Player;					// プレイヤーのID 0~
             Type = (CardType)data.Type;				// モード一バラバラorストレート
             Number = (CardNumber)data.Number;		// 値 3~17
-            Pair = (int)data.Pair;					// 1(シングル)~4(カード)
+            Pair = data.Pair;					// 1(シングル)~4(カード)
             CardID = data.CardID;
 
         }

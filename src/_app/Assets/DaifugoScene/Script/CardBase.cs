@@ -405,7 +405,7 @@ public class CardBase : MonoBehaviour
 					l_isNeedAlertMark = false;
 				}else{
 					if(m_Card.Number == CardNumber.Joker || m_Card.Number == CardNumber.C8 ||
-						(a_isNumBack && (int)m_Card.Number == 0) || (!a_isNumBack && m_Card.Number == CardNumber.C2))
+						(a_isNumBack && m_Card.Number == 0) || (!a_isNumBack && m_Card.Number == CardNumber.C2))
 					{
 						l_isNeedAlertMark = true;
 					}

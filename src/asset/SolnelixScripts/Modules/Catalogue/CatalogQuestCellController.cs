@@ -90,7 +90,7 @@ public class CatalogQuestCellController : MonoBehaviour
 			m_Item.normalSprite = data.IconName;
 		}
 
-		float progress = (float)data.Cleared / (float)data.Total;
+		float progress = (float)data.Cleared / data.Total;
 		m_Progress.value = progress;
 		m_Cleared.text = data.Cleared.ToString();
 		m_Total.text = string.Format("/{0}", data.Total);

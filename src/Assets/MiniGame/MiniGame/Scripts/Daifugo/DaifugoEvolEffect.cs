@@ -92,7 +92,7 @@ public class DaifugoEvolEffect : MonoBehaviour
 				position.y += CameraDelta * 2;
 			}
 
-			float time = 0.003f * (float)CameraDelta;
+			float time = 0.003f * CameraDelta;
 			HOTween.To(trans, time,
 				new TweenParms().Prop("localPosition", position)
 			);

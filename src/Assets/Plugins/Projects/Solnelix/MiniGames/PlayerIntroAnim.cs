@@ -11,7 +11,7 @@ public class PlayerIntroAnim : BaseIntroAnim
 	public override void StartAnim()
 	{
 		Transform playerTransform = GetComponent<Transform>();
-		playerTransform.localScale = Vector3.one * (float)4;
+		playerTransform.localScale = Vector3.one * 4;
 		gameObject.SetActive(true);
 		Sequence sequence = new Sequence();
 

@@ -25,7 +25,7 @@ public class ChangeItemTableViewController : ShopTableViewController
 			gData.Msg_2 = cData.Description;
 			gData.CurrentNumber = cData.Amount;
 
-			_goodDataList.Add((GoodData)gData);
+			_goodDataList.Add(gData);
 		}
 
 		_tableView.DataSource = this;

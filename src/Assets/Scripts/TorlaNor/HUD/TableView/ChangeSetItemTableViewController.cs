@@ -99,7 +99,7 @@ public class ChangeSetItemTableViewController : ShopTableViewController
 			gData.Msg_1 = cData.Name;
 			gData.Msg_2 = cData.Description;
 			gData.UiAtlas = _atlas;					// atlasを設定
-			_goodDataList.Add((GoodData)gData);
+			_goodDataList.Add(gData);
 		}
 
 	}

@@ -30,7 +30,7 @@ public class CoinTableViewController : ShopTableViewController
 			gData.Msg_1 = type.name;
 			gData.Msg_2 = cData.BonusCoin.ToString();
 
-			_goodDataList.Add((GoodData)gData);
+			_goodDataList.Add(gData);
 		}
 
 		_tableView.DataSource = this;

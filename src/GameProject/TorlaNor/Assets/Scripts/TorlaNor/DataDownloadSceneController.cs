@@ -199,9 +199,9 @@ public class DataDownloadSceneController : ZendeTra.TorlaNorPage {
         }
 
         int max = ResourceManager.Instance.getDownloadCount();
-        float mm = (float)( m_Max - max );
+        float mm = m_Max - max;
 
-        m_Now = (float)( mm / m_Max );
+        m_Now = mm / m_Max;
 
         if( mm < 0.0f ) {
             m_Now = 1.0f;
@@ -239,7 +239,7 @@ public class DataDownloadSceneController : ZendeTra.TorlaNorPage {
 
     private void CreateConfirmPopup() {
         float mb = 1024f * 1024f;
-        float size = (float)m_Checker.req_file.file_size / mb;
+        float size = m_Checker.req_file.file_size / mb;
         string title = SR.DataDownloadTitle;
         string msg = SR.DataDownloadMsg((string.Format("{0:0.##}MB", size)));
 

@@ -61,7 +61,7 @@ public class BasicGiftCellController : MonoBehaviour
 
         int maxPerLine = _giftGrid.maxPerLine;
         float cellHeight = _giftGrid.cellHeight;
-        float tannedHeight = Mathf.CeilToInt((float)needCount / (float)maxPerLine) * cellHeight + 10;
+        float tannedHeight = Mathf.CeilToInt((float)needCount / maxPerLine) * cellHeight + 10;
         Vector2 pos = _backgroundSprite.gameObject.transform.localPosition;
         _backgroundSprite.SetRect(pos.x - _backgroundSprite.localSize.x / 2, pos.y - tannedHeight, _backgroundSprite.localSize.x, tannedHeight);
     }

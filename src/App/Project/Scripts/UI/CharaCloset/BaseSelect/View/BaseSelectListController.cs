@@ -282,7 +282,7 @@ public class BaseSelectListController : BaseListController
 
 	private void RefreshPageCount()
 	{
-		float pageSize = (float)GetSyncEquipmentsWithOrder(_sortOrder).Count / (float)_closetTabController.ItemPerPage;
+		float pageSize = (float)GetSyncEquipmentsWithOrder(_sortOrder).Count / _closetTabController.ItemPerPage;
 		PageCount = Mathf.CeilToInt(pageSize);
 	}
 
