@@ -829,7 +829,7 @@ public class GachaTypeController : MonoBehaviour
 		int[] num2 = { };
 		num2 = Get_NumAndMax(Solnelix.Models.GameItemType.RoomItem);
 		
-		if(num[0] >= num[1] && m_SelectedItem.m_ChassisData.GetItemType == 1)
+		if(num[0] >= num[1] && m_SelectedItem.m_ChassisData.GetItemType == (int)GameItemType.Equipment)
 		{
 			m_MaxPopupCtrl.CreateClosetFullPopup(m_SelectedItem,
 												 GameItemType.Equipment,
@@ -840,7 +840,7 @@ public class GachaTypeController : MonoBehaviour
 				
 			});
 		}
-		else if (num2[0] >= num2[1] && m_SelectedItem.m_ChassisData.GetItemType == 13)
+		else if (num2[0] >= num2[1] && m_SelectedItem.m_ChassisData.GetItemType == (int)GameItemType.RoomItem)
 		{
 			m_MaxPopupCtrl.CreateClosetFullPopup(m_SelectedItem,
 				                                 GameItemType.RoomItem,

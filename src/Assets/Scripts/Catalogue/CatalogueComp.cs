@@ -506,11 +506,11 @@ public class CatalogueComp : MonoBehaviour
 		content.quest_id = 1;
 		content.item_type = UnityEngine.Random.Range(1,12);
 		content.item_id = 1;
-		if (content.item_type == 1)
+		if (content.item_type == (int)GameItemType.Equipment)
 		{
 			content.item_id = PopupIconData.RandomEquipment();
 		}
-		if (content.item_type == 10)
+		if (content.item_type == (int)GameItemType.PaintPiece)
 		{
 			content.item_id = 101;
 		}

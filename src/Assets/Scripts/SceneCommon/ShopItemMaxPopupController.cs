@@ -109,8 +109,8 @@ public class ShopItemMaxPopupController : PopupBase
 			haveCount = Solnelix.Models.ProfileModel.Instance.CurrentPlayer.Equipments.Count();
 			capacityCount = Solnelix.Models.ProfileModel.Instance.CurrentPlayer.BasicInfo.EquipmentCapacity;
 			
-			itemTypeName = ItemTypeData.GetItemData(1).name;
-			capacityUpName = ItemTypeData.GetItemData(11).name;
+			itemTypeName = ItemTypeData.GetItemData((int)Solnelix.Models.GameItemType.Equipment).name;
+			capacityUpName = ItemTypeData.GetItemData((int)Solnelix.Models.GameItemType.EquipmentCapacity).name;
 		}
 		else if(this._overItemType == OverItemType.RoomItem)
 		{
@@ -147,8 +147,8 @@ public class ShopItemMaxPopupController : PopupBase
 			haveCount = response.Count();
 			capacityCount = Solnelix.Models.ProfileModel.Instance.CurrentPlayer.BasicInfo.FurnitureCapacity;
 
-			itemTypeName = ItemTypeData.GetItemData(13).name;
-			capacityUpName = ItemTypeData.GetItemData(14).name;
+			itemTypeName = ItemTypeData.GetItemData((int)Solnelix.Models.GameItemType.RoomItem).name;
+			capacityUpName = ItemTypeData.GetItemData((int)Solnelix.Models.GameItemType.RoomItemCapacity).name;
 		}
 		else
 		{

@@ -93,11 +93,11 @@ public class GachaResultController : MonoBehaviour
 
         Debug.Log( "ルームアイテム個数" + myRoomItem[ 0 ] + "/" + myRoomItem[ 1 ] );
         // クローゼットチェック
-        if ( myItem[ 0 ] >= myItem[ 1 ] && m_Item.m_ChassisData.GetItemType == 1 )
+        if ( myItem[ 0 ] >= myItem[ 1 ] && m_Item.m_ChassisData.GetItemType == (int)GameItemType.Equipment )
         {
             m_MaxPopupCtrl.CreateClosetFullPopup( m_Item, GameItemType.Equipment, myItem[ 0 ], myItem[ 1 ], null );
         }
-        else if ( myRoomItem[ 0 ] >= myRoomItem[ 1 ] && m_Item.m_ChassisData.GetItemType == 13 )
+        else if ( myRoomItem[ 0 ] >= myRoomItem[ 1 ] && m_Item.m_ChassisData.GetItemType == (int)GameItemType.RoomItem )
         {
             m_MaxPopupCtrl.CreateClosetFullPopup( m_Item, GameItemType.RoomItem, myRoomItem[ 0 ], myRoomItem[ 1 ], null );
         }

@@ -133,7 +133,7 @@ namespace ZendeTra
 						changeItemType = GameItemType.Diamond;
 						CoinExchangeOptionData coinChange = coinData.CoinExchangeData;
 
-						var coinItemType = ItemTypeData.GetItemData(4);
+						var coinItemType = ItemTypeData.GetItemData((int)GameItemType.Coin);
 						var totalCoin = coinChange.BaseCoin + coinChange.BonusCoin;
 						var coinText = totalCoin.ToString() + coinItemType.name;
 

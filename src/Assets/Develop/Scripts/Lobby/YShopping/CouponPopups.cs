@@ -257,7 +257,7 @@ public class CouponPopups {
 			content = string.Format(SR.CouponPopupExchangeConfirmUnlimited, have_num);
 		}
 		buttons.Add(CreateButtons(ButtonType.OK));
-		ItemTypeData		  item     = ItemTypeData.GetItemData(5);
+		ItemTypeData		  item     = ItemTypeData.GetItemData((int)Models.GameItemType.FriendPoint);
 		NewCommonPopupSettings settings = new NewCommonPopupSettings();
 		settings.Icon = NewCommonPopupIcons.ConvTypeToIcon(data.ItemType);
 		settings.CostType = Models.GameItemType.FriendPoint;
@@ -311,7 +311,7 @@ public class CouponPopups {
 		string title	= GetTitle(TitleType.CouponDelete);
 		string content	= SR.CouponPopupDeleteConfirm;
 		buttons.Add(CreateButtons(ButtonType.OK));
-		ItemTypeData		  item     = ItemTypeData.GetItemData(4);
+		ItemTypeData		  item     = ItemTypeData.GetItemData((int)Models.GameItemType.Coin);
 		NewCommonPopupSettings settings = new NewCommonPopupSettings();
 		settings.CostType = Models.GameItemType.Coin;
 		settings.Caption  = "入手" + item.name;
