@@ -126,10 +126,10 @@ public class ResourceManager : MonoBehaviour
 		while(true)
 		{
 			float fTime	= Time.realtimeSinceStartup;
-            int iii = 0;
-			while(iii < m_RequestList.Count)
+            int index = 0;
+			while(index < m_RequestList.Count)
 			{
-				int reqIndex = iii;
+				int reqIndex = index;
 				SLoadObj cTarget = m_RequestList[reqIndex];
 				string	sPath = cTarget.path;
 
@@ -253,8 +253,8 @@ public class ResourceManager : MonoBehaviour
 					fTime = Time.realtimeSinceStartup;
 				}
 
-				m_RequestCount = m_RequestList.Count - iii;
-				iii++;
+				m_RequestCount = m_RequestList.Count - index;
+				index++;
 			}
 			m_RequestList.Clear();
 			
@@ -301,12 +301,12 @@ public class ResourceManager : MonoBehaviour
 	{
 		while(true)
 		{
-			int iii = 0;
-			while(iii < m_DownLoadList.Count)
+			int index = 0;
+			while(index < m_DownLoadList.Count)
 			{
 				float fTime	= Time.realtimeSinceStartup;
 
-				int reqIndex = iii;
+				int reqIndex = index;
 				Debug.Log(m_DownLoadList[reqIndex].downloadPath + " Download");
 
 				bool timeout = false;
@@ -370,7 +370,7 @@ public class ResourceManager : MonoBehaviour
 
 				}
 
-				iii++;
+				index++;
 			}
 			m_DownLoadList.Clear();
 			yield return null;

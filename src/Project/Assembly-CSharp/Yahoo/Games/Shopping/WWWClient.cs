@@ -59,11 +59,11 @@ namespace Yahoo.Games.Shopping
 				if(www.error == null) {
 					mDone(www);
 				}else{
-					string hoge = string.Empty;
+					string responseHeaders = string.Empty;
 					foreach(KeyValuePair<string,string> pair in www.responseHeaders) {
-						hoge += "key=" + pair.Key + "/value=" + pair.Value + "\n";
+						responseHeaders += "key=" + pair.Key + "/value=" + pair.Value + "\n";
 					}
-					Debug.Log(hoge);
+					Debug.Log(responseHeaders);
 					mFail(www.error);
 				}
 			}
