@@ -963,6 +963,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void GachaPageSetsUpForAPlayerWhoOwnsNoFurniture()
+		{
+			var data = DataCopy();
+			File.WriteAllText(Path.Combine(data, "api", "room", "item_list.json"), "{\"error_code\": 0, \"timestamp\": 1500000000, \"result\": []}");
+			AtHome(data);
+			Assert.Equal("ノーマルガチャ", Field<UILabel>(Gacha(), "m_Title").text);
+		}
+
+		[Fact]
 		public void GachaDrawIsRefusedForWantOfDiamondsAndOffersTheDiamondShop()
 		{
 			AtHome(GachaData(5)); // half a draw

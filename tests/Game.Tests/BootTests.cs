@@ -273,6 +273,9 @@ namespace Game.Tests
 			Tap(bgm);
 			Assert.False(UserSettings.IsBGMOn);
 			var pushOn = UserSettings.IsPushOn;
+			Tap(Field<UIToggle>(Field<OptionToggleController>(cell, "PushCouponAddToggleController"), "_toggle"));
+			Assert.Equal(pushOn, UserSettings.IsPushOn); // a coupon notice's switch keeps its own setting
+			Assert.False(UserSettings.IsPushCouponAddOn);
 			Tap(push);
 			Assert.Equal(!pushOn, UserSettings.IsPushOn);
 		}

@@ -164,6 +164,12 @@ namespace Game.Tests
 			sound.StopSE();
 			Assert.Null(playingSe());
 			Assert.True(sound.Source.isPlaying);
+			Field<System.Collections.Generic.Dictionary<string, AudioClip>>(sound, "audioDict")["Sound/BGM/jgl_title"] = bgm; // the resource's clip, which the stand-in's untyped load has not
+			sound.PlayBGM("Sound/BGM/jgl_title");
+			sound.SendMessage("OnMute"); // the device muted, then unmuted: the music comes back
+			Assert.False(sound.Source.isPlaying);
+			sound.SendMessage("OnUnmute");
+			Assert.True(sound.Source.isPlaying);
 			sound.StopBGM();
 			Assert.False(sound.Source.isPlaying);
 		}

@@ -6,6 +6,9 @@ public static class UserSettings
 	private const string _kIsBGMOn = "IsBGMOn";
 	private const string _kIsSEOn = "IsSEOn";
 	private const string _kIsPushOn = "IsPushOn";
+	private const string _kIsPushCouponAddOn = "IsPushCouponAddOn";
+	private const string _kIsPushCouponExpireOn = "IsPushCouponExpireOn";
+	private const string _kIsPushCouponLimitOn = "IsPushCouponLimitOn";
 
 	#region Properties
 	public static bool IsBGMOn
@@ -79,6 +82,24 @@ public static class UserSettings
                 PlayerPrefs.SetInt(_kIsPushOn, 0);
             }
 		}
+	}
+
+	public static bool IsPushCouponAddOn
+	{
+		get { return PlayerPrefs.GetInt(_kIsPushCouponAddOn, 1) == 1 ? true : false; }
+		set { PlayerPrefs.SetInt(_kIsPushCouponAddOn, value ? 1 : 0); }
+	}
+
+	public static bool IsPushCouponExpireOn
+	{
+		get { return PlayerPrefs.GetInt(_kIsPushCouponExpireOn, 1) == 1 ? true : false; }
+		set { PlayerPrefs.SetInt(_kIsPushCouponExpireOn, value ? 1 : 0); }
+	}
+
+	public static bool IsPushCouponLimitOn
+	{
+		get { return PlayerPrefs.GetInt(_kIsPushCouponLimitOn, 1) == 1 ? true : false; }
+		set { PlayerPrefs.SetInt(_kIsPushCouponLimitOn, value ? 1 : 0); }
 	}
 	#endregion
 

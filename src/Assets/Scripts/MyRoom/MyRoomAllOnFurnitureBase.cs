@@ -25,7 +25,8 @@ public class MyRoomAllOnFurnitureBase : MonoBehaviour
 		if (m_Collider == null || m_Collider.gameObject != gameObject)	//タップ（OnPress/OnDrag/OnClick）はこの家具自身のコリジョンに届く
 		{
 			if (m_Collider != null) DestroyImmediate(m_Collider.gameObject);
-			m_Collider = GetComponent<BoxCollider>() ?? gameObject.AddComponent<BoxCollider>();
+			m_Collider = GetComponent<BoxCollider>();
+			if (m_Collider == null) m_Collider = gameObject.AddComponent<BoxCollider>();
 			UIWidget l_Widget = GetComponent<UIWidget>();
 			if (l_Widget != null) m_Collider.size = new Vector3(l_Widget.width, l_Widget.height, 1f);
 		}

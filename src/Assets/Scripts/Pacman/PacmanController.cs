@@ -57,7 +57,8 @@ public class PacmanController : MiniGameSingleSceneBase {
 	protected override void Initialize() {
 		base.Initialize();
 
-		pacmanInParam = GetComponent<PacmanInParam>() ?? gameObject.AddComponent<PacmanInParam>();
+		pacmanInParam = GetComponent<PacmanInParam>();
+		if (pacmanInParam == null) pacmanInParam = gameObject.AddComponent<PacmanInParam>();
 		pacmanMove = pacmanObj.GetComponent<PacmanMove>();
 		skillController = pacmanObj.GetComponent<PacmanSkillController>();
 		createCookie = m_Map.GetComponent<CreateCookie>();

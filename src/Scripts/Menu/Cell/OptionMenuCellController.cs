@@ -29,9 +29,9 @@ public class OptionMenuCellController : MonoBehaviour {
         SEToggleController.SetToggleStatus(UserSettings.IsSEOn);
 
         PushToggleController.SetToggleStatus(UserSettings.IsPushOn);
-        PushCouponAddToggleController.SetToggleStatus(UserSettings.IsPushOn);
-        PushCouponExpireToggleController.SetToggleStatus(UserSettings.IsPushOn);
-        PushCouponLimitToggleController.SetToggleStatus(UserSettings.IsPushOn);
+        PushCouponAddToggleController.SetToggleStatus(UserSettings.IsPushCouponAddOn);
+        PushCouponExpireToggleController.SetToggleStatus(UserSettings.IsPushCouponExpireOn);
+        PushCouponLimitToggleController.SetToggleStatus(UserSettings.IsPushCouponLimitOn);
     }
 
     private void BGMToggleChanged(bool isOn)
@@ -55,16 +55,16 @@ public class OptionMenuCellController : MonoBehaviour {
 
     private void PushCouponAddToggleChanged(bool isOn)
     {
-        UserSettings.IsPushOn = isOn;
+        UserSettings.IsPushCouponAddOn = isOn;
     }
 
     private void PushCouponExpireToggleChanged(bool isOn)
     {
-        UserSettings.IsPushOn = isOn;
+        UserSettings.IsPushCouponExpireOn = isOn;
     }
 
     private void PushCouponLimitToggleChanged(bool isOn)
     {
-        UserSettings.IsPushOn = isOn;
+        UserSettings.IsPushCouponLimitOn = isOn;
     }
 }

@@ -81,6 +81,15 @@ public class SlotQuestionTypeSelectController : IBaseQuestionTypeSelectControlle
     /// <summary>選ばれた問題タイプを残して閉じ、終わったらコールバック</summary>
     public void Select(int selectedIndex, Action onFinished)
     {
+        if (!gameObject.activeInHierarchy)
+        {
+            // 非表示のまま（コルーチンは動かない）：閉じる演出なしで終わる
+            if (onFinished != null)
+            {
+                onFinished();
+            }
+            return;
+        }
         StartCoroutine(ISelect(selectedIndex, onFinished));
     }
 

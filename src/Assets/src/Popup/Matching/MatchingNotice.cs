@@ -43,6 +43,7 @@ public class MatchingNotice : MonoBehaviour
 				break;
 			}
 			m_Phase ++;
+			this.gameObject.SetActive(false);
 			break;
 		case 12:
 			break;
@@ -84,8 +85,6 @@ public class MatchingNotice : MonoBehaviour
 		
 		m_Anim.PlayAnimation(1);
 		m_Phase = 11;
-		
-		this.gameObject.SetActive(false);
 	}
 	
 	public bool IsOut()

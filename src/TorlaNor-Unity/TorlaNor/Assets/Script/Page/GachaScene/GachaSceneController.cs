@@ -132,8 +132,8 @@ namespace ZendeTra
                                 data.Panel_Type = (Solnelix.Models.FurniturePanelType)data.Data.Panel_Type;
                                 m_MyFurnitre.Add(data);
                             }
-                            Setup(l_GachaData);
                         }
+                        Setup(l_GachaData);
                     }
                     else
                     {
